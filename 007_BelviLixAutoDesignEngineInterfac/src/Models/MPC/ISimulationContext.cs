@@ -1,0 +1,15 @@
+namespace BelviLix.AutoDesign.Engine.Interfaces.Models.MPC
+{
+    /// <summary>
+    /// Interface for a simulation context.
+    /// </summary>
+    public interface ISimulationContext
+    {
+        /// <summary>
+        /// CopyContexts takes a flag that decides whether frozen contexts are filled as well.
+        /// </summary>
+        int Size { get; }
+        void CopyContexts(bool flagFillFrozedOnes);
+        float[] GetMasterState();
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using BrowserControlLib;
+using BrowserControlLib.Model;
+
+namespace BrowserControlLib
+{
+  public partial class ListItemUC : UserControl
+  {
+    public ListItemUC()
+    {
+      // The layout is defined entirely in the XAML. This only loads it.
+      InitializeComponent();
+    }
+  }
+}

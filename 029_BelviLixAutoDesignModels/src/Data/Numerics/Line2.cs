@@ -1,0 +1,19 @@
+using System.Diagnostics;
+using System.Runtime.Serialization;
+
+namespace BelviLix.AutoDesign.Models.Data.Numerics
+{
+    /// <summary>
+    /// The debugger display names Start and End, but this struct has neither, so the debugger shows
+    /// no real values.
+    /// </summary>
+    [DataContract(Namespace = "")]
+    [DebuggerDisplay("({Start}, {End})")]
+    public struct Line2
+    {
+        public Vector2 Point { get; set; }
+        public Vector2 Direction { get; set; }
+        public double Slope { get; set; }
+        public double Constant { get; set; }
+    }
+}

@@ -1,0 +1,67 @@
+using BelviLix.AutoDesign.Domain.UFH.Enums;
+using BelviLix.AutoDesign.Domain.UFH.Extensions;
+using System;
+
+namespace BelviLix.AutoDesign.Domain.UFH.Actions
+{
+    /// <summary>
+    /// Samples a single block: rotation comes from four fixed angles, added cold-area space and
+    /// connection point as floats.
+    /// </summary>
+    public class OneSimulationBlocksActionSampler : ActionSamplerBase<ActionSettingSampleOneSimulationBlock>
+    {
+        private float[] myTargetAngles = new[] { 0f, 90f, 180f, 270f };
+
+        public OneSimulationBlocksActionSampler(OneSimulationBlockTranslator translator) : base(translator) { }
+
+        public override ActionType ActionType => ActionType.SampleOneSimulationBlock;
+
+        /// <summary>
+        /// index must lie in 0..3 and only Rotation is indexed.
+        /// </summary>
+        public override float GetIndexedSampleValue(ActionSettingSampleOneSimulationBlock action, int index)
+        {
+            if (action == ActionSettingSampleOneSimulationBlock.Rotation)
+            {
+                return myTargetAngles[index];
+            }
+
+            throw new InvalidOperationException("Action not for indexed sampling");
+        }
+
+        protected override bool IsIntegerSampling(ActionSettingSampleOneSimulationBlock action)
+        {
+            return action.IsIntegerSampling();
+        }
+
+        protected override bool IsBoolSampling(ActionSettingSampleOneSimulationBlock action)
+        {
+            return false;
+        }
+
+        protected override bool IsUnevenBoolSampling(ActionSettingSampleOneSimulationBlock action)
+        {
+            return false;
+        }
+
+        protected override bool IsFloatSampling(ActionSettingSampleOneSimulationBlock action)
+        {
+            return action is ActionSettingSampleOneSimulationBlock.ColdAreaAddedSpace or ActionSettingSampleOneSimulationBlock.ConnectionPointPosition;
+        }
+
+        protected override int GetActionID(ActionSettingSampleOneSimulationBlock action) => (int)action;
+
+        /// <summary>
+        /// Only Rotation has an integer limit; any other setting throws.
+        /// </summary>
+        protected override int GetIntegerLimit(ActionSettingSampleOneSimulationBlock action)
+        {
+            if (action == ActionSettingSampleOneSimulationBlock.Rotation)
+            {
+                return myTargetAngles.Length;
+            }
+
+            throw new ArgumentOutOfRangeException("No integer limit for action '" + action.ToString("G") + "'.");
+        }
+    }
+}

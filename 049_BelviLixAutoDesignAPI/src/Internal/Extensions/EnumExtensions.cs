@@ -1,0 +1,29 @@
+using System;
+using BelviLix.AutoDesign.API.Internal.Enum;
+using BelviLix.AutoDesign.Common.Enums;
+
+namespace BelviLix.AutoDesign.API.Internal.Extensions
+{
+    /// <summary>
+    /// Maps each error level to its generic fallback code; an undefined level throws.
+    /// </summary>
+    internal static class EnumExtensions
+    {
+        internal static ErrorCode GetDefaultErrorCode(this ErrorLevel level)
+        {
+            switch (level)
+            {
+                case ErrorLevel.FATAL:
+                    return ErrorCode.UNSPECIFIED_FATAL_ERROR;
+                case ErrorLevel.ERROR:
+                    return ErrorCode.UNSPECIFIED_ERROR;
+                case ErrorLevel.WARN:
+                    return ErrorCode.UNSPECIFIED_WARNING;
+                case ErrorLevel.INFO:
+                    return ErrorCode.GENERIC_INFO;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(level), level, null);
+            }
+        }
+    }
+}
