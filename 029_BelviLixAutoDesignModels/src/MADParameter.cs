@@ -15,6 +15,14 @@ namespace BelviLix.AutoDesign.Models
     [DataContract(Name = "MADParameter", Namespace = "")]
     public class MADParameter : Interfaces.IMADParameter
     {
+        [DataMember(EmitDefaultValue = false, IsRequired = false, Name = "Id")]
+        public string Id { get; set; }
+
+        [DataMember(EmitDefaultValue = false, IsRequired = false, Name = "MetaData")]
+        public ParameterMetaData MetaData { get; set; }
+        [IgnoreDataMember]
+        IParameterMetaData Interfaces.IMADParameter.MetaData => MetaData;
+
         [DataMember(EmitDefaultValue = false, IsRequired = true, Name = "Options")]
         public Options Options { get; set; }
         [IgnoreDataMember]

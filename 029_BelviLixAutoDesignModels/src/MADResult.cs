@@ -45,6 +45,9 @@ namespace BelviLix.AutoDesign.Models
         /// <summary>
         /// Results meta info
         /// </summary>
+        [DataMember(EmitDefaultValue = false, IsRequired = false, Name = "Id")]
+        public string Id { get; set; }
+
         [DataMember(EmitDefaultValue = false, IsRequired = true, Name = "MetaData")]
         public ResultMetaData MetaData { get; set; }
         /// <summary>

@@ -8,7 +8,7 @@ using BelviLix.AutoDesign.Common.Factories.Internal;
 using BelviLix.AutoDesign.Common.Factories.Internal.Logging;
 using BelviLix.AutoDesign.Common.Enums.Internal;
 using BelviLix.AutoDesign.Common.Interfaces.Factories;
-using BelviLix.AutoDesign.Common.Interfaces.Factories.Internal;
+using BelviLix.AutoDesign.Common.Interfaces.Models;
 using BelviLix.AutoDesign.Common.Interfaces.Services;
 using BelviLix.AutoDesign.Common.Interfaces.Services.Auth;
 using BelviLix.AutoDesign.Common.Interfaces.Services.Configuration;

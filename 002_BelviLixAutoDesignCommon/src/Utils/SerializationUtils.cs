@@ -89,6 +89,18 @@ namespace BelviLix.AutoDesign.Common.Utils
         }
 
         /// <summary>
+        /// Serialize the given object to a json as the given type (its members only); a null type means
+        /// the object's own type.
+        /// </summary>
+        /// <param name="sourceObj">Object to serialize</param>
+        /// <param name="type">Type to serialize the object as</param>
+        /// <returns></returns>
+        public static string SerializeToJSON(object sourceObj, Type type)
+        {
+            return JsonSerializer.Serialize(sourceObj, type ?? sourceObj?.GetType() ?? typeof(object), (JsonSerializerOptions)null);
+        }
+
+        /// <summary>
         /// Deserializes given JSON string to specific object type using System.Text.Json
         /// </summary>
         /// <typeparam name="T">Target object type</typeparam>

@@ -5,6 +5,6 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.MPC
     /// </summary>
     public interface IMLClassifierService
     {
-        (int, float) GetClassification(float[] features, string classifierName);
+        (int argMaxVal, float classificationConfidence) GetClassification(float[] features, string classifierName);
     }
 }

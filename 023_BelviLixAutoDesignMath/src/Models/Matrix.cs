@@ -30,6 +30,15 @@ namespace BelviLix.AutoDesign.Math.Models
         }
 
         /// <summary>
+        ///     Initializes a new instance of the <see cref="Matrix" /> class with a copy of the given values.
+        /// </summary>
+        /// <param name="values">The values, first index is the row.</param>
+        public Matrix(double[,] values) : this(values.GetLength(0), values.GetLength(1))
+        {
+            Values = (double[,]) values.Clone();
+        }
+
+        /// <summary>
         ///     Gets the number of rows in the Matrix.
         /// </summary>
         /// <value>

@@ -719,8 +719,8 @@ namespace BelviLix.AutoDesign.Math.Models
 
                         var secondLineCandidate = new LineSegment3(lineJC.StartPoint, lineJA.EndPoint);
                         var thirdLineCandidate = new LineSegment3(lineJA.StartPoint, lineJC.EndPoint);
-                        Vector3 intersectionPoint = new Vector3();
-                        if (secondLineCandidate.Intersects(thirdLineCandidate, ref intersectionPoint) == true)
+                        Vector3 bridgeCrossingPoint = new Vector3();
+                        if (secondLineCandidate.Intersects(thirdLineCandidate, ref bridgeCrossingPoint) == true)
                         {
                             var swappedline = new LineSegment3(lineJA.EndPoint, lineJA.StartPoint);
                             linesJoiningCut = lineJC;

@@ -1,4 +1,5 @@
 using System;
+using BelviLix.AutoDesign.Math.Extensions;
 using BelviLix.AutoDesign.Math.Interfaces.Enumerator;
 using BelviLix.AutoDesign.Math.Interfaces.Factories;
 using BelviLix.AutoDesign.Math.Interfaces.Models;
@@ -58,7 +59,13 @@ namespace BelviLix.AutoDesign.Math.Services
                 throw new ArgumentNullException(nameof(matrices), "Sum requires at least 1 matrices.");
             }
 
-            throw new NotImplementedException();
+            Matrix<double> result = Matrix<double>.Build.DenseOfArray(matrices[0].ToArray2());
+            for (int i = 1; i < matrices.Length; i++)
+            {
+                result += Matrix<double>.Build.DenseOfArray(matrices[i].ToArray2());
+            }
+
+            return ModelFactory.GetMatrix(result.ToArray());
         }
 
         /// <summary>
@@ -72,7 +79,6 @@ namespace BelviLix.AutoDesign.Math.Services
         ///     or
         ///     others
         /// </exception>
-        /// <exception cref="System.NotImplementedException"></exception>
         public IMatrix Subtract(IMatrix matrix, params IMatrix[] others)
         {
             if (matrix == null)
@@ -86,7 +92,13 @@ namespace BelviLix.AutoDesign.Math.Services
                 throw new ArgumentNullException(nameof(others), "Subtraction requires at least 2 matrices.");
             }
 
-            throw new NotImplementedException();
+            Matrix<double> result = Matrix<double>.Build.DenseOfArray(matrix.ToArray2());
+            foreach (IMatrix other in others)
+            {
+                result -= Matrix<double>.Build.DenseOfArray(other.ToArray2());
+            }
+
+            return ModelFactory.GetMatrix(result.ToArray());
         }
 
         /// <summary>
@@ -104,7 +116,7 @@ namespace BelviLix.AutoDesign.Math.Services
 
             // The source array is cloned before wrapping so the in-place scaling below never
             // writes into the caller's matrix.
-            var matrixClone = ModelFactory.GetMatrix((double[,]) matrix.ToArray().Clone());
+            var matrixClone = ModelFactory.GetMatrix(matrix.ToArray2());
             IArray2Enumerator<double> enumerator = matrixClone.GetEnumerator(true);
             while (enumerator.MoveNext())
             {
@@ -139,7 +151,7 @@ namespace BelviLix.AutoDesign.Math.Services
             }
 
             // Cloned first, as in Multiply, so the caller's matrix is left untouched.
-            var matrixClone = ModelFactory.GetMatrix((double[,]) matrix.ToArray().Clone());
+            var matrixClone = ModelFactory.GetMatrix(matrix.ToArray2());
             IArray2Enumerator<double> enumerator = matrixClone.GetEnumerator(true);
             while (enumerator.MoveNext())
             {
@@ -181,7 +193,6 @@ namespace BelviLix.AutoDesign.Math.Services
         /// <param name="matrix">The matrix to solve.</param>
         /// <param name="values">The values.</param>
         /// <exception cref="ArgumentNullException">matrix</exception>
-        /// <exception cref="NotImplementedException"></exception>
         public IMatrix Solve(IMatrix matrix, IVector<double> values)
         {
             if (matrix == null)
@@ -189,19 +200,18 @@ namespace BelviLix.AutoDesign.Math.Services
                 throw new ArgumentNullException(nameof(matrix));
             }
 
-            Matrix<double> _ = Matrix<double>.Build.DenseOfArray(matrix.ToArray2());
-            DenseMatrix denseMatrix = new(matrix.RowCount, matrix.ColumnCount, matrix.ToArray());
-            throw new NotImplementedException();
+            Matrix<double> denseMatrix = Matrix<double>.Build.DenseOfArray(matrix.ToArray2());
+            Vector<double> solution = denseMatrix.Solve(values.ToDenseVector());
+            return ModelFactory.GetMatrix(solution.ToColumnMatrix().ToArray());
         }
 
         /// <summary>
         ///     Returns the inverse of the specified matrix.
         /// </summary>
         /// <param name="matrix">The matrix.</param>
-        /// <exception cref="NotImplementedException"></exception>
         public IMatrix Inverse(IMatrix matrix)
         {
-            throw new NotImplementedException();
+            return Inverse(matrix, out _);
         }
 
         /// <summary>
@@ -209,10 +219,18 @@ namespace BelviLix.AutoDesign.Math.Services
         /// </summary>
         /// <param name="matrix">The matrix.</param>
         /// <param name="inverseIdentity">The identity of the inverse matrix.</param>
-        /// <exception cref="System.NotImplementedException"></exception>
         public IMatrix Inverse(IMatrix matrix, out IMatrix inverseIdentity)
         {
-            throw new NotImplementedException();
+            if (matrix == null)
+            {
+                throw new ArgumentNullException(nameof(matrix));
+            }
+
+            // inverseIdentity is the inverse times the matrix, the identity up to rounding.
+            Matrix<double> denseMatrix = Matrix<double>.Build.DenseOfArray(matrix.ToArray2());
+            Matrix<double> inverse = denseMatrix.Inverse();
+            inverseIdentity = ModelFactory.GetMatrix((inverse * denseMatrix).ToArray());
+            return ModelFactory.GetMatrix(inverse.ToArray());
         }
     }
 }

@@ -17,7 +17,7 @@ namespace BelviLix.AutoDesign.Math.Services
         /// <param name="startPoint2">The starting point2.</param>
         /// <param name="direction2">The direction2.</param>
         /// <returns>Whether the rays intersect and the intersection point.</returns>
-        public (bool intersects, Point2D intersectionPoint) FindIntersectionBetweenRays(
+        public (bool intersects, Point2D intersection) FindIntersectionBetweenRays(
             Point2D startPoint1,
             Vector2D direction1,
             Point2D startPoint2,

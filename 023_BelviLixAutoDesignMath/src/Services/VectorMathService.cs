@@ -283,11 +283,9 @@ namespace BelviLix.AutoDesign.Math.Services
                 throw new ArgumentNullException(nameof(vector));
             }
 
-            // This returns the mean of the components, e.g. (3,4) gives 3.5, not the Euclidean 5.
+            // The Euclidean length, e.g. (3,4) gives 5.
             DenseVector result = vector.ToDenseVector();
-            double total = result.Sum();
-            double average = total / result.Count;
-            return average;
+            return result.L2Norm();
         }
     }
 }

@@ -66,7 +66,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Enums
         /// <returns>True if result is a success</returns>
         public static bool IsSuccess(this ResultCode result)
         {
-            return result == ResultCode.Succeeded || result == ResultCode.SucceededWithWarnings;
+            return result == ResultCode.Success || result == ResultCode.SuccessWithWarn;
         }
     }
 }

@@ -1,4 +1,5 @@
 using BelviLix.AutoDesign.Math.Interfaces.Models;
+using BelviLix.AutoDesign.Math.Extensions;
 using System;
 
 namespace BelviLix.AutoDesign.Math.Models.Base
@@ -8,8 +9,7 @@ namespace BelviLix.AutoDesign.Math.Models.Base
     public IntVector(int dimensions) : base(dimensions) { }
 
     /// <summary>
-    /// Declared to return DoubleVector but built from the type of a, which is an IntVector
-    /// subclass, so the cast to DoubleVector fails at run time.
+    /// The result is the double vector of the same dimensions as a.
     /// </summary>
     public static DoubleVector operator +(IntVector a, IntVector b)
     {
@@ -22,7 +22,7 @@ namespace BelviLix.AutoDesign.Math.Models.Base
         throw new ArgumentException(string.Format("Vectors are different sizes ({0} != {1})", dim, arr2.Length));
       }
 
-      var vector = (DoubleVector)Activator.CreateInstance(a.GetType());
+      var vector = (DoubleVector)a.ToDouble();
       for (int i = 0; i < dim; ++i)
         vector[i] = a[i] + b[i];
 
@@ -40,7 +40,7 @@ namespace BelviLix.AutoDesign.Math.Models.Base
         throw new ArgumentException(string.Format("Vectors are different sizes ({0} != {1})", dim, arr2.Length));
       }
 
-      var vector = (DoubleVector)Activator.CreateInstance(a.GetType());
+      var vector = (DoubleVector)a.ToDouble();
       for (int i = 0; i < dim; ++i)
         vector[i] = a[i] - b[i];
 

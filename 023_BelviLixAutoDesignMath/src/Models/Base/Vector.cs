@@ -69,9 +69,8 @@ namespace BelviLix.AutoDesign.Math.Models.Base
         var hashCode = 17;
         hashCode = hashCode * 31 + Type.GetHashCode();
         hashCode = hashCode * 31 + Dimensions.GetHashCode();
-        // This hashes the array reference, not its contents, so two equal vectors usually hash
-        // differently.
-        hashCode = hashCode * 31 + Values.GetHashCode();
+        foreach (var value in Values)
+          hashCode = hashCode * 31 + (value?.GetHashCode() ?? 0);
         return hashCode;
       }
     }

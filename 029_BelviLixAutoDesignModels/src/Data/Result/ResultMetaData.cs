@@ -20,6 +20,9 @@ namespace BelviLix.AutoDesign.Models.Data.Result
         /// Success = true - calculation was in given constrains and all mandatory conduits are connected to end spots.
         /// Success = false - calculation failed to finish on given constrains. No result is calculated.
         /// </summary>
+        [DataMember(EmitDefaultValue = false, IsRequired = false, Name = "Id")]
+        public string Id { get; set; }
+
         [DataMember(EmitDefaultValue = true, IsRequired = false, Name = "Success")]
         public bool Success { get; set; }
 

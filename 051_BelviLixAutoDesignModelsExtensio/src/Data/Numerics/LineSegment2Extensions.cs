@@ -129,6 +129,22 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
             }
         }
 
+        public static bool AreParallel(this Line2 line, Line2 other)
+        {
+            return line.Direction.IsParallelTo(other.Direction);
+        }
+
+        /// <summary>
+        /// Projects the point onto the infinite line.
+        /// </summary>
+        public static Vector2 NearestPointOnLine(this Line2 line, Vector2 pnt)
+        {
+            var dir = line.Direction.Normalize();
+            var len = (pnt - line.Point).DotProduct(dir);
+
+            return line.Point + dir * len;
+        }
+
         public static bool IsOnSegment(this LineSegment2 segment, Vector2 point, double tolerance = 0.001)
         {
             // Points at an end are checked first because the unit vector of a zero-length

@@ -1,15 +1,7 @@
-using BelviLix.AutoDesign.Math.Extensions.Geometry;
-using BelviLix.AutoDesign.Math.Extensions.Models;
 using BelviLix.AutoDesign.Math.Interfaces.Geometry;
 using BelviLix.AutoDesign.Math.Interfaces.Models;
-using BelviLix.AutoDesign.Math.Models.Geometry;
-using BelviLix.AutoDesign.Math.Numerics.Models.Geometry.Circular;
-using BelviLix.AutoDesign.Math.Numerics.Models.Geometry.Linear;
-using BelviLix.AutoDesign.Math.Numerics.Tolerances;
-using BelviLix.AutoDesign.Models.Data.Geometry.Arrays;
 using BelviLix.AutoDesign.Models.Data.Numerics;
 using BelviLix.AutoDesign.Models.Interfaces;
-using BelviLix.AutoDesign.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -68,6 +68,11 @@ public static class Vector2Extensions
             return vector.Subtract(vector2).Length();
         }
 
+        public static bool IsAlmostEqual(this Vector2 vector, Vector2 other, double tolerance = 0.000001)
+        {
+            return vector.X.IsAlmostEqual(other.X, tolerance) && vector.Y.IsAlmostEqual(other.Y, tolerance);
+        }
+
         /// <summary>
         /// Direction is ignored because of Abs, so opposite vectors count as parallel. A zero
         /// vector normalizes to NaN and is never parallel to anything.
@@ -112,10 +117,10 @@ public static class Vector2Extensions
             {
                 if (vector.Y > 0)
                 {
-                    return new Angle(90f, AngleUnits.deg);
+                    return new Angle(90f, AngleUnits.Degree);
                 }
 
-                return new Angle(-90f, AngleUnits.deg);
+                return new Angle(-90f, AngleUnits.Degree);
             }
             
             // If y is zero, the vector is either pointing to the left or to the right.
@@ -123,20 +128,20 @@ public static class Vector2Extensions
             {
                 if (vector.X > 0)
                 {
-                    return new Angle(0f, AngleUnits.deg);
+                    return new Angle(0f, AngleUnits.Degree);
                 }
 
-                return new Angle(180f, AngleUnits.deg);
+                return new Angle(180f, AngleUnits.Degree);
             }
             
             // Calculate the angle using arctangent.
             if (vector.X > 0) // Vector is in the first or fourth quadrant.
             {
-                return new Angle(180 * (Math.Atan(vector.Y / vector.X) / Math.PI), AngleUnits.deg);
+                return new Angle(180 * (Math.Atan(vector.Y / vector.X) / Math.PI), AngleUnits.Degree);
             }
             
             // Vector is in the second or third quadrant.
-            return new Angle(180 * (Math.Atan(vector.Y / vector.X) / Math.PI) + Math.Sign(vector.Y) * 180, AngleUnits.deg);
+            return new Angle(180 * (Math.Atan(vector.Y / vector.X) / Math.PI) + Math.Sign(vector.Y) * 180, AngleUnits.Degree);
         }
 
         /// <summary>
@@ -159,7 +164,7 @@ public static class Vector2Extensions
             {
                 // Subtracts the largest multiple of 180 below the value. For example, 200 becomes
                 // 20, which is the smaller acute angle and not 360 - 200 = 160.
-                angle -= new Angle(angle.Value - (angle.Value % 180), AngleUnits.deg);
+                angle -= new Angle(angle.Value - (angle.Value % 180), AngleUnits.Degree);
             }
 
             return angle;

@@ -11,6 +11,8 @@ using BelviLix.AutoDesign.Models.Interfaces.Data.Parameter;
 
 namespace BelviLix.AutoDesign.Models.Extensions.Data.Parameter
 {
+    using Enums = BelviLix.AutoDesign.Models.Enums;
+
     /// <summary>A room extensions.</summary>
     public static class RoomExtensions
     {
@@ -154,7 +156,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Parameter
                                 otherSplitPoint = roomSegments[i].End;
                                 if (splitPoint != null)
                                 {
-                                    splitPoint = roomSegments[i].NearestPointOnLine(splitPoint);
+                                    splitPoint = roomSegments[i].NearestPointOnLine(splitPoint.Value);
                                     newSegment = new LineSegment2(splitPoint, otherSplitPoint);
                                 }
                             }
@@ -166,7 +168,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Parameter
                                 otherSplitPoint = roomSegments[i].Start;
                                 if (splitPoint != null)
                                 {
-                                    splitPoint = roomSegments[i].NearestPointOnLine(splitPoint);
+                                    splitPoint = roomSegments[i].NearestPointOnLine(splitPoint.Value);
                                     newSegment = new LineSegment2(otherSplitPoint, splitPoint);
                                 }
                             }
@@ -397,7 +399,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Parameter
                                     otherSplitPoint = outerBoundaries[j].End;
                                     if (splitPoint != null)
                                     {
-                                        splitPoint = outerBoundaries[j].NearestPointOnLine(splitPoint);
+                                        splitPoint = outerBoundaries[j].NearestPointOnLine(splitPoint.Value);
                                         newSegment = new LineSegment2(splitPoint, otherSplitPoint);
                                     }
                                 }
@@ -407,7 +409,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Parameter
                                     otherSplitPoint = outerBoundaries[j].Start;
                                     if (splitPoint != null)
                                     {
-                                        splitPoint = outerBoundaries[j].NearestPointOnLine(splitPoint);
+                                        splitPoint = outerBoundaries[j].NearestPointOnLine(splitPoint.Value);
                                         newSegment = new LineSegment2(otherSplitPoint, splitPoint);
                                     }
                                 }

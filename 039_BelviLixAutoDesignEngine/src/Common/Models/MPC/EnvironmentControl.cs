@@ -1,5 +1,6 @@
 using BelviLix.AutoDesign.Engine.Interfaces;
 using BelviLix.AutoDesign.Engine.Interfaces.MPC;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using System;
 using System.Collections.Generic;
 using System.Linq;

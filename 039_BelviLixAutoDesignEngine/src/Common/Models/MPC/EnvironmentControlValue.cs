@@ -1,4 +1,5 @@
 using BelviLix.AutoDesign.Engine.Interfaces.MPC;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using System.Diagnostics;
 
 namespace BelviLix.AutoDesign.Engine.Common.Models.MPC

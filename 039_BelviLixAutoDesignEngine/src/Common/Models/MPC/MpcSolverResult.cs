@@ -1,5 +1,6 @@
 using BelviLix.AutoDesign.Engine.Interfaces.Models;
 using BelviLix.AutoDesign.Engine.Interfaces.MPC;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using BelviLix.AutoDesign.Math.Interfaces.Models;
 using System.Collections.Generic;
 

@@ -1,0 +1,37 @@
+namespace BelviLix.AutoDesign.Common.Enums.Internal
+{
+    /// <summary>
+    /// Error codes of the common module; the names are the resource and log keys.
+    /// </summary>
+    internal enum ErrorCode
+    {
+        NONE = 0,
+
+        GENERIC_INFO,
+        UNSPECIFIED_WARNING,
+        UNSPECIFIED_ERROR,
+        UNSPECIFIED_FATAL_ERROR,
+
+        AUTHENTICATION_FAILED_BAD_REQUEST,
+        AUTHENTICATION_FAILED_INVALID,
+        AUTHENTICATION_FAILED_INTERNAL,
+
+        AUTHORIZATION_FAILED_BAD_REQUEST,
+        AUTHORIZATION_FAILED_INVALID,
+        AUTHORIZATION_FAILED_INTERNAL,
+
+        ONLINE_CONFIG_LOAD_FAILED,
+        TEMP_FOLDER_CREATION_FAILED,
+        INITIALIZATION_FAILED,
+
+        REGISTRY_IO_FAILED,
+        REGISTRY_READ_FAILED,
+        REGISTRY_WRITE_FAILED,
+        REGISTRY_NO_ACCESS,
+
+        DOMAIN_EXTENSION_DESERIALIZATION_FAILED,
+        DOMAIN_EXTENSION_MANIFEST_NOT_AVAILABLE,
+        DOMAIN_EXTENSION_LOADING_FAILED,
+        DOMAIN_EXTENSION_NOT_FOUND
+    }
+}

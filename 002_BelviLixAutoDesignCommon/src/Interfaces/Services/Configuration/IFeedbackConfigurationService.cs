@@ -1,0 +1,9 @@
+namespace BelviLix.AutoDesign.Common.Interfaces.Services.Configuration
+{
+    /// <summary>
+    /// Feedback part of the configuration.
+    /// </summary>
+    public interface IFeedbackConfigurationService
+    {
+    }
+}

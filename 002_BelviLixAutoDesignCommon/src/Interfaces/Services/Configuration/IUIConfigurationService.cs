@@ -1,0 +1,9 @@
+namespace BelviLix.AutoDesign.Common.Interfaces.Services.Configuration
+{
+    /// <summary>
+    /// UI part of the configuration.
+    /// </summary>
+    public interface IUIConfigurationService
+    {
+    }
+}

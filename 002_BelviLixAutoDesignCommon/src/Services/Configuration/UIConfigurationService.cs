@@ -1,0 +1,8 @@
+using BelviLix.AutoDesign.Common.Interfaces.Services.Configuration;
+
+namespace BelviLix.AutoDesign.Common.Services.Configuration
+{
+    public class UIConfigurationService : IUIConfigurationService
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelviLix.AutoDesign.Engine.Interfaces.Domain.Enums
+{
+    public enum SearchMethod
+    {
+        MPC
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelviLix.AutoDesign.Math.Interfaces.Geometry
+{
+  public interface IPolygonGeometry
+  {
+    IPolygon3 Polygon { get; }
+  }
+}

@@ -1,0 +1,6 @@
+namespace BelviLix.AutoDesign.Math.Interfaces.Models
+{
+  public interface IDouble2 : IDoubleVector, IVector2<double>
+  {
+  }
+}

@@ -1,0 +1,6 @@
+namespace BelviLix.AutoDesign.Math.Interfaces.Models
+{
+  public interface IDoubleVector : IVector<double>
+  {
+  }
+}

@@ -1,0 +1,6 @@
+namespace BelviLix.AutoDesign.Math.Interfaces.Models
+{
+  public interface IInt2 : IIntVector, IVector2<int>
+  {
+  }
+}

@@ -1,0 +1,7 @@
+namespace BelviLix.AutoDesign.Models.Enums
+{
+    public enum PreferenceImpact
+    {
+        None
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelviLix.AutoDesign.Models.Enums
+{
+    public enum ValidationErrorSeverity
+    {
+        INFO,
+        WARNING,
+        ERROR
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BelviLix.AutoDesign.Models.Interfaces.Data.Result
+{
+    public interface IRoutingPerformanceMetrics
+    {
+        List<(string, long)> MethodInvocationTotalTimes { get; }
+    }
+}

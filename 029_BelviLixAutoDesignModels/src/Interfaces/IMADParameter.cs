@@ -1,0 +1,15 @@
+using BelviLix.AutoDesign.Models.Interfaces.Data.Parameter;
+
+namespace BelviLix.AutoDesign.Models.Interfaces
+{
+    public interface IMADParameter
+    {
+        string Id { get; }
+
+        IParameterMetaData MetaData { get; }
+
+        IOptions Options { get; }
+
+        ISpace Space { get; }
+    }
+}

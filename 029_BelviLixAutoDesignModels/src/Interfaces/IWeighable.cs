@@ -1,0 +1,7 @@
+namespace BelviLix.AutoDesign.Models.Interfaces
+{
+    public interface IWeighable
+    {
+        float Weight { get; set; }
+    }
+}
