@@ -1,8 +1,6 @@
 using RenroTo.Models;
-using RenroTo.Models.Elements;
 using RenroTo.Models.OverridedMagiQpd;
 using RenroTo.Models.Variants;
-using RenroTo.Models.Variants.MultiSpeed;
 using RenroTo.Utils;
 using MCDatabaseValidator.Models;
 using MCDatabaseValidator.Utils;
@@ -303,7 +301,7 @@ namespace MCDatabaseValidator
                     int numDampers = 0;
                     CommonUtils.DefineMaxAndMinPressureAdjustment(ref max, ref min, ref numDampers, aDpCurves);
 
-                    List<ValidationItem> adLwValidations = Validators.QvDpLwPointAttenuationValidator.ValidateQvDpLwPointAttenuation(qvDpLwPoints, max, min, isAdjustable);
+                    List<ValidationItem> adLwValidations = Validators.QvDpLwPointAttenuationValidator.ValidateQvDpLwPointAttenuation(qvDpLwPoints, min, max, isAdjustable);
                     partValidations.Add(atd.Attributes["adLw"].AttributeID, adLwValidations);
                 }
                 else

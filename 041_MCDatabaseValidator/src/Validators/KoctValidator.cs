@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using RenroTo.Models.OverridedMagiQpd;
-using ValidatorEnums;
+using static MCDatabaseValidator.ValidatorEnums;
 
 namespace MCDatabaseValidator.Validators
 {

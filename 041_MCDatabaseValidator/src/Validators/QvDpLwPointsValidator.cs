@@ -57,29 +57,29 @@ public static class QvDpLwPointsValidator
             // Here index is only advanced when an error is added, so these keys count errors
             // rather than rows, unlike the other row dictionaries. A single row can add up to
             // three entries.
-            ValidatorEnums.ErrorMessage errorMessage = ((float)x.CalculateCommonSoundLevel()).ValidateForZero().SimpleErrorMessage;
-            if (errorMessage != ValidatorEnums.ErrorMessage.NoError)
+            ValidatorEnums.ErrorMessage errorMessage = GeneralValidations.ValidateForZero((float)x.CalculateCommonSoundLevel()).SimpleErrorMessage;
+            if (errorMessage != ValidatorEnums.ErrorMessage.NoErrors)
             {
                 zeroErrorMessages.Add(key: index, value: errorMessage);
                 index++;
             }
 
-            errorMessage = x.QvAsFloat.ValidateForZero().SimpleErrorMessage;
-            if (errorMessage != ValidatorEnums.ErrorMessage.NoError)
+            errorMessage = GeneralValidations.ValidateForZero(x.QvAsFloat).SimpleErrorMessage;
+            if (errorMessage != ValidatorEnums.ErrorMessage.NoErrors)
             {
                 zeroErrorMessages.Add(key: index, value: errorMessage);
                 index++;
             }
 
-            errorMessage = x.QvAsFloat.ValidateForNegativeValue().SimpleErrorMessage;
-            if (errorMessage != ValidatorEnums.ErrorMessage.NoError)
+            errorMessage = GeneralValidations.ValidateForNegativeValue(x.QvAsFloat).SimpleErrorMessage;
+            if (errorMessage != ValidatorEnums.ErrorMessage.NoErrors)
             {
                 zeroErrorMessages.Add(key: index, value: errorMessage);
                 index++;
             }
         });
 
-        perModelErrorsSO.Add(item: new ValidationItem(ValidatorEnums.ValidationTarget.Zero, ValidatorEnums.SheetName.QvDpLwPoints)
+        perModelErrorsSO.Add(item: new ValidationItem(ValidatorEnums.ValidationTarget.Zero, "QvDpLwPoints")
         {
             RowErrorMessageDictionary = zeroErrorMessages
         });
@@ -98,7 +98,7 @@ public static class QvDpLwPointsValidator
     {
         List<ValidationItem> perModelErrorsSO = new ();
         // The Qv zero messages are collected per row, with keys that follow the row position.
-        ValidationItem qvzeroItem = new (target: ValidatorEnums.ValidationTarget.Zero, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        ValidationItem qvzeroItem = new (validationTarget: ValidatorEnums.ValidationTarget.Zero, attributeName: "QvDpLwPoints")
         {
             RowErrorMessageDictionary = new Dictionary<int, ValidatorEnums.ErrorMessage>()
         };
@@ -106,8 +106,8 @@ public static class QvDpLwPointsValidator
         int index = 0;
         qvdpLwPointsGenerals.ForEach(action: x =>
         {
-            ValidationItem zero = x.QvAsFloat.ValidateForZero(sheetName: ValidatorEnums.SheetName.QvDpLwPoints);
-            if (zero.SimpleErrorMessage != ValidatorEnums.ErrorMessage.NoError)
+            ValidationItem zero = GeneralValidations.ValidateForZero(x.QvAsFloat, attributeName: "QvDpLwPoints");
+            if (zero.SimpleErrorMessage != ValidatorEnums.ErrorMessage.NoErrors)
             {
                 qvzeroItem.RowErrorMessageDictionary.Add(key: index, value: zero.SimpleErrorMessage);
             }
@@ -123,8 +123,8 @@ public static class QvDpLwPointsValidator
         {
             // Fan speed is checked only for negative values and not for zero. This item is still
             // reported under the Zero target.
-            ValidatorEnums.ErrorMessage errorMessage = x.FanSpeedAsFloat.ValidateForNegativeValue().SimpleErrorMessage;
-            if (errorMessage != ValidatorEnums.ErrorMessage.NoError)
+            ValidatorEnums.ErrorMessage errorMessage = GeneralValidations.ValidateForNegativeValue(x.FanSpeedAsFloat).SimpleErrorMessage;
+            if (errorMessage != ValidatorEnums.ErrorMessage.NoErrors)
             {
                 negativeErrorMessages.Add(key: index, value: errorMessage);
             }
@@ -132,7 +132,7 @@ public static class QvDpLwPointsValidator
             index++;
         });
 
-        perModelErrorsSO.Add(item: new ValidationItem(ValidatorEnums.ValidationTarget.Zero, ValidatorEnums.SheetName.QvDpLwPoints)
+        perModelErrorsSO.Add(item: new ValidationItem(ValidatorEnums.ValidationTarget.Zero, "QvDpLwPoints")
         {
             RowErrorMessageDictionary = negativeErrorMessages
         });
@@ -150,8 +150,8 @@ public static class QvDpLwPointsValidator
         qvdpLwPointsGenerals.ForEach(action: x =>
         {
             // In the fan sheet, index advances for every row, so these keys match row positions.
-            ValidatorEnums.ErrorMessage errorMessage = ((float)x.CalculateCommonSoundLevel()).ValidateForZero().SimpleErrorMessage;
-            if (errorMessage != ValidatorEnums.ErrorMessage.NoError)
+            ValidatorEnums.ErrorMessage errorMessage = GeneralValidations.ValidateForZero((float)x.CalculateCommonSoundLevel()).SimpleErrorMessage;
+            if (errorMessage != ValidatorEnums.ErrorMessage.NoErrors)
             {
                 zeroErrorMessages.Add(key: index, value: errorMessage);
             }
@@ -159,7 +159,7 @@ public static class QvDpLwPointsValidator
             index++;
         });
 
-        perModelErrorsSO.Add(item: new ValidationItem(ValidatorEnums.ValidationTarget.Zero, ValidatorEnums.SheetName.QvDpLwPoints)
+        perModelErrorsSO.Add(item: new ValidationItem(ValidatorEnums.ValidationTarget.Zero, "QvDpLwPoints")
         {
             RowErrorMessageDictionary = zeroErrorMessages
         });
@@ -211,7 +211,7 @@ public static class QvDpLwPointsValidator
             index++;
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.FanSpeedMissing, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.FanSpeedMissing, attributeName: "QvDpLwPoints")
         {
             RowErrorMessageDictionary = fanSpeedMissingErrorMessages,
         };
@@ -257,7 +257,7 @@ public static class QvDpLwPointsValidator
             index++;
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.EqualFlow, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.EqualFlow, attributeName: "QvDpLwPoints")
         {
             RowErrorMessageDictionary = equalAirFlowErrorMessages
         };
@@ -302,7 +302,7 @@ public static class QvDpLwPointsValidator
             index1++;
         }
 
-        return new ValidationItem(target: validationTarget, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: validationTarget, attributeName: "QvDpLwPoints")
         {
             RowErrorMessageDictionary = increasingFlowAndLw
         };
@@ -363,7 +363,7 @@ public static class QvDpLwPointsValidator
             index1++;
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.MinimumValuePairs, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.MinimumValuePairs, attributeName: "QvDpLwPoints")
         {
             RowErrorMessageDictionary = minimumValueRowErrorMessages
         };
@@ -407,7 +407,7 @@ public static class QvDpLwPointsValidator
             }
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.SoundDataMissing, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.SoundDataMissing, attributeName: "QvDpLwPoints")
         {
             SimpleErrorMessageList = soundNoteEveryFanSpeedMessages
         };
@@ -447,7 +447,7 @@ public static class QvDpLwPointsValidator
             index1++;
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.SoundLevelOutOfRange, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.SoundLevelOutOfRange, attributeName: "QvDpLwPoints")
         {
             RowErrorMessageDictionary = noteSoundLevelForOutOfRangeMessages
         };
@@ -489,7 +489,7 @@ public static class QvDpLwPointsValidator
             }
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.SoundDataMissingForMaxMinPressure, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.SoundDataMissingForMaxMinPressure, attributeName: "QvDpLwPoints")
         {
             SimpleErrorMessageList = soundNoteMaxMinFanSpeedMessages
         };
@@ -531,7 +531,7 @@ public static class QvDpLwPointsValidator
             }
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.SoundDataMissingForMaxMinPressure, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.SoundDataMissingForMaxMinPressure, attributeName: "QvDpLwPoints")
         {
             SimpleErrorMessageList = soundNoteMaxMinPressureMessages
         };
@@ -565,7 +565,7 @@ public static class QvDpLwPointsValidator
             minMaxAirFlowMessages.Add(item: ValidatorEnums.ErrorMessage.HighestFlowMustEqualQvMax);
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.MinMaxAirFlows, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.MinMaxAirFlows, attributeName: "QvDpLwPoints")
         {
             SimpleErrorMessageList = minMaxAirFlowMessages
         };
@@ -594,7 +594,7 @@ public static class QvDpLwPointsValidator
             airFlowCountValuesMessages.Add(key: duplicate.Value, value: ValidatorEnums.ErrorMessage.TwoPressureLossPointsRequired);
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.AtleastTwoPressurePoints, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.AtleastTwoPressurePoints, attributeName: "QvDpLwPoints")
         {
             FloatValueErrorMessageDictionary = airFlowCountValuesMessages
         };
@@ -623,7 +623,7 @@ public static class QvDpLwPointsValidator
             equalPressureLossValuesMessages.Add(key: duplicate.Qv, value: ValidatorEnums.ErrorMessage.PressureLossValuesCannotBeEqual);
         }
 
-        return new ValidationItem(target: ValidatorEnums.ValidationTarget.EqualPressureValue, sheetName: ValidatorEnums.SheetName.QvDpLwPoints)
+        return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.EqualPressureValue, attributeName: "QvDpLwPoints")
         {
             FloatValueErrorMessageDictionary = equalPressureLossValuesMessages
         };

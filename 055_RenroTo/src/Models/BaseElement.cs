@@ -1338,7 +1338,7 @@ namespace RenroTo.Models
                                 if (modelStream != null)
                                 {
                                     qModel.setQModel(ref modelStream);
-                                    qModel.getQmodelParameters(ref paramsFromModel);
+                                    qModel.getQmodelParameters(out paramsFromModel);
                                 }
                             }
 
@@ -1440,7 +1440,7 @@ namespace RenroTo.Models
                 if (memStream != null)
                 {
                     qModel.setQModel(ref memStream);
-                    qModel.getQmodelParameters(ref Separator_Parameters);
+                    qModel.getQmodelParameters(out Separator_Parameters);
                 }
 
                 var param = Separator_Parameters?.FirstOrDefault(pf => pf.id.Equals(paramName));
@@ -1629,7 +1629,7 @@ namespace RenroTo.Models
             lock (elemNamesToLocalizationsDict)
             {
                 List<string[]> ensts = new List<string[]>() { 
-                                    new string[] { "AUT", "AT", "en-AU" },
+                                    new string[] { "AUT", "AT", "de-AT" },
                                     new string[] { "BEL", "BE", "nl-BE" },
                                     new string[] { "BGR", "BG", "bg-BG" },
                                     new string[] { "BIH", "BA", "bs-BA" },
@@ -4073,11 +4073,10 @@ namespace RenroTo.Models
                 {
                     return false;
                 }
-                // A generic-typed attribute must also hold at least one item. The as cast gives
-                // null for a List of value types, so such attributes always fail here.
+                // A generic-typed attribute must also hold at least one item.
                 if (attrToValidate.Type.IsGenericType)
                 {
-                    IEnumerable<object> enumerableToValidate = valueToValidate as IEnumerable<object>;
+                    IEnumerable<object> enumerableToValidate = (valueToValidate as System.Collections.IEnumerable)?.Cast<object>();
                     if (enumerableToValidate == null || enumerableToValidate.Count() == 0)
                     {
                         return false;

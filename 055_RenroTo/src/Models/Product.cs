@@ -1081,7 +1081,7 @@ namespace RenroTo.Models
                 else
                 {
                     System.IO.MemoryStream memory3DStream = null;
-                    qbase.Get3DGeometry(gGuid, out memory3DStream);
+                    qbase.Get3DGeometry(gGuid, ref memory3DStream);
                     // A failed setQModel is reported, but the method still asks for connection
                     // points. The same pattern appears in GetQmodelParamsFromModel and
                     // GetAvailableDetailModes.
@@ -1090,7 +1090,7 @@ namespace RenroTo.Models
                         new ErrorHandler().AddFatalError(new PException("Setting Qmodel did not succeed"));
                     }
 
-                    if (!dGeo.getConnectionPoints(minId, maxId, out connectionPoints))
+                    if (!dGeo.getConnectionPoints(minId, maxId, ref connectionPoints))
                     {
                         new ErrorHandler().AddWarning("Connection ports are not available");
                     }
@@ -1122,7 +1122,7 @@ namespace RenroTo.Models
                 else
                 {
                     System.IO.MemoryStream memory3DStream = null;
-                    qbase.Get3DGeometry(gGuid, out memory3DStream);
+                    qbase.Get3DGeometry(gGuid, ref memory3DStream);
                     if (!dGeo.setQModel(ref memory3DStream))
                     {
                         new ErrorHandler().AddFatalError(new PException("Setting Qmodel did not succeed"));
@@ -1266,7 +1266,7 @@ namespace RenroTo.Models
                             {
                                 if (this.Variants[0].TryGetAttribute(CommonUtils.GetName(1507), out var qmpAttr))
                                 {
-                                    dimsTemplate = this.UpdateDimensionsWithoutDescs(qmpAttr);
+                                    dimsTemplate = this.UpdateDimensionsWithoutDescs(qmpAttr, productAttribute.GetValue<string>());
                                 }
                             }
                             else
@@ -1623,7 +1623,7 @@ namespace RenroTo.Models
                 }
 
                 System.IO.MemoryStream memory3DStream = null;
-                qbase.Get3DGeometry(gGuid, out memory3DStream);
+                qbase.Get3DGeometry(gGuid, ref memory3DStream);
                 if (!dGeo.setQModel(ref memory3DStream))
                 {
                     new ErrorHandler().AddFatalError(new PException("Setting Qmodel did not succeed"));

@@ -6,12 +6,10 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using RenroTo.Models.OverridedMagiQpd;
+using static RenroTo.Models.OverridedMagiQpd.aid;
 using System.Windows;
-using RenroTo.Models.Qmodel;
 using System.Xml.Serialization;
-using RenroTo.Models.SPython;
 using log4net;
-using RenroTo.Translations;
 using Qdraw;
 
 namespace RenroTo.Models

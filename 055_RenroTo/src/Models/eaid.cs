@@ -486,11 +486,11 @@ namespace RenroTo.Models
         {
             get
             {
-                // The lazy build is not locked. Two threads building it at once can throw on a
-                // duplicate Add or see a half-filled dictionary.
+                // The lazy build is not locked. The map is filled before it is published, so a
+                // second thread building it at the same time builds its own copy.
                 if (aidNames == null)
                 {
-                    aidNames = new Dictionary<short, string>();
+                    var names = new Dictionary<short, string>();
 
                     FieldInfo[] f = null;
                     // Only the base aid type is reflected, so the constants declared in eaid
@@ -504,8 +504,9 @@ namespace RenroTo.Models
                     {
                         // Add throws if two constants share a value, which would fail every later
                         // lookup.
-                        aidNames.Add((short)fi.GetValue(null), fi.Name);
+                        names.Add((short)fi.GetValue(null), fi.Name);
                     }
+                    aidNames = names;
                 }
                 return aidNames;
             }

@@ -18,10 +18,10 @@ namespace RenroTo.Models
         {
             get
             {
-                // Built lazily without a lock. The same race as the aid name map applies here.
+                // Built lazily without a lock, and published only when filled, as the aid name map.
                 if (cidNames == null)
                 {
-                    cidNames = new Dictionary<uint, string>();
+                    var names = new Dictionary<uint, string>();
 
                     FieldInfo[] f = null;
                     f = typeof(OverridedMagiQpd.cid).GetFields(BindingFlags.Public |
@@ -32,8 +32,9 @@ namespace RenroTo.Models
                     foreach (var fi in f.Where(fi => fi.FieldType == typeof(uint) && fi.IsLiteral && !fi.IsInitOnly).ToArray())
                     {
                         // Throws if two class constants share a value.
-                        cidNames.Add((uint)fi.GetValue(null), fi.Name);
+                        names.Add((uint)fi.GetValue(null), fi.Name);
                     }
+                    cidNames = names;
                 }
 
                 return cidNames;

@@ -1,3 +1,4 @@
+using RenroTo.Models;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using RenroTo.ModelController;
 using RenroTo.QbaseHandlers;
 using RenroTo.Utils;
+using static RenroTo.Models.OverridedMagiQpd.aid;
 
 namespace RenroTo.Models.Products
 {

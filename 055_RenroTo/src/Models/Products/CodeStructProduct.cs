@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using RenroTo.Utils;
 using RenroTo.Models.OverridedMagiQpd;
+using static RenroTo.Models.OverridedMagiQpd.aid;
 using Qdraw;
 using RenroTo.QbaseHandlers;
-using Q2d;
 using System.IO;
 
 namespace RenroTo.Models.Products
@@ -512,7 +512,7 @@ namespace RenroTo.Models.Products
                     QbaseController qbc = QbaseController.Current;
                     MemoryStream Ms = null;
 
-                    qbc.Get3DGeometry(body, out Ms);
+                    qbc.Get3DGeometry(body, ref Ms);
                     // A failed model load is reported as a fatal error, but the method still goes
                     // on to read parameters.
                     if (!geometry.setQModel(ref Ms))

@@ -1,6 +1,6 @@
-using RenroTo.ExceptionHandling.Element;
 using RenroTo.Utils;
 using RenroTo.Models.OverridedMagiQpd;
+using static RenroTo.Models.OverridedMagiQpd.aid;
 using RenroTo.QbaseHandlers;
 using System;
 using System.Collections.Generic;

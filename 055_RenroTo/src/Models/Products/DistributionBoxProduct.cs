@@ -1,11 +1,9 @@
 namespace RenroTo.Models.Products
 {
     using log4net;
-    using RenroTo.Extensions;
     using RenroTo.Models;
     using RenroTo.Models.OverridedMagiQpd;
-    using RenroTo.Models.QbaseLandingPage;
-    using RenroTo.Models.UserSettingsData;
+    using static RenroTo.Models.OverridedMagiQpd.aid;
     using RenroTo.QbaseHandlers;
     using RenroTo.Utils;
     using System;
@@ -13,7 +11,6 @@ namespace RenroTo.Models.Products
     using System.Globalization;
     using System.Linq;
     using System.Text;
-    using MagiQpdAdapter = RenroTo.Models.OverridedMagiQpd.MagiQpdAdapter;
 
     /// <summary>
     ///  Distribution box product.

@@ -5,12 +5,10 @@ namespace RenroTo.Models.Products
 {
     using RenroTo;
     using RenroTo.QbaseHandlers;
-    using RenroTo.Models.Display_backend;
     using RenroTo.Models.OverridedMagiQpd;
     using RenroTo.Utils;
     using System.Collections.Generic;
     using System.Linq;
-    using MagiQpdAdapter = RenroTo.Models.OverridedMagiQpd.MagiQpdAdapter;
 
     /// <summary>
     ///  AIR Duct Series and Fitting

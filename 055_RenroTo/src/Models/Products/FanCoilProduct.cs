@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DataContracts.QAA;
 using RenroTo.Utils;
 using Qdraw;
-using MC.DataContracts;
 using RenroTo.Models.OverridedMagiQpd;
 using eaid = DataContracts.QAA;
 

@@ -7,11 +7,9 @@ using System.Xml.Linq;
 using Qdraw;
 using System.IO;
 using log4net;
-using RenroTo.Models.Metadata;
 using RenroTo.Models;
 using RenroTo.QbaseHandlers;
 using RenroTo.Models.OverridedMagiQpd;
-using RenroTo.DrawingAndFileHandlers.Contents;
 
 namespace RenroTo.Models.Products
 {

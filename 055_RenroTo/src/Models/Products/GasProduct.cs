@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using RenroTo.Models.OverridedMagiQpd;
-using RenroTo.Models.Presenters;
 using RenroTo.QbaseHandlers;
 using RenroTo.Utils;
 

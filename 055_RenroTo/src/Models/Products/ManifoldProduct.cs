@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenroTo.Models.HardcodedProducts;
 using RenroTo.Models.OverridedMagiQpd;
-using RenroTo.Models.Presenters;
 using RenroTo.QbaseHandlers;
 using RenroTo.Utils;
 

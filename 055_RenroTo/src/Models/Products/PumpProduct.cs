@@ -3,7 +3,6 @@ using System.Xml.Linq;
 using RenroTo.Models.OverridedMagiQpd;
 using System.Collections.Generic;
 using System.Linq;
-using RenroTo.DrawingAndFileHandlers.Contents;
 
 namespace RenroTo.Models.Products
 {

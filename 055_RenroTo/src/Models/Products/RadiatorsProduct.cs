@@ -1,4 +1,5 @@
 using RenroTo.Models.OverridedMagiQpd;
+using static RenroTo.Models.OverridedMagiQpd.aid;
 using RenroTo.QbaseHandlers;
 using RenroTo.Utils;
 using System;

@@ -1,4 +1,3 @@
-using MC.DataContracts;
 using RenroTo.Models.OverridedMagiQpd;
 using RenroTo.Utils;
 using Qdraw;

@@ -4,7 +4,6 @@ using RenroTo.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MagiQpdCS;
 
 namespace RenroTo.Models.Variants
 {

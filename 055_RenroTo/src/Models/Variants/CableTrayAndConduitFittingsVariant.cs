@@ -1,7 +1,5 @@
-using RenroTo.Models.Dimensions;
 using System.Collections.Generic;
 using RenroTo.Utils;
-using RenroTo.Models.Datasets;
 using RenroTo.Models.Products;
 using GarnoNex.Utils;
 using System.Resources;

@@ -382,7 +382,7 @@ namespace RenroTo.Models.Variants
         {
             if (variantInfo == null)
                 return false;
-            Core core = this.Parent;
+
             bool variantFilled = base.Fill(variantInfo);
             short[] attrsToFill = new short[]
             {                

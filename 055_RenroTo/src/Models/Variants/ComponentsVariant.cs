@@ -118,7 +118,7 @@ namespace RenroTo.Models.Variants
                         }
                         // ExtPressure is not mandatory for this type; it is removed after the
                         // duplicate check.
-                        mandatoryAttributesForTheType.Remove((short)ID.ExtPressure);
+                        mandatoryAttributesForTheType.Remove((short)Constants.ID.ExtPressure);
                     }
                 }
                 return mandatoryAttributesForTheType;

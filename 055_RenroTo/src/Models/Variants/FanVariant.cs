@@ -1989,8 +1989,8 @@ namespace RenroTo.Models.Variants
         {
             bool retVal = base.FixQmodelParams(ref qmodelParamsDictionary);
 
-            List<int> circularDucts = BaseElement.DuctStandardSizesCircular;
-            List<int[]> rectangularDucts = BaseElement.DuctStandardSizesRectangular;
+            List<int> circularDucts = BaseElement.DuctStandardSizesCircular.ToList();
+            List<int[]> rectangularDucts = Enumerable.Range(0, BaseElement.DuctStandardSizesRectangular.GetLength(0)).Select(k => new[] { BaseElement.DuctStandardSizesRectangular[k, 0], BaseElement.DuctStandardSizesRectangular[k, 1] }).ToList();
 
             //Circular
             int i = 0;

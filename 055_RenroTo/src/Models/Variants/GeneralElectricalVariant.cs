@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GarnoNex.Utils;
 using RenroTo.Utils;
-using RenroTo.Models.Datasets;
 
 namespace RenroTo.Models.Variants
 {

@@ -173,22 +173,22 @@ namespace RenroTo.Models.Variants
             {
                 switch (cloneClassID)
                 {
-                    case (uint)ClassID.PipeComponent:
+                    case (uint)Constants.ClassID.PipeComponent:
                         return base.Clone<OtherPipeComponentVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
-                    case (uint)ClassID.ValveBase:
+                    case (uint)Constants.ClassID.ValveBase:
                         // The updateAfterRead argument is ignored, and true is always passed on.
                         return base.Clone<OtherValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
-                    case (uint)ClassID.VALVE_THERMOSTATISKRADIATOR_REGULERING_SYSN:
+                    case (uint)Constants.ClassID.VALVE_THERMOSTATISKRADIATOR_REGULERING_SYSN:
                         return base.Clone<RadiatorValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
-                    case (uint)ClassID.VALVE_TERMOSTATVENTIL:
+                    case (uint)Constants.ClassID.VALVE_TERMOSTATVENTIL:
                         return base.Clone<RadiatorValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
-                    case (uint)ClassID.VALVE_AFSPAERRING_IBH:
+                    case (uint)Constants.ClassID.VALVE_AFSPAERRING_IBH:
                         return base.Clone<StopValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
-                    case (uint)ClassID.VALVE_REGULERING_DYN_BALANCE_TBV:
+                    case (uint)Constants.ClassID.VALVE_REGULERING_DYN_BALANCE_TBV:
                         return base.Clone<BalancingValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
-                    case (uint)ClassID.VALVE_3AVANCERET_UDLIGNENDE:
+                    case (uint)Constants.ClassID.VALVE_3AVANCERET_UDLIGNENDE:
                         return base.Clone<ThreePortValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
-                    case (uint)ClassID.STYREENHEDER_VENTILER:
+                    case (uint)Constants.ClassID.STYREENHEDER_VENTILER:
                         return base.Clone<MixingValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
                     default:
                         // Unlisted class IDs still produce an OtherValveVariant, but they carry

@@ -58,7 +58,7 @@ namespace RenroTo.Models.Variants
             var aDpCurvesPipingsInfo = new ADpCurvesPiping(1, -999, -999, GetDiameter());
             // Override with the values in the dpCurve attribute
             ProductAttribute attr;
-            TryGetAttribute((short)ID.DpCurvesA, out attr);
+            TryGetAttribute((short)Constants.ID.DpCurvesA, out attr);
             if (attr != null && attr.GetValue<object>() != null)
             {
                 var dpCurveA = attr.GetValue<object>() as DpCurve;
@@ -100,7 +100,7 @@ namespace RenroTo.Models.Variants
             if (connectionList.Count > 0)
             {
                 ProductAttribute attrHnData;
-                TryGetAttribute(ID.HnDeviceDimData.GetName(), out attrHnData);
+                TryGetAttribute(Constants.ID.HnDeviceDimData.GetName(), out attrHnData);
                 // attrHnData is used without a null check, so this type must have an
                 // HnDeviceDimData attribute or the line throws.
                 var hnData = ((HnDeviceDimData)attrHnData.GetValue<object>()) ?? new HnDeviceDimData();

@@ -1,6 +1,5 @@
-using RenroTo.Models.Datasets;
-using RenroTo.Models.Dimensions;
 using RenroTo.Models.Products;
+using RenroTo.Utils;
 using System.Collections.Generic;
 
 namespace RenroTo.Models.Variants

@@ -53,14 +53,14 @@ namespace RenroTo.Models.Variants
             if (sewerPortSizes.Count() > 1 &&
                 !sewerPortSizes.TrueForAll(x => x.b.Equals(sewerPortSizes[0].b) && x.h.Equals(sewerPortSizes[0].h)))
             {
-                if (TryGetAttribute(ID.ConnectionPortSizeCollection.GetName(), out connectionSizeAttribute))
+                if (TryGetAttribute(Constants.ID.ConnectionPortSizeCollection.GetName(), out connectionSizeAttribute))
                 {
                     connectionSizeAttribute.SetValue<object[]>(sewerPortSizes.ToArray());
                 }
             }
             else
             {
-                if (TryGetAttribute(ID.ConnectionPortSizeCollection.GetName(), out connectionSizeAttribute))
+                if (TryGetAttribute(Constants.ID.ConnectionPortSizeCollection.GetName(), out connectionSizeAttribute))
                 {
                     connectionSizeAttribute.Clear();
                 }

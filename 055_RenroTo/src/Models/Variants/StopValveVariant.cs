@@ -74,7 +74,7 @@ namespace RenroTo.Models.Variants
             UpdateDimensionsFromQmodelParams();
 
             ProductAttribute attr;
-            TryGetAttribute(ID.DpCurvesA.GetName(), out attr);
+            TryGetAttribute(Constants.ID.DpCurvesA.GetName(), out attr);
             // Defaults are only set when the attribute exists and has no value, so values already
             // read are never overwritten.
             if (attr != null && attr.GetValue<object>() == null)
@@ -82,7 +82,7 @@ namespace RenroTo.Models.Variants
                 attr.SetValue<object>(new DpCurve());
             }
 
-            TryGetAttribute(ID.HnDeviceDimData.GetName(), out attr);
+            TryGetAttribute(Constants.ID.HnDeviceDimData.GetName(), out attr);
             if (attr != null && attr.GetValue<object>() == null)
             {
                 // A new HnDeviceDimData starts with DpMin set to 1.

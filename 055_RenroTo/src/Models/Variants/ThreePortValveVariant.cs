@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using RenroTo.Utils;
 using RenroTo.Models.OverridedMagiQpd;
-using Qmd2020;
 using magiqpd = MagiQpdSrv_x64_VS22;
 
 namespace RenroTo.Models.Variants

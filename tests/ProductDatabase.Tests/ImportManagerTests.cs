@@ -1,0 +1,109 @@
+using MCDatabaseExcelTransferManager;
+using MCDatabaseExcelTransferManager.TransferModels;
+using OfficeOpenXml;
+using RenroTo.Models;
+using RenroTo.Models.OverridedMagiQpd;
+using RenroTo.QbaseHandlers;
+using Xunit;
+
+namespace ProductDatabase.Tests;
+
+/// <summary>
+/// D3: ImportManager.ImportProducts reads an edited technical-data sheet and reports the changed attribute values
+/// against the products in the open product database.
+/// </summary>
+[Collection("Product database")]
+public class ImportManagerTests : IDisposable
+{
+    private const uint ClassId = 5260880u;
+    private readonly string directory = Directory.CreateTempSubdirectory("pdb-import-").FullName;
+
+    public ImportManagerTests()
+    {
+        QbaseController.Current = new QbaseController();
+        var product = new ProductFactory().GetProductTemplate(ClassId, "FAM100");
+        product.Attributes["SizingMode"].SetValue((short)1);
+        product.Attributes["ProductCodeALL"].SetValue("AC-100");
+        product.Attributes["Manufacturer"].SetValue("Acme Oy");
+        product.Attributes["Model"].SetValue("QM_VALVE");
+        Assert.True(QbaseController.Current.CreateProduct(product, true));
+    }
+
+    public void Dispose()
+    {
+        QbaseController.Current = null;
+        Directory.Delete(directory, true);
+    }
+
+    /// <summary>
+    /// A technical-data sheet: data columns with a header (rows 1-2) and the attribute id in the last row,
+    /// then the id and class columns; one product row (row 4).
+    /// </summary>
+    private FileInfo Sheet(params (string Header, string AttributeId, string Value)[] columns)
+    {
+        var file = new FileInfo(Path.Combine(directory, "products.xlsx"));
+        using (var package = new ExcelPackage())
+        {
+            var sheet = package.Workbook.Worksheets.Add("MagiQpd");
+            int idColumn = columns.Length + 1;
+            int idRow = 6;
+            for (int i = 0; i < columns.Length; i++)
+            {
+                sheet.Cells[1, i + 1].Value = "Technical data";
+                sheet.Cells[2, i + 1].Value = columns[i].Header;
+                sheet.Cells[4, i + 1].Value = columns[i].Value;
+                sheet.Cells[idRow, i + 1].Value = columns[i].AttributeId;
+            }
+            sheet.Cells[2, idColumn].Value = "Id";
+            sheet.Cells[4, idColumn].Value = "FAM100";
+            sheet.Cells[4, idColumn + 1].Value = ClassId;
+            package.SaveAs(file);
+        }
+        file.Refresh();
+        return file;
+    }
+
+    [Fact]
+    public void ImportProducts_ReportsTheChangedAttributeValues()
+    {
+        var file = Sheet(
+            ("Product code", aid.ProductCodeALL.ToString(), "AC-100-B"),
+            ("Manufacturer", aid.Manufacturer.ToString(), "Acme Oy"),
+            ("Model", aid.Model.ToString(), "QM_VALVE_2"));
+
+        var result = new ImportManager().ImportProducts(file, new Progress<int>(), () => false);
+
+        Assert.Equal(1, result.ReturnCode);
+        Assert.Equal("MagiQpd", result.DatabaseName);
+        var change = Assert.Single(result.ProductChangeModels);
+        Assert.IsType<ProductChangesModel>(change);
+        Assert.Equal(new[] { "ProductCodeALL", "Model" }, change.ChangedAttributes.Keys);
+        Assert.Equal(4, change.ChangedAttributes["ProductCodeALL"]);
+        Assert.Equal("FAM100", change.BaseElement.ID);
+        Assert.Equal("AC-100-B", change.BaseElement.Attributes["ProductCodeALL"].GetValue<string>());
+        Assert.Equal("QM_VALVE_2", change.BaseElement.Attributes["Model"].GetValue<string>());
+    }
+
+    [Fact]
+    public void ImportProducts_IgnoresAColumnWhoseHeaderNamesNoAttribute()
+    {
+        var file = Sheet(("Product code", "19999", "AC-100-B"));
+
+        var result = new ImportManager().ImportProducts(file, new Progress<int>(), () => false);
+
+        Assert.Equal(1, result.ReturnCode);
+        Assert.Empty(result.ProductChangeModels);
+    }
+
+    [Fact]
+    public void ImportProducts_WithALockedFile_ReturnsTheLockedCode()
+    {
+        var file = Sheet(("Product code", aid.ProductCodeALL.ToString(), "AC-100-B"));
+        using (file.Open(FileMode.Open, FileAccess.Read, FileShare.Read))
+        {
+            var result = new ImportManager().ImportProducts(file, new Progress<int>(), () => false);
+
+            Assert.Equal(2, result.ReturnCode);
+        }
+    }
+}

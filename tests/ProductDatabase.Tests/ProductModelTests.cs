@@ -1,0 +1,174 @@
+using Xunit;
+using System.Xml.Linq;
+using RenroTo.Models;
+using RenroTo.Models.OverridedMagiQpd;
+using RenroTo.Models.Products;
+using RenroTo.Utils;
+
+namespace ProductDatabase.Tests;
+
+/// <summary>
+/// D1: products and variants from an MCDatabaseConnection XML, validation, cloning with datasets,
+/// version comparison, sizing modes and the flow and sound calculations.
+/// </summary>
+public class ProductModelTests
+{
+    private const uint ClassId = 5260880u;
+
+    private static string ProductXml(string manufacturer = "<manufacturer abbreviation=\"ACM\">Acme Oy</manufacturer>") => $"""
+        <product id="FAM100" class="Class{ClassId}">
+          <version>20240115103000</version>
+          {manufacturer}
+          <sizing_mode>1</sizing_mode>
+          <qmodel_id>QM_VALVE</qmodel_id>
+          <market_areas>FIN,SWE</market_areas>
+          <product_code><default>AC-100</default><FIN>AC-100-FI</FIN></product_code>
+          <descriptions><default>Test valve</default><FI>Testiventtiili</FI><de-AT>Testventil</de-AT></descriptions>
+          <market_area_web_links><default>https://example.invalid</default><FIN>https://example.invalid/fi</FIN></market_area_web_links>
+          <variants>
+            <variant id="AC-100-15" class="Class{ClassId}">
+              <version>20240116080000</version>
+              <product_code><default>AC-100-15</default></product_code>
+            </variant>
+            <variant id="AC-100-20">
+              <version>20240116080000</version>
+              <product_code><default>AC-100-20</default></product_code>
+            </variant>
+          </variants>
+        </product>
+        """;
+
+    /// <summary> Loads the product and its variants as a reader of the exchange file does: template, Fill, variants. </summary>
+    private static (Product Product, bool Filled) Load(string xml)
+    {
+        var element = XElement.Parse(xml);
+        var product = new ProductFactory().GetProductTemplate(ecid.GetClassID((string)element.Attribute("class")));
+        bool filled = product.Fill(element);
+        foreach (var variantElement in element.Element("variants").Elements("variant"))
+        {
+            var variant = new VariantFactory().GetVariantTemplate(product.ClassID, product);
+            filled &= variant.Fill(variantElement);
+            product.Variants.Add(variant);
+        }
+        return (product, filled);
+    }
+
+    [Fact]
+    public void Fill_ReadsProductAndVariantsFromDatabaseConnectionXml()
+    {
+        var (product, filled) = Load(ProductXml());
+
+        Assert.True(filled);
+        Assert.Equal("FAM100", product.ID);
+        Assert.Equal(ClassId, product.ClassID);
+        Assert.Equal("2024-01-15", product.Attributes["VersionID"].GetValue<string>());
+        Assert.Equal("Acme Oy", product.Attributes["Manufacturer"].GetValue<string>());
+        Assert.Equal("ACM", product.Attributes["abbreviation"].GetValue<string>());
+        Assert.Equal("AC-100", product.Attributes["ProductCodeALL"].GetValue<string>());
+        Assert.Equal("AC-100-FI", product.Attributes["ProductCode_FIN"].GetValue<string>());
+        Assert.Equal("QM_VALVE", product.Attributes["Model"].GetValue<string>());
+        Assert.Equal("Testiventtiili", product.LocalizedDescriptions.Single(d => d.LanguageCodeShort == aid.Description_FIN).Description);
+        Assert.Equal("Test valve", product.LocalizedDescriptions.Single(d => d.LanguageCodeShort == 9552).Description);
+        // Elements may name a market area by its culture: de-AT is Austria.
+        Assert.Equal("Testventil", product.LocalizedDescriptions.Single(d => d.LanguageCodeShort == aid.Description_AUT).Description);
+        Assert.Equal("https://example.invalid/fi", product.MarketAreaWebLinks.Single(w => w.MarketAreaCodeString == "FIN").WebLink);
+        Assert.True(product.MarketAreaWebLinks.Single(w => w.MarketAreaCodeString == "SWE").MarketAreaInUse);
+        Assert.Equal(new[] { "AC-100-15", "AC-100-20" }, product.Variants.Select(v => v.ID));
+        // The second variant names no class and takes the product's.
+        Assert.Equal(ClassId, product.Variants[1].ClassID);
+        Assert.True(product.Validate(true));
+    }
+
+    [Fact]
+    public void Validate_FailsWithoutAMandatoryAttribute()
+    {
+        var (product, filled) = Load(ProductXml(manufacturer: string.Empty));
+
+        Assert.False(filled);
+        Assert.False(product.Validate(true));
+    }
+
+    [Fact]
+    public void Validate_AcceptsAFilledMandatoryListOfValues()
+    {
+        var (product, _) = Load(ProductXml());
+        product.Attributes.Remove("SizingMode");
+        product.AddAttribute(aid.SizingMode, typeof(List<short>), "SizingMode", string.Empty);
+        product.Attributes["SizingMode"].SetValue(new List<short> { 1 });
+
+        Assert.True(product.Validate());
+
+        product.Attributes["SizingMode"].SetValue(new List<short>());
+        Assert.False(product.Validate());
+    }
+
+    [Fact]
+    public void Clone_WithBasicDataset_CopiesTheBasicAttributesOnly()
+    {
+        var (product, _) = Load(ProductXml());
+
+        var clone = product.Clone<Product>(selectedDatasets: new List<Dataset> { Dataset.Basic });
+
+        Assert.NotSame(product, clone);
+        Assert.Equal(product.ClassID, clone.ClassID);
+        foreach (var key in product.BasicAttributes.Where(product.Attributes.ContainsKey))
+        {
+            Assert.Equal(product.Attributes[key].GetValue<object>(), clone.Attributes[key].GetValue<object>());
+        }
+        // Attributes outside the dataset and outside the class template are not taken over.
+        Assert.False(clone.Attributes.ContainsKey("ProductCode_FIN"));
+        Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), clone.Attributes["VersionID"].GetValue<string>());
+    }
+
+    [Fact]
+    public void IsNewerThan_ComparesVersionsAndDates()
+    {
+        var (product, _) = Load(ProductXml());
+
+        Assert.True(product.IsNewerThan("2024-01-14"));
+        Assert.False(product.IsNewerThan("2024-01-16"));
+        Assert.Equal(new Version(2, 10, 3), BaseElement.ParseVersion("2.10.3"));
+        Assert.Equal(new DateTime(2024, 1, 15), BaseElement.ParseDateTime("2024-01-15").Date);
+    }
+
+    [Fact]
+    public void SizingMode_IsReadFromTheSizingModeAttribute()
+    {
+        var (product, _) = Load(ProductXml());
+
+        Assert.Equal(1, product.GetSizingMode());
+        product.Attributes["SizingMode"].SetValue((short)4);
+        Assert.True(product.IsSizingMode4());
+        Assert.True(product.IsSizingMode3Or4Or5());
+    }
+
+    [Fact]
+    public void Calculation_KvZetaFlowAndPressureAreInverses()
+    {
+        Calculation.CalculateKv_ByQvAndDp(out double kv, 100, 100);
+        Assert.Equal(360, kv, 6);
+        Calculation.CalculateDp(out double dp, kv, 100);
+        Assert.Equal(100, dp, 6);
+        Calculation.CalculateQ(out double qv, kv, 100);
+        Assert.Equal(100, qv, 6);
+        Calculation.CalculateZeta(out double zeta, kv, 100);
+        Calculation.CalculateKv_ByZetaAndDiameter(out double kvBack, zeta, 100);
+        Assert.Equal(kv, kvBack, 6);
+        Calculation.CalculateZeta(out double noDiameter, kv, 0);
+        Assert.Equal(-999, noDiameter);
+    }
+
+    [Fact]
+    public void CalculateCommonSoundLevel_SumsTheBandsAndTheAWeightedBands()
+    {
+        var variant = new Variant { ClassID = ClassId };
+        var point = new QvDpLwPointsGeneral(0, 0, 10, 20, 0, 0, 0, 0, 60, 60, 0, 0);
+
+        var (lw, lwA) = CalculationUtils.CalculateCommonSoundLevel(variant, point);
+
+        // Two 60 dB bands: 10·log10(2·10^6) = 63 dB. A-weighted with the 4 dB end correction: 56 and 57.2 dB,
+        // 10·log10(10^5.6 + 10^5.72) = 59.7, so 60 dB (the empty bands add next to nothing).
+        Assert.Equal(63, lw);
+        Assert.Equal(60, lwA);
+    }
+}

@@ -1,0 +1,82 @@
+using MCDatabaseValidator;
+using MCDatabaseValidator.Models;
+using RenroTo.Models;
+using RenroTo.Models.OverridedMagiQpd;
+using RenroTo.Models.Variants;
+using Xunit;
+using static MCDatabaseValidator.ValidatorEnums;
+
+namespace ProductDatabase.Tests;
+
+/// <summary>
+/// D2: ProductValidator over products of the database, the validation items each validator finds.
+/// </summary>
+public class ProductValidatorTests
+{
+    private const uint StopValveClassId = 5461576u;
+    private const uint AirTerminalClassId = 4474177u;
+
+    private static Product StopValve(HnDeviceDimData dimensions)
+    {
+        var product = new ProductFactory().GetProductTemplate(StopValveClassId);
+        product.ID = "SV-15";
+        product.SetOrAddAttribute(aid.HnDeviceDimData, dimensions, nameof(HnDeviceDimData));
+        product.SetOrAddAttribute(aid.DpCurve, new DpCurve { Qv = 0.2f, Dp = 2000f }, nameof(DpCurve));
+        product.SetOrAddAttribute(aid.qpdElectConnDimData, new QpdElectConnDimData { voltage = 230, current = 0.1f, power = 20, cosPhi = 0.9f }, nameof(QpdElectConnDimData));
+        return product;
+    }
+
+    [Fact]
+    public void ValidateProduct_FindsNoErrorsInAValidPipingProduct()
+    {
+        var product = StopValve(new HnDeviceDimData { QvMin = 0.01f, QvMax = 0.5f, DpMin = 1000, DpMax = 30000, DN = 15 });
+
+        var result = ProductValidator.ValidateProduct(product, new List<string>());
+
+        Assert.Equal(new short[] { aid.HnDeviceDimData, aid.DpCurve, aid.qpdElectConnDimData }, result.Keys.OrderBy(k => k));
+        Assert.All(result.Values.SelectMany(items => items), item => Assert.False(item.HasErrors));
+    }
+
+    [Fact]
+    public void ValidateProduct_ReportsTheBrokenFlowRange()
+    {
+        var product = StopValve(new HnDeviceDimData { QvMin = 0.5f, QvMax = 0.01f, DpMin = 1000, DpMax = 30000, DN = 15 });
+
+        var result = ProductValidator.ValidateProduct(product, new List<string>());
+
+        var errors = result[aid.HnDeviceDimData].Where(item => item.HasErrors).ToList();
+        Assert.Equal(new[] { ValidationTarget.FlowMax, ValidationTarget.FlowMin }, errors.Select(e => e.ValidationTarget));
+        Assert.All(errors, e => Assert.Contains(ErrorMessage.MinLargerThanMax, e.ErrorMessages));
+        Assert.All(result[aid.DpCurve].Concat(result[aid.qpdElectConnDimData]), item => Assert.False(item.HasErrors));
+    }
+
+    [Fact]
+    public void ValidateProduct_ReportsTheMissingMaximumAdjustmentOfTheAttenuation()
+    {
+        var product = new ProductFactory().GetProductTemplate(AirTerminalClassId);
+        var variant = (GeneralVentilationVariant)new VariantFactory().GetVariantTemplate(AirTerminalClassId, product, "ATD-125");
+        product.Variants.Add(variant);
+        // An adjustable, total-pressure flow device (function 120) with curves at adjustment 0 and 100.
+        variant.SetOrAddAttribute(aid.AirDeviceDimData, new AirDeviceDimData { Fnc = 120, qvmin = 10, qvmax = 100, dpmin = 10, dpmax = 200, d1 = 125 }, nameof(AirDeviceDimData));
+        variant.SetOrAddAttribute(aid.aDpCurves, new object[] { new ADpCurves { a = 0, Qv = 50, Dp = 150 }, new ADpCurves { a = 100, Qv = 50, Dp = 20 } }, nameof(ADpCurves));
+        variant.SetOrAddAttribute(aid.qpdElectConnDimData, (QpdElectConnDimData)null, nameof(QpdElectConnDimData));
+        variant.SetOrAddAttribute(aid.QvDpLwPoints, new object[]
+        {
+            new CQvDpLwPoints { Qv = 20, Dp = 40, Lw63 = 30, Lw125 = 32, Lw250 = 35, Lw500 = 33, Lw1000 = 30, Lw2000 = 25, Lw4000 = 20, Lw8000 = 15 },
+            new CQvDpLwPoints { Qv = 60, Dp = 90, Lw63 = 40, Lw125 = 42, Lw250 = 45, Lw500 = 43, Lw1000 = 40, Lw2000 = 35, Lw4000 = 30, Lw8000 = 25 },
+        }, nameof(CQvDpLwPoints));
+        variant.SetOrAddAttribute(aid.McrSoundPointsSupply, new object[] { new CMcrSoundPointsSupply(), new CMcrSoundPointsSupply() }, nameof(CMcrSoundPointsSupply));
+        // Attenuation rows at the minimum adjustment only.
+        variant.SetOrAddAttribute(aid.adLw, new object[]
+        {
+            new CadLw { a = 0, dLw63 = 1, dLw125 = 2, dLw250 = 3, dLw500 = 4, dLw1000 = 5, dLw2000 = 6, dLw4000 = 7, dLw8000 = 8 },
+            new CadLw { a = 50, dLw63 = 1, dLw125 = 2, dLw250 = 3, dLw500 = 4, dLw1000 = 5, dLw2000 = 6, dLw4000 = 7, dLw8000 = 8 },
+        }, nameof(CadLw));
+
+        var result = ProductValidator.ValidateProduct(variant, new List<string> { "20", "60" });
+
+        var attenuation = result[aid.adLw].Single(item => item.ValidationTarget == ValidationTarget.AttenuationAdjustment);
+        Assert.Equal(new[] { ErrorMessage.MaxAttAdjustmentValueMissing }, attenuation.ErrorMessages);
+        Assert.All(result[aid.aDpCurves], item => Assert.False(item.HasErrors));
+    }
+}
