@@ -1,21 +1,15 @@
 using BelviLix.AutoDesign.Domain.Common.Extensions;
 using BelviLix.AutoDesign.Domain.Common.Models;
-using BelviLix.AutoDesign.Domain.Common.Models.Collision;
-using BelviLix.AutoDesign.Domain.UFH.Constants;
 using BelviLix.AutoDesign.Domain.UFH.Enums;
 using BelviLix.AutoDesign.Domain.UFH.Extensions;
 using BelviLix.AutoDesign.Domain.UFH.Factories;
 using BelviLix.AutoDesign.Domain.UFH.Models;
-using BelviLix.AutoDesign.Domain.UFH.Proprietary;
 using BelviLix.AutoDesign.Domain.UFH.Proprietary.Interfaces;
-using BelviLix.AutoDesign.Domain.UFH.Resources;
 using BelviLix.AutoDesign.Domain.UFH.Routing;
-using BelviLix.AutoDesign.Domain.UFH.Routing.Patterns;
 using BelviLix.AutoDesign.Domain.UFH.Servivces;
 using BelviLix.AutoDesign.Domain.UFH.Services;
 using BelviLix.AutoDesign.Engine.Interact;
 using BelviLix.AutoDesign.Engine.Interact.Enums;
-using BelviLix.AutoDesign.Engine.Interact.Factories;
 using BelviLix.AutoDesign.Engine.Interact.Interfaces;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using BelviLix.AutoDesign.Math;
@@ -2125,7 +2119,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
 		/// projected onto the walls and the entry point is inserted at index 0. Returns whether
 		/// walking the route backwards reaches that corner sooner, plus the distances used.
 		/// </summary>
-		public (bool, double, double, double, double, double) getDistanceToColdWallCorner(List<Vector3> finalRoute, bool alsoCalculateReverseDirection, List<Vector3> corners)
+		public (bool reverseDirection, double distance, double colDistance, double dist, double alignDist, double alignDistPath) getDistanceToColdWallCorner(List<Vector3> finalRoute, bool alsoCalculateReverseDirection, List<Vector3> corners)
 		{
 			// when we call this to determine if we should flip final route, we need to call it with reverse = false to make sure it works well 
 			var entryPoint = theRoom.EntryPoint.GetWorldDoubleArray();
@@ -2340,7 +2334,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
 		/// Returns the route length from edge startIndex up to the point closest to targetCorner,
 		/// and the straight gap from that point to the corner.
 		/// </summary>
-		public (double, double) CalculatePathDistance(Vector3 targetCorner, PolyLine3 patternPolygon, int startIndex)
+		public (double align, double remaining) CalculatePathDistance(Vector3 targetCorner, PolyLine3 patternPolygon, int startIndex = 0)
 		{
 			double distanceSoFar = 0;
 			(Vector3 closestIntersectionPoint, int edgeOfClosestPoint) = patternPolygon.ClosestPointAndEdge(targetCorner);

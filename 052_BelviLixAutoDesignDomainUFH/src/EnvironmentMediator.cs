@@ -94,6 +94,14 @@ public class EnvironmentMediator : EnvironmentMediatorBase<Environment> {
         }
     }
 
+    public override void ApplyHistoryAttachment(object attachment) {
+        throw new NotSupportedException();
+    }
+
+    public override bool AttachCurrentResultToHistory(int historyOredrNmb) {
+        throw new NotSupportedException();
+    }
+
     public override void AddHistoryForCurrent(string method) {
         EnvironmentHistory.AddRecord(CurrentEnvironment.Id, method, CurrentEnvironment);
     }

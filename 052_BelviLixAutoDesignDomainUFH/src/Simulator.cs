@@ -136,7 +136,7 @@ public class Simulator : ISimulator, ISimulatorMethods {
     /// </summary>
     public int? FindClosestObject(IVector3<double> p) {
         var position = p;
-        IVector3<double> target = new Vector3(position.X, position.Y, 0);
+        Vector3 target = new Vector3(position.X, position.Y, 0);
         // Candidates are checked in order room, obstacles, blocks, connection points; a later
         // candidate wins only when strictly closer.
         float distance = float.MaxValue;

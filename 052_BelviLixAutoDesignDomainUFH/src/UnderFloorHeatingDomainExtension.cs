@@ -4,6 +4,7 @@ using BelviLix.AutoDesign.Engine.Interact.Interfaces;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.Enums;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using BelviLix.AutoDesign.Engine.Shared.Extensions;
+using BelviLix.AutoDesign.Engine.Shared.Interfaces;
 using BelviLix.AutoDesign.Models;
 using BelviLix.AutoDesign.Models.Data.Numerics;
 using BelviLix.AutoDesign.Models.Data.Parameter;
@@ -24,7 +25,6 @@ using BelviLix.AutoDesign.Domain.Common.Services;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using MathNet.Spatial.Euclidean;
 using BelviLix.AutoDesign.Domain.UFH.Extensions;
-using BelviLix.AutoDesign.Models.Data.Geometry;
 using BelviLix.AutoDesign.Math.Extensions;
 using MathNet.Spatial.Units;
 using BelviLix.AutoDesign.Models.Extensions.Data.Numerics;
@@ -35,7 +35,7 @@ using Space = BelviLix.AutoDesign.Models.Data.Parameter.Space;
 namespace BelviLix.AutoDesign.Domain.UFH;
 
 [DomainExtensionsClass("08a7428e-241d-441e-a624-9e34cac27a6f", DomainFeature.UnderfloorHeating)]
-public class UnderFloorHeatingDomainExtension : IDomainExtensionMPC, IDisplayObjectInfoServiceProvider
+public class UnderFloorHeatingDomainExtension : IDomainExtensionMPC, IEngineDomainExtension, IDisplayObjectInfoServiceProvider
 {
     //TDS parameters
     private IMADParameter _madParam;
@@ -537,9 +537,9 @@ public class UnderFloorHeatingDomainExtension : IDomainExtensionMPC, IDisplayObj
             var coldWalls = room.GetColdWalls(_madEnv.Space.Obstacles.OfType<Obstacle>().ToList(), coldWallSegmentWidth,
                 out var roomColdWalls, out var ongInWardDirections);
 
-            // coldWalls is passed both by ref and as the last argument, so GetEntryPoint may
+            // coldWalls is passed both as out and as the last argument, so GetEntryPoint may
             // replace the list the caller keeps in coldWallList.
-            var entryPoint = room.GetEntryPoint(_madEnv.Space, coldWallSegmentWidth, ref coldWalls,
+            var entryPoint = room.GetEntryPoint(_madEnv.Space, coldWallSegmentWidth, out coldWalls,
                 useManualEntryPoint, autoCreateColdWallFromDirection, processCoveringEveryWall,
                 highChar, coldWalls);
 

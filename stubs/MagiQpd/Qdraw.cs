@@ -72,8 +72,23 @@ namespace Qdraw
         }
     }
 
-    public class C3dGeometry
+    public enum viewMode { viewAzimuth, viewSolid, WIREFRAME, SHADING }
+
+    /// <summary> The 3D view of a model on a window: the stand-in has no renderer and shows nothing. </summary>
+    public class CQmdControl
     {
+        protected CQmdControl(object view) { }
+
+        public void viewModel(C3dGeometry geometry, bool resetView) { }
+
+        public void zoom(float factor) { }
+
+        public virtual void reset() { }
+    }
+
+    public class C3dGeometry : IDisposable
+    {
+        private viewMode mode;
         private readonly List<CQmdParameter> parameters = new List<CQmdParameter>();
         private readonly List<(CQmdConnectionPoint Point, CQmdConnectionPort Port)> ports = new List<(CQmdConnectionPoint, CQmdConnectionPort)>();
         private int detailModes;
@@ -182,6 +197,15 @@ namespace Qdraw
         }
 
         public int getSuppportedDetailModes() => detailModes;
+
+        public void setViewMode(viewMode viewMode) => mode = viewMode;
+
+        public void setRenderBkgColor(short r, short g, short b) { }
+
+        /// <summary> False: the stand-in has no renderer to draw a picture of the model. </summary>
+        public bool drawPng(ref MemoryStream png, short width, short height) => false;
+
+        public void Dispose() { }
 
         private short ValueOf(string variable, short current)
         {

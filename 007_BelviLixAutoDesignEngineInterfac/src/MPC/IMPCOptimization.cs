@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.Enums;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 
 namespace BelviLix.AutoDesign.Engine.Interfaces.MPC
 {
@@ -21,5 +23,15 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.MPC
         /// Reset the current optimization.
         /// </summary>
         void Reset();
+
+        /// <summary>
+        /// Optimize the cost of the simulator's environment.
+        /// </summary>
+        void OptimizeCost(ISimulator simulator, MPCSimulationMode mode);
+
+        /// <summary>
+        /// Copy the best environment found into the simulator.
+        /// </summary>
+        void CopyBestEnvironment(ISimulator simulator);
     }
 }

@@ -1,3 +1,5 @@
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
+
 namespace BelviLix.AutoDesign.Engine.Interfaces.MPC
 {
     /// <summary>
@@ -9,5 +11,10 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.MPC
         /// Value of the last seen classification confidence.
         /// </summary>
         float LastSeenConfidence { get; }
+
+        /// <summary>
+        /// Solves the tasks of the domain extension with the given configuration.
+        /// </summary>
+        void Solve(IDomainExtensionMPC mpcExtensions, IMPCSolverConfiguration mpcConf);
     }
 }

@@ -1,3 +1,5 @@
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
+
 namespace BelviLix.AutoDesign.Engine.Interfaces.MPC
 {
     /// <summary>
@@ -9,5 +11,6 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.MPC
         bool ResetHistory { get; set; }
         bool ResetEnvironment { get; set; }
         IMLClassifierService MLClassifier { get; }
+        IControlsValueProvider ControlsValueProvider { get; }
     }
 }

@@ -22,6 +22,7 @@ namespace BelviLix.Plugins.CAD.Piping
             // Settings are read at construction and again on each document activation so they
             // follow the active drawing.
             PipingService = new PipingCADService();
+            PipingConnModule = new PipingCADConnectionModule();
             PlatformSettings = PlatformSettings.Set(MagiComUtils.GetMagiComUtilsInstance().ReadPlatformSettings());
 
             Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.DocumentActivated +=

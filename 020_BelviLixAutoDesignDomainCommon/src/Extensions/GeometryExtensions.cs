@@ -14,7 +14,8 @@ using NetTopologySuite.Operation.Polygonize;
 using Math = System.Math;
 using MEModels = BelviLix.AutoDesign.Models.Data.Numerics;
 using Polygon = NetTopologySuite.Geometries.Polygon;
-using Vector2Extensions = BelviLix.AutoDesign.Math.Extensions.Vector2Extensions;
+using BelviLix.AutoDesign.Models.Extensions.Data.Numerics;
+using Vector2Extensions = BelviLix.AutoDesign.Models.Extensions.Data.Numerics.Vector2Extensions;
 using Vector3Extensions = BelviLix.AutoDesign.Models.Extensions.Data.Numerics.Vector3Extensions;
 
 /// <summary>
@@ -28,7 +29,7 @@ public static class GeometryExtensions
     /// <param name="roomPolygon2D"></param>
     /// <param name="normalized">If true return min coordinate is zero, aka normalized</param>
     /// <returns></returns>
-    public static (Vector3, Vector3) GetBoundingRect(this IPolygon3 roomPolygon2D, bool normalized = false)
+    public static (Vector3 minPoint, Vector3 maxPoint) GetBoundingRect(this IPolygon3 roomPolygon2D, bool normalized = false)
     {
         double minX = roomPolygon2D.Vertices.MinBy(v => v.X).X;
         double maxX = roomPolygon2D.Vertices.MaxBy(v => v.X).X;
@@ -1397,7 +1398,7 @@ public static class GeometryExtensions
     /// <param name="point"></param>
     /// <param name="mustBeOnSegment"></param>
     /// <returns></returns>
-    public static Vector3 ClosestPointTo(this LineSegment3 ls, Vector3 point, bool mustBeOnSegment)
+    public static Vector3 ClosestPointTo(this LineSegment3 ls, Vector3 point, bool mustBeOnSegment = false)
     {
         // This assumes Direction is a unit vector, so the dot product is a length along the
         // segment; the result lies in the XY plane at the start point's Z.

@@ -162,8 +162,8 @@ public abstract class SimulationObject : ISimulatable, ITransformationParent, IC
         _children.Clear();
     }
 
-    public abstract void TranslateTo(Math.Models.Vector3 tP);
-    public abstract void RotateTo(Math.Models.Vector3 nX, Math.Models.Vector3 nZ);
+    public virtual void TranslateTo(Math.Models.Vector3 tP) => Position.SetByWorldValue(tP);
+    public virtual void RotateTo(Math.Models.Vector3 nX, Math.Models.Vector3 nZ) => RotationZ = System.Math.Atan2(nX.Y, nX.X) * 180 / System.Math.PI;
 
     virtual public ObjectType Type { get; set; }
 

@@ -6,7 +6,6 @@ using BelviLix.AutoDesign.Domain.Common.Extensions;
 using BelviLix.AutoDesign.Domain.Common.Interfaces;
 using BelviLix.AutoDesign.Engine.Interact.Enums;
 using BelviLix.AutoDesign.Engine.Interact.Interfaces;
-using BelviLix.AutoDesign.Engine.Interact.Messages;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain;
 using BelviLix.AutoDesign.Math.Models;
 
@@ -69,6 +68,11 @@ public abstract class SimulationPolygon : SimulationObject, ISimulationGeometry,
         return new Vector3(xyz.X, xyz.Y, 0);
     }
     
+    public override Vector3 GetRandomSize(float a0, float a1)
+    {
+        throw new NotImplementedException();
+    }
+
     public override Vector3 GetClosestPoint(Vector3 tP)
     {
         // The world outline is treated as a closed polyline, so the closing edge is also searched.

@@ -55,7 +55,8 @@ namespace BelviLix.AutoDesign.Domain.Common.Servivces
         public void TransformToCoordinateSystem(in RigidTransformation3 cs, in Vector3 input, ref Vector3 output)
         {
             RigidTransformation3 readOnlyCs = cs;
-            readOnlyCs.TransformPoint(ref input, ref output);
+            Vector3 readOnlyInput = input;
+            readOnlyCs.TransformPoint(ref readOnlyInput, ref output);
         }
 
         /// <summary>
@@ -64,7 +65,8 @@ namespace BelviLix.AutoDesign.Domain.Common.Servivces
         public void RotateToCoordinateSystem(in RigidTransformation3 cs, in Vector3 input, ref Vector3 output)
         {
             RigidTransformation3 readOnlyCs = cs;
-            readOnlyCs.TransformDirection(ref input, ref output);
+            Vector3 readOnlyInput = input;
+            readOnlyCs.TransformDirection(ref readOnlyInput, ref output);
         }
 
         /// <summary>

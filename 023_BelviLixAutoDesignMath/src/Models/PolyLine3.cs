@@ -459,7 +459,7 @@ namespace BelviLix.AutoDesign.Math.Models
         /// edge's start up to that spot. The third value is the total polyline length. Example:
         /// edges of length 3 and 4 and a closest spot 1 unit into edge 1 give 3 + 1 = 4.
         /// </summary>
-        public (List<Vector3>, List<double>, double, List<LineSegment3>) ClosestPointsAndDistancesAlongEdges(List<Vector3> points)
+        public (List<Vector3> closestPoints, List<double> distances, double totalDistance, List<LineSegment3> segments) ClosestPointsAndDistancesAlongEdges(List<Vector3> points)
         {
             List<Vector3> closestPointsOnPolyline = new List<Vector3>();
             List<double> distancesAlongPolyline = new List<double>();

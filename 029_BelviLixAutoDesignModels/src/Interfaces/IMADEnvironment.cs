@@ -2,7 +2,7 @@ using BelviLix.AutoDesign.Models.Interfaces.Data.Parameter;
 
 namespace BelviLix.AutoDesign.Models.Interfaces
 {
-    public interface IMADEnvironment
+    public interface IMADEnvironment : IMADModel
     {
         string Id { get; }
 

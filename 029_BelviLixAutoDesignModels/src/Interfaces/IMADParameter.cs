@@ -2,7 +2,7 @@ using BelviLix.AutoDesign.Models.Interfaces.Data.Parameter;
 
 namespace BelviLix.AutoDesign.Models.Interfaces
 {
-    public interface IMADParameter
+    public interface IMADParameter : IMADModel
     {
         string Id { get; }
 

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ClipperLib;
-using BelviLix.AutoDesign.Domain.UFH.Extensions;
-using BelviLix.AutoDesign.Engine.Interfaces;
+using BelviLix.AutoDesign.Domain.Common.Extensions;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain;
 using BelviLix.AutoDesign.Math.Interfaces.Geometry;
 using BelviLix.AutoDesign.Math.Models;
 using MathNet.Spatial.Euclidean;
 using NetTopologySuite.Geometries;
 using Vector3 = BelviLix.AutoDesign.Math.Models.Vector3;
 
-namespace BelviLix.AutoDesign.Domain.Models
+namespace BelviLix.AutoDesign.Domain.Common.Models
 {
     public class Polygon : IPolygon3, ICopy<Polygon>, IEquatable<Polygon>
     {
@@ -84,9 +84,9 @@ namespace BelviLix.AutoDesign.Domain.Models
             var result = this.GetBoundingRect(false);
             // This is the midpoint of the bounding box, not the area centroid. For a box from
             // (0,0,0) to (4,2,0) it is (2,1,0).
-            double x = (result.min.X + result.max.X) / 2;
-            double y = (result.min.Y + result.max.Y) / 2;
-            double z = (result.min.Z + result.max.Z) / 2;
+            double x = (result.minPoint.X + result.maxPoint.X) / 2;
+            double y = (result.minPoint.Y + result.maxPoint.Y) / 2;
+            double z = (result.minPoint.Z + result.maxPoint.Z) / 2;
 
             return new Point3D(x, y, z);
         }

@@ -1,7 +1,7 @@
 using BelviLix.AutoDesign.Domain.UFH.Extensions;
-using BelviLix.AutoDesign.Engine.Interfaces.Models;
+using BelviLix.AutoDesign.Domain.UFH.Models;
+using BelviLix.AutoDesign.Engine.Interact.Interfaces;
 using BelviLix.AutoDesign.Math.Models;
-using BelviLix.AutoDesign.Math.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -173,9 +173,9 @@ namespace BelviLix.AutoDesign.Common.Module
 
       // Factories and models //
       container.Register(Classes.FromAssembly(Assembly.GetExecutingAssembly()).Where(c => c.Namespace.Contains($"{ModuleRootNamespace}.Factories") && CanResolve(c)).WithService.DefaultInterfaces().LifestyleTransient());
-      // AsFactory comes from the typed factory facility, and the facility must already be added to
-      // the container for this registration to work. Each reference the factory creates is a new
-      // transient DomainExtensionReference.
+      // AsFactory comes from the typed factory facility, added here. Each reference the factory
+      // creates is a new transient DomainExtensionReference.
+      container.AddFacility<TypedFactoryFacility>();
       container.Register(Component.For<IDomainExtensionReferenceFactory>().AsFactory(), Component.For<IDomainExtensionReference>().ImplementedBy<DomainExtensionReference>().LifestyleTransient());
       // ModuleInfo and IModuleInfo are in Unresolvable, so they are never auto-registered here,
       // because a usable ModuleInfo needs the constructor arguments.

@@ -95,7 +95,10 @@ namespace BelviLix.AutoDesign.Common.Services
         {
             try
             {
-                var extAssemblyName = AssemblyLoadContext.GetAssemblyName(deRef.Location);
+                // A relative manifest location is relative to the folder of this assembly, where
+                // the DomainExtensions manifests are found.
+                var location = Path.IsPathRooted(deRef.Location) ? deRef.Location : Path.Combine(Path.GetDirectoryName(typeof(DomainExtensionsLoadingService).Assembly.Location), deRef.Location);
+                var extAssemblyName = AssemblyLoadContext.GetAssemblyName(location);
                 return this.AssemblyLoadContext.LoadFromAssemblyName(extAssemblyName);
             }
             catch (Exception)

@@ -74,7 +74,7 @@ namespace BelviLix.AutoDesign.Common.Services
             else
             {
                 // A missing folder is not an error. References stays empty.
-                _appServices.Logger.LogMessage(MessageCode.DOMAIN_EXTENSION_FOLDER_NOT_EXISTS);
+                _appServices.Logger.LogMessage(MessageCode.DOMAIN_EXTENSION_FOLDER_NOT_EXISTS, deLocation);
             }
         }
 

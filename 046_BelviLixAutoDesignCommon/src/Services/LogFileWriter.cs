@@ -108,12 +108,13 @@ namespace BelviLix.AutoDesign.Common.Services
             CancellationToken token = CancelSource.Token;
 
             // The loop polls without waiting, so it keeps a thread busy while the queue is empty.
-            // Entries still queued at cancellation are dropped.
+            // Entries still queued at cancellation are written before it ends; the task runs even when
+            // cancelled before it started.
             this.WriterTask = Task.Run(() =>
             {
                 using (FileStream fs = this.OpenFileStream(File))
                 {
-                    while (!token.IsCancellationRequested)
+                    while (!token.IsCancellationRequested || Queue.Count > 0)
                     {
                         ILogEntry? entry = Dequeue();
                         if (entry != null)
@@ -137,7 +138,7 @@ namespace BelviLix.AutoDesign.Common.Services
                     }
                     fs.Close();
                 }
-            }, token);
+            });
         }
 
         private FileStream OpenFileStream(string file)
@@ -154,9 +155,8 @@ namespace BelviLix.AutoDesign.Common.Services
             if (!Directory.Exists(fileRoot))
                 throw new DirectoryNotFoundException($"Root '{fileRoot}' to the log file doesn't exist.");
 
-            // Cuts the path at the last backslash, so only Windows separators are recognized. For
-            // example, C:\logs\app.log gives C:\logs\.
-            string? fileDirectory = file.Substring(0, file.LastIndexOf('\\') + 1);
+            // For example, C:\logs\app.log gives C:\logs.
+            string? fileDirectory = System.IO.Path.GetDirectoryName(file);
 
             if (!Directory.Exists(fileDirectory) && CanCreateMissingDirectories)
             {
@@ -201,12 +201,13 @@ namespace BelviLix.AutoDesign.Common.Services
         #endregion
 
         /// <summary>
-        /// Cancel only signals the task. Disposing a Task that has not completed throws
-        /// InvalidOperationException.
+        /// Cancel signals the task, which writes what is queued and ends; it is disposed once it has
+        /// completed.
         /// </summary>
         public void Dispose()
         {
             this.CancelSource?.Cancel();
+            this.WriterTask?.ContinueWith(_ => { }).Wait();
             this.WriterTask?.Dispose();
         }
     }

@@ -210,7 +210,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
 
             if (value is bool boolval) return !boolval ? falseSample : trueSample;
             // A float counts as true when it is not zero.
-            if (value is float floatval) return Math.Abs(floatval) > float.Epsilon ? trueSample : falseSample;
+            if (value is float floatval) return System.Math.Abs(floatval) > float.Epsilon ? trueSample : falseSample;
 
             //Fallback if value is not bool (shouldn't happen)
             return falseSample;

@@ -1,6 +1,5 @@
 using BelviLix.AutoDesign.Domain.Common.Extensions;
 using BelviLix.AutoDesign.Domain.Common.Models;
-using BelviLix.AutoDesign.Domain.UFH.Engine.Utilities;
 using BelviLix.AutoDesign.Engine.Interact.Enums;
 using BelviLix.AutoDesign.Math.Models;
 using System.Collections.Generic;
@@ -27,7 +26,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
             for (int i = 0; i < worldPoints.Count; i ++)
             {
                 Vector3 p = worldPoints[i];
-                objectCs.TransformPoint(ref p, out copy);
+                objectCs.TransformPoint(ref p, ref copy);
                 transformedPoints.Add(copy);
             }
 

@@ -22,8 +22,8 @@ namespace BelviLix.AutoDesign.Domain.UFH.Models
         }
 
         public SimulationBlock(bool flagEnable, Vector3 position, Vector3 size, float rotation, float[] edgeDistance,
-            Direction patternDirection, float fillSpacing, float width, float firstLength, float secondLength,
-            float generationAngle, float collisionDistance, bool reverseFillDirection) : base(null)
+            Direction patternDirection, float fillSpacing, float width, float firstLength = 0, float secondLength = 0,
+            float generationAngle = 0, float collisionDistance = 0, bool reverseFillDirection = false) : base(null)
         {
             FlagEnable = flagEnable;
             // A disabled block keeps default geometry and the connection point created by the

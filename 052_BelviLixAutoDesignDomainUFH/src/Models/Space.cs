@@ -94,7 +94,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Models
 		/// <summary>
 		///   Create empty space
 		/// </summary>
-		public Space() : base()
+		public Space() : base(null)
 		{
 			// The entry point is tied to this space's transformation, so its world value follows
 			// the space.

@@ -2,7 +2,6 @@ using BelviLix.AutoDesign.Domain.Common;
 using BelviLix.AutoDesign.Domain.UFH.Routing.Interfaces;
 using BelviLix.AutoDesign.Math;
 using BelviLix.AutoDesign.Math.Models;
-using BelviLix.AutoDesign.Math.Models.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1399,7 +1398,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                     List<(Vector3, int)> pointsAndOthers = new List<(Vector3, int)>();
                     for (int ii = 0; ii < polygonObstacles.Count; ++ii)
                     {
-                        polygonObstacles[ii].Item1.IntersectWithLine(directConnection, ref intersections);
+                        polygonObstacles[ii].Item1.IntersectWithLine(directConnection, ref intersections, false);
                         if (intersections.Count > 0)
                         {
                             foreach (var loot in intersections)

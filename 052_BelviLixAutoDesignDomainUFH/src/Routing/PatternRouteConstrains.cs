@@ -34,7 +34,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
             }
         }
 
-        public List<(int, bool, bool, List<Vector3>)> GetObstacles()
+        public List<(int id, bool outer, bool isSimBlock, List<Vector3> points)> GetObstacles()
         {
             // Each point list is copied, so callers cannot change the stored obstacles through the
             // result.

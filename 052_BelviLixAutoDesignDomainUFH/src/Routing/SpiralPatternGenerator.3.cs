@@ -1042,7 +1042,8 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                     else
                     {
                         // No crossing, so the forward tip is set to the padded point.
-                        forwardRoute[forwardRoute.Count - 1] = newLastPointPath;
+                        Vector3 paddedDirection = new LineSegment3(forwardRoute.LastOrDefault(), forwardRoute[forwardRoute.Count - 2]).Direction();
+                        forwardRoute[forwardRoute.Count - 1] = forwardRoute[forwardRoute.Count - 2] + paddedDirection * shortestLength;
                     }
 
                 }

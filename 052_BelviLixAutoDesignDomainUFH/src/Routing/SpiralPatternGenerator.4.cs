@@ -1,11 +1,9 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using BelviLix.AutoDesign.Domain.Common.Core.Interfaces.Common;
 using BelviLix.AutoDesign.Domain.Common.Extensions;
 using BelviLix.AutoDesign.Domain.Common.Models;
 using BelviLix.AutoDesign.Domain.UFH.Routing.Interfaces;
-using BelviLix.AutoDesign.Domain.UFH.Routing.Models;
 using BelviLix.AutoDesign.Engine.Interact.Extensions;
 using BelviLix.AutoDesign.Math.Models;
 using MathNet.Numerics;

@@ -1,10 +1,7 @@
 using ClipperLib;
 using BelviLix.AutoDesign.Domain.Common.Extensions;
-using BelviLix.AutoDesign.Domain.Common.Helpers;
 using BelviLix.AutoDesign.Domain.Common.Models;
-using BelviLix.AutoDesign.Domain.UFH.Domain;
 using BelviLix.AutoDesign.Domain.UFH.Routing.Interfaces;
-using BelviLix.AutoDesign.Domain.UFH.Routing.Models;
 using BelviLix.AutoDesign.Math.Extensions;
 using BelviLix.AutoDesign.Math.Models;
 using System;

@@ -1,5 +1,4 @@
 using BelviLix.AutoDesign.Domain.Common;
-using BelviLix.AutoDesign.Domain.Common.Data.Models;
 using BelviLix.AutoDesign.Domain.Common.Extensions;
 using BelviLix.AutoDesign.Domain.UFH.Routing.Interfaces;
 using BelviLix.AutoDesign.Math.Interfaces;
@@ -169,7 +168,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                     Vector3 colPoint = new Vector3();
                     var edge2 = new LineSegment3(route[j], route[j+1]);
                     
-                    if (edge1.LineIntersects(edge2, out colPoint))
+                    if (edge1.LineIntersects(edge2, ref colPoint))
                     {
                         // A hit at route[j] is ignored, so a vertex shared by neighbouring edges
                         // does not count as a crossing.

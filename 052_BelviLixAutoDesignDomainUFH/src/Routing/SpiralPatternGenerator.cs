@@ -1,15 +1,10 @@
 using ClipperLib;
 using BelviLix.AutoDesign.Domain.Common.Extensions;
 using BelviLix.AutoDesign.Domain.Common.Models;
-using BelviLix.AutoDesign.Domain.UFH.ProprietaryClasses;
-using BelviLix.AutoDesign.Domain.UFH.Routing.Enums;
 using BelviLix.AutoDesign.Domain.UFH.Routing.Interfaces;
 using BelviLix.AutoDesign.Engine.Common;
 using BelviLix.AutoDesign.Math.Interfaces.Geometry;
 using BelviLix.AutoDesign.Math.Models;
-using BelviLix.AutoDesign.Math.Models.GeometryElements;
-using BelviLix.AutoDesign.Models.Common.Geometry;
-using BelviLix.AutoDesign.Models.Common.Geometry.Shape;
 using System;
 using System.Collections.Generic;
 using System.Linq;

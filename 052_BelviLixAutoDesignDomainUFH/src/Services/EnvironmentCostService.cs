@@ -402,7 +402,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                             List<Vector3> wall2 = new List<Vector3> { colSpace[2] };
 
                             // The first and last route points are left out of the alignment test.
-                            PolyLine3 UFHRoute = new PolyLine3(Environment.FinalUFHRoute.GetRange(1, Environment.FinalUFHRoute.Count - 2));
+                            PolyLine3 UFHRoute = new PolyLine3(Environment.FinalUFHRoute.GetRange(1, Environment.FinalUFHRoute.Count - 2), false);
 
                             var dist1 = Environment.CalculatePathDistance(colSpace[0], UFHRoute);
                             double dist1align = dist1.align;
@@ -513,7 +513,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                             List<Vector3> wall1 = new List<Vector3> { colSpace[0] };
                             List<Vector3> wall2 = new List<Vector3> { colSpace[2] };
 
-                            PolyLine3 UFHRoute = new PolyLine3(Environment.FinalUFHRoute.GetRange(1, Environment.FinalUFHRoute.Count - 2));
+                            PolyLine3 UFHRoute = new PolyLine3(Environment.FinalUFHRoute.GetRange(1, Environment.FinalUFHRoute.Count - 2), false);
 
                             var dist1 = Environment.CalculatePathDistance(colSpace[0], UFHRoute);
                             double dist1align = dist1.align;
@@ -1200,7 +1200,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
 
                 Vector3 twoPoint = wallCenter + wallOffset2;
 
-                PolyLine3 area = new PolyLine3(room.GetWorldPoints().Distinct().ToList());
+                PolyLine3 area = new PolyLine3(room.GetWorldPoints().Distinct().ToList(), true);
 
                 bool oneFree = area.IsInsidePolygon(onePoint, true);
                 bool twoFree = area.IsInsidePolygon(twoPoint, true);
@@ -1241,7 +1241,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                 List<Vector3> oui = room.GetWorldPoints().Distinct().ToList();
                 Vector3 midPoint = (colds[0] + colds[2]) * 0.5;
 
-                PolyLine3 area = new PolyLine3(room.GetWorldPoints().DistinctPoints().ToList());
+                PolyLine3 area = new PolyLine3(room.GetWorldPoints().DistinctPoints().ToList(), true);
 
                 // The room is treated as cornered when the midpoint between the two outer corners
                 // lies outside the room polygon. In that case both wall directions are reversed.
@@ -1460,7 +1460,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
             if (colds.Count > 2)
             {
                 // Create a PolyLine3 object based on the final UFH route
-                PolyLine3 ufh = new PolyLine3(Environment.FinalUFHRoute.DistinctPoints().ToList());
+                PolyLine3 ufh = new PolyLine3(Environment.FinalUFHRoute.DistinctPoints().ToList(), false);
 
 
                 // Get the cold wall points
@@ -1498,7 +1498,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                 Vector3 midPoint = (colds[0] + colds[2]) * 0.5;
 
                 // Create a PolyLine3 object based on the room points
-                PolyLine3 area = new PolyLine3(room.GetWorldPoints().DistinctPoints().ToList());
+                PolyLine3 area = new PolyLine3(room.GetWorldPoints().DistinctPoints().ToList(), true);
 
                 // Check if the midpoint is inside the polygon, if not, the room is cornered
                 if (!area.IsInsidePolygon(midPoint, false))
@@ -1640,7 +1640,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
             else if (colds.Count == 2)
             {
                 // Create a PolyLine3 object based on the final UFH route
-                PolyLine3 ufh = new PolyLine3(Environment.FinalUFHRoute.DistinctPoints().ToList());
+                PolyLine3 ufh = new PolyLine3(Environment.FinalUFHRoute.DistinctPoints().ToList(), false);
 
                 // Get the cold wall points
                 LineSegment3 wall = new LineSegment3(colds[0], colds[1]);
@@ -1664,7 +1664,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                 coldEndline.RotateRotationMatrix(rotationZ);
 
                 // Create a PolyLine3 object based on the room points
-                PolyLine3 area = new PolyLine3(room.GetWorldPoints().DistinctPoints().ToList());
+                PolyLine3 area = new PolyLine3(room.GetWorldPoints().DistinctPoints().ToList(), true);
 
 
                 // Get the room dimensions
@@ -1905,7 +1905,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                 }
 
                 // Cleanup the route
-                List<Vector3> colSubSpace = coldCNode.SubSpaceRoute.Distinct().ToList();
+                List<Vector3> colSubSpace = coldCNode.GetWorldPatternRoutes().Distinct().ToList();
 
                 double rotationAngle = space.RotationZ;
                 RotationMatrix3 wr = new RotationMatrix3((rotationAngle * (Math.PI)) / 180, new Vector3(0, 0, 1));
@@ -2003,7 +2003,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
 
             // Corner connection
             LineSegment3 distanceSegment = new LineSegment3();
-            Vector3 clampedPoint = GeometryExtensions.GetClosestPointOnPolygon(new PolyLine3(new List<Vector3>(parentNode.PatternFilledAreaAsWorldCoords().Distinct()).GetSimplifiedPolygon()), cornerPoint, ref distanceSegment);
+            Vector3 clampedPoint = GeometryExtensions.GetClosestPointOnPolygon(new PolyLine3(new List<Vector3>(parentNode.PatternFilledAreaAsWorldCoords().Distinct()).GetSimplifiedPolygon(), true), cornerPoint, out distanceSegment);
 
             double alphaValue = Math.Min(distanceSegment.StartPoint.DistanceTo(clampedPoint), distanceSegment.EndPoint.DistanceTo(clampedPoint)) / (distanceSegment.Length() / 2);
             cost += (float)alphaValue * (float)alphaValue * 0.5f;
@@ -2029,7 +2029,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
             Vector3 centerPoint = cNode.ConnectionPointPosition;
 
             LineSegment3 distanceSegment = new LineSegment3();
-            Vector3 clampedPoint = GeometryExtensions.GetClosestPointOnPolygon(new PolyLine3(new List<Vector3>(parentNode.PatternFilledAreaAsWorldCoords().Distinct()).GetSimplifiedPolygon()), centerPoint, ref distanceSegment);
+            Vector3 clampedPoint = GeometryExtensions.GetClosestPointOnPolygon(new PolyLine3(new List<Vector3>(parentNode.PatternFilledAreaAsWorldCoords().Distinct()).GetSimplifiedPolygon(), true), centerPoint, out distanceSegment);
 
             double distance = Math.Abs(space.TargetFillSpacing - centerPoint.DistanceTo(clampedPoint));
             double antiDistance = distance / space.TargetFillSpacing;

@@ -488,7 +488,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Servivces
       var (rPoints, minPoint) = ApplyCorrectionTo(wPoints, invertCS, null);
       var coldWallCorners = ApplyCorrectionTo(theRoom.GetWorldColdWallCornersList().Distinct().ToList(), invertCS,
         minPoint).Item1;
-      var entryPoint = ApplyCorrectionTo(new List<Vector3> { theRoom.EntryPoint.GetWorldValue() }, invertCS, minPoint)
+      var entryPoint = ApplyCorrectionTo(new List<Vector3> { (Vector3)theRoom.EntryPoint.GetWorldValue() }, invertCS, minPoint)
         .Item1[0];
 
       //Correct obstacles

@@ -13,5 +13,7 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC
         void SaveIfBestControlValues(string envId, List<float[]> values, double cost);
         List<float[]> GetBestControlValues(string envId);
         void ResetBestControlValues(string id);
+        void SetCustomControlValues(string envId, List<float[]> controls);
+        void SetCustomSampleValues(string envId, Dictionary<string, float[]> samples);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC
@@ -5,7 +6,7 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC
     /// <summary>
     /// The samples drawn while a control was applied, per step.
     /// </summary>
-    public interface IEnvironmentSamples
+    public interface IEnvironmentSamples : ICloneable
     {
         int Steps { get; }
         IEnvironmentControlSample[] GetSampleStepValues(int step);

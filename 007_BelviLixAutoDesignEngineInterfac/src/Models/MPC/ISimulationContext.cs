@@ -1,3 +1,5 @@
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
+
 namespace BelviLix.AutoDesign.Engine.Interfaces.Models.MPC
 {
     /// <summary>
@@ -11,5 +13,8 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.Models.MPC
         int Size { get; }
         void CopyContexts(bool flagFillFrozedOnes);
         float[] GetMasterState();
+        IEnvironment MasterContext { get; }
+        void Init(IEnvironment environment, IControlDefinition controlDefinition, bool flagFillFrozedOnes);
+        void SetMasterContextControls(IEnvironmentControl controls);
     }
 }

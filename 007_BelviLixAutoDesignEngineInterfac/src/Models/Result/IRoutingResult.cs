@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.Enums;
+using BelviLix.AutoDesign.Math.Interfaces.Models;
+
 namespace BelviLix.AutoDesign.Engine.Interfaces.Models.Result
 {
     /// <summary>
@@ -6,6 +10,7 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.Models.Result
     public interface IRoutingResult
     {
         IRoutingResultMeta Meta { get; }
+        List<IVector3<double>> Path { get; }
     }
 
     /// <summary>
@@ -14,5 +19,6 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.Models.Result
     public interface IRoutingResultMeta
     {
         float RelativeScore { get; }
+        SearchMethod SearchMethod { get; }
     }
 }

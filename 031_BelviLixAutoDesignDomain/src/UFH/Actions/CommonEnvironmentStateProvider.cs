@@ -1,5 +1,5 @@
 using BelviLix.AutoDesign.Engine.Common.Models.MPC;
-using BelviLix.AutoDesign.Engine.Interfaces.MPC;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 
 namespace BelviLix.AutoDesign.Domain.UFH.Actions
 {
@@ -50,7 +50,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
                 State[index + 1] = (float)(partnerSimulationBlock.Position.GetWorldValue().Y - envPosition.GetWorldValue().Y);
                 State[index + 2] = (float)partnerSimulationBlock.Size.X;
                 State[index + 3] = (float)partnerSimulationBlock.Size.Y;
-                State[index + 4] = (float)partnerSimulationBlock.Rotation;
+                State[index + 4] = (float)partnerSimulationBlock.RotationZ;
                 State[index + 5] = (float)partnerSimulationBlock.PatternOptions.EdgeDistance[0];
                 State[index + 6] = (float)partnerSimulationBlock.PatternOptions.EdgeDistance[1];
                 State[index + 7] = (float)partnerSimulationBlock.PatternOptions.EdgeDistance[2];

@@ -1,5 +1,5 @@
 using System;
-using BelviLix.AutoDesign.Engine.Interfaces.MPC;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 
 namespace BelviLix.AutoDesign.Domain.UFH.Actions
 {
@@ -96,22 +96,8 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
         {
             switch (_actionType)
             {
-                case Enums.ActionType.SampleSimulationBlock:
-                // Both block action types share one settings enum and so the same control width.
-                case Enums.ActionType.SampleSimulationBlockDynamic:
-                    return typeof(Enums.ActionSettingSimulationBlocks);
-
-                case Enums.ActionType.SampleSplitLine:
-                    return typeof(Enums.ActionSettingSplitLines);
-
-                case Enums.ActionType.SampleSplitOrCorrection:
-                    return typeof(Enums.ActionSettingsSplitLineOrCorrection);
-
-                case Enums.ActionType.SampleCompleteSplitLines:
-                    return typeof(Enums.ActionSettingCompleteSplitLines);
-
-                case Enums.ActionType.SelectionSpace:
-                    return typeof(Enums.ActionSettingSelectionSpace);
+                case Enums.ActionType.SampleSimulationBlockSpiral:
+                    return typeof(Enums.ActionSettingSampleSimulationBlockSpiral);
 
                 case Enums.ActionType.SampleOneSimulationBlock:
                     return typeof(Enums.ActionSettingSampleOneSimulationBlock);

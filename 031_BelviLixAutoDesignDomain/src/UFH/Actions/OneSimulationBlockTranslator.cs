@@ -3,11 +3,11 @@ using BelviLix.AutoDesign.Domain.UFH.Enums;
 namespace BelviLix.AutoDesign.Domain.UFH.Actions
 {
     /// <summary>
-    /// Reads the two raw control values for a single block by the enum's integer value.
+    /// Reads the three raw control values for a single block by the enum's integer value.
     /// </summary>
     public class OneSimulationBlockTranslator : TranslatorBase<ActionSettingSampleOneSimulationBlock>
     {
-        private static int actionCount = 2;
+        private static int actionCount = 3;
 
         public OneSimulationBlockTranslator() : base(actionCount) { }
 

@@ -5,8 +5,7 @@ using System;
 namespace BelviLix.AutoDesign.Domain.UFH.Actions
 {
     /// <summary>
-    /// Samples a single block: rotation comes from four fixed angles, added cold-area space and
-    /// connection point as floats.
+    /// Samples a single block: rotation comes from four fixed angles, the horizontal move is a float.
     /// </summary>
     public class OneSimulationBlocksActionSampler : ActionSamplerBase<ActionSettingSampleOneSimulationBlock>
     {
@@ -17,11 +16,11 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
         public override ActionType ActionType => ActionType.SampleOneSimulationBlock;
 
         /// <summary>
-        /// index must lie in 0..3 and only Rotation is indexed.
+        /// index must lie in 0..3 and only Rotation1 is indexed.
         /// </summary>
         public override float GetIndexedSampleValue(ActionSettingSampleOneSimulationBlock action, int index)
         {
-            if (action == ActionSettingSampleOneSimulationBlock.Rotation)
+            if (action == ActionSettingSampleOneSimulationBlock.Rotation1)
             {
                 return myTargetAngles[index];
             }
@@ -31,7 +30,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
 
         protected override bool IsIntegerSampling(ActionSettingSampleOneSimulationBlock action)
         {
-            return action.IsIntegerSampling();
+            return action.IsIntegerSampling() || action == ActionSettingSampleOneSimulationBlock.Rotation1;
         }
 
         protected override bool IsBoolSampling(ActionSettingSampleOneSimulationBlock action)
@@ -46,17 +45,17 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
 
         protected override bool IsFloatSampling(ActionSettingSampleOneSimulationBlock action)
         {
-            return action is ActionSettingSampleOneSimulationBlock.ColdAreaAddedSpace or ActionSettingSampleOneSimulationBlock.ConnectionPointPosition;
+            return action is ActionSettingSampleOneSimulationBlock.HorizontalMove1;
         }
 
         protected override int GetActionID(ActionSettingSampleOneSimulationBlock action) => (int)action;
 
         /// <summary>
-        /// Only Rotation has an integer limit; any other setting throws.
+        /// Only Rotation1 has an integer limit; any other setting throws.
         /// </summary>
         protected override int GetIntegerLimit(ActionSettingSampleOneSimulationBlock action)
         {
-            if (action == ActionSettingSampleOneSimulationBlock.Rotation)
+            if (action == ActionSettingSampleOneSimulationBlock.Rotation1)
             {
                 return myTargetAngles.Length;
             }

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelviLix.AutoDesign.Domain.UFH.Strings;
-using BelviLix.AutoDesign.Engine.Interfaces.MPC;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 
 namespace BelviLix.AutoDesign.Domain.UFH.Actions
 {

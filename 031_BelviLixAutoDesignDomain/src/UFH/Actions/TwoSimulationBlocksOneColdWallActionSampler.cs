@@ -5,7 +5,7 @@ using System;
 namespace BelviLix.AutoDesign.Domain.UFH.Actions
 {
     /// <summary>
-    /// Samples two blocks along one cold wall; both rotations pick from the same four angles.
+    /// Samples two blocks along one cold wall; the rotation picks from four angles.
     /// </summary>
     public class TwoSimulationBlocksOneColdWallActionSampler : ActionSamplerBase<ActionSettingSampleTwoSimulationBlockOneColdWall>
     {
@@ -16,11 +16,11 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
         public override ActionType ActionType => ActionType.SampleTwoSimulationBlockOneColdWall;
 
         /// <summary>
-        /// Both rotations use the same table, so index must lie in 0..3.
+        /// The rotation uses the angle table, so index must lie in 0..3.
         /// </summary>
         public override float GetIndexedSampleValue(ActionSettingSampleTwoSimulationBlockOneColdWall action, int index)
         {
-            if (action == ActionSettingSampleTwoSimulationBlockOneColdWall.Rotation1 || action == ActionSettingSampleTwoSimulationBlockOneColdWall.Rotation2)
+            if (action == ActionSettingSampleTwoSimulationBlockOneColdWall.Rotation1)
             {
                 return myTargetAngles[index];
             }
@@ -30,12 +30,12 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
 
         protected override bool IsIntegerSampling(ActionSettingSampleTwoSimulationBlockOneColdWall action)
         {
-            return action.IsIntegerSampling();
+            return action.IsIntegerSampling() || action == ActionSettingSampleTwoSimulationBlockOneColdWall.Rotation1;
         }
 
         protected override bool IsBoolSampling(ActionSettingSampleTwoSimulationBlockOneColdWall action)
         {
-            return false;
+            return action.IsBooleanSampling() || action == ActionSettingSampleTwoSimulationBlockOneColdWall.Reversed1;
         }
 
         protected override bool IsUnevenBoolSampling(ActionSettingSampleTwoSimulationBlockOneColdWall action)
@@ -45,10 +45,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
 
         protected override bool IsFloatSampling(ActionSettingSampleTwoSimulationBlockOneColdWall action)
         {
-            return action is ActionSettingSampleTwoSimulationBlockOneColdWall.BendPoint1 or
-                ActionSettingSampleTwoSimulationBlockOneColdWall.HorizontalMove1 or
-                ActionSettingSampleTwoSimulationBlockOneColdWall.BendPoint2 or
-                ActionSettingSampleTwoSimulationBlockOneColdWall.ColdAreaAddedSpace;
+            return action is ActionSettingSampleTwoSimulationBlockOneColdWall.HorizontalMove1;
         }
 
         protected override int GetActionID(ActionSettingSampleTwoSimulationBlockOneColdWall action) => (int)action;
@@ -61,7 +58,6 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
             switch (action)
             {
                 case ActionSettingSampleTwoSimulationBlockOneColdWall.Rotation1:
-                case ActionSettingSampleTwoSimulationBlockOneColdWall.Rotation2:
                     return myTargetAngles.Length;
                 case ActionSettingSampleTwoSimulationBlockOneColdWall.ConnectionPointIdx:
                     // Sixteen connection points to choose from.

@@ -7,8 +7,8 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
     public class TwoSimulationBlocksTwoColdWallsActionSampler : ActionSamplerBase<ActionSettingSampleTwoSimulationBlockTwoColdWalls>
     {
         /// <summary>
-        /// Rotation1 and Rotation2 sample an index into this table, so the integer limit for them
-        /// is its length (4) and index 2 yields 180 degrees.
+        /// Rotation1 samples an index into this table, so its integer limit is the table's length
+        /// (4) and index 2 yields 180 degrees.
         /// </summary>
         private float[] myTargetAngles = new float[] { 0f, 90f, 180f, 270f };
 
@@ -25,36 +25,31 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
         #region Protected overrides
 
         /// <summary>
-        /// Only the two rotation actions are indexed; any other action throws, so callers must
-        /// check the action kind first.
+        /// Only the rotation action is indexed; any other action throws, so callers must check the
+        /// action kind first.
         /// </summary>
         public override float GetIndexedSampleValue(ActionSettingSampleTwoSimulationBlockTwoColdWalls action, int index) =>
             action switch
             {
-                ActionSettingSampleTwoSimulationBlockTwoColdWalls.Rotation1 or ActionSettingSampleTwoSimulationBlockTwoColdWalls.Rotation2 => myTargetAngles[index],
+                ActionSettingSampleTwoSimulationBlockTwoColdWalls.Rotation1 => myTargetAngles[index],
                 _ => throw new InvalidOperationException($"Action not for indexed sampling")
             };
 
-        protected override bool IsIntegerSampling(ActionSettingSampleTwoSimulationBlockTwoColdWalls action) => action.IsIntegerSampling();
+        protected override bool IsIntegerSampling(ActionSettingSampleTwoSimulationBlockTwoColdWalls action) =>
+            action.IsIntegerSampling() || action == ActionSettingSampleTwoSimulationBlockTwoColdWalls.Rotation1;
         /// <summary>
-        /// Only ReverseDirectionInColdArea is sampled as a bool; every other action falls through
-        /// to false.
+        /// ReverseDirectionInColdArea and RotationOtherCoordSystem are sampled as bools; every other
+        /// action falls through to false.
         /// </summary>
-        protected override bool IsBoolSampling(ActionSettingSampleTwoSimulationBlockTwoColdWalls action) => action switch
-        {
-            ActionSettingSampleTwoSimulationBlockTwoColdWalls.ReverseDirectionInColdArea => true,
-            _ => false
-        };
+        protected override bool IsBoolSampling(ActionSettingSampleTwoSimulationBlockTwoColdWalls action) => action.IsBooleanSampling();
         protected override bool IsUnevenBoolSampling(ActionSettingSampleTwoSimulationBlockTwoColdWalls action) => false;
         /// <summary>
-        /// These four actions take continuous values; all others, including the rotations, are not
+        /// These two actions take continuous values; all others, including the rotation, are not
         /// float-sampled.
         /// </summary>
         protected override bool IsFloatSampling(ActionSettingSampleTwoSimulationBlockTwoColdWalls action) => action switch
         {
-            ActionSettingSampleTwoSimulationBlockTwoColdWalls.BendPoint1
-              or ActionSettingSampleTwoSimulationBlockTwoColdWalls.HorizontalMove1
-              or ActionSettingSampleTwoSimulationBlockTwoColdWalls.BendPoint2
+            ActionSettingSampleTwoSimulationBlockTwoColdWalls.HorizontalMove1
               or ActionSettingSampleTwoSimulationBlockTwoColdWalls.ColdAreaAddedSpace => true,
             _ => false,
         };
@@ -63,11 +58,11 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
 
         /// <summary>
         /// An action returning 0 here has no integer range; ConnectionPointIdx gets 16 choices, the
-        /// rotations get one per target angle.
+        /// rotation gets one per target angle.
         /// </summary>
         protected override int GetIntegerLimit(ActionSettingSampleTwoSimulationBlockTwoColdWalls action) => action switch
         {
-            ActionSettingSampleTwoSimulationBlockTwoColdWalls.Rotation1 or ActionSettingSampleTwoSimulationBlockTwoColdWalls.Rotation2 => myTargetAngles.Length,
+            ActionSettingSampleTwoSimulationBlockTwoColdWalls.Rotation1 => myTargetAngles.Length,
             ActionSettingSampleTwoSimulationBlockTwoColdWalls.ConnectionPointIdx => 16,
             _ => 0
         };

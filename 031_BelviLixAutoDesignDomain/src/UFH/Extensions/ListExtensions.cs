@@ -4,9 +4,9 @@ using MathNet.Spatial.Euclidean;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static BelviLix.AutoDesign.Domain.UFH.Extensions.GeometryExtensions;
+using static BelviLix.AutoDesign.Domain.Common.Extensions.GeometryExtensions;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Extensions;
+namespace BelviLix.AutoDesign.Domain.Common.Extensions;
 
 public static class ListExtensions
 {
@@ -153,6 +153,33 @@ public static class ListExtensions
         }
 
         return simplifiedPoints;
+    }
+
+    /// <summary>
+    /// SimplifyRoute for a closed ring given without its closing point: collinear runs are merged,
+    /// and so is a run that passes through the first point, so every kept point is a corner.
+    /// </summary>
+    public static List<Vector3> GetSimplifiedPolygon(this List<Vector3> polyPoints, float tolerance = 1E-4f)
+    {
+        var simplifiedPoints = polyPoints.SimplifyRoute(tolerance);
+
+        while (simplifiedPoints.Count > 3 && IsStraightThrough(simplifiedPoints[^1], simplifiedPoints[0], simplifiedPoints[1], tolerance))
+            simplifiedPoints.RemoveAt(0);
+
+        while (simplifiedPoints.Count > 3 && IsStraightThrough(simplifiedPoints[^2], simplifiedPoints[^1], simplifiedPoints[0], tolerance))
+            simplifiedPoints.RemoveAt(simplifiedPoints.Count - 1);
+
+        return simplifiedPoints;
+    }
+
+    private static bool IsStraightThrough(Vector3 previous, Vector3 current, Vector3 next, float tolerance)
+    {
+        var previousDir = current - previous;
+        previousDir.Normalize();
+        var currentDir = next - current;
+        currentDir.Normalize();
+
+        return System.Math.Abs(previousDir.DotProduct(currentDir) - 1) < tolerance;
     }
 
     /// <summary>

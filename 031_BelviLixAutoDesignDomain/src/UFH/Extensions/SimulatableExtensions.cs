@@ -1,12 +1,11 @@
-using BelviLix.AutoDesign.Domain.UFH.Servivces;
-using BelviLix.AutoDesign.Engine.Interfaces.Models;
-using BelviLix.AutoDesign.Math.Interfaces.Vector;
+using BelviLix.AutoDesign.Domain.Common.Servivces;
+using BelviLix.AutoDesign.Engine.Interact.Interfaces;
 using BelviLix.AutoDesign.Math.Models;
 using MathNet.Spatial.Euclidean;
 using MathNet.Spatial.Units;
 using System.Collections.Generic;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Extensions;
+namespace BelviLix.AutoDesign.Domain.Common.Extensions;
 
 public static class SimulatableExtensions
 {
@@ -175,7 +174,7 @@ public static class SimulatableExtensions
     {
         var normal = new Vector3(0, 0, 1);
         // Rotation is stored in degrees; e.g. 90 becomes π/2 about +Z.
-        var rot = simu.Rotation * System.Math.PI / 180.0;
+        var rot = simu.RotationZ * System.Math.PI / 180.0;
         // Uses only local X and Y, relative to the parent, so the translation stays in the floor
         // plane.
         var translate = new Vector3(simu.Position.LocalValue.X, simu.Position.LocalValue.Y, 0);
@@ -187,11 +186,11 @@ public static class SimulatableExtensions
 
     public static CoordinateSystem GetCoordinateSystem(this ISimulatable simu)
     {
-        var normal = new UnitVector3D(0, 0, 1);
+        var normal = UnitVector3D.Create(0, 0, 1);
 
         var coordinateSys = new CoordinateSystem();
         // Rotates before translating, so the position is not itself rotated.
-        var tempCoordinate = coordinateSys.RotateCoordSysAroundVector(normal, Angle.FromDegrees(simu.Rotation));
+        var tempCoordinate = coordinateSys.RotateCoordSysAroundVector(normal, Angle.FromDegrees(simu.RotationZ));
 
         var translateBy = new Vector3D(simu.Position.LocalValue.X, simu.Position.LocalValue.Y, 0);
 

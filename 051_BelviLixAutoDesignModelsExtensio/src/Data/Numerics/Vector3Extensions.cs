@@ -94,7 +94,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
             return System.Math.Sqrt(num1 * num1 + num2 * num2 + num3 * num3);
         }
 
-        public static IVector2<double> ToVector2(this IVector3<double> vector)
+        public static Vector2 ToVector2(this IVector3<double> vector)
         {
             return new Vector2(vector.X, vector.Y);
         }

@@ -342,8 +342,8 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Parameter
         public static List<LineSegment2> GetColdWalls(this Room room, List<Obstacle> obstacles, 
             double distanceThreshold, out List<Obstacle> coldWalls, out List<Vector2> inWardDirections)
         {
-            // Only Window obstacles are used to find cold walls.
-            var notConnect = obstacles.Where(obstacle => obstacle.Type == (Enums.ObstacleType.Window)).ToList();
+            // Only Window and ColdWall obstacles are used to find cold walls.
+            var notConnect = obstacles.Where(obstacle => obstacle.Type == (Enums.ObstacleType.Window) || obstacle.Type == Enums.ObstacleType.ColdWall).ToList();
             var boundaries = new List<LineSegment2>();
             var coldBoundaryIndices = new List<int>();
             coldWalls = new List<Obstacle>();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 
 namespace BelviLix.AutoDesign.Engine.Interfaces.Models.Result.MPC
 {
@@ -10,5 +11,6 @@ namespace BelviLix.AutoDesign.Engine.Interfaces.Models.Result.MPC
         string Goal { get;}
         float SeenConfidence { get; }
         List<float[]> ControlValues { get; }
+        IEnvironmentStateCost CostData { get; }
     }
 }

@@ -1,0 +1,9 @@
+namespace RenriRix.Config
+{
+    /// <summary>
+    /// Authentication settings.
+    /// </summary>
+    public class AuthenticationConfigManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenriRix.Config
+{
+    /// <summary>
+    /// Automations settings.
+    /// </summary>
+    public class AutomationsConfigManager
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace RenriRix.Config
+{
+    /// <summary>
+    /// Language settings.
+    /// </summary>
+    public class CultureConfigManager
+    {
+        public string DefaultLanguage => ConfigManager.Config?.Settings?.DefaultLanguage ?? "en-US";
+    }
+}

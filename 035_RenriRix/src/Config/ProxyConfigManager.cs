@@ -1,0 +1,9 @@
+namespace RenriRix.Config
+{
+    /// <summary>
+    /// Proxy settings.
+    /// </summary>
+    public class ProxyConfigManager
+    {
+    }
+}

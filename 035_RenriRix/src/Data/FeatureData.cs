@@ -1,0 +1,58 @@
+using RenriRix.Enums;
+
+namespace RenriRix.Data
+{
+    /// <summary>
+    /// One feature of the configuration: its keys, owner and state.
+    /// </summary>
+    public class FeatureData
+    {
+        public string Key { get; set; }
+        public string HelpKey { get; set; }
+        public string ModuleKey { get; set; }
+        public string FeatureName { get; set; }
+        public string FeatureGroupKey { get; set; }
+        public string FeatureStackKey { get; set; }
+        public string ManufacturerName { get; set; }
+        public string ManufacturerGuid { get; set; }
+        public string ManufacturerLogoUrl { get; set; }
+        public string IconUrl { get; set; }
+        public bool IsEnabled { get; set; }
+        public bool IsVisible { get; set; }
+        public bool IsEnabledByDefault { get; set; }
+        public bool? IsEnabledByUser { get; set; }
+        public bool HasPlainEndpoint { get; set; }
+        public bool UseToken { get; set; }
+        public bool IsPureControllerOnly { get; set; }
+        public FeatureMode Mode { get; set; }
+    }
+
+    /// <summary>
+    /// Run data of the active feature.
+    /// </summary>
+    public class FeatureMetaData
+    {
+        public OperationSwitchInfo SwitchedFrom { get; set; }
+        public OperationSwitchInfo SwitchedTo { get; set; }
+    }
+
+    /// <summary>
+    /// A move from one feature to another.
+    /// </summary>
+    public class OperationSwitchInfo
+    {
+        public string FeatureKey { get; set; }
+        public string ModuleKey { get; set; }
+        public object OperationData { get; set; }
+    }
+
+    /// <summary>
+    /// A manufacturer's ribbon panel as the settings list it.
+    /// </summary>
+    public class ManufacturerData
+    {
+        public string ManufacturerGuid { get; set; }
+        public string ManufacturerName { get; set; }
+        public bool IsVisible { get; set; } = true;
+    }
+}

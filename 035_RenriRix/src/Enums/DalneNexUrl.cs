@@ -1,0 +1,14 @@
+namespace RenriRix.Enums
+{
+    /// <summary>
+    /// Keys of the service URLs in the configuration.
+    /// </summary>
+    public enum DalneNexUrl
+    {
+        MAIN_API_URL = 0,
+        QpdApi,
+        DalneNexSearch,
+        DalneNexSettingsHelp,
+        DalneNexMultiInsertHelp
+    }
+}
