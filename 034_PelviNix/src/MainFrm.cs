@@ -1,4 +1,3 @@
-using DRARIVIO.Welvidor.Util.Diagnostic;
 using Welvidor.Windows.Forms;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using DRARIVIO.Welvidor.Util.Diagnostic;
 using System.Windows.Forms;
 
 namespace PelviNix

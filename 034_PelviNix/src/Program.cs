@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace PelviNix
@@ -13,6 +14,10 @@ namespace PelviNix
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
+
+			// Started on its own, the dialog is set up the way a host sets it up, through CSimpleInterface.
+			CSimpleInterface.InitDialog(new Dictionary<int, string> { { 0, "English" } }, new List<string>());
+			CSimpleInterface.StartDialog(new SettingsParams());
 		}
 	}
 }
