@@ -6,7 +6,6 @@ using System.Reflection;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Customization;
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.Runtime.SystemObjects;
 using Microsoft.Win32;
 using System.Threading;
 using System.Globalization;
@@ -95,7 +94,7 @@ namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad
                             }
                             else if (Path.GetExtension(path).ToLower() == ".arx")
                             {
-                                DynamicLinker.LoadModule(path, true, false);
+                                SystemObjects.DynamicLinker.LoadModule(path, true, false);
                             }
                         }
                     }

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using BelviLix.PluginManager.PluginManagerWPF.Models;
 using System.Threading;
 using Autodesk.AutoCAD.EditorInput;
-using Autodesk.AutoCAD.LayerManager;
 using BelviLix.PluginManager.PluginManagerWPF.Utils;
 
 namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System;
 
 using BrowserControlLib.Utils;
-using BrowserControlLib.Model;
 
 namespace BrowserControlLib
 {

@@ -46,7 +46,7 @@ namespace BrowserControlLib
 
       // The wParam mask limits the change to the double-buffer bit. Other bits in extendedStyle
       // are left as they are.
-      IntPtr retval1 = SendMessage(this.Handle, TVM_SETEXTENDEDSTYLE, (IntPtr)TVS_EX_DOUBLEBUFFER, extendedStyle);
+      IntPtr retval1 = SendMessage(this.Handle, TVM_SETEXTENDEDSTYLE, (IntPtr)TVS_EX_DOUBLEBUFFER, (IntPtr)extendedStyle);
 
       base.OnHandleCreated(e);
     }

@@ -23,8 +23,8 @@ namespace BrowserControlLib
             bmpImg.BeginInit();
             // Index 0 shows the diameter picture; any other index, including -1 with nothing
             // selected, shows the rectangle.
-            if (shapeCmBx.SelectedIndex == 0) bmpImg.UriSource = new Uri("/MagiQpdBrowserControls;component/Resources/Diameter.png", UriKind.Relative);
-            else bmpImg.UriSource = new Uri("/MagiQpdBrowserControls;component/Resources/Rectangle.png", UriKind.Relative);
+            if (shapeCmBx.SelectedIndex == 0) bmpImg.UriSource = new Uri("/BrowserControlLib;component/Resources/Diameter.png", UriKind.Relative);
+            else bmpImg.UriSource = new Uri("/BrowserControlLib;component/Resources/Rectangle.png", UriKind.Relative);
             // UriSource has to be set between BeginInit and EndInit.
             bmpImg.EndInit();
             image1.Source = bmpImg;

@@ -18,7 +18,8 @@ namespace Framework
         public void RegisterSingleton<TInterface, TImplementation>(TImplementation impl = null) where TImplementation : class
         {
             EnsureNotRegistered<TInterface>();
-            _singletons.Add(typeof(TInterface), typeof(TImplementation));
+            // Without an instance, the implementation type is kept and built on first Resolve.
+            _singletons.Add(typeof(TInterface), (object)impl ?? typeof(TImplementation));
         }
 
         /// <summary>
@@ -57,9 +58,12 @@ namespace Framework
         {
             // Singleton
             if (_singletons.TryGetValue(type, out var singleton))
-                return singleton;
+                return singleton is Type singletonType ? _singletons[type] = Resolve(singletonType) : singleton;
 
             // Transient
+            if (_types.TryGetValue(type, out var implementation))
+                type = implementation;
+
             var constructor = type.GetConstructors().First();
 
             var parameters = constructor.GetParameters();

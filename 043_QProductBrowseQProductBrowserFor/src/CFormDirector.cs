@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Forms;
 
-using SyradexQpdSrv;
+using MagiQpdSrv;
 
 using QProductBrowse.Common;
 using QProductBrowse.Properties;
 using QProductBrowse.Interfaces;
 using QProductBrowse.QProductBrowserForm.QProductBrowseThreading;
+using RenriRix.Interfaces;
 
 namespace QProductBrowse.QProductBrowserForm
 {

@@ -64,6 +64,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public event DocumentDestroyedEventHandler DocumentDestroyed;
         public event DocumentCollectionEventHandler DocumentCreated;
         public event DocumentCollectionEventHandler DocumentActivated;
+        public event DocumentCollectionEventHandler DocumentBecameCurrent;
         public event DocumentCollectionEventHandler DocumentToBeDestroyed;
 
         public Document MdiActiveDocument { get; set; }
@@ -78,6 +79,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
             HostApplicationServices.WorkingDatabase = doc.Database;
             DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(doc));
             DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(doc));
+            DocumentBecameCurrent?.Invoke(this, new DocumentCollectionEventArgs(doc));
             return doc;
         }
 
@@ -107,6 +109,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public static bool? ShowModalWindow(System.Windows.Window window) => window.ShowDialog();
         public static bool? ShowModalWindow(IntPtr owner, System.Windows.Window window) => window.ShowDialog();
+        public static bool? ShowModalWindow(IntPtr owner, System.Windows.Window window, bool persistSizeAndPosition) => window.ShowDialog();
+        public static Windows.MainWindow MainWindow => Core.Application.MainWindow;
 
         /// <summary>
         /// Partial menu (CUIx) files loaded, by path.
@@ -133,9 +137,14 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
             ["ACADVER"] = "25.0s (LMS Tech)", ["LOCALE"] = "ENU", ["PICKFIRST"] = (short)1, ["INSUNITS"] = (short)4,
             ["LUNITS"] = (short)2, ["MEASUREMENT"] = (short)1, ["CMDECHO"] = (short)1, ["FILEDIA"] = (short)1, ["CLAYER"] = "0",
             ["DWGNAME"] = "Drawing1.dwg", ["DWGPREFIX"] = "", ["ROAMABLEROOTPREFIX"] = "", ["LOCALROOTPREFIX"] = "",
+            // The main menu file without extension, in the host's working folder.
+            ["MENUNAME"] = System.IO.Path.Combine(Environment.CurrentDirectory, "acad"),
         };
 
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
+        public static Windows.MainWindow MainWindow { get; } = new Windows.MainWindow();
+
+        public static bool? ShowModalWindow(IntPtr owner, System.Windows.Window window, bool persistSizeAndPosition) => window.ShowDialog();
         public static Version Version { get; set; } = new Version(25, 0);
 
         public static object GetSystemVariable(string name) =>
@@ -151,5 +160,17 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
 
         internal static void RaiseIdle() => Idle?.Invoke(null, EventArgs.Empty);
         internal static void RaiseQuitWillStart() => QuitWillStart?.Invoke(null, EventArgs.Empty);
+    }
+}
+
+namespace Autodesk.AutoCAD.Windows
+{
+    /// <summary>
+    /// AutoCAD's main window; the stand-in has no window, its handle is zero.
+    /// </summary>
+    public class MainWindow
+    {
+        public System.IntPtr Handle => System.IntPtr.Zero;
+        public string Text { get; set; } = "AutoCAD";
     }
 }

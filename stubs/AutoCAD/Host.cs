@@ -69,6 +69,52 @@ namespace AutoCADStandIn
         public static void Register(string name, Action action) => commands[name] = action;
 
         /// <summary>
+        /// Extension applications initialized so far, in order.
+        /// </summary>
+        public static List<IExtensionApplication> Applications { get; } = new List<IExtensionApplication>();
+
+        /// <summary>
+        /// Loads a plug-in like NETLOAD: the classes named by [assembly: ExtensionApplication], else every public class
+        /// that implements IExtensionApplication, are created and initialized; its commands are registered, also when
+        /// an Initialize fails (that is reported).
+        /// </summary>
+        public static Assembly LoadPlugin(string path)
+        {
+            Runtime.Install();
+            var assembly = Runtime.PluginContext(path).LoadFromAssemblyPath(Path.GetFullPath(path));
+            var types = assembly.GetCustomAttributes<ExtensionApplicationAttribute>().Select(a => a.Type).ToList();
+            if (types.Count == 0)
+                types = assembly.GetExportedTypes().Where(t => !t.IsAbstract && typeof(IExtensionApplication).IsAssignableFrom(t)).ToList();
+            foreach (var type in types)
+            {
+                var app = (IExtensionApplication)Activator.CreateInstance(type);
+                Record("Initializing " + type.FullName);
+                Applications.Add(app);
+                // As NETLOAD does, a failing Initialize is reported and the assembly's commands are still registered.
+                try
+                {
+                    app.Initialize();
+                }
+                catch (System.Exception e)
+                {
+                    Record($"Initialize failed: {e}");
+                }
+            }
+            RegisterAssembly(assembly);
+            return assembly;
+        }
+
+        /// <summary>
+        /// Terminates the extension applications in reverse order.
+        /// </summary>
+        public static void TerminateAll()
+        {
+            for (int i = Applications.Count - 1; i >= 0; i--)
+                Applications[i].Terminate();
+            Applications.Clear();
+        }
+
+        /// <summary>
         /// Registers every [CommandMethod] of the assembly. A static method is called directly; for an instance method
         /// one object of its class is created on first use and kept, as AutoCAD does per document.
         /// </summary>

@@ -47,6 +47,7 @@ namespace Autodesk.Windows
 
     public class RibbonSeparator : RibbonItem { }
     public class RibbonRowBreak : RibbonItem { }
+    public class RibbonPanelBreak : RibbonItem { }
     public class RibbonLabel : RibbonItem { }
 
     public class RibbonCommandItem : RibbonItem

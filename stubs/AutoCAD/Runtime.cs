@@ -92,5 +92,25 @@ namespace Autodesk.AutoCAD.Runtime
         /// Locale id of the installed product (1033 = English).
         /// </summary>
         public int ProductLcid { get; set; } = 1033;
+
+        /// <summary>
+        /// Loads a module: a .NET assembly is loaded like NETLOAD does (its extension applications initialized, its
+        /// commands registered); other files are recorded as loaded.
+        /// </summary>
+        public void LoadModule(string fileName, bool printErrors, bool loadDependencies)
+        {
+            try
+            {
+                if (System.IO.Path.GetExtension(fileName).Equals(".dll", StringComparison.OrdinalIgnoreCase))
+                    AutoCADStandIn.Host.LoadPlugin(fileName);
+                else
+                    AutoCADStandIn.Host.Record("module loaded " + fileName);
+            }
+            catch (System.Exception e)
+            {
+                if (printErrors) AutoCADStandIn.Host.Record($"Cannot load {fileName}: {e.Message}");
+                throw;
+            }
+        }
     }
 }

@@ -38,7 +38,7 @@ namespace AutoCADHost
             ComponentManager.CreateRibbon();
             int failures = 0;
 
-            var apps = Load(Path.GetFullPath(args[0]));
+            AutoCADStandIn.Host.LoadPlugin(args[0]);
             Console.WriteLine($"Commands: {string.Join(" ", AutoCADStandIn.Host.CommandNames)}");
             AutoCADStandIn.Host.Idle();
 
@@ -63,33 +63,9 @@ namespace AutoCADHost
                 Console.WriteLine($"  [{obj.Handle}] {obj.Describe()}{(obj.XData == null ? "" : " xdata=" + obj.XData)}");
 
             AutoCADStandIn.Host.Quit();
-            foreach (var app in apps)
-                app.Terminate();
+            AutoCADStandIn.Host.TerminateAll();
             Console.WriteLine("Terminated.");
             return failures == 0 ? 0 : 1;
-        }
-
-        /// <summary>
-        /// Loads the plug-in like NETLOAD: the classes named by [assembly: ExtensionApplication], else every public class
-        /// that implements IExtensionApplication, are created and initialized.
-        /// </summary>
-        public static List<IExtensionApplication> Load(string path)
-        {
-            var assembly = Assembly.LoadFrom(path);
-            var types = assembly.GetCustomAttributes<ExtensionApplicationAttribute>().Select(a => a.Type).ToList();
-            if (types.Count == 0)
-                types = assembly.GetExportedTypes().Where(t => !t.IsAbstract && typeof(IExtensionApplication).IsAssignableFrom(t)).ToList();
-
-            var apps = new List<IExtensionApplication>();
-            foreach (var type in types)
-            {
-                var app = (IExtensionApplication)Activator.CreateInstance(type);
-                Console.WriteLine("Initializing " + type.FullName);
-                app.Initialize();
-                apps.Add(app);
-            }
-            AutoCADStandIn.Host.RegisterAssembly(assembly);
-            return apps;
         }
     }
 }

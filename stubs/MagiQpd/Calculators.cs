@@ -51,5 +51,9 @@ namespace MagiQpdSrv
     public class CRadiatorCalculator
     {
         public bool drawPowerDiagramPng(ref CDiagram diagram, ref MemoryStream png, float tempIn, float tempOut, short width, short height) => false;
+        public void setMassFlowPresentationUnit(unitId unit) { }
+        public void setPowerPresentationUnit(unitId unit) { }
+        public void setTemperaturePresentationUnit(unitId unit) { }
+        public void setVolumePresentationUnit(unitId unit) { }
     }
 }

@@ -73,8 +73,8 @@ namespace MagiQpdSrv
         public string FamilyId => Kind == "size" ? Parent?.Id : Id;
 
         public string ItemId => Kind == "database" ? "database;" + DbFile
-            : Kind == "size" ? string.Join(";", Kind, DbFile, ((uint)PartClass).ToString(CultureInfo.InvariantCulture), "2", Parent?.Id, Id)
-            : string.Join(";", Kind, DbFile, ((uint)PartClass).ToString(CultureInfo.InvariantCulture), Kind == "family" || Kind == "subfamily" ? "2" : "1", Id);
+            : Kind == "size" ? string.Join(";", Kind, DbFile, ((int)PartClass).ToString(CultureInfo.InvariantCulture), "2", Parent?.Id, Id)
+            : string.Join(";", Kind, DbFile, ((int)PartClass).ToString(CultureInfo.InvariantCulture), Kind == "family" || Kind == "subfamily" ? "2" : "1", Id);
 
         public bool IsProduct => Kind == "family" || Kind == "subfamily" || Kind == "size";
 
@@ -113,7 +113,7 @@ namespace MagiQpdSrv
                 var n = new CatalogueNode { Kind = f[0].Trim().ToLowerInvariant(), Id = f[1].Trim(), ParentId = f[2].Trim(), Code = f[4].Trim(), Description = f[5].Trim(), DbFile = dbFile };
                 string pc = f[3].Trim();
                 n.PartClass = pc.Length == 0 ? partClassId.pcUndefined
-                    : uint.TryParse(pc, out uint pcNum) ? (partClassId)pcNum : (partClassId)Enum.Parse(typeof(partClassId), pc);
+                    : int.TryParse(pc, out int pcNum) ? (partClassId)pcNum : (partClassId)Enum.Parse(typeof(partClassId), pc);
                 if (f.Length > 6)
                 {
                     foreach (string pair in f[6].Split(';'))
@@ -165,15 +165,16 @@ namespace MagiQpdSrv
                 return disciplineId.piping;
             if (name.StartsWith("pcIdHvac") || name.StartsWith("pcIdJetFan"))
                 return disciplineId.hvac;
-            return disciplineId.undefined;
+            return disciplineId.DISC_NONE;
         }
 
         #region settings
 
-        public void setUserDb(ref MemoryStream database)
+        public bool setUserDb(ref MemoryStream database)
         {
             userDb = database;
             catalogue = null;
+            return database != null;
         }
 
         /// <summary> A catalogue file, or a folder of catalogue files; false when neither exists. </summary>
@@ -280,10 +281,10 @@ namespace MagiQpdSrv
             return true;
         }
 
-        /// <summary> Families (and sizes) of every database that meet all filters; rc 0 = found, 1 = more than max, -1 = error. </summary>
+        /// <summary> Families of every database that meet all filters; rc 0 = found, 1 = more than max. </summary>
         public bool getFamiliesInCriterias(ref CProductSearchItem[] items, int max, ref int rc)
         {
-            var found = all(current().Roots).Where(n => n.IsProduct && visible(n)).ToList();
+            var found = all(current().Roots).Where(n => (n.Kind == "family" || n.Kind == "subfamily") && visible(n)).ToList();
             rc = found.Count > max ? 1 : 0;
             items = found.Take(max).Select(CProductSearchItem.of).ToArray();
             return rc == 0;
@@ -376,7 +377,13 @@ namespace MagiQpdSrv
                 return null;
             if (item.node != null)
                 return item.node;
-            return item.id != null && current().ByItemId.TryGetValue(item.id, out CatalogueNode n) ? n : null;
+            if (item.id != null)
+                return current().ByItemId.TryGetValue(item.id, out CatalogueNode n) ? n : null;
+            // An item made from ids alone (initSizeItem / initFamilyItem): the size, else the family, of that id.
+            var nodes = all(current().Roots);
+            return !string.IsNullOrEmpty(item.sizeId)
+                ? nodes.FirstOrDefault(c => c.Kind == "size" && c.Id == item.sizeId && (string.IsNullOrEmpty(item.familyId) || c.Parent?.Id == item.familyId))
+                : nodes.FirstOrDefault(c => (c.Kind == "family" || c.Kind == "subfamily") && c.Id == item.familyId);
         }
 
         private static IEnumerable<CatalogueNode> all(IEnumerable<CatalogueNode> nodes)

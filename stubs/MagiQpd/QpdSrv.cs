@@ -20,7 +20,7 @@ namespace MagiQpdSrv
 
     public enum systemTypeId { SUPPLY_AIR = 1, EXTRACT_AIR = 2 }
 
-    public enum disciplineId { undefined = 0, hvac = 1, piping = 2, electrical = 3, sprinkler = 4 }
+    public enum disciplineId { DISC_NONE = 0, hvac = 1, piping = 2, electrical_114 = 3, fire_alarm_114 = 4, low_voltage_114 = 5, sprinkler = 6, All = 99 }
 
     /// <summary> Units; CU_* are the engine's calculation units (l/s, Pa, m/s, mm). </summary>
     public enum unitId
@@ -45,7 +45,7 @@ namespace MagiQpdSrv
     }
 
     /// <summary> Part class of the catalogue. Values below 1000 are the named classes; any other value is a database class id. </summary>
-    public enum partClassId : uint
+    public enum partClassId
     {
         pcUndefined = 0,
         pcIdPipe, pcIdPipeBase, pcIdPipeBend, pcIdPipeCDevice, pcIdPipeOffset, pcIdPipeReducer, pcIdPipeWye,
@@ -55,14 +55,26 @@ namespace MagiQpdSrv
         pcIdRadiatorMotorThreePhasePower, pcIdRadiatorSMotor15, pcIdRadiatorSMotor25, pcIdRadiatorSMotor40, pcIdRadiatorSMotor75, pcIdRadiatorSpiders,
         pcIdHvacFanBelts, pcIdHvacFanCover, pcIdHvacFanDamper, pcIdHvacFanFilter, pcIdHvacFanGuard, pcIdHvacFanImpeller, pcIdHvacFanMotor,
         pcIdHvacFanRail, pcIdHvacFanShell, pcIdHvacFanThreePhasePower, pcIdJetFan,
-        pcIdRoofPlatformPipe, pcIdVertAdjust, pcIdVertPipeShoe, pcIdVibFricSlideBearing
+        pcIdRoofPlatformPipe, pcIdVertAdjust, pcIdVertPipeShoe, pcIdVibFricSlideBearing, pcIdHorisShear, pcIdHorisSlide,
+        pcIdFan, pcIdHvacFan, pcIdAHU, pcIdAHUMixer, pcIdAHUPreHTC, pcIdAHUVRUnit, pcIdAHUVRHX, pcIdAHUVRCond, pcIdAHUVREvap, pcIdAHUCoil,
+        pcIdAHUHumidifier, pcIdAHUHeateRecovery,
+        CLS_NONE = pcUndefined, all = 999
     }
+
+    /// <summary> User interface languages of the engine. </summary>
+    public enum UiLanguage { EN = 0, DE = 1, FR = 2, ES = 3, IT = 4, RU = 5, ZH1 = 6 }
 
     public static class QpdSrv
     {
-        private static readonly Dictionary<short, string> Languages = new Dictionary<short, string> { { 0, "English" }, { 1, "Suomi" }, { 2, "Svenska" }, { 3, "Deutsch" } };
+        private static readonly Dictionary<short, string> Languages = new Dictionary<short, string>
+        {
+            { (short)UiLanguage.EN, "English" }, { (short)UiLanguage.DE, "Deutsch" }, { (short)UiLanguage.FR, "Français" }, { (short)UiLanguage.ES, "Español" },
+            { (short)UiLanguage.IT, "Italiano" }, { (short)UiLanguage.RU, "Русский" }, { (short)UiLanguage.ZH1, "中文" }
+        };
 
         public static partClassId qpdClassIdToPcId(uint classId) => (partClassId)classId;
+
+        public static uint pcIdToQpdClassId(partClassId pc) => (uint)pc;
 
         public static short defaultUILanguage() => 0;
 

@@ -58,4 +58,23 @@ public class ModelsSerializationTests
         Assert.Equal(new Vector2(4, 3), outline.Vertices[2]);
         Assert.Equal(ObstacleType.Window, back.Space.Obstacles[0].Type);
     }
+    [Fact]
+    public void MADResult_WithTimes_RoundTripsThroughDataContractJson()
+    {
+        var start = new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+        var result = new MADResult(true);
+        result.MetaData.StartTime = start;
+        result.MetaData.EndTime = start.AddSeconds(90);
+        result.MetaData.Result = ResultCode.Success;
+        var route = new Route(ConnectionType.Supply);
+        route.AddSegment(new RouteSegment(new Vector3(0, 0, 0), new Vector3(3, 4, 0)));
+        result.Solutions.Add(new RoutingSolution { MetaData = new RoutingSolutionMetaData { Score = 1 }, Routes = new List<Route> { route } });
+
+        var json = SerializationUtils.SerializeToJSONUsingDataContracts(result);
+        var back = SerializationUtils.DeserializeFromJSONUsingDataContracts<MADResult>(json);
+
+        Assert.Equal(TimeSpan.FromSeconds(90), back.MetaData.Duration);
+        Assert.Equal(5.0, back.Solutions[0].Routes[0].Length, 12);
+        Assert.Equal(ConnectionType.Supply, back.Solutions[0].Routes[0].ConnectionType);
+    }
 }

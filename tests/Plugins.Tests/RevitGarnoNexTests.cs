@@ -1,32 +1,50 @@
-using System.Reflection;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Plugins.Tests
 {
     public class RevitGarnoNexTests
     {
-        // P3: Revit starts the GarnoNex add-in (panel + button), then the button is clicked.
+        // P3: Revit starts the GarnoNex add-in (panel + button), then the button's command starts GarnoNex with /mcrev.
         [Fact]
         public void RevitStart_AddsPanelAndButton_ThenButtonStartsGarnoNex()
         {
+            var folder = Directory.CreateTempSubdirectory("revit-").FullName;
+            var registry = Path.Combine(folder, "registry.xml");
+            // The GarnoNex install folder, as its installer registers it (read through the registry stand-in off Windows).
+            new XElement("registry", Key("HKEY_LOCAL_MACHINE", Key("Software", Key("Welvidor Oy", Key("GarnoNex",
+                new XElement("value", new XAttribute("name", "Directory"), new XAttribute("kind", "String"), folder)))))).Save(registry);
+            Environment.SetEnvironmentVariable("STANDIN_REGISTRY_FILE", registry);
             var output = new StringWriter();
             RevitStandIn.Program.Out = output;
             var addIn = typeof(BelviLix.Plugins.GarnoNex.GarnoNexPluginForRevit).Assembly.Location;
-
-            var exit = RevitStandIn.Program.Main(new[] { addIn, "BelviLix.Plugins.GarnoNex.GarnoNexPluginForRevit", "BelviLix_Create" });
+            try
+            {
+                RevitStandIn.Program.Main(new[] { addIn, "BelviLix.Plugins.GarnoNex.GarnoNexPluginForRevit", "BelviLix_Create", "BelviLix.Plugins.GarnoNex.ExecuteGarnoNex" });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("STANDIN_REGISTRY_FILE", null);
+                Directory.Delete(folder, true);
+            }
             var text = output.ToString();
 
+            Assert.Contains("Tab AddIns, panel \"BelviLix Databases\"", text);
             if (!OperatingSystem.IsWindows())
             {
-                // Linux has no registry: the add-in's constructor reads the interface language from it first.
-                Assert.Equal(1, exit);
-                Assert.Contains("Failed to initialize the add-in BelviLix.Plugins.GarnoNex.GarnoNexPluginForRevit: System.PlatformNotSupportedException", text);
+                // The button images go through a GDI handle into WPF (Imaging.CreateBitmapSourceFromHBitmap, gdi32), which
+                // Linux lacks: OnStartup reports it and fails before the button is added. The command itself joins the
+                // install folder and "\GarnoNex.exe" with a Windows separator, which names no file here.
+                Assert.Contains("OnStartup: Failed", text);
+                Assert.Contains("External command BelviLix.Plugins.GarnoNex.ExecuteGarnoNex", text);
+                Assert.Contains("GarnoNex cannot be started: it is not installed on this computer.", text);
                 return;
             }
 
-            Assert.Contains("Tab AddIns, panel \"BelviLix Databases\"", text);
             Assert.Contains("PushButton BelviLix_Create \"BelviLix Create\" -> BelviLix.Plugins.GarnoNex.ExecuteGarnoNex", text);
             Assert.Contains("Click BelviLix_Create", text);
         }
+
+        private static XElement Key(string name, params object[] content) => new XElement("key", new XAttribute("name", name), content);
     }
 }

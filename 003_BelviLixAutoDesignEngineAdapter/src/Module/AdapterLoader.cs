@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Loader;
 using System.IO;
+using System;
 using System.Collections.Generic;
 
 namespace BelviLix.AutoDesign.Engine.Adapter.Module
@@ -37,10 +38,11 @@ namespace BelviLix.AutoDesign.Engine.Adapter.Module
             extensionLoadContext.AddResolvePath(basePath);
             extensionLoadContext.AddResolvePath(Path.Combine(basePath, engineFolderName));
             // Third path holds native and runtime-specific managed files for win-x64 on net6.0.
-            extensionLoadContext.AddResolvePath(Path.Combine(basePath, engineFolderName, @"runtimes\win-x64\lib\net6.0"));
+            extensionLoadContext.AddResolvePath(Path.Combine(basePath, engineFolderName, "runtimes", "win-x64", "lib", "net6.0"));
             // SetDllDirectory sets one search folder for the whole process, so the engine folder
-            // loaded last is the one native loads will search.
-            SetDllDirectory(Path.Combine(basePath, engineFolderName));
+            // loaded last is the one native loads will search. Elsewhere native libraries are found
+            // beside the managed assembly that loads them.
+            if (OperatingSystem.IsWindows()) SetDllDirectory(Path.Combine(basePath, engineFolderName));
 
             var adapterAssemblyName = GetAdapterName(engineMajor);
             var adapterAssembly = extensionLoadContext.LoadFromAssemblyName(adapterAssemblyName);

@@ -5,7 +5,6 @@ using Castle.Windsor;
 using System.Collections.Generic;
 using BelviLix.AutoDesign.Common.Interfaces.Services;
 using BelviLix.AutoDesign.Common.Services;
-using BelviLix.AutoDesign.Common.Logger;
 
 // Resharper disable UseObjectOrCollectionInitializer
 

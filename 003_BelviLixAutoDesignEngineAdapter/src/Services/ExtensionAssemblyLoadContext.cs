@@ -75,12 +75,14 @@ namespace BelviLix.AutoDesign.Engine.Adapter.Services
             // Manual resolvation paths
             foreach (var path in _additionResolvePaths)
             {
-                // The requested name is used as given, so it must already include the file
-                // extension to match.
-                var dll = Path.Combine(path, arg2);
-                if (File.Exists(dll))
+                // The requested name is tried as given and as the platform's file name of the
+                // library (e.g. "OpenCvSharpExtern" as "libOpenCvSharpExtern.so" on Linux).
+                foreach (var dll in new[] { Path.Combine(path, arg2), Path.Combine(path, $"lib{arg2}.so") })
                 {
-                    return LoadUnmanagedDllFromPath(dll);
+                    if (File.Exists(dll))
+                    {
+                        return LoadUnmanagedDllFromPath(dll);
+                    }
                 }
             }
             // Zero falls back to the runtime's normal native library search.

@@ -10,7 +10,7 @@ namespace BelviLix.Plugins.MagiCOM
     /// systems and settings, and part attributes. Project data lives under part "0" ("/project/..."), part data
     /// under the part's handle ("/part/...").
     /// </summary>
-    public class MagiComUtils
+    public partial class MagiComUtils
     {
         private static MagiComUtils instance;
 
@@ -95,6 +95,14 @@ namespace BelviLix.Plugins.MagiCOM
         public string AddPart(string className)
         {
             return magiCom.AddPart(className);
+        }
+
+        /// <summary>
+        /// Handles of the parts of the given classes in the drawing.
+        /// </summary>
+        public List<string> GetParts(params string[] classNames)
+        {
+            return magiCom.GetParts(classNames);
         }
 
         /// <summary>

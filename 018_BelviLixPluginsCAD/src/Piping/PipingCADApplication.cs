@@ -51,7 +51,7 @@ namespace BelviLix.Plugins.CAD.Piping
         /// Connect tab.
         /// </summary>
         [CommandMethod(RibbonApplication.ShowPluginsCommand)]
-        public void ActivateConnectTabCommand() => RibbonApplication.ActivatePluginsTab();
+        public static void ActivateConnectTabCommand() => RibbonApplication.ActivatePluginsTab();
 
         public override void CommandInsertPumpProduct()
         {

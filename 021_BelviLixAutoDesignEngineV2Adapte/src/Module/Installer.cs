@@ -31,6 +31,7 @@ public class Installer : IWindsorInstaller
         typeof(AdapterService),
         typeof(IMPCAdapterService),
         typeof(MPCAdapterService),
+        typeof(SolverServiceFactory),
     ];
 
     private const string ModuleRootNamespace = "Adapter";

@@ -224,7 +224,7 @@ namespace BelviLix.AutoDesign.Engine.V2.Adapter.Services
         /// Converts routing results to the application model, using the active parameter read at
         /// the time of conversion.
         /// </summary>
-        private IMADResult ConvertToMAD(List<Interfaces.Models.Result.IRoutingResult> results)
+        private IMADResult ConvertToMAD(List<Engine.Interfaces.Models.Result.IRoutingResult> results)
         {
             try
             {
@@ -237,7 +237,7 @@ namespace BelviLix.AutoDesign.Engine.V2.Adapter.Services
                 // MADException is rethrown as it is, so domain errors keep their own code; any
                 // other exception is wrapped as MADResultConvertError with the original as the
                 // inner exception.
-                if (e is Common.Exceptions.MADException)
+                if (e is AutoDesign.Common.Exceptions.MADException)
                 {
                     throw;
                 }

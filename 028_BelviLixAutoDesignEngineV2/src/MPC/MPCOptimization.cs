@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using BelviLix.AutoDesign.CPBPNET;
-using BelviLix.AutoDesign.Engine.Common.Extensions;
 using BelviLix.AutoDesign.Engine.Common.Models.MPC;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.Enums;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;

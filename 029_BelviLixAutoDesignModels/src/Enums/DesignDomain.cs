@@ -1,21 +1,24 @@
 namespace BelviLix.AutoDesign.Models.Enums
 {
     /// <summary>
-    /// Design domain of a routing request. NONE and UnderFloorHeating are other spellings of None
-    /// and UnderfloorHeating used by some callers.
+    /// Design domain of a routing request. NONE/Undefined, UnderFloorHeating and Radiator are other
+    /// spellings of None, UnderfloorHeating and RadiatorHeating used by some callers.
     /// </summary>
     public enum DesignDomain
     {
         None = 0,
         NONE = None,
+        Undefined = None,
         UnderfloorHeating,
         UnderFloorHeating = UnderfloorHeating,
         RadiatorHeating,
+        Radiator = RadiatorHeating,
         HeatingCoolingDevices,
         AirHandling,
         CableTrays,
         BELVILIX,
         DUCTSIZER,
-        CLASSIC
+        CLASSIC,
+        SnowMelting
     }
 }

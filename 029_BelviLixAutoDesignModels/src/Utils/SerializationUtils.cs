@@ -11,7 +11,10 @@ namespace BelviLix.AutoDesign.Models.Utils
         {
             // sourceObj must not be null. Its runtime type, not the declared type, decides which
             // contract is written.
-            var ser = new DataContractJsonSerializer(sourceObj.GetType());
+            var ser = new DataContractJsonSerializer(sourceObj.GetType(), new DataContractJsonSerializerSettings
+            {
+                DateTimeFormat = new DateTimeFormat("yyyy-MM-ddTHH:mm:ss.fffffffZ")
+            });
 
             var mss = new MemoryStream();
             ser.WriteObject(mss, sourceObj);

@@ -1,13 +1,7 @@
-using BelviLix.AutoDesign.Models.Internal.Base;
 using BelviLix.AutoDesign.Models.Interfaces;
 using BelviLix.AutoDesign.Models.Preparations.Enums;
 using BelviLix.AutoDesign.Models.Preparations.Interfaces.Services;
-using BelviLix.AutoDesign.Models.Preparations.Interfaces.Space;
-using BelviLix.AutoDesign.Models.Internal.Calculators;
 using BelviLix.AutoDesign.Models.Extensions;
-using BelviLix.AutoDesign.Models.Internal.Interfaces;
-using BelviLix.AutoDesign.Models.Preparations.Interfaces.Services.GeometryUnits;
-using BelviLix.AutoDesign.Math.Interfaces;
 
 namespace BelviLix.AutoDesign.Models.Preparations.Services.DomainSpecific
 {

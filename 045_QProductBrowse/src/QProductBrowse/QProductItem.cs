@@ -91,7 +91,7 @@ namespace QProductBrowse
             {
                 // Init must run before SendEvent. Whether events go out is read from the registry
                 // switch.
-                telemetryClient = MagiTelemetry.Lib.MagiTelemetryClient.CreateClient(ClientId,
+                telemetryClient = MagiTelemetry.Lib.Classes.MagiTelemetryClient.CreateClient(ClientId,
                     MagiTelemetry.Lib.Server.TelemetryLibraryDefault,
                     MagiTelemetry.Lib.Classes.MagiTelemetryEnabler.FromRegistry(
                         CCommonUtils.mainRegistryKey(), CCommonUtils.telemetrySwRegistryValue(), true));

@@ -9,8 +9,6 @@ using QProductBrowse.QProductBrowserForm.QProductBrowseThreading;
 using MagiQpdSrv;
 
 using BrowserControlLib;
-using BrowserControlLib.BaseControls;
-using QProductBrowseDataModel;
 
 
 

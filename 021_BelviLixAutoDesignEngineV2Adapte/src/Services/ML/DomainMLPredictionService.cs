@@ -1,4 +1,3 @@
-using BelviLix.AutoDesign.AppInterfaces.Services;
 using BelviLix.AutoDesign.Common.Utils;
 using BelviLix.AutoDesign.ML.Core.Services;
 using BelviLix.AutoDesign.Models.Enums;

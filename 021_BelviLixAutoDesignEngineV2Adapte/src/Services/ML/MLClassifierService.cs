@@ -1,5 +1,4 @@
 using BelviLix.AutoDesign.Engine.Interfaces.MPC;
-using BelviLix.AutoDesign.AppInterfaces.Services;
 using BelviLix.AutoDesign.Common.Utils;
 using BelviLix.AutoDesign.ML.Core.Services;
 using BelviLix.AutoDesign.Models.Enums;

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Security.AccessControl;
 using System.Windows.Forms;
 using MagiQpdSrv;
-using MagiQpdBrowserControls;
-using MagiQpdBrowserControls.Interfaces;
 using QProductBrowse.Interfaces;
 using QProductBrowse.Common;
 using QProductBrowse.QProductBrowserForm.QProductBrowseThreading;

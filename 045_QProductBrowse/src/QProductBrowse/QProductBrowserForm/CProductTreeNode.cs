@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using MagiQpdSrv;
 using QProductBrowse.Common;
 
-using MagiQpdBrowserControls;
 using QProductBrowse.Interfaces;
-using MagiQpdBrowserControls.Interfaces;
 
 
 namespace QProductBrowse.QProductBrowserForm

@@ -179,7 +179,7 @@ namespace QProductBrowse.QProductBrowserForm
 
         public void setProductControlsVisibility(bool pVisible)
         {
-            splitMain.Panel2.BackgroundImage = pVisible ? null : Properties.Images.SyradexLogo;
+            splitMain.Panel2.BackgroundImage = pVisible ? null : Properties.Images.ObvaDex;
             splitProductVert.Visible = pVisible;
         }
 
@@ -229,6 +229,7 @@ namespace QProductBrowse.QProductBrowserForm
 
         private void m_btnSearch_Click(object sender, EventArgs e)
         {
+            m_formDirector.handleProductSearch(m_searchParamsVM.searchFilter);
         }
 
         private void m_tabMain_Selected(object sender, TabControlEventArgs e)
@@ -302,6 +303,7 @@ namespace QProductBrowse.QProductBrowserForm
 
         private void m_lstMAreaFilter_SelectedIndexChanged(object sender, EventArgs e)
         {
+            m_formDirector.handleMarketAreaChange();
         }
 
         /// <summary>

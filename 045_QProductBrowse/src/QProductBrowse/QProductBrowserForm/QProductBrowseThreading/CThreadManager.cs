@@ -1,4 +1,4 @@
-using QpdToolkit;
+using QProductBrowse.Interfaces;
 
 using System;
 using System.Globalization;
@@ -130,7 +130,7 @@ namespace QProductBrowse.QProductBrowserForm.QProductBrowseThreading
       } // remove
     } // onUnhandledException
 
-    public ElmeTroSrv.CProductSearch wireFrameLoaderProductSearch
+    public MagiQpdSrv.CProductSearch wireFrameLoaderProductSearch
     {
       get { return (sm_wireFrameOperation?.productSearcher); }
     } // wireFrameLoaderProductSearch
@@ -171,7 +171,7 @@ namespace QProductBrowse.QProductBrowserForm.QProductBrowseThreading
       m_browseOperation.startOperation((object)null, deleg);
     } // fetchTreeItems
 
-    public void fetchListItems(ElmeTroSrv.CProductSearchItem psi, psItemsHandler deleg)
+    public void fetchListItems(MagiQpdSrv.CProductSearchItem psi, psItemsHandler deleg)
     {
       m_listViewSubOperation.checkThreadRunning();
       m_generalOperation.checkThreadRunning();
@@ -186,7 +186,7 @@ namespace QProductBrowse.QProductBrowserForm.QProductBrowseThreading
     /// Sub-items reuse the browse operation without cancelling other operations, so only a previous
     /// browse run is replaced.
     /// </summary>
-    public void fetchListSubItems(ElmeTroSrv.CProductSearchItem psi, psItemsHandler deleg)
+    public void fetchListSubItems(MagiQpdSrv.CProductSearchItem psi, psItemsHandler deleg)
     {
       m_browseOperation.operation = ThreadedOperation.FetchListSubItems;
       m_browseOperation.startOperation(psi, deleg);
@@ -223,7 +223,7 @@ namespace QProductBrowse.QProductBrowserForm.QProductBrowseThreading
     /// Lets code running on a worker find that worker's own searcher; any other thread gets the
     /// shared default searcher.
     /// </summary>
-    public ElmeTroSrv.CProductSearch productSearcherByThread(Thread thread)
+    public MagiQpdSrv.CProductSearch productSearcherByThread(Thread thread)
     {
       if (thread == null) throw new ArgumentNullException("thread");
 

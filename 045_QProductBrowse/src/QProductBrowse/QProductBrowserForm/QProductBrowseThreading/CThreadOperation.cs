@@ -1,5 +1,5 @@
-using ElmeTroSrv;
-using ElmeTroSrv.Classes;
+using MagiQpdSrv;
+using QProductBrowse.Interfaces;
 using QProductBrowse.Common;
 using QProductBrowse.Properties;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using BelviLix.Telemetry.Library;
-using RenriRix.ConfigManager;
 using RenriRix.Interfaces;
 using MagiQpdSrv;
 using Newtonsoft.Json;

@@ -102,7 +102,7 @@ namespace BelviLix.AutoDesign.ML.RadiatorConnections.Score.Services
                 .ToList().Select(seg =>
                 {
                     Vector2 pt1 = default, pt2 = default;
-                    if (seg.GetOffsettedPoints(DISTANCE_MARGIN, ref pt1, ref pt2))
+                    if (seg.GetOffsettedPoints(DISTANCE_MARGIN, out pt1, out pt2))
                     {
                         Vector2 unitDir = seg.Direction.PerpendicularClockwise().Normalize();
                         Vector2 unitDirNormal = seg.Direction.PerpendicularCounterClockwise().Normalize();
@@ -378,7 +378,7 @@ namespace BelviLix.AutoDesign.ML.RadiatorConnections.Score.Services
                                     }
                                 }
                             }
-                            if (closestDist >= 0)
+                            if (closestDist < float.MaxValue)
                             {
                                 distancesToWalls.Add(closestDist);
                             }
@@ -398,7 +398,7 @@ namespace BelviLix.AutoDesign.ML.RadiatorConnections.Score.Services
                                 }
                             }
                         }
-                        if (closestBoundingDist >= 0)
+                        if (closestBoundingDist < float.MaxValue)
                         {
                             distancesToBoundingWalls.Add(closestBoundingDist);
                         }
@@ -434,10 +434,10 @@ namespace BelviLix.AutoDesign.ML.RadiatorConnections.Score.Services
                 TotalObstacleCollisionCount = totalObstacleCollisionCount,
                 DistanceTraveledThroughTheWall = distanceToWallPerObstacleType,
                 DistanceTraveledInsideTheWall = distanceInsideWallPerObstacleType,
-                DistanceToWall = distancesToWalls.Average(),
-                DistanceToBoundingWall = distancesToBoundingWalls.Average(),
+                DistanceToWall = distancesToWalls.DefaultIfEmpty().Average(),
+                DistanceToBoundingWall = distancesToBoundingWalls.DefaultIfEmpty().Average(),
                 ZigZagCount = zigZagCounts,
-                BendCount = zigZagTemp.Count - 1,
+                BendCount = zigZagTemp.Sum(p => System.Math.Max(0, p.Value.Count - 1)),
                 BranchPercentage = zigZagTemp.Where(p => p.Key != RouteType.Main).SelectMany(p => p.Value).Sum() / (zigZagTemp.SelectMany(p => p.Value).Sum() + float.Epsilon),
                 Length = totalRouteLength,
                 MainSupplyLength = supplyRouteLength,
@@ -493,7 +493,7 @@ namespace BelviLix.AutoDesign.ML.RadiatorConnections.Score.Services
         }
 
         /// <summary>
-        /// Adds the lengths of the edges between consecutive listed vertices of each room outline.
+        /// Adds the lengths of the edges of each room outline, the closing edge included.
         /// </summary>
         double SumOfRoomOutlineLengths(IEnumerable<IRoom> rooms)
         {
@@ -501,9 +501,10 @@ namespace BelviLix.AutoDesign.ML.RadiatorConnections.Score.Services
             foreach (var room in rooms)
             {
                 var vertices = ((IExtrusionGeometryData)room.Geometry.Data).Outline.Vertices.ToList();
-                for (int i = 0; i < vertices.Count - 1; i++)
+                for (int i = 0; i < vertices.Count; i++)
                 {
-                    var dir = new Vector2D(vertices[i + 1].X - vertices[i].X, vertices[i + 1].Y - vertices[i].Y);
+                    var next = vertices[(i + 1) % vertices.Count];
+                    var dir = new Vector2D(next.X - vertices[i].X, next.Y - vertices[i].Y);
                     totalLength += dir.Length;
                 }
             }
