@@ -74,6 +74,34 @@ namespace Plugins.Tests
             Assert.Same(connect, ribbon.ActiveTab);
         }
 
+        // P1: import valve and actuator from a *.mvef file picked in the file dialog. The piping application runs as
+        // AutoCAD loads plug-ins (the stand-in host's plug-in context, with the WPF stand-in answering the dialog).
+        [Fact]
+        public void ImportValveAndActuator_FromMvefFile_AddsPartsToDrawing()
+        {
+            var doc = AutoCADStandIn.Host.Start();
+            var mvef = Path.Combine(Path.GetTempPath(), "plugins-valve-" + Guid.NewGuid().ToString("N") + ".mvef");
+            File.WriteAllText(mvef, "<ValveAndActuator><Valve Code=\"V200\" Variant=\"V200-25\" Name=\"Zone valve\" /><Actuator Code=\"A30\" Variant=\"A30-230\" /></ValveAndActuator>");
+            AutoCADStandIn.Runtime.Install();
+            var path = typeof(PipingCADApplication).Assembly.Location;
+            var plugin = AutoCADStandIn.Runtime.PluginContext(path).LoadFromAssemblyPath(path);
+            dynamic app = Activator.CreateInstance(plugin.GetType(typeof(PipingCADApplication).FullName), "Pipe plug-in");
+            AutoCADStandIn.Host.AddAnswers(new[] { mvef, "30,40,0" });
+            try
+            {
+                app.CommandImportValveAndActuatorProducts(null);
+            }
+            finally
+            {
+                File.Delete(mvef);
+            }
+
+            var parts = doc.Database.Objects.Select(o => o.Describe()).ToList();
+            var valve = Assert.Single(parts, p => p.StartsWith("Part Valve") && p.Contains("<variantcode>V200-25</variantcode>"));
+            Assert.Contains("<wcs>30,40,0</wcs>", valve);
+            Assert.Single(parts, p => p.StartsWith("Part Actuator") && p.Contains("<variantcode>A30-230</variantcode>"));
+        }
+
         private static string Att(MagiComApi magiCom, string handle, string path)
         {
             magiCom.GetPartAtt(handle, path, out var value);

@@ -19,24 +19,31 @@ namespace Plugins.Tests
             Directory.Delete(folder, true);
         }
 
+        // AutoCAD (the stand-in host) loads the plug-in manager once, as NETLOAD does, with the main menu file in a
+        // folder of its own.
+        private static readonly string menuFolder = Directory.CreateTempSubdirectory("acad-menu-").FullName;
+        private static readonly Lazy<bool> loaded = new Lazy<bool>(() =>
+        {
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.SetSystemVariable("MENUNAME", Path.Combine(menuFolder, "acad"));
+            AutoCADStandIn.Host.Start();
+            AutoCADStandIn.Host.LoadPlugin(typeof(AutoCADPluginManager).Assembly.Location);
+            return true;
+        });
+
         // P2: at start the plug-in manager writes the "BelviLix Connect" tab into the main menu file, for every workspace,
         // and saves it.
         [Fact]
         public void Startup_WritesConnectTabIntoMainMenuFile()
         {
             if (OperatingSystem.IsWindows()) return; // there the missing partial menu's warning box would wait for a click
-            var menu = Path.Combine(folder, "acad");
-            Autodesk.AutoCAD.ApplicationServices.Core.Application.SetSystemVariable("MENUNAME", menu);
-            AutoCADStandIn.Host.Start();
+            Assert.True(loaded.Value);
 
-            // On Linux Initialize then stops in LoadCui, whose missing-file warning is a WPF message box.
-            Record.Exception(() => new AutoCADPluginManager().Initialize());
-
-            var saved = new CustomizationSection(menu + ".cuix", false);
+            var saved = new CustomizationSection(Path.Combine(menuFolder, "acad.cuix"), false);
             var tab = saved.MenuGroup.RibbonRoot.FindTabWithAlias("ID_MAGICONNECT");
             Assert.NotNull(tab);
             Assert.Equal(("BELVILIXCONNECT", "BelviLix Connect", "BelviLix Connect"), (tab.Id, tab.Name, tab.Text));
             Assert.All(saved.Workspaces, w => Assert.Contains(w.WorkspaceRibbonRoot.WorkspaceTabs, r => r.TabId == "BELVILIXCONNECT"));
+            Assert.DoesNotContain(AutoCADStandIn.Host.Transcript, l => l.Contains("Initialize failed"));
         }
 
         // P2: MAGIPLUGINS opens the plug-in list window.
@@ -44,15 +51,15 @@ namespace Plugins.Tests
         public void MagiPlugins_OpensPluginList()
         {
             if (OperatingSystem.IsWindows()) return; // there the window opens modally
-            AutoCADStandIn.Host.Start();
-            AutoCADStandIn.Host.RegisterAssembly(typeof(AutoCADPluginManager).Assembly);
+            Assert.True(loaded.Value);
 
             var error = Record.Exception(() => AutoCADStandIn.Host.Run("MAGIPLUGINS"));
 
-            // The command builds the WPF window UpdateItemsWPF (XAML), which Linux lacks.
+            // The command builds the plug-in list, UpdateItemsWPF, a XAML window: the WPF it needs is not here.
             Assert.Contains(AutoCADStandIn.Host.Transcript, l => l.StartsWith("Command: MAGIPLUGINS"));
-            var missing = Assert.IsType<FileNotFoundException>(error).FileName;
-            Assert.True(missing.StartsWith("PresentationFramework") || missing.StartsWith("System.Xaml"), missing);
+            var missing = Assert.IsAssignableFrom<IOException>(error);
+            Assert.Contains(AutoCADStandIn.Host.Transcript, l => l.StartsWith("Unhandled exception in MAGIPLUGINS") && l.Contains("AutoCADPluginManager.InstallBelviLixPlugins"));
+            Assert.Matches("WindowsBase|PresentationFramework|PresentationCore|System.Xaml", missing.Message);
         }
 
         // P2: the plug-in list's update check, download and installer run against the replacement update server,

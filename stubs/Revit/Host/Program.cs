@@ -29,7 +29,19 @@ namespace RevitStandIn
                 return 2;
             }
             InstallStandIns();
+            try
+            {
+                return Run(args);
+            }
+            finally
+            {
+                if (!OperatingSystem.IsWindows())
+                    AppContext.SetData("StandIn.Prompt", previousPrompt);
+            }
+        }
 
+        private static int Run(string[] args)
+        {
             var session = new Autodesk.Revit.ApplicationServices.Application();
             var uiApp = new UIControlledApplication(session);
             // What the add-in loads by name while it runs (e.g. the reader of its resources) comes from its context.
@@ -142,6 +154,8 @@ namespace RevitStandIn
             return context.Assemblies.FirstOrDefault(a => string.Equals(a.Location, path, StringComparison.Ordinal)) ?? context.LoadFromAssemblyPath(path);
         }
 
+        private static object previousPrompt;
+
         private static void InstallStandIns()
         {
             if (OperatingSystem.IsWindows()) return;
@@ -152,7 +166,9 @@ namespace RevitStandIn
                 var path = Path.Combine(AppContext.BaseDirectory, "unix", name.Name + ".dll");
                 return File.Exists(path) ? context.LoadFromAssemblyPath(path) : null;
             };
-            // Message boxes and windows of the WPF stand-in are not shown: they are printed and get no answer.
+            // Message boxes and windows of the WPF stand-in are not shown: they are printed and get no answer. (A host
+            // that runs this one in its process gets its own prompt back when Main ends.)
+            previousPrompt = AppContext.GetData("StandIn.Prompt");
             AppContext.SetData("StandIn.Prompt", new Func<string, string>(prompt =>
             {
                 Out.WriteLine(prompt);
