@@ -4,7 +4,7 @@ using Microsoft.Win32;
 
 namespace MagiTelemetry.Lib
 {
-    public enum Server { Production, Test }
+    public enum Server { Production, Test, TelemetryLibraryDefault }
 
     public interface ITelemetryClient
     {
