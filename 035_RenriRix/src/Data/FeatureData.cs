@@ -1,3 +1,4 @@
+using RenriRix.Data.Cloud;
 using RenriRix.Enums;
 
 namespace RenriRix.Data
@@ -37,22 +38,13 @@ namespace RenriRix.Data
     }
 
     /// <summary>
-    /// A move from one feature to another.
-    /// </summary>
-    public class OperationSwitchInfo
-    {
-        public string FeatureKey { get; set; }
-        public string ModuleKey { get; set; }
-        public object OperationData { get; set; }
-    }
-
-    /// <summary>
     /// A manufacturer's ribbon panel as the settings list it.
     /// </summary>
     public class ManufacturerData
     {
         public string ManufacturerGuid { get; set; }
         public string ManufacturerName { get; set; }
+        public string ManufacturerLogoUrl { get; set; }
         public bool IsVisible { get; set; } = true;
     }
 }

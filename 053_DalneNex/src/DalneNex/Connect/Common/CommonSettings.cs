@@ -17,6 +17,18 @@ namespace DalneNex.Connect.Common
             ABC
         }
 
+        /// <summary>
+        /// The CAD platform a module runs in.
+        /// </summary>
+        public enum CADPlatForm
+        {
+            Unknown = 0,
+            AutoCAD,
+            Revit,
+            BricsCAD,
+            BelviLix
+        }
+
         protected bool CommonSettingsInitialized = false;
 
         public virtual bool IsInitialized => CommonSettingsInitialized;

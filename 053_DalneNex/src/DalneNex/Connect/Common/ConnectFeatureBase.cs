@@ -3,6 +3,7 @@ using DalneNex.Connect.Common.Data;
 using DalneNex.Connect.Common.Enums;
 using DalneNex.Connect.Common.Interfaces;
 using RenriRix.Data;
+using RenriRix.Data.Cloud;
 
 namespace DalneNex.Connect.Common
 {

@@ -1,6 +1,7 @@
 using System;
 using DalneNex.Connect.Common.Enums;
 using RenriRix.Data;
+using RenriRix.Data.Cloud;
 
 namespace DalneNex.Connect.Common.Data
 {
