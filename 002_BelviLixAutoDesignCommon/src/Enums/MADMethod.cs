@@ -7,6 +7,8 @@ namespace BelviLix.AutoDesign.Common.Enums
     {
         RadiatorHeatingRouting,
         AirHandlingRouting,
-        CableTrayRouting
+        CableTrayRouting,
+        UnderfloorHeatingRouting,
+        Commit
     }
 }

@@ -1,4 +1,5 @@
 using BelviLix.AutoDesign.Common.Interfaces.Services;
+using BelviLix.AutoDesign.GRPC;
 using BelviLix.AutoDesign.GRPC.Interfaces;
 using System;
 using System.IO;
@@ -95,7 +96,7 @@ namespace BelviLix.AutoDesign.API.Internal.Extensions
                     // A new router is created on every call, unlike the cached services.
                     return (T)(object)new AutomaticDesignRouterRPC();
 
-                case nameof(IIPCClientProvider):
+                case nameof(IIPCClientProvider<MADClient>):
                 case nameof(RPCClientProvider):
                     return (T)(object)
                         (RpcClientProviderInstance ?? 

@@ -19,6 +19,8 @@ namespace BelviLix.AutoDesign.API.Internal.Extensions
                     return MADMethod.AirHandlingRouting;
                 case DesignDomain.CableTrays:
                     return MADMethod.CableTrayRouting;
+                case DesignDomain.UnderfloorHeating:
+                    return MADMethod.UnderfloorHeatingRouting;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(domain), domain, null);
             }

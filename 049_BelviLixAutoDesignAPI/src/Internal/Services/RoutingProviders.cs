@@ -9,6 +9,7 @@ using BelviLix.AutoDesign.Common.Exceptions;
 using BelviLix.AutoDesign.Common.Interfaces.Models;
 using BelviLix.AutoDesign.Common.Interfaces.Services;
 using BelviLix.AutoDesign.Common.Interfaces.Services.Auth;
+using BelviLix.AutoDesign.Common.Interfaces.Services.Cryptography;
 using BelviLix.AutoDesign.Common.Models.Auth;
 using BelviLix.AutoDesign.Common.Services;
 using BelviLix.AutoDesign.Common.Utils;

@@ -5,7 +5,6 @@ using BelviLix.AutoDesign.API.Internal.Extensions;
 using BelviLix.AutoDesign.API.Internal.Interfaces.Services;
 using BelviLix.AutoDesign.Common.Exceptions;
 using BelviLix.AutoDesign.Common.Interfaces.Services;
-using BelviLix.AutoDesign.Common.Logging;
 using BelviLix.AutoDesign.Common.Services;
 using BelviLix.AutoDesign.GRPC;
 using BelviLix.AutoDesign.GRPC.Common.Models;
