@@ -52,5 +52,13 @@ namespace BelviLix.AutoDesign.Common.Extensions
         {
             return status == HandleErrorStatus.Ready;
         }
+
+        /// <summary>
+        /// True when every flag of option is set in options.
+        /// </summary>
+        public static bool IsModuleInstallOptionEnabled(ModuleInstallOptions options, ModuleInstallOptions option)
+        {
+            return (options & option) == option;
+        }
     }
 }

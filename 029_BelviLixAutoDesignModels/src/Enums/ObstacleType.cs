@@ -28,6 +28,7 @@ namespace BelviLix.AutoDesign.Models.Enums
         Void,
         BarrierFence,
         LightFixture,
-        CentralHeatingRadiator
+        CentralHeatingRadiator,
+        SpaceBoundariesForRouting
     }
 }

@@ -136,7 +136,7 @@ namespace SyveRia.Adapter.Services
                      returnPoint!.Subtract(supplyPoint!).UnitVector().To2D(),
                      supplyPoint!.Subtract(returnPoint!).UnitVector().To2D()
             };
-            return GetOutDirection(parameter, housePoint.To2D(), possibleDirecition);
+            return GetOutDirection(parameter, housePoint.ToVector2(), possibleDirecition);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ using BelviLix.AutoDesign.Logic.Services;
 namespace BelviLix.AutoDesign.Logic.Module;
 
 /// <summary>
-///  Windsor installer for the logic module: the result factory and the router, which the router factory builds
+///  Windsor installer for the logic module: the generation 1 engine, the result factory and the router, which the router factory builds
 ///  from the services the other modules installed (Common, Engine.Adapter, Models.Preparations, Feedback), and the
 ///  module's texts.
 /// </summary>
@@ -20,6 +20,8 @@ public class Installer : IWindsorInstaller
 {
     public void Install(IWindsorContainer container, IConfigurationStore store)
     {
+        // The generation 1 engine (SyveRia adapter) that the router factory resolves; no other module installs it.
+        container.Install(new SyveRia.Adapter.Module.AdapterInstaller());
         container.Register(
             Component.For<MADResultFactory>().LifestyleSingleton(),
             Component.For<IAutomaticDesignRouter>()

@@ -25,9 +25,9 @@ namespace BelviLix.AutoDesign.Models.Data.Result
         /// The offset becomes Z and the direction stays in the XY plane: (2,3) with offset 1.5
         /// gives (2,3,1.5), and direction (1,0) gives (1,0,0).
         /// </summary>
-        public RoutePoint(Vector2 position, Vector2 direction, double offset = 0): this()
+        public RoutePoint(Vector2 location, Vector2 direction, double offset = 0): this()
         {
-            Position = new Vector3(position.X, position.Y, offset);
+            Position = new Vector3(location.X, location.Y, offset);
             Direction = new Vector3(direction.X, direction.Y, 0);
         }
 

@@ -5,6 +5,7 @@ using UnderfloorHeating.Common.Models;
 using CoreVector2 = BelviLix.AutoDesign.Models.Data.Numerics.Vector2;
 
 using SyveRia.Adapter.Extensions.MathNetNumerics;
+using BelviLix.AutoDesign.Models.Extensions.Data.Numerics;
 
 namespace SyveRia.Adapter.Extensions.MAD;
 
@@ -51,10 +52,15 @@ public static class SolutionPointExtensions
 
             var p2 = new RoutePoint(location: nextLocation, direction: nextDirection, offset: 0);
 
+            // The segment's own direction (from cur to next); curDirection of a later point is the direction it was
+            // reached from, so it cannot tell whether the segment goes on straight.
+            CoreVector2 segmentDirection = (next is not null) ? (next.Point2D - cur.Point2D).ToMAD() : curDirection;
+            segmentDirection = segmentDirection.Length > 0 ? segmentDirection / segmentDirection.Length : segmentDirection;
+
             if (simplify)
             {
                 // Simplify cycle
-                while (curDirection.IsAlmostEqual(nextDirection, 0.001) && next2 is not null)
+                while (segmentDirection.IsAlmostEqual(nextDirection, 0.001) && next2 is not null)
                 {
                     // Advancing i here means the absorbed points also start no segment of their
                     // own.

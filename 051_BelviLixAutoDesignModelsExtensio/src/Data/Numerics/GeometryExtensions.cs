@@ -1,5 +1,6 @@
 using System;
 using BelviLix.AutoDesign.Math.Interfaces.Geometry;
+using BelviLix.AutoDesign.Models.Data.Numerics;
 using BelviLix.AutoDesign.Models.Enums;
 using BelviLix.AutoDesign.Models.Interfaces.Data.Numerics;
 
@@ -19,6 +20,14 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
             }
 
             throw new InvalidOperationException("Geometry type (" + geometry.Type.ToString("G") + ") not supported");
+        }
+
+        /// <summary>
+        /// Returns the edges of the geometry's 2D outline (closed: the last edge runs back to the first vertex).
+        /// </summary>
+        public static System.Collections.Generic.List<LineSegment2> GetLines2(this IGeometry geometry)
+        {
+            return geometry.GetOutline().GetLineSegments();
         }
 
         /// <summary>

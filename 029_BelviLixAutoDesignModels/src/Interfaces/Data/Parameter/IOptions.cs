@@ -4,7 +4,7 @@ using BelviLix.AutoDesign.Models.Enums;
 
 namespace BelviLix.AutoDesign.Models.Interfaces.Data.Parameter
 {
-    public interface IOptions
+    public interface IOptions : IMLOptions
     {
         IRouteOptions RouteOptions { get; }
 

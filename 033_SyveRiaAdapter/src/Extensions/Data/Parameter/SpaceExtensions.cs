@@ -47,7 +47,7 @@ namespace SyveRia.Adapter.Extensions.Data.Parameter
             });
             return new AutoRouterSpace
             {
-                Rooms = space.Rooms.ToList().ConvertAll(r => r.ToLegacy()),
+                Rooms = space.Rooms.ToList().ConvertAll(r => AdaptedRoomExt.ToLegacy(r)),
                 AngleDeg = DefaultValues.RadiatorConnection.defaultAngleDeg,
                 GridLength = DefaultValues.RadiatorConnection.defaultGridLength,
                 LeftBottomPoint = leftBottom,

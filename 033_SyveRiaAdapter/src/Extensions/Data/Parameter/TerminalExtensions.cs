@@ -3,6 +3,7 @@ using MathNet.Spatial.Euclidean;
 using SyveRia.Models.Geometry;
 
 using BelviLix.AutoDesign.Models.Interfaces.Data.Parameter;
+using BelviLix.AutoDesign.Models.Interfaces.Data.Result;
 using BelviLix.AutoDesign.Models.Extensions.Enums;
 
 using SyveRia.Adapter.Extensions.Legacy;

@@ -1,0 +1,9 @@
+namespace RadiatorConnections.UI.Enums
+{
+	public enum NotifyLevel
+	{
+		Info,
+		Warning,
+		Error
+	}
+}
