@@ -14,7 +14,7 @@ using BelviLix.AutoDesign.Math.Models;
 
 namespace BelviLix.AutoDesign.Domain.UFH;
 
-public class Simulator : ISimulator, ISimulatorMethods {
+public class Simulator : ISimulator, ISimulatorMethods, Engine.Interfaces.MPC.ISimulationMediator {
     private bool flagUpdateSimulationStarted;
     private PatternRouter _patternRouter;
 
@@ -51,6 +51,12 @@ public class Simulator : ISimulator, ISimulatorMethods {
     }
 
     private Environment Environment => EnvironmentMediator.CurrentEnvironment;
+
+    // The V1 engine's simulation mediator: this simulator and the environments of its mediator.
+    ISimulator Engine.Interfaces.MPC.ISimulationMediator.Simulator => this;
+    string Engine.Interfaces.MPC.ISimulationMediator.GetActiveEnvironmentId() => EnvironmentMediator.CurrentEnvironment?.Id;
+    IEnvironment Engine.Interfaces.MPC.ISimulationMediator.GetEnvironmentById(string envId) => EnvironmentMediator.GetEnvironmentById(envId);
+    void Engine.Interfaces.MPC.ISimulationMediator.AddAdditionalEnvironmentIds(string envId, string id) => EnvironmentMediator.AddAdditionalEnvironmentIds(envId, id);
 
     public Simulator() {
         EnvironmentMediator = new EnvironmentMediator();

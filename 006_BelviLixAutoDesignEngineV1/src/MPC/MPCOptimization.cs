@@ -153,6 +153,8 @@ namespace BelviLix.AutoDesign.Engine.V1.MPC
             this.controller.SetBestTrajectoryControls(inputControlTrajectory);
         }
 
+        public void OptimizeCost(ISimulator simulator, MPCSimulationMode mode) => OptimizeCost(simulator);
+
         public void OptimizeCost(ISimulator simulator)
         {
             // The controller's state is valid only for an unchanged environment, so it restarts on

@@ -1,9 +1,7 @@
 using BelviLix.AutoDesign.Engine.Interfaces;
-using BelviLix.AutoDesign.Engine.Interfaces.Enums;
 using BelviLix.AutoDesign.Engine.Interfaces.MPC;
 using BelviLix.AutoDesign.Engine.Interfaces.Models.Result;
 using BelviLix.AutoDesign.Engine.Shared.Interfaces;
-using BelviLix.AutoDesign.Engine.V1.Interfaces.Services;
 using BelviLix.AutoDesign.Math.Interfaces.Models;
 using BelviLix.AutoDesign.Engine.Common.Services.MPC;
 using BelviLix.AutoDesign.Engine.V1.Models;

@@ -14,7 +14,6 @@ using BelviLix.AutoDesign.Engine.Interfaces.Models.Result;
 using BelviLix.AutoDesign.Engine.V1.Adapter.Extensions;
 using BelviLix.AutoDesign.Models.Interfaces.Data.Result;
 using BelviLix.AutoDesign.Common.Exceptions;
-using BelviLix.AutoDesign.Models.Interfaces.Models.Results;
 using BelviLix.AutoDesign.Models.Extensions;
 
 namespace BelviLix.AutoDesign.Engine.V1.Adapter.Services;
@@ -54,7 +53,7 @@ public abstract class AdapterService : IAdapterService
     {
         if (ActiveDomainService == null)
         {
-            throw _appServices.ExceptionFactory.Create(Common.Enums.ErrorLevel.Error, ErrorCode.SolverServiceNotFound);
+            throw _appServices.ExceptionFactory.Create(AutoDesign.Common.Enums.ErrorLevel.Error, ErrorCode.SolverServiceNotFound);
         }
 
         _appServices.Logger.LogMessage(MessageCode.InitializingInputParameterStarted);
@@ -184,7 +183,7 @@ public abstract class AdapterService : IAdapterService
             {
                 throw;
             }
-            throw _appServices.ExceptionFactory.Create(Common.Enums.ErrorLevel.Error, ErrorCode.CannotConvertInternalResult, ex);
+            throw _appServices.ExceptionFactory.Create(AutoDesign.Common.Enums.ErrorLevel.Error, ErrorCode.CannotConvertInternalResult, ex);
         }
     }
 

@@ -8,8 +8,8 @@ using BelviLix.AutoDesign.Engine.Adapter.Extensions.Internal;
 using BelviLix.AutoDesign.Engine.Adapter.Interfaces.Factories;
 using BelviLix.AutoDesign.Engine.Adapter.Interfaces.Services;
 using BelviLix.AutoDesign.Engine.Adapter.Services;
+using BelviLix.AutoDesign.Engine.Interfaces;
 using BelviLix.AutoDesign.Engine.Shared.Interfaces;
-using BelviLix.AutoDesign.Engine.V1.Interfaces.Services;
 using BelviLix.AutoDesign.Models.Enums;
 using BelviLix.AutoDesign.Models.Interfaces.Data.Parameter;
 using System;
@@ -78,7 +78,7 @@ public class DomainExtensionsIntegrationService : IDomainExtensionsIntegrationSe
         // end in SuitableDomainExtensionNotFound.
         if (!_domainServices.ContainsKey(featKey))
         {
-            throw _appServices.ExceptionFactory.Create(Common.Enums.ErrorLevel.Error,ErrorCode.SuitableDomainExtensionNotFound);
+            throw _appServices.ExceptionFactory.Create(AutoDesign.Common.Enums.ErrorLevel.Error,ErrorCode.SuitableDomainExtensionNotFound);
         }
         return _domainServices[featKey];
     }
@@ -115,7 +115,7 @@ public class DomainExtensionsIntegrationService : IDomainExtensionsIntegrationSe
         ExtensionAssemblyLoadContext relaod = V1.Adapter.Module.ModuleStatics.AssemblyLoadContext;
         if (relaod == null)
         {
-            throw _appServices.ExceptionFactory.Create(Common.Enums.ErrorLevel.Error, ErrorCode.SuitableDomainExtensionNotFound);
+            throw _appServices.ExceptionFactory.Create(AutoDesign.Common.Enums.ErrorLevel.Error, ErrorCode.SuitableDomainExtensionNotFound);
         }
 
         // Need absolut referencepath since the dll (BelviLix.AutoDesign.ML.Core) that we will lookp for is in the same directory as the caller
@@ -126,8 +126,8 @@ public class DomainExtensionsIntegrationService : IDomainExtensionsIntegrationSe
         {
             // Combine relative path with install directory
             var currentAssemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            // Go two steps up from the current assembly path. in install dir will be a bin folder and we need to go one more step to the install directory
-            referencePath = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(currentAssemblyPath)), referencePath);
+            // Go one step up from the current assembly path (Engine.V1) to the install directory
+            referencePath = Path.Combine(Path.GetDirectoryName(currentAssemblyPath), referencePath);
         }
         // Each load adds another resolve path to the shared context before the loading service
         // uses it.

@@ -8,7 +8,6 @@ using BelviLix.AutoDesign.Engine.Interfaces;
 using BelviLix.AutoDesign.Engine.Interfaces.MPC;
 using BelviLix.AutoDesign.Engine.V1.Adapter.Models;
 using BelviLix.AutoDesign.Engine.V1.Adapter.Services.ML;
-using BelviLix.AutoDesign.Engine.V1.Models.Interal;
 using BelviLix.AutoDesign.Engine.V1.Services.Internal;
 using BelviLix.AutoDesign.Models.Data.Numerics;
 using BelviLix.AutoDesign.Models.Enums;

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using BelviLix.AutoDesign.Engine.Interfaces.Models.Result;
+using BelviLix.AutoDesign.Math.Interfaces.Models;
+
+namespace BelviLix.AutoDesign.Engine.V1.Models
+{
+    /// <summary>
+    /// One routed solution of the engine: the route's points and how it was found.
+    /// </summary>
+    public class RoutingResult : IRoutingResult
+    {
+        public List<IVector3<double>> Path { get; set; }
+
+        public IRoutingResultMeta Meta { get; set; }
+    }
+}

@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.Linq;
+using BelviLix.AutoDesign.Engine.Adapter.Extensions;
+using BelviLix.AutoDesign.Engine.Interfaces.Models.Result;
+using BelviLix.AutoDesign.Engine.Interfaces.Models.Result.MPC;
+using BelviLix.AutoDesign.Math.Interfaces.Models;
+using BelviLix.AutoDesign.Models;
+using BelviLix.AutoDesign.Models.Data.Result;
+using BelviLix.AutoDesign.Models.Enums;
+using BelviLix.AutoDesign.Models.Interfaces;
+
+namespace BelviLix.AutoDesign.Engine.V1.Adapter.Extensions
+{
+    internal static class RoutingResultExtensions
+    {
+        /// <summary>
+        /// One routing solution per engine result, in the engine's order: the first half of the pipe (by length,
+        /// from the entry) is the supply route, the rest the return route; the MPC metadata of a result becomes the
+        /// solution's metadata.
+        /// </summary>
+        public static IMADResult ToMADResult(this List<IRoutingResult> results, IMADParameter parameter)
+        {
+            var madResult = new MADResult(true) { Id = parameter?.Id };
+            if (parameter?.Options != null)
+            {
+                madResult.MetaData.DesignDomain = parameter.Options.DesignDomain;
+            }
+
+            foreach (var result in results ?? new List<IRoutingResult>())
+            {
+                if (result?.Path == null || result.Path.Count < 2)
+                {
+                    continue;
+                }
+
+                var solution = new RoutingSolution();
+                if (result.Meta is IRoutingResultMPCMeta meta)
+                {
+                    var solutionMeta = new RoutingSolutionMetaData
+                    {
+                        Group = meta.Goal,
+                        Score = meta.RelativeScore,
+                        ControlValues = meta.ControlValues?.ToList(),
+                        CostComponents = meta.CostData?.CostComponents?.Select(cc => new KeyValuePair<string, float>(cc.Name, cc.CostValue)).ToArray()
+                                         ?? new KeyValuePair<string, float>[0],
+                        MLConfidenceLevel = meta.SeenConfidence
+                    };
+                    parameter?.FillSolutionMetaData(solutionMeta);
+                    solution.MetaData = solutionMeta;
+                }
+
+                int turningIdx = GetHalfLengthIndex(result.Path);
+                solution.AddRoute(ToRoute(result.Path.Take(turningIdx + 1).ToList(), ConnectionType.Supply));
+                solution.AddRoute(ToRoute(result.Path.Skip(turningIdx).ToList(), ConnectionType.Return));
+                madResult.Solutions.Add(solution);
+            }
+
+            return madResult;
+        }
+
+        private static Route ToRoute(List<IVector3<double>> points, ConnectionType connectionType)
+        {
+            var route = new Route(connectionType) { RouteType = RouteType.Main };
+            route.Segments.AddRange(points.ToMADRouteSegments());
+            return route;
+        }
+
+        /// <summary>
+        /// Index of the first point at or beyond half of the path's length (never the first or the last point).
+        /// </summary>
+        private static int GetHalfLengthIndex(List<IVector3<double>> path)
+        {
+            var lengths = new double[path.Count];
+            for (int i = 1; i < path.Count; i++)
+            {
+                double dx = path[i].X - path[i - 1].X;
+                double dy = path[i].Y - path[i - 1].Y;
+                double dz = path[i].Z - path[i - 1].Z;
+                lengths[i] = lengths[i - 1] + System.Math.Sqrt(dx * dx + dy * dy + dz * dz);
+            }
+
+            double half = lengths[path.Count - 1] / 2;
+            int idx = 1;
+            while (idx < path.Count - 2 && lengths[idx] < half)
+            {
+                idx++;
+            }
+            return idx;
+        }
+    }
+}
