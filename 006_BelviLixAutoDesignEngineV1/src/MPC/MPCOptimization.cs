@@ -31,7 +31,7 @@ namespace BelviLix.AutoDesign.Engine.V1.MPC
         private int nSteps;
         private int nControlDim;
 
-        private Models.MPC.SimulationContext simulationContext;
+        private SimulationContext simulationContext;
         private IControlDefinition _controlDefinition;
         private IActionMediatorFactory _actionMediatorFactory;
 
@@ -92,7 +92,7 @@ namespace BelviLix.AutoDesign.Engine.V1.MPC
                 tempBufferControls.Add(new float[nControlDim]);
                 IsValidEnv.Add(new bool[nTrajectories]);
             }
-            simulationContext = new Models.MPC.SimulationContext(amf, nTrajectories);
+            simulationContext = new SimulationContext(amf, nTrajectories);
             TrajectoryCosts = new double[nTrajectories];
             TrajectoryCompleted = new bool[nTrajectories];
         }

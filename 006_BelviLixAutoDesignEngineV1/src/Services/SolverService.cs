@@ -3,6 +3,8 @@ using BelviLix.AutoDesign.Engine.Interfaces.MPC;
 using BelviLix.AutoDesign.Engine.Interfaces.Models.Result;
 using BelviLix.AutoDesign.Engine.Shared.Interfaces;
 using BelviLix.AutoDesign.Math.Interfaces.Models;
+using BelviLix.AutoDesign.Engine.Common.Models;
+using BelviLix.AutoDesign.Engine.Common.Models.MPC;
 using BelviLix.AutoDesign.Engine.Common.Services.MPC;
 using BelviLix.AutoDesign.Engine.V1.Models;
 using BelviLix.AutoDesign.Engine.V1.Models.MPC;

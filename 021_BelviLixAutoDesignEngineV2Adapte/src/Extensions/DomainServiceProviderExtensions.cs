@@ -4,7 +4,7 @@ using BelviLix.AutoDesign.Engine.Interfaces.Domain;
 
 namespace BelviLix.AutoDesign.Engine.V2.Adapter.Extensions
 {
-    internal static class DomainServiceProviderExtensions
+    public static class DomainServiceProviderExtensions
     {
         /// <summary>
         /// Direct casts throw if the provider holds a different type; a null value passes through

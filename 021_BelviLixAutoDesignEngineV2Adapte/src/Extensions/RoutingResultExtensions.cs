@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BelviLix.AutoDesign.Engine.Adapter.Extensions;
 using BelviLix.AutoDesign.Engine.Interfaces.Models.Result;
+using BelviLix.AutoDesign.Engine.V2.Adapter.Factories;
 using BelviLix.AutoDesign.Engine.V2.Adapter.Interfaces.Factories;
 using BelviLix.AutoDesign.Engine.V2.Adapter.Module;
 using BelviLix.AutoDesign.Math.Interfaces.Models;
@@ -12,7 +13,7 @@ using BelviLix.AutoDesign.Models.Interfaces;
 
 namespace BelviLix.AutoDesign.Engine.V2.Adapter.Extensions
 {
-    internal static class RoutingResultExtensions
+    public static class RoutingResultExtensions
     {
         /// <summary>
         /// One routing solution per engine result, in the engine's order. The pipe of a result runs
@@ -27,7 +28,8 @@ namespace BelviLix.AutoDesign.Engine.V2.Adapter.Extensions
                 madResult.MetaData.DesignDomain = parameter.Options.DesignDomain;
             }
 
-            var metaDataFactory = ModuleStatics.Container?.Resolve<IRoutingSolutionMetaDataFactory>();
+            // The V1 adapter converts its results here too; this adapter's container is not installed there.
+            var metaDataFactory = ModuleStatics.Container?.Resolve<IRoutingSolutionMetaDataFactory>() ?? new RoutingSolutionMetaDataFactory();
             foreach (var result in results ?? new List<IRoutingResult>())
             {
                 if (result?.Path == null || result.Path.Count < 2)

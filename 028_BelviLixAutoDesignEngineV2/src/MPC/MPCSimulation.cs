@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BelviLix.AutoDesign.Engine.Common.Models.MPC;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC.Result;
 using BelviLix.AutoDesign.Engine.Interfaces.Models.MPC;

@@ -10,6 +10,8 @@ using BelviLix.AutoDesign.Engine.Interfaces.Models;
 using BelviLix.AutoDesign.Engine.V2.Models;
 using BelviLix.AutoDesign.Engine.V2.Models.MPC;
 using BelviLix.AutoDesign.Engine.Interfaces.Models.Result;
+using BelviLix.AutoDesign.Engine.Common.Models;
+using BelviLix.AutoDesign.Engine.Common.Models.MPC;
 using BelviLix.AutoDesign.Engine.Common.Services.MPC;
 using BelviLix.AutoDesign.Engine.Shared.Interfaces;
 using BelviLix.AutoDesign.Engine.V2.Extensions;

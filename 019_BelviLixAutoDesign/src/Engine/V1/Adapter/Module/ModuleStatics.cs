@@ -1,6 +1,5 @@
 using Castle.Windsor;
 using System.Reflection;
-using System.Runtime.Loader;
 using BelviLix.AutoDesign.Engine.Adapter.Services;
 
 namespace BelviLix.AutoDesign.Engine.V1.Adapter.Module
@@ -10,7 +9,7 @@ namespace BelviLix.AutoDesign.Engine.V1.Adapter.Module
         public static IWindsorContainer Container { get; set; }
 
         /// <summary>
-        /// Null when the assembly was not loaded through an ExtensionAssemblyLoadContext.
+        /// The context 003's AdapterLoader loaded this adapter into; null when it was not an ExtensionAssemblyLoadContext.
         /// </summary>
         public static ExtensionAssemblyLoadContext AssemblyLoadContext =>
             System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(Assembly.GetExecutingAssembly()) as ExtensionAssemblyLoadContext;

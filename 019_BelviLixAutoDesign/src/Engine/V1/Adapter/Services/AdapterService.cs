@@ -11,7 +11,7 @@ using BelviLix.AutoDesign.Models.Enums;
 using BelviLix.AutoDesign.Models.Interfaces;
 using BelviLix.AutoDesign.Engine.Shared.Interfaces;
 using BelviLix.AutoDesign.Engine.Interfaces.Models.Result;
-using BelviLix.AutoDesign.Engine.V1.Adapter.Extensions;
+using BelviLix.AutoDesign.Engine.V2.Adapter.Extensions;
 using BelviLix.AutoDesign.Models.Interfaces.Data.Result;
 using BelviLix.AutoDesign.Common.Exceptions;
 using BelviLix.AutoDesign.Models.Extensions;

@@ -3,14 +3,14 @@ using BelviLix.AutoDesign.Engine.Interfaces.Domain.Enums;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using BelviLix.AutoDesign.Engine.Interfaces.Models.Result.MPC;
 
-namespace BelviLix.AutoDesign.Engine.V2.Models.MPC;
-
-/// <summary>
-/// How an MPC result was found: its goal, its score relative to the other results, the ML
-/// confidence, its cost terms and the controls that produced it.
-/// </summary>
-public class RoutingResultMPCMeta : IRoutingResultMPCMeta
+namespace BelviLix.AutoDesign.Engine.Common.Models.MPC
 {
+  /// <summary>
+  /// How an MPC result was found (both engine majors): its goal, its score relative to the other results, the ML
+  /// confidence, its cost terms and the controls that produced it.
+  /// </summary>
+  public class RoutingResultMPCMeta : IRoutingResultMPCMeta
+  {
     public SearchMethod SearchMethod => SearchMethod.Mpc;
 
     public string Goal { get; set; }
@@ -22,4 +22,5 @@ public class RoutingResultMPCMeta : IRoutingResultMPCMeta
     public IEnvironmentStateCost CostData { get; set; }
 
     public List<float[]> ControlValues { get; set; }
+  }
 }

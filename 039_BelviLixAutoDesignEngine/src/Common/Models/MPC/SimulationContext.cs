@@ -2,16 +2,16 @@ using System.Collections.Generic;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using BelviLix.AutoDesign.Engine.Interfaces.Models.MPC;
 
-namespace BelviLix.AutoDesign.Engine.V2.Models.MPC;
-
-/// <summary>
-/// The environments of one optimisation: a master copy of the simulator's environment, and per
-/// trajectory the environment a step starts from and the one it is simulated in. The objects are
-/// kept for the life of the context, because the action mediators are cached per trajectory with
-/// their environment.
-/// </summary>
-public class SimulationContext : ISimulationContext
+namespace BelviLix.AutoDesign.Engine.Common.Models.MPC
 {
+  /// <summary>
+  /// The environments of one optimisation (both engine majors): a master copy of the simulator's environment, and per
+  /// trajectory the environment a step starts from and the one it is simulated in. The objects are
+  /// kept for the life of the context, because the action mediators are cached per trajectory with
+  /// their environment.
+  /// </summary>
+  public class SimulationContext : ISimulationContext
+  {
     private readonly IActionMediatorFactory _actionMediatorFactory;
     private readonly List<IEnvironment> _contextsFrom = new List<IEnvironment>();
     private readonly List<IEnvironment> _contextsTo = new List<IEnvironment>();
@@ -19,8 +19,8 @@ public class SimulationContext : ISimulationContext
 
     public SimulationContext(IActionMediatorFactory actionMediatorFactory, int size)
     {
-        _actionMediatorFactory = actionMediatorFactory;
-        Size = size;
+      _actionMediatorFactory = actionMediatorFactory;
+      Size = size;
     }
 
     public int Size { get; }
@@ -32,30 +32,30 @@ public class SimulationContext : ISimulationContext
     /// </summary>
     public void Init(IEnvironment environment, IControlDefinition controlDefinition, bool flagFillFrozedOnes)
     {
-        _controlDefinition = controlDefinition;
+      _controlDefinition = controlDefinition;
 
-        if (MasterContext is null)
+      if (MasterContext is null)
+      {
+        MasterContext = environment.Clone(flagFillFrozedOnes);
+      }
+      else
+      {
+        MasterContext.CopyFrom(environment, flagFillFrozedOnes);
+      }
+
+      for (int i = 0; i < Size; i++)
+      {
+        if (i < _contextsFrom.Count)
         {
-            MasterContext = environment.Clone(flagFillFrozedOnes);
+          _contextsFrom[i].CopyFrom(environment, flagFillFrozedOnes);
+          _contextsTo[i].CopyFrom(environment, flagFillFrozedOnes);
         }
         else
         {
-            MasterContext.CopyFrom(environment, flagFillFrozedOnes);
+          _contextsFrom.Add(environment.Clone(flagFillFrozedOnes));
+          _contextsTo.Add(environment.Clone(flagFillFrozedOnes));
         }
-
-        for (int i = 0; i < Size; i++)
-        {
-            if (i < _contextsFrom.Count)
-            {
-                _contextsFrom[i].CopyFrom(environment, flagFillFrozedOnes);
-                _contextsTo[i].CopyFrom(environment, flagFillFrozedOnes);
-            }
-            else
-            {
-                _contextsFrom.Add(environment.Clone(flagFillFrozedOnes));
-                _contextsTo.Add(environment.Clone(flagFillFrozedOnes));
-            }
-        }
+      }
     }
 
     /// <summary>
@@ -73,15 +73,15 @@ public class SimulationContext : ISimulationContext
     /// </summary>
     public void CopyContexts(bool flagFillFrozedOnes)
     {
-        for (int i = 0; i < _contextsFrom.Count; i++)
-        {
-            _contextsFrom[i].CopyFrom(_contextsTo[i], flagFillFrozedOnes);
-        }
+      for (int i = 0; i < _contextsFrom.Count; i++)
+      {
+        _contextsFrom[i].CopyFrom(_contextsTo[i], flagFillFrozedOnes);
+      }
     }
 
     public float[] GetMasterState()
     {
-        return _actionMediatorFactory.CreateForEnvironment(MasterContext, _controlDefinition).GetState();
+      return _actionMediatorFactory.CreateForEnvironment(MasterContext, _controlDefinition).GetState();
     }
 
     /// <summary>
@@ -90,6 +90,7 @@ public class SimulationContext : ISimulationContext
     /// </summary>
     public void SetMasterContextControls(IEnvironmentControl controls)
     {
-        _actionMediatorFactory.CreateForEnvironment(MasterContext, _controlDefinition).ApplyControl(controls);
+      _actionMediatorFactory.CreateForEnvironment(MasterContext, _controlDefinition).ApplyControl(controls);
     }
+  }
 }
