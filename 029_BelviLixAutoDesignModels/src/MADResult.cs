@@ -42,12 +42,12 @@ namespace BelviLix.AutoDesign.Models
             }
         }
 
-        /// <summary>
-        /// Results meta info
-        /// </summary>
         [DataMember(EmitDefaultValue = false, IsRequired = false, Name = "Id")]
         public string Id { get; set; }
 
+        /// <summary>
+        /// Results meta info
+        /// </summary>
         [DataMember(EmitDefaultValue = false, IsRequired = true, Name = "MetaData")]
         public ResultMetaData MetaData { get; set; }
         /// <summary>

@@ -60,8 +60,6 @@ namespace Qbase
             return true;
         }
 
-        public bool isOpen() => database != null;
-
         /// <summary> A copy of the whole database as a stream (record and stream counts, then the stream names). </summary>
         public bool writeStreamBuffer(ref MemoryStream stream)
         {
@@ -90,13 +88,39 @@ namespace Qbase
             return true;
         }
 
-        public bool writeStream(string name, MemoryStream stream)
+        /// <summary> Opens a database from a stream that <see cref="writeStreamBuffer"/> made (records and streams). </summary>
+        public bool readStreamBuffer(MemoryStream stream)
         {
-            if (database == null || stream == null)
+            if (stream == null)
             {
                 return false;
             }
-            database.Streams[name] = stream.ToArray();
+            var read = new Database();
+            try
+            {
+                stream.Position = 0;
+                using (var reader = new BinaryReader(stream, Encoding.UTF8, leaveOpen: true))
+                {
+                    int records = reader.ReadInt32();
+                    for (int i = 0; i < records; i++)
+                    {
+                        uint classId = reader.ReadUInt32();
+                        read.Records[(classId, reader.ReadString())] = new Dictionary<short, object>();
+                    }
+                    int streams = reader.ReadInt32();
+                    for (int i = 0; i < streams; i++)
+                    {
+                        string name = reader.ReadString();
+                        read.Streams[name] = reader.ReadBytes(reader.ReadInt32());
+                    }
+                }
+            }
+            catch (EndOfStreamException)
+            {
+                return false;
+            }
+            database = read;
+            FileName = null;
             return true;
         }
 

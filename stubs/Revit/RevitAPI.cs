@@ -60,7 +60,5 @@ namespace Autodesk.Revit.ApplicationServices
     /// </summary>
     public class Application
     {
-        public string VersionNumber { get; internal set; } = "2026";
-        public string Language { get; internal set; } = "English_USA";
     }
 }

@@ -33,7 +33,6 @@ namespace Autodesk.Revit.UI
     {
         public ExternalCommandData(UIApplication application) { Application = application; }
         public UIApplication Application { get; }
-        public IDictionary<string, string> JournalData { get; } = new Dictionary<string, string>();
     }
 
     /// <summary>

@@ -50,74 +50,65 @@ public class LicenceServerRefusalTests : IDisposable
         return args;
     }
 
+    // One case per service proxy, grouped: each takes the same SoapHttpClientProtocol path.
     [Fact]
-    public async Task ManageDeviceService_getDeviceCount_is_refused()
+    public async Task EachServiceProxy_SurfacesTheRefusal_SyncAndAsync()
     {
-        var proxy = new ManageDeviceService { Url = UrlOf("ManageDeviceService") };
-        AssertRefused(Record.Exception(() => proxy.getDeviceCount(new getDevicesCountRequestType())), "getDeviceCountRequest", "ManageDeviceService");
+        {
+            var proxy = new ManageDeviceService { Url = UrlOf("ManageDeviceService") };
+            AssertRefused(Record.Exception(() => proxy.getDeviceCount(new getDevicesCountRequestType())), "getDeviceCountRequest", "ManageDeviceService");
 
-        var completed = new TaskCompletionSource<getDeviceCountCompletedEventArgs>();
-        proxy.getDeviceCountCompleted += (sender, e) => completed.SetResult(e);
-        proxy.getDeviceCountAsync(new getDevicesCountRequestType(), "P5");
-        var args = await Completed(completed);
-        AssertRefused(args.Error, "getDeviceCountRequest", "ManageDeviceService");
-        Assert.Throws<TargetInvocationException>(() => args.Result);
-    }
+            var completed = new TaskCompletionSource<getDeviceCountCompletedEventArgs>();
+            proxy.getDeviceCountCompleted += (sender, e) => completed.SetResult(e);
+            proxy.getDeviceCountAsync(new getDevicesCountRequestType(), "P5");
+            var args = await Completed(completed);
+            AssertRefused(args.Error, "getDeviceCountRequest", "ManageDeviceService");
+            Assert.Throws<TargetInvocationException>(() => args.Result);
+        }
+        {
+            var proxy = new EntitlementOrderService { Url = UrlOf("EntitlementOrderService") };
+            AssertRefused(Record.Exception(() => proxy.getEntitlementCount(new getEntitlementCountRequestType())), "getEntitlementCountRequest", "EntitlementOrderService");
 
-    [Fact]
-    public async Task EntitlementOrderService_getEntitlementCount_is_refused()
-    {
-        var proxy = new EntitlementOrderService { Url = UrlOf("EntitlementOrderService") };
-        AssertRefused(Record.Exception(() => proxy.getEntitlementCount(new getEntitlementCountRequestType())), "getEntitlementCountRequest", "EntitlementOrderService");
+            var completed = new TaskCompletionSource<getEntitlementCountCompletedEventArgs>();
+            proxy.getEntitlementCountCompleted += (sender, e) => completed.SetResult(e);
+            proxy.getEntitlementCountAsync(new getEntitlementCountRequestType(), "P5");
+            var args = await Completed(completed);
+            AssertRefused(args.Error, "getEntitlementCountRequest", "EntitlementOrderService");
+            Assert.Throws<TargetInvocationException>(() => args.Result);
+        }
+        {
+            var proxy = new LicenseService { Url = UrlOf("LicenseService") };
+            AssertRefused(Record.Exception(() => proxy.getFulfillmentCount(new getFulfillmentCountRequestType())), "getFulfillmentCountRequest", "LicenseService");
 
-        var completed = new TaskCompletionSource<getEntitlementCountCompletedEventArgs>();
-        proxy.getEntitlementCountCompleted += (sender, e) => completed.SetResult(e);
-        proxy.getEntitlementCountAsync(new getEntitlementCountRequestType(), "P5");
-        var args = await Completed(completed);
-        AssertRefused(args.Error, "getEntitlementCountRequest", "EntitlementOrderService");
-        Assert.Throws<TargetInvocationException>(() => args.Result);
-    }
+            var completed = new TaskCompletionSource<getFulfillmentCountCompletedEventArgs>();
+            proxy.getFulfillmentCountCompleted += (sender, e) => completed.SetResult(e);
+            proxy.getFulfillmentCountAsync(new getFulfillmentCountRequestType(), "P5");
+            var args = await Completed(completed);
+            AssertRefused(args.Error, "getFulfillmentCountRequest", "LicenseService");
+            Assert.Throws<TargetInvocationException>(() => args.Result);
+        }
+        {
+            var proxy = new ProductPackagingService { Url = UrlOf("ProductPackagingService") };
+            AssertRefused(Record.Exception(() => proxy.getProductCount(new getProductCountRequestType())), "getProductCountRequest", "ProductPackagingService");
 
-    [Fact]
-    public async Task LicenseService_getFulfillmentCount_is_refused()
-    {
-        var proxy = new LicenseService { Url = UrlOf("LicenseService") };
-        AssertRefused(Record.Exception(() => proxy.getFulfillmentCount(new getFulfillmentCountRequestType())), "getFulfillmentCountRequest", "LicenseService");
+            var completed = new TaskCompletionSource<getProductCountCompletedEventArgs>();
+            proxy.getProductCountCompleted += (sender, e) => completed.SetResult(e);
+            proxy.getProductCountAsync(new getProductCountRequestType(), "P5");
+            var args = await Completed(completed);
+            AssertRefused(args.Error, "getProductCountRequest", "ProductPackagingService");
+            Assert.Throws<TargetInvocationException>(() => args.Result);
+        }
+        {
+            var proxy = new UserOrgHierarchyService { Url = UrlOf("UserOrgHierarchyService") };
+            AssertRefused(Record.Exception(() => proxy.getUserPermissions(new getUserPermissionsRequestType())), "getUserPermissionsRequest", "UserOrgHierarchyService");
 
-        var completed = new TaskCompletionSource<getFulfillmentCountCompletedEventArgs>();
-        proxy.getFulfillmentCountCompleted += (sender, e) => completed.SetResult(e);
-        proxy.getFulfillmentCountAsync(new getFulfillmentCountRequestType(), "P5");
-        var args = await Completed(completed);
-        AssertRefused(args.Error, "getFulfillmentCountRequest", "LicenseService");
-        Assert.Throws<TargetInvocationException>(() => args.Result);
-    }
-
-    [Fact]
-    public async Task ProductPackagingService_getProductCount_is_refused()
-    {
-        var proxy = new ProductPackagingService { Url = UrlOf("ProductPackagingService") };
-        AssertRefused(Record.Exception(() => proxy.getProductCount(new getProductCountRequestType())), "getProductCountRequest", "ProductPackagingService");
-
-        var completed = new TaskCompletionSource<getProductCountCompletedEventArgs>();
-        proxy.getProductCountCompleted += (sender, e) => completed.SetResult(e);
-        proxy.getProductCountAsync(new getProductCountRequestType(), "P5");
-        var args = await Completed(completed);
-        AssertRefused(args.Error, "getProductCountRequest", "ProductPackagingService");
-        Assert.Throws<TargetInvocationException>(() => args.Result);
-    }
-
-    [Fact]
-    public async Task UserOrgHierarchyService_getUserPermissions_is_refused()
-    {
-        var proxy = new UserOrgHierarchyService { Url = UrlOf("UserOrgHierarchyService") };
-        AssertRefused(Record.Exception(() => proxy.getUserPermissions(new getUserPermissionsRequestType())), "getUserPermissionsRequest", "UserOrgHierarchyService");
-
-        var completed = new TaskCompletionSource<getUserPermissionsCompletedEventArgs>();
-        proxy.getUserPermissionsCompleted += (sender, e) => completed.SetResult(e);
-        proxy.getUserPermissionsAsync(new getUserPermissionsRequestType(), "P5");
-        var args = await Completed(completed);
-        AssertRefused(args.Error, "getUserPermissionsRequest", "UserOrgHierarchyService");
-        Assert.Throws<TargetInvocationException>(() => args.Result);
+            var completed = new TaskCompletionSource<getUserPermissionsCompletedEventArgs>();
+            proxy.getUserPermissionsCompleted += (sender, e) => completed.SetResult(e);
+            proxy.getUserPermissionsAsync(new getUserPermissionsRequestType(), "P5");
+            var args = await Completed(completed);
+            AssertRefused(args.Error, "getUserPermissionsRequest", "UserOrgHierarchyService");
+            Assert.Throws<TargetInvocationException>(() => args.Result);
+        }
     }
 
     // The hand-added GetWebRequest: with PreAuthenticate the caller's Basic credentials go in the Authorization header,

@@ -48,14 +48,6 @@ namespace RenroTo.QbaseHandlers
             }
         }
 
-        public bool Save3DGeometry(string modelName, MemoryStream stream)
-        {
-            lock (fileLock)
-            {
-                return CurrentQBaseFile.writeStream(modelName, stream);
-            }
-        }
-
         #endregion
 
         #region Write
@@ -120,14 +112,6 @@ namespace RenroTo.QbaseHandlers
             lock (fileLock)
             {
                 return WriteRecord(variant, (variant.Parent as BaseElement)?.ID);
-            }
-        }
-
-        public bool SaveGroup(Group group)
-        {
-            lock (fileLock)
-            {
-                return WriteRecord(group, null);
             }
         }
 
