@@ -2,7 +2,6 @@ using BelviLix.Plugins;
 using BelviLix.Plugins.CAD.Utils;
 using BelviLix.Plugins.McCadClient.CLI;
 using BelviLix.Plugins.MagiCOM;
-using BelviLix.Plugins.Utils;
 using DalneNex.Connect.AutoCAD.Commands;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
@@ -10,14 +9,13 @@ using DalneNex.Connect.Common.Conversions;
 using DalneNex.Connect.Common.Data;
 using RenriRix;
 using RenriRix.Data;
-using RenriRix.UnitConverter;
 using Newtonsoft.Json;
 using System;
+using Exception = System.Exception;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.Runtime;
 using System.Windows;
-using View = DalneNex.Connect.AutoCAD.Utils.ObjectDatabase.View;
 
 namespace DalneNex.Connect.AutoCAD.Bratevel.Commands
 {
@@ -134,12 +132,12 @@ namespace DalneNex.Connect.AutoCAD.Bratevel.Commands
                 // once, and ESC leaves the handle empty so the cloud gets no system key.
                 if (!ACADUtils.SingleObjectSelected(out string startPipeHandle))
                 {
-                    SelectObjectsRetVal retVal = SelectObjectsRetVal.MCC_RET_VAL_CANCEL;
+                    SelectObjectsRetVal retVal = SelectObjectsRetVal.Cancel;
                     AcadHandlesList selectedObjs = ACADUtils.SelectObjects("Select one heating pipe for BelviLix system reading, ESC to skip selection",
-                        ref retVal, true);
+                        out retVal, true);
                     // A pick of several objects is ignored just like a cancel, because only one
                     // pipe can define the system.
-                    if (retVal == SelectObjectsRetVal.MCC_RET_VAL_OK && selectedObjs.Count == 1)
+                    if (retVal == SelectObjectsRetVal.OK && selectedObjs.Count == 1)
                     {
                         startPipeHandle = selectedObjs.First();
                     }

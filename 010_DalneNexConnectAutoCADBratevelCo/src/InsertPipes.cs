@@ -2,7 +2,6 @@ using Autodesk.AutoCAD.Runtime;
 using BelviLix.Plugins;
 using BelviLix.Plugins.CAD.Utils;
 using BelviLix.Plugins.MagiCOM;
-using BelviLix.Plugins.Utils;
 using DalneNex.Connect.AutoCAD.Bratevel.Views;
 using DalneNex.Connect.AutoCAD.Commands;
 using DalneNex.Connect.AutoCAD.Utils;
@@ -15,7 +14,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media.Media3D;
-using View = DalneNex.Connect.AutoCAD.Utils.ObjectDatabase.View;
 
 namespace DalneNex.Connect.AutoCAD.Bratevel.Commands
 {
@@ -120,10 +118,10 @@ namespace DalneNex.Connect.AutoCAD.Bratevel.Commands
                 }
                 else
                 {
-                    SelectObjectsRetVal retVal2 = SelectObjectsRetVal.MCC_RET_VAL_CANCEL;
+                    SelectObjectsRetVal retVal2 = SelectObjectsRetVal.Cancel;
                     radiatorHandles = ACADUtils.SelectObjects(
                         "Select the radiators where the pipes should be inserted, Enter to accept, ESC to end command",
-                        ref retVal2, false);
+                        out retVal2, false);
                 }
                 //------------------------------------------------------------------------------
                 // ACAD-CLIENT: Filter Bratevel radiators
@@ -267,7 +265,7 @@ namespace DalneNex.Connect.AutoCAD.Bratevel.Commands
                         {
                             continue;
                         }
-                        bool isReturnVertical = (int)Math.Round(Vector3D.AngleBetween(new Vector3D(0, 0, -1), suppDir)) == 0; // Facing up
+                        bool isReturnVertical = (int)Math.Round(Vector3D.AngleBetween(new Vector3D(0, 0, -1), returnDir)) == 0; // Facing up
                         if (connSize)
                         {
                             returnSize = SizeExists(returnSize, viewModel);
@@ -336,7 +334,7 @@ namespace DalneNex.Connect.AutoCAD.Bratevel.Commands
             {
                 // First throws when no larger whole-number size exists; the exception ends the
                 // operation through its catch.
-                var newSize = viewModel.SelectedPipeSeries.Sizes.First(size => int.TryParse(size.Name, out int num) && num > int.Parse(connSetSize));
+                var newSize = viewModel.SelectedPipeSeries.Sizes.First(size => int.TryParse(size.Name, out int num) && num > connSize);
                 connSize = double.Parse(newSize.Name);
                 if (ShowPipeSizeMessage)
                 {

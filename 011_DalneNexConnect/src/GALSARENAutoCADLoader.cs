@@ -8,6 +8,7 @@ using DalneNex.Connect.App;
 using Autodesk.AutoCAD.Runtime;
 using DalneNex.Connect.AsmIsolation;
 using DalneNex.Connect.Diagnostics;
+using Exception = System.Exception;
 
 namespace DalneNex.Connect
 {
@@ -19,7 +20,7 @@ namespace DalneNex.Connect
     public class GALSARENAutoCADLoader : IExtensionApplication
     {
         static readonly string traceSubDir = "DalneNex Connect\\AutoCAD\\2027\\Tracelogs";
-        GALSARENAutoCADApp galsarenApp;
+        MCCAutoCADApp galsarenApp;
         GALSARENAssemblyIsolator asmIsolator;
 
         public GALSARENAutoCADLoader()
@@ -56,7 +57,7 @@ namespace DalneNex.Connect
                 }
 
                 MTrace.On?.WriteLine("Creating main app object...");
-                galsarenApp = new GALSARENAutoCADApp();
+                galsarenApp = new MCCAutoCADApp();
                 // Gives the main app the loader assembly, which the isolator recognizes as a
                 // requester.
                 galsarenApp.Loader = System.Reflection.Assembly.GetExecutingAssembly();

@@ -1,7 +1,6 @@
 using DalneNex.Connect.AutoCAD.Welvidor.Commands;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Commands;
-using DalneNex.Connect.Common.CommonSettings;
 using DalneNex.Connect.Common.Data;
 using System.Collections.Generic;
 using System.Linq;

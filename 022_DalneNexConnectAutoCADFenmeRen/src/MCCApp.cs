@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using DalneNex.Connect.AutoCAD.FenmeRen.Commands;
 using DalneNex.Connect.AutoCAD.FenmeRen.Settings;
 using DalneNex.Connect.Common;
-using DalneNex.Connect.Common.Commands;
 using DalneNex.Connect.Common.Data;
 using DalneNex.Connect.Common.Interfaces;
-using RenriRix.Settings;
 
 namespace DalneNex.Connect.AutoCAD.FenmeRen
 {

@@ -7,12 +7,11 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using BelviLix.Plugins.CAD.Utils;
 using BelviLix.Plugins.MagiCOM;
-using BelviLix.Plugins.MagiCOMClient;
 using DalneNex.Connect.AutoCAD.Commands;
 using DalneNex.Connect.AutoCAD.Brinebex.Input;
 using DalneNex.Connect.AutoCAD.Brinebex.Model;
-using DalneNex.Connect.AutoCAD.Brinebex.Product;
 using DalneNex.Connect.AutoCAD.Brinebex.Serialization;
+using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Data;
 using DalneNex.Connect.Common.Enums;
 using DalneNex.Connect.Common.Product;
@@ -76,7 +75,7 @@ namespace DalneNex.Connect.AutoCAD.Brinebex
             {
                 if (!BrinebexUtils.IsBelviLixLoaded())
                 {
-                    ErrorUtils.ShowErrorMessage(Resources.BelviLixNotLoaded, ConnectErrorCode.ConnectionFailed);
+                    ErrorUtils.ShowErrorMessage(Resources.BelviLixNotLoaded, ConnectErrorCode.BelviLixNotLoaded);
                     return false;
                 }
 
@@ -183,17 +182,27 @@ namespace DalneNex.Connect.AutoCAD.Brinebex
                 {
                     string serializedData = string.Empty;
                     BrinebexJsonData brinebexJsonData;
-                    // The stored JSON is split across user variables 0 to 3 and must be joined in
-                    // order before parsing.
-                    for (byte i = 0; i < 4; i++)
+                    // The stored JSON is split across the user variables from 0 on and must be joined
+                    // in order, up to the first empty one, before parsing.
+                    for (byte i = 0; ; i++)
                     {
                         string data;
                         var magiComResult = magiCom.GetPartAtt(provision.Handle, $"/Part/UserVar[{i}]", out data);
                         if (magiComResult != 0)
                         {
-                            // A failed read of any user variable stops the whole search, not just
-                            // this sleeve.
-                            return string.Empty;
+                            // A failed read of the first user variable stops the whole search, not
+                            // just this sleeve.
+                            if (i == 0)
+                            {
+                                return string.Empty;
+                            }
+
+                            break;
+                        }
+
+                        if (string.IsNullOrEmpty(data))
+                        {
+                            break;
                         }
 
                         serializedData += data;
@@ -293,6 +302,9 @@ namespace DalneNex.Connect.AutoCAD.Brinebex
             {
                 magiCom.SetPartAttribute(handle, $"/part/uservar[{index++}]", mcUserDataPart);
             }
+
+            // An empty variable after the last piece ends the data for the readers.
+            magiCom.SetPartAttribute(handle, $"/part/uservar[{index}]", string.Empty);
 
             // The wall and pipe references are written to the sleeve's own record so a later edit
             // can read them back in ReadDataFromProvisionObjects.

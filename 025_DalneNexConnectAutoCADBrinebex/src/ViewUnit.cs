@@ -113,17 +113,13 @@ public class ViewUnit : InsertCommandBase
     private string GetJsonData(MagiCOM magicom, string handle)
     {
         // The max char count of a void attribute is 255 characters.
-        // To bypass this limitation, we have to write the data in more
-        // than one void user variable
-        // For our purpose, we use four user variables
-        // knowing that the data will have a max amount of 0 to 1020 characters
+        // To bypass this limitation, the data is written in 61-character
+        // pieces over as many void user variables as it needs.
 
         string result = string.Empty;
-        // Four parts are read back and joined in order; the text must have been split over the
-        // same variables in the same order.
-        for (int i = 0; i < 4; i++)
+        // The parts are read back and joined in order, up to the first missing or empty variable.
+        for (int i = 0; magicom.GetPartAtt(handle, $"/Part/UserVar[{i}]", out var data) == 0 && !string.IsNullOrEmpty(data); i++)
         {
-            magicom.GetPartAtt(handle, $"/Part/UserVar[{i}]", out var data);
             result += data;
         }
 

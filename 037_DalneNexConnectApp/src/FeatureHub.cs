@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
-using BelviLix.DalneNexAPI.Data.Exceptions;
-using BelviLix.DalneNexAPI.Data.Response.Exceptions;
 using DalneNex.Connect.App.Data;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Data;

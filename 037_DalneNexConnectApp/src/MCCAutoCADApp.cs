@@ -6,10 +6,8 @@ using RenriRix.Data;
 using RenriRix.Data.Config;
 using DalneNex.Connect.App.Managers.UI;
 using DalneNex.Connect.Common;
-using DalneNex.Connect.Common.Attributes;
 using DalneNex.Connect.Common.Data;
 using DalneNex.Connect.Common.Enums;
-using DalneNex.Connect.Common.Enums.UI;
 using DalneNex.Connect.Common.Interfaces;
 using DalneNex.Connect.App.Settings;
 using DalneNex.Connect.AutoCAD;
@@ -398,6 +396,8 @@ namespace DalneNex.Connect.App
 
                 if (appModule.InitializeOnStartup(false))
                 {
+                    // The module's commands take the configured feature infos, as its buttons do.
+                    appModule.ApplyChanges(featureInfos);
                     appModule.InitializeModuleUIOnStartup(featureInfos);
                 }
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Autodesk.Windows;
 using DalneNex.Connect.AutoCAD.Extensions;
-using DalneNex.Connect.AutoCAD.Settings;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Enums;
@@ -104,7 +103,7 @@ namespace DalneNex.Connect.AutoCAD
 
             foreach (var button in Settings.Buttons)
             {
-                buttonDictionary.Add(button, new HashSet<RibbonItem>(allButtonInRowItems.Where(item => item.Name == button.ButtonName)));
+                buttonDictionary.Add(button, new HashSet<RibbonItem>(allButtonInRowItems.Where(item => item.Id == button.ButtonName)));
             }
 
             if (firstCreateUIWhenComponentManagerHasLoaded && ComponentManager.Ribbon != null && ComponentManager.Ribbon.IsLoaded && ComponentManager.Ribbon.Tabs != null)
@@ -197,7 +196,7 @@ namespace DalneNex.Connect.AutoCAD
                 {
                     var buttons = group.Value;
                     var splitButtonName = ButtonUtils.FeatureKeyToButtonName(group.Key);
-                    RibbonSplitButton? splitButton = inRowSplitButtons.FirstOrDefault(sb => sb.Name == splitButtonName);
+                    RibbonSplitButton? splitButton = inRowSplitButtons.FirstOrDefault(sb => sb.Id == splitButtonName);
                     // Only groups of more than one button get a split button; a single button goes
                     // directly into the panel.
                     if (buttons.Count() > 1)
@@ -242,7 +241,7 @@ namespace DalneNex.Connect.AutoCAD
                                                     {
                                                         var b = i as RibbonButton;
                                                         if (b == null) { return false; }
-                                                        return b.Name == button.ButtonName;
+                                                        return b.Id == button.ButtonName;
                                                     }) as RibbonButton;
                         // Inside a split button, only its own children are reused. Otherwise a
                         // matching top-level button is reused, and if there is none a new button

@@ -1,9 +1,8 @@
 using System;
 using BelviLix.Plugins.CAD.Utils;
-using BelviLix.Plugins.MagiDefines;
 using BelviLix.Plugins.MCCAD;
+using BelviLix.Plugins.MagiDefines;
 using BelviLix.Plugins.Models;
-using BelviLix.Plugins.Utils;
 using DalneNex.Connect.Common.Models;
 using PluginCommon = BelviLix.Plugins;
 

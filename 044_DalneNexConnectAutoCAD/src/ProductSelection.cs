@@ -4,11 +4,9 @@ using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
 using BelviLix.Plugins.CAD.Utils;
 using BelviLix.Plugins.MCCAD;
-using BelviLix.Plugins.Utils;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Enums;
 using DalneNex.Connect.Common.Product;
-using DalneNex.Connect.Common.Drawing;
 using RenriRix.Data;
 using RenriRix.Handlers;
 using System.Windows.Media.Media3D;
@@ -23,7 +21,6 @@ using PluginCommon = BelviLix.Plugins;
 using COMMagiComUtils = BelviLix.Plugins.MagiCOM.MagiComUtils;
 using System.Text.RegularExpressions;
 using System.IO;
-using DalneNex.Connect.Common.Models.Converters;
 
 namespace DalneNex.Connect.AutoCAD
 {

@@ -95,6 +95,18 @@ namespace DalneNex.Connect.AutoCAD
             return info;
         }
 
+        /// <summary>
+        /// Sets the feature info to a default feature (disabled and hidden) with the given keys, command, dialog and
+        /// token use, and manufacturer.
+        /// </summary>
+        protected void InitializeFeature(ref ConnectFeatureInfo info, string key, string helpKey, System.Type commandType, bool dialogs, bool useToken, string manufacturerName)
+        {
+            info = GetDefaultAppSettings(key, helpKey, commandType);
+            info.UseBelviLixDialogs = dialogs;
+            info.UseToken = useToken;
+            info.ManufacturerName = manufacturerName;
+        }
+
         #endregion
     }
 

@@ -279,23 +279,25 @@ namespace Autodesk.AutoCAD.Geometry
     public class Line3d : Curve3d
     {
         public Line3d() : this(Point3d.Origin, Vector3d.XAxis) { }
-        public Line3d(Point3d point, Vector3d direction) { PointOnLine = point; Direction = direction; }
+        public Line3d(Point3d point, Vector3d direction) { PointOnLine = point; span = direction; }
         public Line3d(Point3d p1, Point3d p2) : this(p1, p2 - p1) { }
         public Point3d PointOnLine { get; private set; }
-        public Vector3d Direction { get; private set; }
+        private protected Vector3d span;
+        /// <summary> The unit direction (as AutoCAD's LinearEntity3d.Direction). </summary>
+        public Vector3d Direction => span.GetNormal();
         public Point3d StartPoint => PointOnLine;
-        public Point3d EndPoint => PointOnLine + Direction;
+        public Point3d EndPoint => PointOnLine + span;
 
         public override Curve3d TransformBy(Matrix3d m)
         {
             PointOnLine = PointOnLine.TransformBy(m);
-            Direction = Direction.TransformBy(m);
+            span = span.TransformBy(m);
             return this;
         }
 
         public PointOnCurve3d GetClosestPointTo(Point3d p)
         {
-            var d = Direction;
+            var d = span;
             double t = d.DotProduct(p - PointOnLine) / d.DotProduct(d);
             return new PointOnCurve3d(PointOnLine + d * t, t);
         }
@@ -307,11 +309,11 @@ namespace Autodesk.AutoCAD.Geometry
         {
             var n = projectDirection.GetNormal();
             Vector3d Flat(Vector3d v) => v - n * v.DotProduct(n);
-            var d = Flat(Direction);
+            var d = Flat(span);
             var w = Flat(p - PointOnLine);
             double dd = d.DotProduct(d);
             double t = dd == 0 ? 0 : d.DotProduct(w) / dd;
-            return new PointOnCurve3d(PointOnLine + Direction * t, t);
+            return new PointOnCurve3d(PointOnLine + span * t, t);
         }
 
         public double GetDistanceTo(Point3d p) => GetClosestPointTo(p).Point.DistanceTo(p);
@@ -331,8 +333,8 @@ namespace Autodesk.AutoCAD.Geometry
     public class LineSegment3d : Line3d
     {
         public LineSegment3d(Point3d start, Point3d end) : base(start, end) { }
-        public double Length => Direction.Length;
-        public Point3d MidPoint => PointOnLine + Direction * 0.5;
+        public double Length => span.Length;
+        public Point3d MidPoint => PointOnLine + span * 0.5;
     }
 
     public class PointOnCurve3d

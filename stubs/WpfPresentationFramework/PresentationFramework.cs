@@ -104,6 +104,13 @@ namespace System.Windows
         public event ExitEventHandler Exit;
         public event EventHandler Startup;
 
+        /// <summary>
+        /// Loads a XAML view's content: nothing is parsed or built here, so the view keeps no content.
+        /// </summary>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+        }
+
         public void Shutdown() => Shutdown(0);
         public void Shutdown(int exitCode) => Exit?.Invoke(this, new ExitEventArgs { ApplicationExitCode = exitCode });
     }

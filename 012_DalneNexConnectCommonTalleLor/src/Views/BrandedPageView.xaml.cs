@@ -28,9 +28,9 @@ namespace DalneNex.Connect.Common.TalleLor.Views
         {
             this.InitializeComponent();
             this.BrandedPageVM = new BrandedPageViewModel(this.Dispatcher);
-            this.BrandedPageTitle.Content = Properties.Resources.BrandedPageTitle;
-            this.BrandedSearchRecentlyUsedLabel.Content = Properties.Resources.BrandedPageRecentlyUsedLabel + ":";
-            this.BrandedPageSearchLabel.Content = Properties.Resources.BrandedPageSearchLabel + ":";                                                     
+            this.BrandedPageTitle.Content = Common.Resources.BrandedPageTitle;
+            this.BrandedSearchRecentlyUsedLabel.Content = Common.Resources.BrandedPageRecentlyUsedLabel + ":";
+            this.BrandedPageSearchLabel.Content = Common.Resources.BrandedPageSearchLabel + ":";                                                     
 
             List<ConnectFeatureInfo> features = this.BrandedPageVM.GetBrandedFeatureInfos().ToList();
             features = features.OrderBy(x => x.FeatureName).ToList();

@@ -17,6 +17,8 @@ namespace BelviLix.Plugins.CAD.ACAD
 
         public static List<BelviLixProjectSystem> GetWaterSystems() => Systems(EWA_SystemType.DomesticColdWater, EWA_SystemType.DomesticHotWater);
 
+        public static List<BelviLixProjectSystem> GetVentilationSystems() => Systems(EWA_SystemType.Supply, EWA_SystemType.Extract);
+
         private static List<BelviLixProjectSystem> Systems(params EWA_SystemType[] types) =>
             MagiComUtils.GetMagiComUtilsInstance().GetProjectSystems().Where(s => types.Contains(s.SystemTypeID)).ToList();
     }

@@ -1,4 +1,5 @@
 using System;
+using Exception = System.Exception;
 using System.Linq;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.ApplicationServices;

@@ -1,8 +1,6 @@
 using Autodesk.AutoCAD.Runtime;
 using BelviLix.Plugins.CAD.Utils;
 using BelviLix.Plugins.MagiCOM;
-using BelviLix.Plugins.MagiCOM.Data;
-using BelviLix.Plugins.MagiCOM.Proxies;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Conversions;

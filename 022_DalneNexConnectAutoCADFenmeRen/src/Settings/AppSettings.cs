@@ -72,7 +72,7 @@ namespace DalneNex.Connect.AutoCAD.FenmeRen.Settings
             };
             InsertWallHood.FeatureInfo = wallHood;
 
-            var toolTipBitmap = Resources.logo_mcst_zenrilix;
+            var toolTipBitmap = Properties.Resources.logo_mcst_zenrilix;
 
             // One ribbon tab and panel with one button per insert command.
             AutoCADSettings = new AutoCADUISettings()
@@ -96,8 +96,8 @@ namespace DalneNex.Connect.AutoCAD.FenmeRen.Settings
                         ClassName = typeof(InsertExternalLouvre).FullName!,
 
                         ToolTipImage = toolTipBitmap,
-                        Image = Resources.Grills_icon_16x16,
-                        LargeImage = Resources.Grills_icon_32x32,
+                        Image = Properties.Resources.Grills_icon_16x16,
+                        LargeImage = Properties.Resources.Grills_icon_32x32,
 
                         ConnSettings = new ConnectionSettings() { PluginVersion = GenericUtils.GetVersionNumber(Assembly.GetExecutingAssembly()) }
                     },
@@ -111,8 +111,8 @@ namespace DalneNex.Connect.AutoCAD.FenmeRen.Settings
                         ClassName = typeof(InsertRoofHood).FullName!,
 
                         ToolTipImage = toolTipBitmap,
-                        Image = Resources.Roof_cowls_icon_16x16,
-                        LargeImage = Resources.Roof_cowls_icon_32x32,
+                        Image = Properties.Resources.Roof_cowls_icon_16x16,
+                        LargeImage = Properties.Resources.Roof_cowls_icon_32x32,
 
                         ConnSettings = new ConnectionSettings() { PluginVersion = GenericUtils.GetVersionNumber(Assembly.GetExecutingAssembly()) }
                     },
@@ -126,8 +126,8 @@ namespace DalneNex.Connect.AutoCAD.FenmeRen.Settings
                         ClassName = typeof(InsertWallHood).FullName!,
 
                         ToolTipImage = toolTipBitmap,
-                        Image = Resources.Wall_device_icon_16x16,
-                        LargeImage = Resources.Wall_device_icon_32x32,
+                        Image = Properties.Resources.Wall_device_icon_16x16,
+                        LargeImage = Properties.Resources.Wall_device_icon_32x32,
 
                         ConnSettings = new ConnectionSettings() { PluginVersion = GenericUtils.GetVersionNumber(Assembly.GetExecutingAssembly()) }
                     }

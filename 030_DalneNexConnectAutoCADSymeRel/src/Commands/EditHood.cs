@@ -2,9 +2,7 @@ using Autodesk.AutoCAD.Runtime;
 using BelviLix.Plugins;
 using BelviLix.Plugins.CAD.ACAD;
 using BelviLix.Plugins.MagiCOM;
-using DalneNex.Connect.AutoCAD.Base;
 using DalneNex.Connect.AutoCAD.Commands;
-using DalneNex.Connect.AutoCAD.UI.TabPanel;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Data;
@@ -30,7 +28,7 @@ namespace DalneNex.Connect.AutoCAD.SymeRel.Commands {
         /// Static, so every instance of this command shares one feature description. Info reads and
         /// writes this same value.
         /// </summary>
-        public static new ConnectFeatureInfo FeatureInfo { get; set; }
+        public static new ConnectFeatureInfo FeatureInfo;
         public override ConnectFeatureInfo Info { get => FeatureInfo; set => FeatureInfo = value; }
 
         public EditHood() {

@@ -2,7 +2,6 @@ using Autodesk.AutoCAD.Runtime;
 using BelviLix.Plugins;
 using BelviLix.Plugins.CAD.ACAD;
 using BelviLix.Plugins.MagiCOM;
-using DalneNex.Connect.AutoCAD.Base;
 using DalneNex.Connect.AutoCAD.Commands;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
@@ -20,7 +19,7 @@ namespace DalneNex.Connect.AutoCAD.SymeRel.Commands {
         public static string CommandName => GetCommandName(typeof(ExportHood));
         public override string CommandsName => CommandName;
         protected override string AppName => MCCApp.AllSettings.AppName;
-        public static new ConnectFeatureInfo FeatureInfo { get; set; }
+        public static new ConnectFeatureInfo FeatureInfo;
         public override ConnectFeatureInfo Info { get => FeatureInfo; set => FeatureInfo = value; }
 
         public ExportHood() {

@@ -2,9 +2,7 @@ using Autodesk.AutoCAD.Runtime;
 using BelviLix.Plugins;
 using BelviLix.Plugins.CAD.ACAD;
 using BelviLix.Plugins.MagiCOM;
-using DalneNex.Connect.AutoCAD.Base;
 using DalneNex.Connect.AutoCAD.Commands;
-using DalneNex.Connect.AutoCAD.Enums;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Data;
@@ -21,7 +19,7 @@ namespace DalneNex.Connect.AutoCAD.SymeRel.Commands {
         public static string CommandName => GetCommandName(typeof(ExportVentilationCeiling));
         public override string CommandsName => CommandName;
         protected override string AppName => MCCApp.AllSettings.AppName;
-        public static new ConnectFeatureInfo FeatureInfo { get; set; }
+        public static new ConnectFeatureInfo FeatureInfo;
         public override ConnectFeatureInfo Info { get => FeatureInfo; set => FeatureInfo = value; }
 
         public ExportVentilationCeiling() {

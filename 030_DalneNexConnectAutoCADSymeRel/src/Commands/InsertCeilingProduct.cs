@@ -4,19 +4,13 @@ using BelviLix.Plugins;
 using BelviLix.Plugins.CAD.ACAD;
 using BelviLix.Plugins.MagiCOM;
 using BelviLix.Plugins.McCadClient;
-using DalneNex.Connect.AutoCAD.Base;
 using DalneNex.Connect.AutoCAD.Commands;
-using DalneNex.Connect.AutoCAD.Enums;
-using DalneNex.Connect.AutoCAD.Helpers;
-using DalneNex.Connect.AutoCAD.Models;
-using DalneNex.Connect.AutoCAD.UI.TabPanel;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Data;
 using DalneNex.Connect.Common.Enums;
 using DalneNex.Connect.Common.Interfaces;
 using DalneNex.Connect.Common.Models;
-using static DalneNex.Connect.Common.Constants.MCConstants;
 
 namespace DalneNex.Connect.AutoCAD.SymeRel.Commands {
     /// <summary>
@@ -27,7 +21,7 @@ namespace DalneNex.Connect.AutoCAD.SymeRel.Commands {
         public static string CommandName => GetCommandName(typeof(InsertCeilingProduct));
         public override string CommandsName => CommandName;
         protected override string AppName => MCCApp.AllSettings.AppName;
-        public static new ConnectFeatureInfo FeatureInfo { get; set; }
+        public static new ConnectFeatureInfo FeatureInfo;
         public override ConnectFeatureInfo Info { get => FeatureInfo; set => FeatureInfo = value; }
 
         public InsertCeilingProduct() {

@@ -5,9 +5,7 @@ using BelviLix.Plugins;
 using BelviLix.Plugins.CAD.ACAD;
 using BelviLix.Plugins.MagiCOM;
 using BelviLix.Plugins.McCadClient;
-using DalneNex.Connect.AutoCAD.Base;
 using DalneNex.Connect.AutoCAD.Commands;
-using DalneNex.Connect.AutoCAD.Helpers;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Data;
@@ -16,8 +14,7 @@ using DalneNex.Connect.Common.Extensions;
 using DalneNex.Connect.Common.Interfaces;
 using DalneNex.Connect.Common.Models;
 using DalneNex.Connect.Common.Views;
-using DalneNex.Connect.Common.Views.DeviceGroupMeasure;
-using static DalneNex.Connect.Common.Constants.MCConstants;
+using static DalneNex.Connect.Common.Views.DeviceGroupMeasure;
 
 namespace DalneNex.Connect.AutoCAD.SymeRel.Commands {
     /// <summary>
@@ -28,7 +25,7 @@ namespace DalneNex.Connect.AutoCAD.SymeRel.Commands {
         public static string CommandName => GetCommandName(typeof(MeasureAndInsert));
         public override string CommandsName => CommandName;
         protected override string AppName => MCCApp.AllSettings.AppName;
-        public static new ConnectFeatureInfo FeatureInfo { get; set; }
+        public static new ConnectFeatureInfo FeatureInfo;
         public override ConnectFeatureInfo Info { get => FeatureInfo; set => FeatureInfo = value; }
 
         public MeasureAndInsert() {

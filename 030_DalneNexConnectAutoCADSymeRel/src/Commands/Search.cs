@@ -6,7 +6,6 @@ using BelviLix.Plugins;
 using BelviLix.Plugins.CAD.ACAD;
 using BelviLix.Plugins.MagiCOM;
 using BelviLix.Plugins.McCadClient;
-using DalneNex.Connect.AutoCAD.Base;
 using DalneNex.Connect.AutoCAD.Commands;
 using DalneNex.Connect.AutoCAD.Utils;
 using DalneNex.Connect.Common;
@@ -24,7 +23,7 @@ namespace DalneNex.Connect.AutoCAD.SymeRel.Commands {
         public static string CommandName => GetCommandName(typeof(Search));
         public override string CommandsName => CommandName;
         protected override string AppName => MCCApp.AllSettings.AppName;
-        public static new ConnectFeatureInfo FeatureInfo { get; set; }
+        public static new ConnectFeatureInfo FeatureInfo;
         public override ConnectFeatureInfo Info { get => FeatureInfo; set => FeatureInfo = value; }
 
         public Search() {

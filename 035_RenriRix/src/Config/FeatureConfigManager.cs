@@ -17,8 +17,8 @@ namespace RenriRix.Config
         /// Every configured feature read as T; empty when no configuration is loaded.
         /// </summary>
         public List<T> GetFeatures<T>() where T : FeatureData =>
-            (ConfigManager.Config?.FeaturesList ?? new List<Newtonsoft.Json.Linq.JObject>())
-                .Select(f => f.ToObject<T>())
+            (ConfigManager.Config?.FeaturesList ?? new List<FeatureData>())
+                .Select(f => f as T ?? Newtonsoft.Json.Linq.JObject.FromObject(f).ToObject<T>())
                 .Where(f => f != null)
                 .ToList();
 

@@ -15,6 +15,11 @@ namespace RenriRix.Config
         public string LogsPath => System.IO.Path.Combine(AppDataPath, "Logs");
         public string MCCTempPath => System.IO.Path.Combine(System.IO.Path.GetTempPath(), tempDirName);
 
+        /// <summary> Folder of the browser engine's worker process. </summary>
+        public string EowpExeDirPath => System.IO.Path.Combine(AppDataPath, "EOWP");
+
+        public string EowpExeFilepath => System.IO.Path.Combine(EowpExeDirPath, ConfigManager.EssentialObjects.EOWPNamePrefix + ".eowp.exe");
+
         public void UpdateTempDirName(string name) => tempDirName = name;
 
         public bool TryEnsureDirectoryPath(string path)

@@ -1,3 +1,4 @@
+using RenriRix.Data.Report;
 using RenriRix.Data;
 using RenriRix.Enums;
 
@@ -8,9 +9,9 @@ namespace RenriRix.Config
     /// </summary>
     public class RuntimeConfigManager
     {
-        public ApplicationInfo Connect { get; set; }
-        public ApplicationInfo BelviLix { get; set; }
-        public ApplicationInfo Platform { get; set; }
+        public ReportApplicationInfo Connect { get; set; }
+        public ReportApplicationInfo BelviLix { get; set; }
+        public ReportApplicationInfo Platform { get; set; }
         public OperatingSystemInfo OperatingSystem { get; private set; }
         public HardwareInfo Hardware { get; private set; }
 
@@ -27,11 +28,11 @@ namespace RenriRix.Config
             {
                 switch (Platform?.Type)
                 {
-                    case PlatformType.AutoCAD:
+                    case AppType.autocad:
                         return IsConnect ? MCCType.ConnectForAutoCAD : MCCType.PureControllerMCACA;
-                    case PlatformType.Revit:
+                    case AppType.revit:
                         return IsConnect ? MCCType.ConnectForRevit : MCCType.PureControllerMCREV;
-                    case PlatformType.BricsCAD:
+                    case AppType.bricscad:
                         return IsConnect ? MCCType.ConnectForBricsCAD : MCCType.PureControllerMCBRX;
                     default:
                         return MCCType.PureController;

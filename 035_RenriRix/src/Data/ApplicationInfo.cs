@@ -1,18 +1,18 @@
 using System;
-using RenriRix.Enums;
+using System.Collections.Generic;
 
 namespace RenriRix.Data
 {
     /// <summary>
-    /// Name and version of an application the controller runs with (the Connect plug-in, BelviLix, the platform).
+    /// The calling application as the product page is told: its id, platform code (e.g. "MC") with version number, and
+    /// the platform codes whose products it takes.
     /// </summary>
     public class ApplicationInfo
     {
-        public PlatformType Type { get; set; }
-        public string Title { get; set; }
-        public Version Version { get; set; }
-
-        public override string ToString() => $"{Title} {Version}";
+        public string ID { get; set; }
+        public string Platform { get; set; }
+        public List<string> Platforms { get; set; }
+        public int Version { get; set; }
     }
 
     public class OperatingSystemInfo

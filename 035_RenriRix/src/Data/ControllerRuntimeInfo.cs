@@ -1,3 +1,4 @@
+using RenriRix.Data.Report;
 namespace RenriRix.Data
 {
     /// <summary>
@@ -8,8 +9,8 @@ namespace RenriRix.Data
         public string TempDirName { get; set; }
         public string DialogTitle { get; set; }
         public string EOWPNamePrefix { get; set; }
-        public ApplicationInfo Application { get; set; }
-        public ApplicationInfo BelviLix { get; set; }
-        public ApplicationInfo Platform { get; set; }
+        public ReportApplicationInfo Application { get; set; }
+        public ReportApplicationInfo BelviLix { get; set; }
+        public ReportApplicationInfo Platform { get; set; }
     }
 }

@@ -26,6 +26,10 @@ namespace RenriRix.Data
         public bool UseToken { get; set; }
         public bool IsPureControllerOnly { get; set; }
         public FeatureMode Mode { get; set; }
+
+        /// <summary> The configuration's other fields of the feature (kept for the hosts' own feature classes). </summary>
+        [Newtonsoft.Json.JsonExtensionData]
+        public System.Collections.Generic.IDictionary<string, Newtonsoft.Json.Linq.JToken> ExtensionData { get; set; }
     }
 
     /// <summary>
@@ -35,6 +39,7 @@ namespace RenriRix.Data
     {
         public OperationSwitchInfo SwitchedFrom { get; set; }
         public OperationSwitchInfo SwitchedTo { get; set; }
+        public BrowseResult BrowseResult { get; set; }
     }
 
     /// <summary>

@@ -8,7 +8,10 @@ namespace RenriRix.Enums
         MAIN_API_URL = 0,
         QpdApi,
         DalneNexSearch,
+        DalneNexHelp,
         DalneNexSettingsHelp,
-        DalneNexMultiInsertHelp
+        DalneNexMultiInsertHelp,
+        DalneNexPermalink,
+        TalleLorHelp
     }
 }

@@ -8,6 +8,7 @@ namespace RenriRix.Enums
         Debug = -1,
         INFO = 0,
         WARNING = 1,
+        WARN = WARNING,
         ERROR = 2,
         FATAL = 3
     }

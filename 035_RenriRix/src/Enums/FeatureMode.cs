@@ -8,6 +8,9 @@ namespace RenriRix.Enums
         Request = 0,
         Normal,
         Connect,
-        Controller
+        Controller,
+        KeepOpen,
+        MultiInsert,
+        SelectionTool
     }
 }

@@ -20,6 +20,7 @@ namespace RenriRix.Enums
         WarningFunctionHandlingFailed = 3001,
         WarningNoInternet = 3002,
         WarningUnknownFunction = 3003,
+        WarningViewNavigationFailed = 3004,
 
         ErrorDefault = 5001,
         ErrorApplySelectionToolModifications = 5002,
@@ -43,6 +44,7 @@ namespace RenriRix.Enums
         ErrorRfaReferencesMissing = 5020,
         ErrorZipUnzipFailed = 5021,
         ErrorConfigLoadFailed = 5022,
+        ErrorViewNavigationFailed = 5023,
 
         FatalErrorDefault = 9000,
         FatalErrorEORuntime = 9001

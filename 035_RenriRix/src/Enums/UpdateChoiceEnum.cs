@@ -9,6 +9,10 @@ namespace RenriRix.Enums
         Weekly,
         Monthly,
         Never,
-        NoPrompt
+        NoPrompt,
+        Everytime = Always,
+        EveryWeek = Weekly,
+        EveryMonth = Monthly,
+        DoNotCheck = Never
     }
 }

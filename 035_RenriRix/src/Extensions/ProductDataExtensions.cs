@@ -1,3 +1,4 @@
+using RenroTo.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -318,9 +319,7 @@ namespace RenriRix.Extensions
             // Dashes are removed and letters upper-cased so that formatting differences do not
             // break the comparison, e.g. "ab-12" and "AB12" match.
             string productRefGuid = productData.ProductReference.Replace("-", "").ToUpper();
-            // Built from ProductReference as well, so it always equals productRefGuid and the
-            // all-properties branch below is the one taken.
-            string variantRefGuid = productData.ProductReference.Replace("-", "").ToUpper();
+            string variantRefGuid = (productData.VariantReference ?? string.Empty).Replace("-", "").ToUpper();
             var cloudDataRefGuid = cloudData.ReferenceGuid.Replace("-", "").ToUpper();
             if (productRefGuid != cloudDataRefGuid && variantRefGuid != cloudDataRefGuid)
             {

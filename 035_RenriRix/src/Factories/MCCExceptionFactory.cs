@@ -25,6 +25,17 @@ namespace RenriRix.Factories
             return ex;
         }
 
+        public static MCCException CreateMCCException(ResourceCode code, string friendlyAddition, Exception innerException) =>
+            CreateMCCException(code, friendlyAddition, innerException, null);
+
+        /// <summary> The code's exception with an addition to its user message (e.g. "(HTTP 404)") and a developer message. </summary>
+        public static MCCException CreateMCCException(ResourceCode code, string friendlyAddition, Exception innerException, string developerMessage)
+        {
+            var ex = CreateMCCException(code, innerException, developerMessage);
+            ex.FriendlyMessage = $"{ex.FriendlyMessage} {friendlyAddition}".Trim();
+            return ex;
+        }
+
         public static MCCException CreateMCCException(ResourceCode code, WebExceptionStatus status, Exception innerException) =>
             CreateMCCException(code, innerException, $"Web status: {status}");
 

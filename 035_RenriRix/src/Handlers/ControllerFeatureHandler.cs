@@ -16,7 +16,7 @@ namespace RenriRix.Handlers
     public class ControllerFeatureHandler : IDisposable
     {
         const string ControllerModuleKey = nameof(RenriRix);
-        const string DalneNexModuleKey = nameof(DalneNex);
+        const string DalneNexModuleKey = "DalneNex";
 
         static string ControllerFeaturePrefix => ControllerModuleKey;
         static string DalneNexFeaturePrefix => DalneNexModuleKey;

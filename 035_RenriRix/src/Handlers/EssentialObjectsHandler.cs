@@ -154,7 +154,7 @@ namespace RenriRix.Handlers
             if (!RuntimeExceptionShown)
             {
                 RuntimeExceptionShown = true;
-                ErrorHandler.HandleError(ex, isFatal: true);
+                ErrorHandler.HandleError(ex, true);
             }
             else
             {

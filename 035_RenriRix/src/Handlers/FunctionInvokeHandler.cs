@@ -410,7 +410,7 @@ namespace RenriRix.Handlers
                     var friendlyMsg = result.FriendlyMessage ?? ResourceHandler.GetTextResource(ResourceCode.ErrorInsertToDatasetFailed);
                     var devMsg = result.DeveloperMessage ?? ResourceHandler.GetTextResourceLog(ResourceCode.ErrorInsertToDatasetFailed);
                     var errorLevel = result.WasCancelledByUser ? ErrorLevel.INFO : ErrorLevel.WARN; //Do not log cancels as errors!
-                    ErrorHandler.HandleError(ResourceCode.ErrorInsertToDatasetFailed.GetErrorCode(), friendlyMsg, devMsg, errorLevel, displayMethod: MessageViewMethod.ForceInfoBar, logStackTrace:false);
+                    ErrorHandler.HandleError(ResourceCode.ErrorInsertToDatasetFailed.GetErrorCode(), friendlyMsg, devMsg, errorLevel, false, MessageViewMethod.ForceInfoBar);
                 }
 
                 // Sent whether the insert succeeded or failed, so the page can react either way.

@@ -220,13 +220,13 @@ namespace RenriRix.Handlers
             catch (Exception ex)
             {
                 ErrorHandler.LogError(ex);
+                // No e-mail application was started.
+                process = null;
             }
 
             // Use clipboard as fall back if the process was not started...
             if (process == null & asFallbackCopyToClipboard)
             {
-                // This is reached only when Process.Start threw before the field was assigned,
-                // because process stays null until after the "new Process()" line.
                 return TryCopyReportMessageBodyToClipboard(report);
             }
 

@@ -42,6 +42,31 @@ namespace RenriRix.Handlers
             });
         }
 
+        /// <summary> Sends the metric of a feature run (only for a feature that is active). </summary>
+        public static void SendFeatureMetric(Data.Metrics.NewFeatureMetricArgs args)
+        {
+            if (args == null || ConfigManager.Feature.ActiveFeature == null)
+                return;
+            args.FeatureKey ??= ConfigManager.Feature.ActiveFeature.Key;
+            args.ModuleKey ??= ConfigManager.Feature.ActiveFeature.ModuleKey;
+            if (!TrySend("Feature", args))
+                throw new InvalidOperationException("The feature metric could not be sent.");
+        }
+
+        public static bool TrySendFeatureMetric(Data.Metrics.NewFeatureMetricArgs args)
+        {
+            try
+            {
+                SendFeatureMetric(args);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ErrorHandler.LogError($"Sending the feature metric failed: {ex.Message}", ErrorLevel.WARNING);
+                return false;
+            }
+        }
+
         public static bool TrySend(string id, object metric)
         {
             try

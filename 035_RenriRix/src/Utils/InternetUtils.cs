@@ -1,37 +1,21 @@
-using System;
-using System.Net.NetworkInformation;
+using System.Net;
+using CommonInternetUtils = BelviLix.AutoDesign.Common.Utils.InternetUtils;
 
 namespace RenriRix.Utils
 {
     /// <summary>
-    /// Network helpers.
+    /// Host, port and network checks of the controller: those of BelviLix.AutoDesign.Common's InternetUtils.
     /// </summary>
     public static class InternetUtils
     {
-        /// <summary>
-        /// The host part of an absolute URL.
-        /// </summary>
-        public static bool TryGetHost(string url, out string host)
-        {
-            host = Uri.TryCreate(url, UriKind.Absolute, out var uri) ? uri.Host : null;
-            return !string.IsNullOrEmpty(host);
-        }
+        public static bool TryGetHost(string url, out string host) => CommonInternetUtils.TryGetHost(url, out host);
 
-        /// <summary>
-        /// Whether any network interface other than loopback is up.
-        /// </summary>
-        public static bool HasNetworkConnection()
-        {
-            try
-            {
-                foreach (var nic in NetworkInterface.GetAllNetworkInterfaces())
-                    if (nic.OperationalStatus == OperationalStatus.Up && nic.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                        return true;
-            }
-            catch (NetworkInformationException)
-            {
-            }
-            return false;
-        }
+        public static string GetHost(string url) => CommonInternetUtils.GetHost(url);
+
+        public static bool TryGetPort(string url, out int port) => CommonInternetUtils.TryGetPort(url, out port);
+
+        public static bool TryGetIPs(string host, out IPAddress[] addresses) => CommonInternetUtils.TryGetIPs(host, out addresses);
+
+        public static bool HasNetworkConnection() => CommonInternetUtils.HasNetworkConnection();
     }
 }

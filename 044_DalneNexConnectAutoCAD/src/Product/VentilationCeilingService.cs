@@ -2,6 +2,7 @@ using Autodesk.AutoCAD.Geometry;
 using BelviLix.Plugins.CAD.Utils;
 using BelviLix.Plugins.MagiCOM;
 using BelviLix.Plugins.Models.Ventilation;
+using DalneNex.Connect.Common.Enums;
 using DalneNex.Connect.Common.Models;
 using RenriRix.Data;
 using RenriRix.Data.Cloud;

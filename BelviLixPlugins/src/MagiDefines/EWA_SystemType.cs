@@ -13,6 +13,10 @@ namespace BelviLix.Plugins.MagiDefines
         DomesticColdWater,
         DomesticHotWater,
         Sprinkler,
-        Drainage
+        Drainage,
+        Supply,
+        Extract,
+        Outdoor,
+        Exhaust
     }
 }

@@ -15,7 +15,16 @@ namespace RenriRix.Data.Config
         /// <summary>
         /// Features as served; each is read as the type a caller asks for.
         /// </summary>
-        public List<JObject> FeaturesList { get; set; } = new List<JObject>();
+        public List<FeatureData> FeaturesList { get; set; } = new List<FeatureData>();
+    }
+
+    /// <summary>
+    /// A market area of the products: its code (e.g. "FIN", "ALL") and name.
+    /// </summary>
+    public class MarketArea
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
     }
 
     public class ConfigSettings
@@ -29,5 +38,8 @@ namespace RenriRix.Data.Config
         public string TelemetryClientSecret { get; set; }
         public string DefaultHelpUrl { get; set; }
         public string DefaultLanguage { get; set; } = "en-US";
+        public string UpdateableProductCheck { get; set; }
+        public List<MarketArea> MarketAreas { get; set; } = new List<MarketArea>();
+        public string ApplicationIdForDownload { get; set; }
     }
 }

@@ -23,16 +23,16 @@ namespace RenriRix.Data.Report
         public DateTime TimestampUtc { get; set; }
         public string TrackingCode { get; set; }
         public string Message { get; set; }
-        public string ControllerVersion { get; set; }
+        public System.Version ControllerVersion { get; set; }
         public string PublicKeyHash { get; set; }
     }
 
     public class ReportData
     {
         public string BelviLixUserIdHash { get; set; }
-        public ApplicationInfo Application { get; set; }
-        public ApplicationInfo BelviLix { get; set; }
-        public ApplicationInfo Platform { get; set; }
+        public ReportApplicationInfo Application { get; set; }
+        public ReportApplicationInfo BelviLix { get; set; }
+        public ReportApplicationInfo Platform { get; set; }
         public OperatingSystemInfo OperatingSystem { get; set; }
         public HardwareInfo Hardware { get; set; }
         public ReportLogEntry LastShownError { get; set; }

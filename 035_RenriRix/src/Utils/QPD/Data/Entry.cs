@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using RenroTo.Models;
 
 namespace RenriRix.Utils.QPD.Data
 {

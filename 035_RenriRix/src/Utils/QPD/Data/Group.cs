@@ -1,3 +1,4 @@
+using RenroTo.Models;
 using System;
 
 namespace RenriRix.Utils.QPD.Data

@@ -65,14 +65,19 @@ namespace DalneNex.Connect.Common
             if (featureInfos == null) return;
             foreach (var type in FeatureTypes)
             {
+                // The feature info is a static property, or a static field where a module passes it by ref.
                 var property = type.GetProperty(FeatureInfoPropertyName, BindingFlags.Public | BindingFlags.Static);
-                if (property == null || !property.CanWrite) continue;
-                var current = property.GetValue(null) as ConnectFeatureInfo;
+                var field = property == null ? type.GetField(FeatureInfoPropertyName, BindingFlags.Public | BindingFlags.Static) : null;
+                if (property == null ? field == null : !property.CanWrite) continue;
+                var current = (property != null ? property.GetValue(null) : field.GetValue(null)) as ConnectFeatureInfo;
                 var info = featureInfos.FirstOrDefault(f => f != null && f.Key == current?.Key);
                 if (info == null) continue;
                 // The command class stays the one the module set.
                 info.CommandType ??= current.CommandType;
-                property.SetValue(null, info);
+                if (property != null)
+                    property.SetValue(null, info);
+                else
+                    field.SetValue(null, info);
             }
         }
     }

@@ -15,6 +15,12 @@ namespace DalneNex.Connect.Common.Data
         [JsonIgnore]
         public Type CommandType { get; set; }
 
+        /// <summary>
+        /// Full name of the command class; a button with the same ClassName belongs to the feature.
+        /// </summary>
+        [JsonIgnore]
+        public string ClassName => CommandType?.FullName;
+
         public bool? UseBelviLixDialogs { get; set; }
         public bool ShouldGetDatasetStream { get; set; }
         public bool ShouldInitDatasetMetaImmediatelyAfterReceivingStream { get; set; }

@@ -1,20 +1,14 @@
 using Welvidor.WPFAPI.Utils;
+using BelviLix.AutoDesign.Common.Utils;
 using BelviLix.Plugins.MagiDefines;
-using BelviLix.QuantityData.DataPlugins;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using BelviLix.Plugins.ForMCC;
-using BelviLix.Quantity.ForMCC;
-using BelviLix.Telemetry.Library._107_Net10Iso;
-using WelviDorWPF;
 using BelviLix.Plugins;
-using BelviLix.Plugins.Updater.ForMCC;
 using Microsoft.Win32;
 using DalneNex.Connect.Common.Data;
-using DalneNex.Connect.Common.Data.Enums;
 using DalneNex.Connect.Common.Enums;
 using DalneNex.Connect.Common.Models;
 using DalneNex.Connect.Common.Views;
@@ -27,23 +21,17 @@ using RenriRix.Extensions;
 using RenriRix.Handlers;
 using RenriRix.Utils;
 using Newtonsoft.Json;
-using WelvidorWPFAPIForMCC.ParamCarriers;
-using WelvidorWPFAPIForMCC.Utils;
 using RenriRix.Data.Cloud;
 using RenriRix.Events;
 using DalneNex.Connect.Common.ViewModels;
 using ActivityCode = RenriRix.Data.Items.ActivityCode;
-using DalneNex.Connect.Common.Views.VariableProperties;
-using Welvidor.WPFAPI.Enums;
 using System.Threading;
 using System.Windows.Threading;
 using DalneNex.Connect.Common.Utils;
 using System.Linq.Expressions;
-using RenriRix.Utils.Tag_Classes;
 using System.Runtime.ExceptionServices;
 using System.Windows;
 using System.Windows.Documents;
-using DalneNex.Connect.Common.Views.TableSelection;
 
 namespace DalneNex.Connect.Common.Product
 {

@@ -16,7 +16,11 @@ namespace DalneNex.Connect.Common.Views
         public enum DeviceGroupType
         {
             KitchenHoodGroup = 1,
-            VentilationCeilingGroup = 2
+            VentilationCeilingGroup = 2,
+            OUTDOORHOOD = 3,
+            KitchenHood = KitchenHoodGroup,
+            VentilationCeiling = VentilationCeilingGroup,
+            VENTCEILING = VentilationCeilingGroup
         }
 
         public enum DeviceGroupAction

@@ -1,6 +1,6 @@
 using System.Reflection;
 
-namespace RenriRix.Handlers
+namespace RenriRix.Utils
 {
     /// <summary>
     /// Name and version of this assembly.
@@ -10,7 +10,7 @@ namespace RenriRix.Handlers
         private static AssemblyName Name => typeof(AssemblyInfoHandler).Assembly.GetName();
 
         public static string AssemblyName => Name.Name;
-        public static string AssemblyVersion => Name.Version?.ToString();
+        public static System.Version AssemblyVersion => Name.Version;
         public static string AssemblyNameAndVersion => $"{AssemblyName} {AssemblyVersion}";
     }
 }

@@ -1,0 +1,14 @@
+namespace RenriRix.Enums
+{
+    /// <summary>
+    /// Format of a product's data file.
+    /// </summary>
+    public enum ContentType
+    {
+        Unknown,
+        QPD,
+        MRV,
+        RFA,
+        ZIP
+    }
+}

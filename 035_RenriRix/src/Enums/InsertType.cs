@@ -1,0 +1,8 @@
+namespace RenriRix.Enums
+{
+    public enum InsertType
+    {
+        QpdFamily,
+        QpdVariant
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenriRix.Enums
+{
+    public enum ProductPackageType
+    {
+        None,
+        AirTerminalPackage,
+        AirHandlingUnitPackage
+    }
+}

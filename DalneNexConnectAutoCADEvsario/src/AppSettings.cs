@@ -1,0 +1,22 @@
+using System.Reflection;
+using DalneNex.Connect.Common;
+
+namespace DalneNex.Connect.AutoCAD.Evsario
+{
+    /// <summary>
+    /// Settings of the "Evsario" module: names only, no features or buttons.
+    /// </summary>
+    public class AppSettings : ApplicationSettings
+    {
+        public override void Initialize(bool checkForUpdates, params object[] parameters)
+        {
+            InitializeApplicationSettings(checkForUpdates);
+            ManufacturerName = "Evsario";
+            AppName = "Evsario BelviLix Connect " + GenericUtils.GetVersionNumber(Assembly.GetExecutingAssembly());
+            AppType = ApplicationType.Manufacturer;
+            XRecordKey = $"BelviLixConnect{ManufacturerName}";
+            XRecordKeyManufacturerName = ManufacturerName;
+            PlainUseSupported = false;
+        }
+    }
+}

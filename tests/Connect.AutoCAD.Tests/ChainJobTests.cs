@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Autodesk.Windows;
+using BelviLix.Plugins.MagiCOM;
+using Newtonsoft.Json.Linq;
+using ProductCloud;
+
+namespace Connect.AutoCAD.Tests;
+
+/// <summary>
+/// The plug-in as AutoCAD starts it: the stand-in host loads the loader (011), which starts the main app (037), which
+/// loads the modules (044 layer, 016 and the rest). The configuration comes from the product cloud replacement and
+/// enables the base module's features; the drawing holds an open BelviLix project.
+/// </summary>
+public sealed class ChainFixture : IDisposable
+{
+    public static readonly MagiCOM Com = new MagiCOM();
+    private readonly ProductCloudServer server;
+
+    public string Folder { get; } = Path.Combine(Path.GetTempPath(), "connect-chain-tests-" + Guid.NewGuid().ToString("N"));
+
+    /// <summary> The requests the product cloud replacement received. </summary>
+    public List<string> Requests => server.Requests;
+
+    /// <summary>
+    /// The search page selects one product of the cloud (reference GUID): its metadata and a product database with the
+    /// family and one size; the page's script hands it to the plug-in (InsertProduct).
+    /// </summary>
+    public void SearchSelects(string reference, string code, uint classId, string familyId, string sizeId, int partClassId, int height)
+    {
+        var dir = Path.Combine(Folder, "products", reference);
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "product.json"), new JObject { ["ProductCode"] = code, ["ManufacturerName"] = "BelviLix" }.ToString());
+        var file = new Qbase.CQbaseFile();
+        file.createFile();
+        foreach (var id in new[] { familyId, sizeId })
+        {
+            file.createRec(classId, id);
+            file.saveRec();
+        }
+        MemoryStream stream = null;
+        file.writeStreamBuffer(ref stream);
+        file.closeDatabase();
+        File.WriteAllBytes(Path.Combine(dir, "family.qpd"), stream.ToArray());
+        var product = new JObject
+        {
+            ["ProductID"] = familyId, ["VariantID"] = sizeId, ["ProductReference"] = reference, ["ClassID"] = classId, ["PartClassID"] = partClassId,
+            ["AdditionalData"] = new JObject { ["UserCode"] = "R1", ["Position"] = new JObject { ["Height"] = height } }
+        };
+        File.WriteAllText(Path.Combine(Folder, "pages", "search.html"),
+            $"<html><body><script>\neoapi.extInvoke(\"InsertProduct\", {new JArray(product.ToString(Newtonsoft.Json.Formatting.None)).ToString(Newtonsoft.Json.Formatting.None)});\n</script></body></html>\n");
+    }
+
+    /// <summary> The controller's log as traced (DALNENEX_TRACE). </summary>
+    public List<string> Log { get; } = new List<string>();
+
+    /// <summary> The loader in its build folder (011's output, built with the same configuration as the tests). </summary>
+    private static string LoaderPath
+    {
+        get
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            var configuration = dir.Parent.Name;
+            while (!File.Exists(Path.Combine(dir.FullName, "BuildingServices.slnx")))
+                dir = dir.Parent;
+            return Path.Combine(dir.FullName, "011_DalneNexConnect", "bin", configuration, "net10.0-windows", "DalneNex.Connect.dll");
+        }
+    }
+
+    public ChainFixture()
+    {
+        Directory.CreateDirectory(Path.Combine(Folder, "pages"));
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "userdata"));
+        Environment.SetEnvironmentVariable("STANDIN_REGISTRY_FILE", Path.Combine(Folder, "registry.xml"));
+        Environment.SetEnvironmentVariable("DALNENEX_TRACE", "1");
+        var features = string.Join(",\n", new[] { "Logo", "Reload", "Search", "About", "Help", "Contact", "Settings" }
+            .Select(f => $@"{{ ""Key"": ""DalneNex{f}"", ""ModuleKey"": ""DalneNex"", ""IsEnabled"": true, ""IsVisible"": true, ""IsEnabledByDefault"": true, ""ManufacturerName"": ""BelviLix"" }}"));
+        File.WriteAllText(Path.Combine(Folder, "config.json"), @"{
+  ""Settings"": { ""DefaultLanguage"": ""en-GB"" },
+  ""Urls"": { ""QpdApi"": ""{base}"", ""DalneNexSearch"": ""{base}pages/search.html"", ""DalneNexHelp"": ""{base}pages/help.html"" },
+  ""FeaturesList"": [" + features + @"]
+}");
+        File.WriteAllText(Path.Combine(Folder, "pages", "search.html"), "<html><body>search</body></html>\n");
+        File.WriteAllText(Path.Combine(Folder, "pages", "help.html"), "<html><body>help</body></html>\n");
+        server = new ProductCloudServer(Folder) { Log = null };
+        Environment.SetEnvironmentVariable("DALNENEX_CONFIG_URL", server.ConfigUrl);
+        Trace.Listeners.Add(new LogListener(Log));
+
+        AutoCADStandIn.Host.Start();
+        ComponentManager.CreateRibbon();
+        Com.SetPartAtt("0", "/project/file", "test.mcp");
+        Com.SetPartAtt("0", "/project/belvilix/version", "20240101");
+        AutoCADStandIn.Host.LoadPlugin(LoaderPath);
+        AutoCADStandIn.Host.Idle();
+        File.WriteAllLines("/tmp/chain/transcript.txt", AutoCADStandIn.Host.Transcript.Concat(Log).Append(ComponentManager.Dump()));
+    }
+
+    public void Dispose()
+    {
+        AutoCADStandIn.Host.TerminateAll();
+        server.Dispose();
+    }
+
+    private sealed class LogListener : TraceListener
+    {
+        private readonly List<string> log;
+        public LogListener(List<string> log) => this.log = log;
+        public override void Write(string message) => WriteLine(message);
+        public override void WriteLine(string message) { lock (log) log.Add(message); }
+    }
+}
+
+[CollectionDefinition("Chain")]
+public class ChainCollection : ICollectionFixture<ChainFixture>
+{
+}
+
+[Collection("Chain")]
+public class ChainJobTests
+{
+    private readonly ChainFixture chain;
+
+    public ChainJobTests(ChainFixture chain) => this.chain = chain;
+
+    private static RibbonTab ConnectTab => ComponentManager.Ribbon.Tabs.Single(t => t.Title == "BelviLix Connect");
+
+    private static List<RibbonItem> Items(RibbonTab tab) =>
+        tab.Panels.SelectMany(p => p.Source.Items).SelectMany(i => i is RibbonRowPanel row ? row.Items.AsEnumerable() : new[] { i }).ToList();
+
+    // C1: the loader starts the app; the "BelviLix Connect" tab holds every loaded module's panel and buttons.
+    [Fact]
+    public void C1_Loading_BuildsTheConnectTabWithEveryModulesPanels()
+    {
+        Assert.DoesNotContain(AutoCADStandIn.Host.Transcript, l => l.Contains("Initialize failed"));
+        var tab = ConnectTab;
+        Assert.Contains(tab.Panels, p => p.Source.Title == "BelviLix Connect");
+        foreach (var module in new[] { "ETS NORD", "Brinebex", "Zenrilix", "Bratevel" })
+            Assert.Contains(tab.Panels, p => p.Source.Title == module);
+        var visible = Items(tab).Where(i => i.IsVisible && i is RibbonButton).Select(i => (string)((RibbonButton)i).CommandParameter).ToList();
+        Assert.Contains("MCCSearchProducts", visible);
+        Assert.Contains("MCCAbout", visible);
+        Assert.Contains("MCCSettings", visible);
+    }
+
+    // C7: MCCAppReloadCUI rebuilds the UI (no button twice); a feature's steps run through the feature hub.
+    [Fact]
+    public void C7_ReloadCui_RebuildsOnce_AndFeatureStepsRunThroughTheHub()
+    {
+        var before = Items(ConnectTab).Count(i => i.IsVisible);
+        Assert.True(AutoCADStandIn.Host.Run("MCCAppReloadCUI"));
+        Assert.Equal(before, Items(ConnectTab).Count(i => i.IsVisible));
+
+        lock (chain.Log) chain.Log.Clear();
+        Assert.True(AutoCADStandIn.Host.Run("MCCAppLogo"));
+        List<string> steps;
+        lock (chain.Log) steps = chain.Log.Where(l => l.Contains("FEATURE: 'DalneNexLogo'")).ToList();
+        Assert.Collection(steps,
+            s => Assert.Contains("START PREOPERATION", s),
+            s => Assert.Contains("START OPERATION", s),
+            s => Assert.Contains("START POSTOPERATION", s),
+            s => Assert.Contains("END", s));
+    }
+
+    private List<string> RunCommand(string command)
+    {
+        lock (chain.Log) chain.Log.Clear();
+        AutoCADStandIn.Host.Transcript.Clear();
+        Assert.True(AutoCADStandIn.Host.Run(command));
+        lock (chain.Log) return AutoCADStandIn.Host.Transcript.Concat(chain.Log).ToList();
+    }
+
+    // C2: the base module's commands run through the hub to their end; windows are followed up to the window.
+    [Fact]
+    public void C2_BaseModuleCommands_RunToTheirEnd()
+    {
+        var about = RunCommand("MCCAbout");
+        Assert.Contains(about, l => l.StartsWith("[MessageBox Asterisk]") && l.Contains("BelviLix Connect for AutoCAD"));
+        Assert.Contains(about, l => l.Contains("FEATURE: 'DalneNexAbout' STEP: END"));
+
+        var reload = RunCommand("MCCReload");
+        Assert.Contains(reload, l => l.Contains("Configuration loaded (Online)"));
+        Assert.Contains(reload, l => l.Contains("FEATURE: 'DalneNexReload' STEP: END"));
+
+        var help = RunCommand("MCCHelp");
+        Assert.Contains(chain.Requests, r => r.Contains("pages/help.html"));
+        Assert.Contains(help, l => l.Contains("Ending 'DalneNexHelp' feature execution"));
+
+        // the search page selects a radiator; it is placed at the picked point, at its height
+        chain.SearchSelects("12121212-3434-5656-7878-909090909090", "RAD-22-600", 5260880, "R22", "R22-600", 301, 150);
+        var before = ChainFixture.Com.GetParts("Radiator");
+        AutoCADStandIn.Host.AddAnswers(new[] { "3000,500" });
+        var search = RunCommand("MCCSearchProducts");
+        var radiator = Assert.Single(ChainFixture.Com.GetParts("Radiator").Except(before));
+        ChainFixture.Com.GetPartAtt(radiator, "/part/position/wcs", out var position);
+        Assert.Equal("3000,500,150", position);
+        Assert.Contains(search, l => l.Contains("FEATURE: 'DalneNexSearch' STEP: END"));
+
+        var settings = RunCommand("MCCSettings");
+        File.WriteAllLines("/tmp/chain/c2-settings.txt", settings);
+        var contact = RunCommand("MCCContact");
+        File.WriteAllLines("/tmp/chain/c2-contact.txt", contact);
+        var logo = RunCommand("MCCAppLogo");
+        Assert.Contains(logo, l => l.Contains("FEATURE: 'DalneNexLogo' STEP: END"));
+    }
+}
