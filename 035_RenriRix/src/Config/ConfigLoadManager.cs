@@ -43,9 +43,10 @@ namespace RenriRix.Config
         public Exception PerformPreChecksForGetConfigFromCloud(bool checkNetwork)
         {
             string url = ConfigManager.ConfigURL;
-            if (ConfigManager.Registry.ForceOffline || string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out _))
+            if (ConfigManager.Registry.ForceOffline || string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out var uri))
                 return MCCExceptionFactory.CreateMCCException(ResourceCode.InfoAppInOfflineMode, "No configuration URL is set.");
-            if (checkNetwork && !System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
+            // A configuration server on this machine needs no network.
+            if (checkNetwork && !uri.IsLoopback && !System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
                 return MCCExceptionFactory.CreateMCCException(ResourceCode.WarningNoInternet);
             return null;
         }
