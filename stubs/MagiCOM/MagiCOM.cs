@@ -1,6 +1,7 @@
 // Stand-in for the CAD add-on's COM API (MagiCOM; cannot be had): parts are entities of the stand-in drawing, each with
 // an attribute tree; the project data is one tree per drawing. Paths read like "/Part/Connection[0]/Position/WCS".
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -53,9 +54,16 @@ namespace BelviLix.Plugins.MagiCOM
         private static Database Db => Application.DocumentManager.MdiActiveDocument?.Database;
 
         /// <summary>
-        /// The project data tree of the active drawing (root element "project").
+        /// The project data tree of the active drawing (root element "project"): the add-on's open project, read from the
+        /// XML file named by the environment variable STANDIN_MAGICOM_PROJECT when it is set, else empty (no project).
         /// </summary>
-        public static XElement Project => projects.GetValue(Db, _ => new XElement("project"));
+        public static XElement Project => projects.GetValue(Db, _ => OpenProject());
+
+        private static XElement OpenProject()
+        {
+            var file = Environment.GetEnvironmentVariable("STANDIN_MAGICOM_PROJECT");
+            return !string.IsNullOrEmpty(file) && File.Exists(file) ? XElement.Load(file) : new XElement("project");
+        }
 
         private static XElement Root(string handle)
         {

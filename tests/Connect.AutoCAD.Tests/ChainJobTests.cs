@@ -47,7 +47,7 @@ public sealed class ChainFixture : IDisposable
         File.WriteAllBytes(Path.Combine(dir, "family.qpd"), stream.ToArray());
         var product = new JObject
         {
-            ["ProductID"] = familyId, ["VariantID"] = sizeId, ["ProductReference"] = reference, ["ClassID"] = classId, ["PartClassID"] = partClassId,
+            ["ProductID"] = familyId, ["VariantID"] = sizeId, ["ProductReference"] = reference, ["ClassID"] = classId, ["PartClassID"] = partClassId, ["UseBelviLixDialogs"] = false,
             ["AdditionalData"] = new JObject { ["UserCode"] = "R1", ["Position"] = new JObject { ["Height"] = height } }
         };
         File.WriteAllText(Path.Combine(Folder, "pages", "search.html"),
@@ -95,7 +95,6 @@ public sealed class ChainFixture : IDisposable
         Com.SetPartAtt("0", "/project/belvilix/version", "20240101");
         AutoCADStandIn.Host.LoadPlugin(LoaderPath);
         AutoCADStandIn.Host.Idle();
-        File.WriteAllLines("/tmp/chain/transcript.txt", AutoCADStandIn.Host.Transcript.Concat(Log).Append(ComponentManager.Dump()));
     }
 
     public void Dispose()
@@ -189,7 +188,7 @@ public class ChainJobTests
         Assert.Contains(help, l => l.Contains("Ending 'DalneNexHelp' feature execution"));
 
         // the search page selects a radiator; it is placed at the picked point, at its height
-        chain.SearchSelects("12121212-3434-5656-7878-909090909090", "RAD-22-600", 5260880, "R22", "R22-600", 301, 150);
+        chain.SearchSelects("12121212-3434-5656-7878-909090909090", "RAD-22-600", 301, "R22", "R22-600", 301, 150);
         var before = ChainFixture.Com.GetParts("Radiator");
         AutoCADStandIn.Host.AddAnswers(new[] { "3000,500" });
         var search = RunCommand("MCCSearchProducts");
@@ -198,10 +197,16 @@ public class ChainJobTests
         Assert.Equal("3000,500,150", position);
         Assert.Contains(search, l => l.Contains("FEATURE: 'DalneNexSearch' STEP: END"));
 
+        // the settings window is a XAML window: off Windows its load is where the command stops
         var settings = RunCommand("MCCSettings");
-        File.WriteAllLines("/tmp/chain/c2-settings.txt", settings);
+        Assert.Contains(settings, l => l.Contains("FEATURE: 'DalneNexSettings' STEP: START OPERATION"));
+        if (!OperatingSystem.IsWindows())
+            Assert.Contains(settings, l => l.Contains("System.Xaml"));
+
+        // the contact report names the Windows user: off Windows that is where the command stops
         var contact = RunCommand("MCCContact");
-        File.WriteAllLines("/tmp/chain/c2-contact.txt", contact);
+        Assert.Contains(contact, l => l.Contains("FEATURE: 'DalneNexContact' STEP: START OPERATION"));
+
         var logo = RunCommand("MCCAppLogo");
         Assert.Contains(logo, l => l.Contains("FEATURE: 'DalneNexLogo' STEP: END"));
     }
