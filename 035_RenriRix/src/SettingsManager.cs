@@ -25,26 +25,6 @@ namespace RenriRix
             }
         }
 
-        public static bool TrySetSetting(Setting setting, string value)
-        {
-            lock (settingsLock)
-            {
-                try
-                {
-                    var settings = Read();
-                    settings[setting.ToString()] = value;
-                    Directory.CreateDirectory(ConfigManager.Path.AppDataPath);
-                    File.WriteAllText(SettingsFile, JsonConvert.SerializeObject(settings, Formatting.Indented));
-                    return true;
-                }
-                catch (Exception ex)
-                {
-                    ErrorHandler.LogError(ex);
-                    return false;
-                }
-            }
-        }
-
         private static Dictionary<string, string> Read()
         {
             try

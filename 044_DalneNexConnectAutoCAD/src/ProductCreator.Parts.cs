@@ -15,7 +15,6 @@ namespace DalneNex.Connect.AutoCAD
     {
         public const string RadiatorClass = "Radiator";
         public const string RadiatorCouplingClass = "RadiatorCoupling";
-        public const string OtherPartClass = "OtherPart";
 
         private string AddRadiatorDrawingObject(ProductData productData, out double heightMm) =>
             AddProductPart(RadiatorClass, productData, out heightMm);

@@ -22,10 +22,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Editor Editor { get; }
         public string CommandInProgress { get; internal set; } = "";
         public bool IsActive => Core.Application.DocumentManager.MdiActiveDocument == this;
-        public Hashtable UserData { get; } = new Hashtable();
 
-        public DocumentLock LockDocument() => new DocumentLock();
-        public DocumentLock LockDocument(DocumentLockMode mode, string globalCommandName, string localCommandName, bool promptIfFails) => new DocumentLock();
 
         /// <summary>
         /// Queues a command line (e.g. "MCCABOUT ") to run after the current command ends.
@@ -36,12 +33,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public void Dispose() { }
     }
 
-    public enum DocumentLockMode { NotLocked = 0, Read = 1, ProtectedAutoWrite = 2, AutoWrite = 4, Write = 8, ExclusiveWrite = 16 }
-
-    public sealed class DocumentLock : IDisposable
-    {
-        public void Dispose() { }
-    }
 
     public class DocumentDestroyedEventArgs : EventArgs
     {
@@ -69,7 +60,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public Document MdiActiveDocument { get; set; }
         public int Count => documents.Count;
-        public bool IsApplicationContext => false;
 
         public Document Add(string name)
         {
@@ -104,7 +94,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static DocumentCollection DocumentManager => Core.Application.DocumentManager;
         public static object GetSystemVariable(string name) => Core.Application.GetSystemVariable(name);
         public static void SetSystemVariable(string name, object value) => Core.Application.SetSystemVariable(name, value);
-        public static void ShowAlertDialog(string message) => Core.Application.ShowAlertDialog(message);
         public static Version Version => Core.Application.Version;
 
         public static bool? ShowModalWindow(System.Windows.Window window) => window.ShowDialog();
@@ -151,9 +140,7 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
             sysvars.TryGetValue(name, out var v) ? v : throw new Runtime.Exception(Runtime.ErrorStatus.InvalidInput, "Unknown system variable " + name);
 
         public static void SetSystemVariable(string name, object value) => sysvars[name] = value;
-        public static bool TryGetSystemVariable(string name, out object value) => sysvars.TryGetValue(name, out value);
 
-        public static void ShowAlertDialog(string message) => AutoCADStandIn.Host.Record("alert: " + message);
 
         public static event EventHandler Idle;
         public static event EventHandler QuitWillStart;

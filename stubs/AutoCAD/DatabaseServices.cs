@@ -32,7 +32,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsNull => Database == null || Handle.IsNull;
         public bool IsValid => !IsNull && Database.objects.ContainsKey(Handle.Value);
         public bool IsErased => IsValid && Database.objects[Handle.Value].IsErased;
-        public RXClass ObjectClass => IsValid ? RXClass.GetClass(Database.objects[Handle.Value].GetType()) : null;
         public DBObject GetObject(OpenMode mode) => Database.GetObjectInternal(this, mode, false);
         public bool Equals(ObjectId o) => o.Database == Database && o.Handle == Handle;
         public override bool Equals(object obj) => obj is ObjectId o && Equals(o);
@@ -49,7 +48,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string Name => "AcDb" + Type.Name;
         public string DxfName => Type.Name.ToUpperInvariant();
         public static RXClass GetClass(Type t) => new RXClass(t);
-        public bool IsDerivedFrom(RXClass other) => other.Type.IsAssignableFrom(Type);
         public override bool Equals(object obj) => obj is RXClass c && c.Type == Type;
         public override int GetHashCode() => Type.GetHashCode();
     }
@@ -103,14 +101,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Handle Handle { get; internal set; }
         public Database Database => database;
         public bool IsErased { get; private set; }
-        public bool IsNewObject => database == null;
-        public bool IsWriteEnabled => openMode == OpenMode.ForWrite;
-        public bool IsReadEnabled => true;
         public ObjectId OwnerId { get; internal set; }
         public ObjectId ExtensionDictionary { get; private set; }
 
         public void UpgradeOpen() => openMode = OpenMode.ForWrite;
-        public void DowngradeOpen() => openMode = OpenMode.ForRead;
 
         protected void AssertWrite()
         {
@@ -143,12 +137,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     groups[g.Key] = g.Value;
                 xdata = new ResultBuffer(groups.Values.SelectMany(v => v).ToArray());
             }
-        }
-
-        public ResultBuffer GetXDataForApplication(string appName)
-        {
-            var groups = Split(xdata?.AsArray());
-            return groups.TryGetValue(appName, out var v) ? new ResultBuffer(v.ToArray()) : null;
         }
 
         private static Dictionary<string, List<TypedValue>> Split(TypedValue[] values)
@@ -234,10 +222,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class BlockTable : SymbolTable { }
     public class LayerTable : SymbolTable { }
     public class RegAppTable : SymbolTable { }
-    public class RegAppTableRecord : SymbolTableRecord { }
     public class LayerTableRecord : SymbolTableRecord
     {
-        public bool IsOff { get; set; }
         public bool IsFrozen { get; set; }
         public bool IsLocked { get; set; }
     }
@@ -281,7 +267,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Line() { }
         public Line(Point3d start, Point3d end) { StartPoint = start; EndPoint = end; }
         public double Length => StartPoint.DistanceTo(EndPoint);
-        public Vector3d Delta => EndPoint - StartPoint;
         public override void TransformBy(Matrix3d m) { StartPoint = StartPoint.TransformBy(m); EndPoint = EndPoint.TransformBy(m); }
         public override string Describe() => $"Line {StartPoint}-{EndPoint} layer={Layer}";
     }
@@ -310,7 +295,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public Vector3d Direction { get; set; } = Vector3d.XAxis;
         public AttachmentPoint Attachment { get; set; } = AttachmentPoint.TopLeft;
-        public ObjectId TextStyleId { get; set; }
         public override void TransformBy(Matrix3d m) { Location = Location.TransformBy(m); Direction = Direction.TransformBy(m); }
         public override string Describe() => $"MText \"{Contents}\" at {Location} layer={Layer}";
     }
@@ -328,11 +312,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ContentType ContentType { get; set; } = ContentType.MTextContent;
         public MText MText { get; set; }
         public double ArrowSize { get; set; } = 1;
-        public double LandingGap { get; set; }
-        public bool EnableLanding { get; set; } = true;
-        public bool EnableDogleg { get; set; } = true;
-        public double DoglegLength { get; set; }
-        public Point3d TextLocation { get => MText?.Location ?? Point3d.Origin; set { if (MText != null) MText.Location = value; } }
 
         public int AddLeader() { leaders.Add(new List<List<Point3d>>()); return leaders.Count - 1; }
 
@@ -354,12 +333,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private List<Point3d> Line(int lineIndex) { var l = lines[lineIndex]; return leaders[l.leader][l.line]; }
         public void AddFirstVertex(int lineIndex, Point3d p) => Line(lineIndex).Insert(0, p);
         public void AddLastVertex(int lineIndex, Point3d p) => Line(lineIndex).Add(p);
-        public void RemoveLastVertex(int lineIndex) { var l = Line(lineIndex); if (l.Count > 0) l.RemoveAt(l.Count - 1); }
-        public Point3d GetFirstVertex(int lineIndex) => Line(lineIndex)[0];
-        public Point3d GetLastVertex(int lineIndex) => Line(lineIndex)[Line(lineIndex).Count - 1];
-        public void SetFirstVertex(int lineIndex, Point3d p) => Line(lineIndex)[0] = p;
         public void SetLastVertex(int lineIndex, Point3d p) { var l = Line(lineIndex); if (l.Count == 0) l.Add(p); else l[l.Count - 1] = p; }
-        public int VerticesCount(int lineIndex) => Line(lineIndex).Count;
         public Vector3d Dogleg { get; private set; } = Vector3d.XAxis;
         public void SetDogleg(int leaderIndex, Vector3d direction) => Dogleg = direction;
 
@@ -464,14 +438,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private readonly Stack<Transaction> transactions = new Stack<Transaction>();
         internal TransactionManager(Database db) { this.db = db; }
         public Transaction StartTransaction() { var t = new Transaction(db, this); transactions.Push(t); return t; }
-        public Transaction StartOpenCloseTransaction() => StartTransaction();
         public Transaction TopTransaction => transactions.Count > 0 ? transactions.Peek() : null;
-        public int NumberOfActiveTransactions => transactions.Count;
         public DBObject GetObject(ObjectId id, OpenMode mode) => db.GetObjectInternal(id, mode, false);
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => db.GetObjectInternal(id, mode, openErased);
         public void AddNewlyCreatedDBObject(DBObject obj, bool add) => TopTransaction?.AddNewlyCreatedDBObject(obj, add);
         internal void End(Transaction t) { if (transactions.Count > 0 && transactions.Peek() == t) transactions.Pop(); }
-        public void QueueForGraphicsFlush() { }
     }
 
     /// <summary>
@@ -510,11 +481,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class HostApplicationServicesCurrent
     {
-        public string FindFile(string fileName, Database database, FindFileHint hint) =>
-            System.IO.File.Exists(fileName) ? System.IO.Path.GetFullPath(fileName) : throw new Runtime.Exception(ErrorStatus.KeyNotFound, fileName);
         public string UserRegistryProductRootKey => @"Software\Autodesk\AutoCAD\R25.0\ACAD-8101:409";
         public string MachineRegistryProductRootKey => @"Software\Autodesk\AutoCAD\R25.0\ACAD-8101:409";
     }
-
-    public enum FindFileHint { Default = 0, FontFile = 1, CompiledShapeFile = 2, TrueTypeFontFile = 3, EmbeddedImageFile = 4, XRefDrawing = 5 }
 }

@@ -33,12 +33,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public double Value { get; }
     }
 
-    public class PromptIntegerResult : PromptResult
-    {
-        internal PromptIntegerResult(PromptStatus status, int value = 0, string s = null) : base(status, s) { Value = value; }
-        public int Value { get; }
-    }
-
     public class PromptEntityResult : PromptResult
     {
         internal PromptEntityResult(PromptStatus status, ObjectId id = default, Point3d picked = default, string s = null) : base(status, s) { ObjectId = id; PickedPoint = picked; }
@@ -110,7 +104,6 @@ namespace Autodesk.AutoCAD.EditorInput
         protected PromptOptions(string message) { Message = message; }
         public string Message { get; set; }
         public KeywordCollection Keywords { get; } = new KeywordCollection();
-        public bool AppendKeywordsToMessage { get; set; } = true;
         public bool IsReadOnly => false;
         public void SetMessageAndKeywords(string messageAndKeywords, string globalKeywords)
         {
@@ -125,10 +118,8 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptPointOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords) { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
         public Point3d BasePoint { get; set; }
         public bool UseBasePoint { get; set; }
-        public bool UseDashedLine { get; set; }
         public bool AllowNone { get; set; }
         public bool AllowArbitraryInput { get; set; }
-        public bool LimitsChecked { get; set; }
     }
 
     public class PromptDistanceOptions : PromptPointOptions
@@ -148,56 +139,19 @@ namespace Autodesk.AutoCAD.EditorInput
         public bool UseDefaultValue { get; set; }
     }
 
-    public class PromptKeywordOptions : PromptOptions
-    {
-        public PromptKeywordOptions(string message) : base(message) { }
-        public PromptKeywordOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords) { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
-        public bool AllowNone { get; set; }
-        public bool AllowArbitraryInput { get; set; }
-    }
-
-    public class PromptIntegerOptions : PromptOptions
-    {
-        public PromptIntegerOptions(string message) : base(message) { }
-        public bool AllowNone { get; set; }
-        public bool AllowNegative { get; set; } = true;
-        public bool AllowZero { get; set; } = true;
-        public int DefaultValue { get; set; }
-        public bool UseDefaultValue { get; set; }
-        public int LowerLimit { get; set; } = int.MinValue;
-        public int UpperLimit { get; set; } = int.MaxValue;
-    }
-
-    public class PromptDoubleOptions : PromptOptions
-    {
-        public PromptDoubleOptions(string message) : base(message) { }
-        public bool AllowNone { get; set; }
-        public bool AllowNegative { get; set; } = true;
-        public bool AllowZero { get; set; } = true;
-        public double DefaultValue { get; set; }
-        public bool UseDefaultValue { get; set; }
-    }
-
     public class PromptEntityOptions : PromptOptions
     {
         private readonly List<Type> allowed = new List<Type>();
         public PromptEntityOptions(string message) : base(message) { }
         public string RejectMessage { get; private set; }
         public bool AllowNone { get; set; }
-        public bool AllowObjectOnLockedLayer { get; set; }
-        public void SetRejectMessage(string message) => RejectMessage = message;
-        public void AddAllowedClass(Type type, bool exactMatch) => allowed.Add(type);
         internal bool Allows(DBObject o) => allowed.Count == 0 || allowed.Any(t => t.IsInstanceOfType(o));
     }
 
     public class PromptSelectionOptions
     {
         public string MessageForAdding { get; set; }
-        public string MessageForRemoval { get; set; }
         public bool SingleOnly { get; set; }
-        public bool SinglePickInSpace { get; set; }
-        public bool AllowDuplicates { get; set; }
-        public bool RejectObjectsOnLockedLayers { get; set; }
         public KeywordCollection Keywords { get; } = new KeywordCollection();
     }
 
@@ -215,13 +169,9 @@ namespace Autodesk.AutoCAD.EditorInput
 
         public Document Document => document;
         public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
-        public bool IsQuiescent => true;
 
         public void WriteMessage(string message) => AutoCADStandIn.Host.Write(message);
         public void WriteMessage(string format, params object[] args) => AutoCADStandIn.Host.Write(string.Format(CultureInfo.InvariantCulture, format, args));
-        public void Regen() { }
-        public void UpdateScreen() { }
-        public void UpdateTiledViewportsFromDatabase() { }
 
         private string Ask(string message, out PromptStatus status)
         {
@@ -282,47 +232,7 @@ namespace Autodesk.AutoCAD.EditorInput
             return new PromptResult(st, a);
         }
 
-        public PromptResult GetKeywords(string message, params string[] keywords)
-        {
-            var o = new PromptKeywordOptions(message);
-            foreach (var k in keywords) o.Keywords.Add(k);
-            return GetKeywords(o);
-        }
 
-        public PromptResult GetKeywords(PromptKeywordOptions options)
-        {
-            var a = Ask(options.Message + options.Keywords.GetDisplayString(false), out var st);
-            if (st == PromptStatus.None)
-                return options.Keywords.Default != null ? new PromptResult(PromptStatus.OK, options.Keywords.Default) : new PromptResult(options.AllowNone ? PromptStatus.None : PromptStatus.Error);
-            if (st != PromptStatus.OK) return new PromptResult(st);
-            var k = options.Keywords.Match(a);
-            return k != null ? new PromptResult(PromptStatus.OK, k) : new PromptResult(options.AllowArbitraryInput ? PromptStatus.OK : PromptStatus.Error, a);
-        }
-
-        public PromptIntegerResult GetInteger(string message) => GetInteger(new PromptIntegerOptions(message));
-
-        public PromptIntegerResult GetInteger(PromptIntegerOptions options)
-        {
-            var a = Ask(options.Message, out var st);
-            if (st == PromptStatus.None && options.UseDefaultValue) return new PromptIntegerResult(PromptStatus.OK, options.DefaultValue);
-            if (st != PromptStatus.OK) return new PromptIntegerResult(st);
-            if (int.TryParse(a, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) && i >= options.LowerLimit && i <= options.UpperLimit
-                && (options.AllowNegative || i >= 0) && (options.AllowZero || i != 0))
-                return new PromptIntegerResult(PromptStatus.OK, i);
-            return new PromptIntegerResult(KeywordOrError(a, options.Keywords, out var k), 0, k);
-        }
-
-        public PromptDoubleResult GetDouble(string message) => GetDouble(new PromptDoubleOptions(message));
-
-        public PromptDoubleResult GetDouble(PromptDoubleOptions options)
-        {
-            var a = Ask(options.Message, out var st);
-            if (st == PromptStatus.None && options.UseDefaultValue) return new PromptDoubleResult(PromptStatus.OK, options.DefaultValue);
-            if (st != PromptStatus.OK) return new PromptDoubleResult(st);
-            if (double.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) && (options.AllowNegative || d >= 0) && (options.AllowZero || d != 0))
-                return new PromptDoubleResult(PromptStatus.OK, d);
-            return new PromptDoubleResult(KeywordOrError(a, options.Keywords, out var k), 0, k);
-        }
 
         private ObjectId[] ParseHandles(string answer)
         {
@@ -379,19 +289,10 @@ namespace Autodesk.AutoCAD.EditorInput
             return ids.Length == 0 ? new PromptSelectionResult(PromptStatus.Error) : new PromptSelectionResult(PromptStatus.OK, SelectionSet.FromObjectIds(ids));
         }
 
-        public PromptSelectionResult SelectAll() => SelectAll(null);
-
-        public PromptSelectionResult SelectAll(SelectionFilter filter)
-        {
-            var ids = document.Database.ModelSpaceEntities.Where(e => filter == null || filter.Accepts(e)).Select(e => e.ObjectId).ToArray();
-            return ids.Length == 0 ? new PromptSelectionResult(PromptStatus.Error) : new PromptSelectionResult(PromptStatus.OK, SelectionSet.FromObjectIds(ids));
-        }
 
         public PromptSelectionResult SelectImplied() =>
             implied.Length == 0 ? new PromptSelectionResult(PromptStatus.Error) : new PromptSelectionResult(PromptStatus.OK, SelectionSet.FromObjectIds(implied));
 
-        public void SetImpliedSelection(ObjectId[] ids) => implied = ids ?? new ObjectId[0];
-        public void SetImpliedSelection(SelectionSet set) => implied = set?.GetObjectIds() ?? new ObjectId[0];
 
         /// <summary>
         /// Runs a command with its answers: the first argument names the command, the rest answer its prompts in order.
@@ -404,13 +305,6 @@ namespace Autodesk.AutoCAD.EditorInput
             AutoCADStandIn.Host.RunWithAnswers(name, answers);
         }
 
-        public PromptResult Drag(Jig jig)
-        {
-            var status = jig.Sample(new JigPrompts(this));
-            if (status == SamplerStatus.Cancel) return new PromptResult(PromptStatus.Cancel);
-            jig.Apply();
-            return new PromptResult(PromptStatus.OK);
-        }
     }
 
     public enum SamplerStatus { OK = 0, NoChange = 1, Cancel = 2 }
@@ -436,35 +330,20 @@ namespace Autodesk.AutoCAD.EditorInput
         private readonly Editor editor;
         internal JigPrompts(Editor editor) { this.editor = editor; }
         public PromptPointResult AcquirePoint(JigPromptPointOptions options) => editor.GetPoint(options);
-        public PromptPointResult AcquirePoint(string message) => editor.GetPoint(message);
-        public PromptDoubleResult AcquireDistance(string message) => editor.GetDistance(new PromptDistanceOptions(message));
-        public PromptDoubleResult AcquireAngle(string message) => editor.GetDouble(message);
     }
 
     public abstract class Jig
     {
-        internal abstract SamplerStatus Sample(JigPrompts prompts);
-        internal abstract void Apply();
     }
 
     public abstract class EntityJig : Jig
     {
         protected EntityJig(Entity entity) { Entity = entity; }
         protected Entity Entity { get; }
-        public Entity GetEntity() => Entity;
         protected abstract SamplerStatus Sampler(JigPrompts prompts);
         protected abstract bool Update();
-        internal override SamplerStatus Sample(JigPrompts prompts) => Sampler(prompts);
-        internal override void Apply() => Update();
     }
 
-    public abstract class DrawJig : Jig
-    {
-        protected abstract SamplerStatus Sampler(JigPrompts prompts);
-        protected abstract bool WorldDraw(GraphicsInterface.WorldDraw draw);
-        internal override SamplerStatus Sample(JigPrompts prompts) => Sampler(prompts);
-        internal override void Apply() => WorldDraw(new GraphicsInterface.WorldDraw());
-    }
 }
 
 namespace Autodesk.AutoCAD.GraphicsInterface

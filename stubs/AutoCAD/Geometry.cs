@@ -41,14 +41,12 @@ namespace Autodesk.AutoCAD.Geometry
         public static Point3d Origin => new Point3d(0, 0, 0);
         public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
         public double DistanceTo(Point3d p) => (this - p).Length;
-        public Vector3d GetVectorTo(Point3d p) => p - this;
         public Vector3d GetAsVector() => new Vector3d(X, Y, Z);
         public Point3d Add(Vector3d v) => this + v;
         public Point3d Subtract(Vector3d v) => this - v;
         public Point3d MultiplyBy(double f) => new Point3d(X * f, Y * f, Z * f);
         public Point3d DivideBy(double f) => new Point3d(X / f, Y / f, Z / f);
         public Point3d TransformBy(Matrix3d m) => m.Apply(this);
-        public Point2d Convert2d() => new Point2d(X, Y);
         public double[] ToArray() => new[] { X, Y, Z };
         public bool IsEqualTo(Point3d p) => IsEqualTo(p, Tolerance.Global);
         public bool IsEqualTo(Point3d p, Tolerance t) => DistanceTo(p) <= t.EqualPoint;
@@ -80,7 +78,6 @@ namespace Autodesk.AutoCAD.Geometry
         public static Vector3d Zero => new Vector3d(0, 0, 0);
         public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
         public double Length => Math.Sqrt(X * X + Y * Y + Z * Z);
-        public bool IsZeroLength() => Length <= Tolerance.Global.EqualVector;
         public Vector3d GetNormal() { double l = Length; return l == 0 ? this : new Vector3d(X / l, Y / l, Z / l); }
         public Vector3d Negate() => new Vector3d(-X, -Y, -Z);
         public double DotProduct(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
@@ -91,7 +88,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector3d Subtract(Vector3d v) => this - v;
         public Vector3d TransformBy(Matrix3d m) => m.Apply(this);
         public Vector3d GetPerpendicularVector() => Math.Abs(X) < 1.0 / 64 && Math.Abs(Y) < 1.0 / 64 ? YAxis.CrossProduct(this) : ZAxis.CrossProduct(this);
-        public Vector3d RotateBy(double angle, Vector3d axis) => TransformBy(Matrix3d.Rotation(angle, axis, Point3d.Origin));
         public double GetAngleTo(Vector3d v)
         {
             double d = Length * v.Length;
@@ -103,11 +99,8 @@ namespace Autodesk.AutoCAD.Geometry
             return CrossProduct(v).DotProduct(reference) < 0 ? 2 * Math.PI - a : a;
         }
         public bool IsParallelTo(Vector3d v) => CrossProduct(v).Length <= Tolerance.Global.EqualVector * Math.Max(1, Length * v.Length);
-        public bool IsPerpendicularTo(Vector3d v) => Math.Abs(DotProduct(v)) <= Tolerance.Global.EqualVector * Math.Max(1, Length * v.Length);
-        public bool IsCodirectionalTo(Vector3d v) => IsParallelTo(v) && DotProduct(v) > 0;
         public bool IsEqualTo(Vector3d v) => (this - v).Length <= Tolerance.Global.EqualVector;
         public bool IsEqualTo(Vector3d v, Tolerance t) => (this - v).Length <= t.EqualVector;
-        public Point3d ToPoint3d() => new Point3d(X, Y, Z);
         public double[] ToArray() => new[] { X, Y, Z };
         public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
@@ -142,7 +135,6 @@ namespace Autodesk.AutoCAD.Geometry
         public static Matrix3d Identity => new Matrix3d(new double[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });
         public double[] ToArray() => (double[])D.Clone();
         public Vector3d Translation => new Vector3d(D[3], D[7], D[11]);
-        public Point3d CoordinateSystem3dOrigin => new Point3d(D[3], D[7], D[11]);
         public CoordinateSystem3d CoordinateSystem3d => new CoordinateSystem3d(new Point3d(D[3], D[7], D[11]), new Vector3d(D[0], D[4], D[8]), new Vector3d(D[1], D[5], D[9]));
 
         internal Point3d Apply(Point3d p)
@@ -168,8 +160,6 @@ namespace Autodesk.AutoCAD.Geometry
             return new Matrix3d(r);
         }
 
-        public Matrix3d PreMultiplyBy(Matrix3d left) => left * this;
-        public Matrix3d PostMultiplyBy(Matrix3d right) => this * right;
 
         public Matrix3d Inverse()
         {
@@ -218,16 +208,6 @@ namespace Autodesk.AutoCAD.Geometry
             return Displacement(center.GetAsVector()) * r * Displacement(center.GetAsVector().Negate());
         }
 
-        public static Matrix3d Mirroring(Point3d p) => Scaling(-1, p);
-
-        /// <summary>
-        /// Matrix that maps the "from" coordinate system onto the "to" one.
-        /// </summary>
-        public static Matrix3d AlignCoordinateSystem(Point3d fromOrigin, Vector3d fromX, Vector3d fromY, Vector3d fromZ,
-            Point3d toOrigin, Vector3d toX, Vector3d toY, Vector3d toZ)
-        {
-            return WorldToPlane(toOrigin, toX, toY, toZ) * WorldToPlane(fromOrigin, fromX, fromY, fromZ).Inverse();
-        }
 
         // Local-to-world matrix of a coordinate system.
         private static Matrix3d WorldToPlane(Point3d o, Vector3d x, Vector3d y, Vector3d z) =>
@@ -343,6 +323,5 @@ namespace Autodesk.AutoCAD.Geometry
         public Point3d Point { get; }
         public double Parameter { get; }
         public Point3d GetPoint() => Point;
-        public double GetParameter() => Parameter;
     }
 }

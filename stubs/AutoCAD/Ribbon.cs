@@ -40,15 +40,12 @@ namespace Autodesk.Windows
         public string HelpTopic { get; set; }
         public object Tag { get; set; }
         public string UID { get; set; }
-        public bool IsCheckable { get; set; }
         public bool IsChecked { get; set; }
         public override string ToString() => Text ?? Name ?? Id;
     }
 
-    public class RibbonSeparator : RibbonItem { }
     public class RibbonRowBreak : RibbonItem { }
     public class RibbonPanelBreak : RibbonItem { }
-    public class RibbonLabel : RibbonItem { }
 
     public class RibbonCommandItem : RibbonItem
     {
@@ -69,10 +66,8 @@ namespace Autodesk.Windows
     public class RibbonButton : RibbonCommandItem
     {
         public System.Windows.Controls.Orientation Orientation { get; set; }
-        public bool IsThreeState { get; set; }
     }
 
-    public class RibbonToggleButton : RibbonButton { }
 
     public class RibbonListButton : RibbonButton
     {
@@ -114,7 +109,6 @@ namespace Autodesk.Windows
         public string Title { get; set; }
         public object Tag { get; set; }
         public RibbonItemCollection Items { get; } = new RibbonItemCollection();
-        public RibbonItem FindItem(string id) => Items.FirstOrDefault(i => i.Id == id);
     }
 
     public class RibbonPanel
@@ -133,7 +127,6 @@ namespace Autodesk.Windows
         public string Title { get; set; }
         public bool IsVisible { get; set; } = true;
         public bool IsEnabled { get; set; } = true;
-        public bool IsContextualTab { get; set; }
         public object Tag { get; set; }
         public RibbonPanelCollection Panels { get; } = new RibbonPanelCollection();
 
@@ -177,7 +170,6 @@ namespace Autodesk.Windows
         /// <summary>
         /// Raises ItemInitialized for an item, as the ribbon does when it shows the item.
         /// </summary>
-        public static void RaiseItemInitialized(RibbonItem item) => ItemInitialized?.Invoke(null, new RibbonItemEventArgs(item));
 
         /// <summary>
         /// The ribbon tree as indented text: tabs, panels and items with their command and state.

@@ -53,7 +53,6 @@ namespace Autodesk.AutoCAD.Runtime
         public string LocalizedNameId { get; }
         public CommandFlags Flags { get; }
         public string HelpTopic { get; set; }
-        public string HelpFileName { get; set; }
     }
 
     public enum ErrorStatus

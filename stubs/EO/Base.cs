@@ -67,10 +67,5 @@ namespace EO.Base
 
         public static void Shutdown() => IsShutDown = true;
 
-        /// <summary> Raises <see cref="Exception"/> as the engine does for an error in its own code. </summary>
-        internal static void RaiseException(object sender, Exception ex) => Exception?.Invoke(sender, new ExceptionEventArgs(ex));
-
-        internal static void RaiseCrashData(object sender, string message, byte[] data) =>
-            CrashDataAvailable?.Invoke(sender, new CrashDataEventArgs(message, data));
     }
 }

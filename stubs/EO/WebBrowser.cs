@@ -10,19 +10,13 @@ namespace EO.WebBrowser
 {
     public static class Runtime
     {
-        private static readonly List<string> licenses = new List<string>();
-
         /// <summary>
-        /// Keeps the licence key. The stand-in verifies no key: it runs as the engine's evaluation mode does and says so.
+        /// Takes the licence key. The stand-in verifies no key: it runs as the engine's evaluation mode does and says so.
         /// </summary>
         public static void AddLicense(string key)
         {
-            lock (licenses)
-                licenses.Add(key);
             Console.Error.WriteLine("EO stand-in: licence key not verified (evaluation mode).");
         }
-
-        public static bool IsLicensed => false;
     }
 
     /// <summary>

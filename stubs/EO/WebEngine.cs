@@ -28,8 +28,6 @@ namespace EO.WebEngine
 
         public void SetFeatureState(EngineFeature feature, EngineFeatureState state) => features[feature] = state;
 
-        public EngineFeatureState GetFeatureState(EngineFeature feature) =>
-            features.TryGetValue(feature, out var state) ? state : EngineFeatureState.Default;
     }
 
     public class Cookie
@@ -54,15 +52,6 @@ namespace EO.WebEngine
     public class CookieManager
     {
         private readonly CookieCollection cookies = new CookieCollection();
-
-        public void SetCookie(string url, Cookie cookie)
-        {
-            lock (cookies)
-            {
-                cookies.RemoveAll(c => c.Name == cookie.Name && MatchesUrl(c, url));
-                cookies.Add(cookie);
-            }
-        }
 
         /// <summary> The cookies of the URL's host (all of them when url is null). </summary>
         public CookieCollection GetCookies(string url, bool httpOnly)

@@ -183,9 +183,6 @@ namespace BelviLix.Plugins.MagiCOM
             return OK;
         }
 
-        public int SetPartAttPoint(string handle, string path, double x, double y, double z) =>
-            SetPartAtt(handle, path, FormatPoint(new Point3d(x, y, z)));
-
         /// <summary>
         /// Adds a part of the class to model space of the active drawing and answers its handle.
         /// </summary>

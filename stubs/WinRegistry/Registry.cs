@@ -118,8 +118,6 @@ namespace Microsoft.Win32
 
         public string Name => path;
         public RegistryView View => RegistryView.Default;
-        public int ValueCount { get { lock (sync) return Find(false)?.Elements("value").Count() ?? 0; } }
-        public int SubKeyCount { get { lock (sync) return Find(false)?.Elements("key").Count() ?? 0; } }
 
         public static RegistryKey OpenBaseKey(RegistryHive hKey, RegistryView view)
         {
@@ -210,15 +208,6 @@ namespace Microsoft.Win32
                         return (options & RegistryValueOptions.DoNotExpandEnvironmentNames) != 0 ? v.Value : Environment.ExpandEnvironmentVariables(v.Value);
                     default: return v.Value;
                 }
-            }
-        }
-
-        public RegistryValueKind GetValueKind(string name)
-        {
-            lock (sync)
-            {
-                var v = Value(name) ?? throw new IOException("No such value: " + name);
-                return Enum.Parse<RegistryValueKind>((string)v.Attribute("kind"));
             }
         }
 

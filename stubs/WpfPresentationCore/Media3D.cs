@@ -10,7 +10,6 @@ namespace System.Windows
     {
         internal FontWeight(int weight) { Weight = weight; }
         private int Weight { get; }
-        public int ToOpenTypeWeight() => Weight;
         public bool Equals(FontWeight other) => Weight == other.Weight;
         public override bool Equals(object o) => o is FontWeight w && Equals(w);
         public override int GetHashCode() => Weight;
@@ -94,16 +93,6 @@ namespace System.Windows.Media.Media3D
         public IEnumerator<Point3D> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
     }
-    public sealed class Vector3DCollection : System.Windows.Media.Animation.Animatable, IEnumerable<Vector3D>
-    {
-        private readonly List<Vector3D> items = new List<Vector3D>();
-        public int Count => items.Count;
-        public Vector3D this[int index] { get => items[index]; set => items[index] = value; }
-        public void Add(Vector3D value) => items.Add(value);
-        public void Clear() => items.Clear();
-        public IEnumerator<Vector3D> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
-    }
     public sealed class Model3DCollection : System.Windows.Media.Animation.Animatable, IEnumerable<Model3D>
     {
         private readonly List<Model3D> items = new List<Model3D>();
@@ -151,7 +140,6 @@ namespace System.Windows.Media.Media3D
     public sealed class MeshGeometry3D : Geometry3D
     {
         public Point3DCollection Positions { get; set; } = new Point3DCollection();
-        public Vector3DCollection Normals { get; set; } = new Vector3DCollection();
         public System.Windows.Media.PointCollection TextureCoordinates { get; set; } = new System.Windows.Media.PointCollection();
         public System.Windows.Media.Int32Collection TriangleIndices { get; set; } = new System.Windows.Media.Int32Collection();
     }

@@ -16,7 +16,6 @@ namespace System.Windows
         private static string text;
         public static void SetText(string value) => text = value ?? throw new ArgumentNullException(nameof(value));
         public static string GetText() => text ?? string.Empty;
-        public static bool ContainsText() => !string.IsNullOrEmpty(text);
         public static void Clear() => text = null;
     }
 }
@@ -244,7 +243,6 @@ namespace System.Windows.Media.Media3D
         }
 
         public static Matrix3D Identity => new Matrix3D(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1);
-        public bool IsIdentity => !notIdentity || this == Identity;
         private Matrix3D V => notIdentity ? this : Identity;
         public double M11 { get => V.m11; set { this = V; m11 = value; } }
         public double M12 { get => V.m12; set { this = V; m12 = value; } }

@@ -159,7 +159,6 @@ namespace System.Windows
             Closed?.Invoke(this, EventArgs.Empty);
         }
 
-        public bool Activate() => true;
         public void Hide() => IsVisible = false;
     }
 }
@@ -195,9 +194,6 @@ namespace Microsoft.Win32
     {
         public string Title { get; set; }
         public string InitialDirectory { get; set; }
-        public string DefaultDirectory { get; set; }
-        public bool AddToRecent { get; set; } = true;
-        public bool ValidateNames { get; set; }
     }
 
     public abstract class FileDialog : CommonItemDialog
@@ -205,13 +201,8 @@ namespace Microsoft.Win32
         public string FileName { get; set; } = "";
         public string[] FileNames { get; protected set; } = new string[0];
         public string Filter { get; set; } = "";
-        public int FilterIndex { get; set; } = 1;
         public string DefaultExt { get; set; }
         public bool AddExtension { get; set; } = true;
-        public bool CheckFileExists { get; set; }
-        public bool CheckPathExists { get; set; } = true;
-        public bool RestoreDirectory { get; set; }
-        public string SafeFileName => System.IO.Path.GetFileName(FileName);
 
         protected override bool? RunDialog()
         {
@@ -232,7 +223,5 @@ namespace Microsoft.Win32
 
     public sealed class SaveFileDialog : FileDialog
     {
-        public bool OverwritePrompt { get; set; } = true;
-        public bool CreatePrompt { get; set; }
     }
 }

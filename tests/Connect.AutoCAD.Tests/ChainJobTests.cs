@@ -73,7 +73,7 @@ public sealed class ChainFixture : IDisposable
     public ChainFixture()
     {
         Directory.CreateDirectory(Path.Combine(Folder, "pages"));
-        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "userdata"));
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(Folder, "userdata")).FullName);
         Environment.SetEnvironmentVariable("STANDIN_REGISTRY_FILE", Path.Combine(Folder, "registry.xml"));
         Environment.SetEnvironmentVariable("DALNENEX_TRACE", "1");
         var features = string.Join(",\n", new[] { "Logo", "Reload", "Search", "About", "Help", "Contact", "Settings" }

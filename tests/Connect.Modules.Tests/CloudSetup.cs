@@ -25,7 +25,7 @@ internal static class CloudSetup
                 return;
             folder = Path.Combine(Path.GetTempPath(), "connect-modules-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "pages"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "userdata"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(folder, "userdata")).FullName);
             File.WriteAllText(Path.Combine(folder, "config.json"), @"{
   ""Settings"": { ""DefaultLanguage"": ""en-GB"" },
   ""Urls"": { ""QpdApi"": ""{base}"", ""DalneNexSearch"": ""{base}pages/search.html"",

@@ -25,7 +25,7 @@ namespace RenriRix.Tests
             Directory.CreateDirectory(Path.Combine(Folder, "pages"));
             Directory.CreateDirectory(Path.Combine(Folder, "products", ProductRef));
             Directory.CreateDirectory(Path.Combine(Folder, "products", VariantRef));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "userdata"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(Folder, "userdata")).FullName);
 
             File.WriteAllText(Path.Combine(Folder, "config.json"), @"{
   ""Settings"": { ""SupportEmailAddress"": ""support@example.invalid"", ""DefaultLanguage"": ""en-GB"",
