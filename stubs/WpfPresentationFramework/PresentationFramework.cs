@@ -177,6 +177,15 @@ namespace System.Windows.Controls
     }
 }
 
+namespace System.Windows.Data
+{
+    public interface IValueConverter
+    {
+        object Convert(object value, Type targetType, object parameter, Globalization.CultureInfo culture);
+        object ConvertBack(object value, Type targetType, object parameter, Globalization.CultureInfo culture);
+    }
+}
+
 namespace Microsoft.Win32
 {
     public abstract class CommonDialog

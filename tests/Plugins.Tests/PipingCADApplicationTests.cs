@@ -1,5 +1,4 @@
-using BelviLix.Plugins.CAD.Piping;
-using BelviLix.Plugins.CAD.Provision;
+using Autodesk.Windows;
 using BelviLix.Plugins.Statistics;
 using MagiComApi = BelviLix.Plugins.MagiCOM.MagiCOM;
 using Xunit;
@@ -9,35 +8,63 @@ namespace Plugins.Tests
     [Collection("AutoCAD")]
     public class PipingCADApplicationTests
     {
-        // P1: the piping application in AutoCAD inserts a valve with its actuator typed on the command line into the
-        // open BelviLix project's drawing and records the statistics.
-        [Fact]
-        public void InsertValveAndActuator_AddsPartsToDrawing_AndRecordsStatistics()
+        // AutoCAD (the stand-in host) loads the example manufacturer plug-in (examples/ManufacturerPlugin) once, as NETLOAD
+        // does, with a BelviLix project open in the drawing.
+        private static readonly Lazy<bool> loaded = new Lazy<bool>(() =>
         {
             AutoCADStandIn.Host.Start();
             var magiCom = new MagiComApi();
             magiCom.SetPartAtt("0", "/project/file", "/projects/p1.epj");
             magiCom.SetPartAtt("0", "/project/belvilix/version", "20250000");
-            var before = StatisticsLog.Records.Count;
+            magiCom.SetPartAtt("0", "/project/systems/system/id", "HS1");
+            magiCom.SetPartAtt("0", "/project/systems/system/name", "Heating supply");
+            magiCom.SetPartAtt("0", "/project/systems/system/type", "HeatingSupply");
+            ComponentManager.CreateRibbon();
+            AutoCADStandIn.Host.LoadPlugin(Path.Combine(AppContext.BaseDirectory, "ManufacturerPlugin.dll"));
+            return true;
+        });
 
-            var app = new PipingCADApplication("Pipe plug-in");
-            AutoCADStandIn.Host.AddAnswers(new[] { "V100", "V100-20", "A24", "A24-1", "10,20,0" });
-            app.CommandInsertValveAndActuatorProducts();
+        // P1: the plug-in's ribbon button per command on the Connect tab; its valve (with actuator, typed on the command
+        // line) and pump (on the pipe picked, duty confirmed in the pump dialog) inserts put parts into the drawing and
+        // record the statistics.
+        [Fact]
+        public void ExamplePlugin_Ribbon_InsertsValveAndPump_AndRecordsStatistics()
+        {
+            Assert.True(loaded.Value);
+            Assert.DoesNotContain(AutoCADStandIn.Host.Transcript, l => l.Contains("Initialize failed"));
+            var panel = Assert.Single(ComponentManager.Ribbon.FindTab("BelviLix Connect").Panels);
+            var split = Assert.IsType<RibbonSplitButton>(Assert.Single(panel.Source.Items));
+            Assert.Equal(new[] { "EXAMPLEPUMP", "EXAMPLEVIEWPUMP", "EXAMPLEVALVE", "EXAMPLEIMPORTVALVE", "EXAMPLESEALS" },
+                split.Items.Cast<RibbonButton>().Select(b => (string)b.CommandParameter));
+
+            var magiCom = new MagiComApi();
+            var pipe = magiCom.AddPart("Pipe");
+            magiCom.SetPartAtt(pipe, "/part/systemid", "HS1");
+            magiCom.SetPartAtt(pipe, "/part/flow", "0.4");
+            var before = StatisticsLog.Records.Count;
+            AutoCADStandIn.Host.AddAnswers(new[] { "V100", "V100-20", "A24", "A24-1", "10,20,0", pipe, "true", "P50", "P50-4", "50,0,0" });
+
+            Assert.True(AutoCADStandIn.Host.Run("EXAMPLEVALVE"));
+            Assert.True(AutoCADStandIn.Host.Run("EXAMPLEPUMP"));
 
             var valve = Assert.Single(magiCom.GetParts("Valve"), h => Att(magiCom, h, "/part/variantcode") == "V100-20");
             Assert.Equal("10,20,0", Att(magiCom, valve, "/part/position/wcs"));
             var actuator = Assert.Single(magiCom.GetParts("Actuator"), h => Att(magiCom, h, "/part/parent") == valve);
             Assert.Equal("A24-1", Att(magiCom, actuator, "/part/variantcode"));
+            Assert.Contains(AutoCADStandIn.Host.Transcript, l => l.StartsWith("[Window] ") && l.Contains("PumpPipeworkSelectionView"));
+            var pump = Assert.Single(magiCom.GetParts("Pump"));
+            Assert.Equal(("P50-4", "50,0,0", "HS1"), (Att(magiCom, pump, "/part/variantcode"), Att(magiCom, pump, "/part/position/wcs"), Att(magiCom, pump, "/part/systemid")));
             var records = StatisticsLog.Records.Skip(before).ToList();
-            Assert.Equal(new[] { "V100-20", "A24-1" }, records.Select(r => r.VariantCode));
-            Assert.All(records, r => Assert.Equal("V100;V100-20;A24", r.ProductCode));
+            Assert.Equal(new[] { "V100-20", "A24-1", "P50-4" }, records.Select(r => r.VariantCode));
+            Assert.Equal("V100;V100-20;A24", records[0].ProductCode);
+            Assert.All(records, r => Assert.Equal("Example plug-in", r.PluginName));
         }
 
         // P1: insert provisions for voids: each provision of the drawing gets the fire seal typed for it.
         [Fact]
-        public void InsertProvisions_AddsFireSealsToProvisions_AndRecordsStatistics()
+        public void ExamplePlugin_InsertFireSeals_OnProvisionsTypedFor()
         {
-            AutoCADStandIn.Host.Start();
+            Assert.True(loaded.Value);
             var magiCom = new MagiComApi();
             var wall = magiCom.AddPart("ProvisionForVoid");
             magiCom.SetPartAtt(wall, "/part/shape", "round");
@@ -46,10 +73,9 @@ namespace Plugins.Tests
             magiCom.SetPartAtt(wall, "/part/position/wcs", "5,0,0");
             var slab = magiCom.AddPart("ProvisionForVoid");
             var before = StatisticsLog.Records.Count;
-
-            var app = new ProvisionCADApplication("Fire seal plug-in");
             AutoCADStandIn.Host.AddAnswers(new[] { "FS100-110", "" });
-            app.CommandInsert();
+
+            Assert.True(AutoCADStandIn.Host.Run("EXAMPLESEALS"));
 
             var seal = Assert.Single(magiCom.GetParts("FireSeal"), h => Att(magiCom, h, "/part/parent") == wall);
             Assert.Equal("FS100-110", Att(magiCom, seal, "/part/variantcode"));
@@ -63,33 +89,25 @@ namespace Plugins.Tests
         [Fact]
         public void ShowPluginsCommand_ActivatesConnectTab()
         {
-            AutoCADStandIn.Host.Start();
-            var ribbon = Autodesk.Windows.ComponentManager.CreateRibbon();
-            var connect = new Autodesk.Windows.RibbonTab { Id = "BelviLix Connect", Name = "BelviLix Connect", Title = "BelviLix Connect" };
-            ribbon.Tabs.Add(connect);
-            AutoCADStandIn.Host.RegisterAssembly(typeof(PipingCADApplication).Assembly);
+            Assert.True(loaded.Value);
 
             Assert.True(AutoCADStandIn.Host.Run("BELVILIX_PLUGINS_SHOW"));
 
-            Assert.Same(connect, ribbon.ActiveTab);
+            Assert.Same(ComponentManager.Ribbon.FindTab("BelviLix Connect"), ComponentManager.Ribbon.ActiveTab);
         }
 
-        // P1: import valve and actuator from a *.mvef file picked in the file dialog. The piping application runs as
-        // AutoCAD loads plug-ins (the stand-in host's plug-in context, with the WPF stand-in answering the dialog).
+        // P1: import valve and actuator from a *.mvef file picked in the file dialog.
         [Fact]
         public void ImportValveAndActuator_FromMvefFile_AddsPartsToDrawing()
         {
+            Assert.True(loaded.Value);
             var doc = AutoCADStandIn.Host.Start();
             var mvef = Path.Combine(Path.GetTempPath(), "plugins-valve-" + Guid.NewGuid().ToString("N") + ".mvef");
             File.WriteAllText(mvef, "<ValveAndActuator><Valve Code=\"V200\" Variant=\"V200-25\" Name=\"Zone valve\" /><Actuator Code=\"A30\" Variant=\"A30-230\" /></ValveAndActuator>");
-            AutoCADStandIn.Runtime.Install();
-            var path = typeof(PipingCADApplication).Assembly.Location;
-            var plugin = AutoCADStandIn.Runtime.PluginContext(path).LoadFromAssemblyPath(path);
-            dynamic app = Activator.CreateInstance(plugin.GetType(typeof(PipingCADApplication).FullName), "Pipe plug-in");
             AutoCADStandIn.Host.AddAnswers(new[] { mvef, "30,40,0" });
             try
             {
-                app.CommandImportValveAndActuatorProducts(null);
+                Assert.True(AutoCADStandIn.Host.Run("EXAMPLEIMPORTVALVE"));
             }
             finally
             {

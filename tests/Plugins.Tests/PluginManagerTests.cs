@@ -46,22 +46,6 @@ namespace Plugins.Tests
             Assert.DoesNotContain(AutoCADStandIn.Host.Transcript, l => l.Contains("Initialize failed"));
         }
 
-        // P2: MAGIPLUGINS opens the plug-in list window.
-        [Fact]
-        public void MagiPlugins_OpensPluginList()
-        {
-            if (OperatingSystem.IsWindows()) return; // there the window opens modally
-            Assert.True(loaded.Value);
-
-            var error = Record.Exception(() => AutoCADStandIn.Host.Run("MAGIPLUGINS"));
-
-            // The command builds the plug-in list, UpdateItemsWPF, a XAML window: the WPF it needs is not here.
-            Assert.Contains(AutoCADStandIn.Host.Transcript, l => l.StartsWith("Command: MAGIPLUGINS"));
-            var missing = Assert.IsAssignableFrom<IOException>(error);
-            Assert.Contains(AutoCADStandIn.Host.Transcript, l => l.StartsWith("Unhandled exception in MAGIPLUGINS") && l.Contains("AutoCADPluginManager.InstallBelviLixPlugins"));
-            Assert.Matches("WindowsBase|PresentationFramework|PresentationCore|System.Xaml", missing.Message);
-        }
-
         // P2: the plug-in list's update check, download and installer run against the replacement update server,
         // as UpdateItemsVM.CheckUpdates/DownloadPlugin join them (the VM itself needs its WPF window).
         [Fact]

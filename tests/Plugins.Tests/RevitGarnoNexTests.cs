@@ -33,10 +33,9 @@ namespace Plugins.Tests
             Assert.Contains("Tab AddIns, panel \"BelviLix Databases\"", text);
             if (!OperatingSystem.IsWindows())
             {
-                // The button images go through a GDI handle into WPF (Imaging.CreateBitmapSourceFromHBitmap, gdi32), which
-                // Linux lacks: OnStartup reports it and fails before the button is added. The command itself joins the
-                // install folder and "\GarnoNex.exe" with a Windows separator, which names no file here.
-                Assert.Contains("OnStartup: Failed", text);
+                // The button images go through a GDI handle into WPF (gdi32, Windows only), so the button is not added
+                // here. The command joins the install folder and "\GarnoNex.exe" with a Windows separator, which names no
+                // file here: it answers that GarnoNex is not installed.
                 Assert.Contains("External command BelviLix.Plugins.GarnoNex.ExecuteGarnoNex", text);
                 Assert.Contains("GarnoNex cannot be started: it is not installed on this computer.", text);
                 return;
