@@ -214,6 +214,16 @@ namespace DalneNex.Connect.AutoCAD
             return creator.Insert();
         }
 
+        /// <summary>
+        /// Insert one product of a multi insert, as a single insert does
+        /// </summary>
+        /// <param name="productData"><see cref="ProductData"/> to insert</param>
+        /// <returns></returns>
+        protected override bool InsertProductIncremental(ProductData productData)
+        {
+            return InsertProduct(productData);
+        }
+
         protected override bool InsertProduct(ProductDataSet productDataSet)
         {
             ProductCreator creator = new();

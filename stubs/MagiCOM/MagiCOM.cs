@@ -56,13 +56,18 @@ namespace BelviLix.Plugins.MagiCOM
         /// <summary>
         /// The project data tree of the active drawing (root element "project"): the add-on's open project, read from the
         /// XML file named by the environment variable STANDIN_MAGICOM_PROJECT when it is set, else empty (no project).
+        /// The file's <c>drawing</c> element holds the parts of the drawing the project is open in
+        /// (<c>&lt;part class="dDuctType"&gt;</c> with its attribute tree), put into that drawing when the project is read there.
         /// </summary>
         public static XElement Project => projects.GetValue(Db, _ => OpenProject());
 
         private static XElement OpenProject()
         {
             var file = Environment.GetEnvironmentVariable("STANDIN_MAGICOM_PROJECT");
-            return !string.IsNullOrEmpty(file) && File.Exists(file) ? XElement.Load(file) : new XElement("project");
+            var project = !string.IsNullOrEmpty(file) && File.Exists(file) ? XElement.Load(file) : new XElement("project");
+            foreach (var part in project.Elements("drawing").Elements("part"))
+                Root(new MagiCOM().AddPart((string)part.Attribute("class"))).Add(part.Elements());
+            return project;
         }
 
         private static XElement Root(string handle)

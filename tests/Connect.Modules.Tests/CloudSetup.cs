@@ -42,8 +42,11 @@ internal static class CloudSetup
         }
     }
 
-    /// <summary> A product of the cloud (reference GUID): its metadata and a product database with the family and one size. </summary>
-    public static void Product(string reference, string code, string manufacturer, uint classId, string familyId, string sizeId)
+    /// <summary>
+    /// A product of the cloud (reference GUID): its metadata and a product database with the family and one size, and
+    /// the family's 3D model when given (its text: "parameter DESCRIPTION NAME VALUE" lines).
+    /// </summary>
+    public static void Product(string reference, string code, string manufacturer, uint classId, string familyId, string sizeId, string model = null)
     {
         Ensure();
         var dir = Path.Combine(folder, "products", reference);
@@ -59,7 +62,22 @@ internal static class CloudSetup
         MemoryStream stream = null;
         file.writeStreamBuffer(ref stream);
         file.closeDatabase();
-        File.WriteAllBytes(Path.Combine(dir, "family.qpd"), stream.ToArray());
+        var bytes = stream.ToArray();
+        if (model != null)
+        {
+            // the stream ends with the database's streams (their count, 0 here, then name and bytes of each): the model under the family id
+            var text = System.Text.Encoding.UTF8.GetBytes(model);
+            using var withModel = new MemoryStream();
+            using var writer = new BinaryWriter(withModel);
+            writer.Write(bytes, 0, bytes.Length - sizeof(int));
+            writer.Write(1);
+            writer.Write(familyId);
+            writer.Write(text.Length);
+            writer.Write(text);
+            writer.Flush();
+            bytes = withModel.ToArray();
+        }
+        File.WriteAllBytes(Path.Combine(dir, "family.qpd"), bytes);
     }
 
     /// <summary> The search page: its script makes the given host call (e.g. CustomInvoke with the chosen unit). </summary>

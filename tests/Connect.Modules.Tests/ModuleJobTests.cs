@@ -154,62 +154,57 @@ public class ModuleJobTests
     }
 
     [Fact]
-    public void C6_InsertRadiator_PlacesTheRadiatorWithAConnectionSet()
+    public void C6_InsertRadiators_ThenInsertPipes_DrawsSupplyAndReturnPipesAlongEachRadiator()
     {
         StartProject();
         LoadModule(new DalneNex.Connect.AutoCAD.Bratevel.MCCApp(), "BratevelInsert", "BratevelInsertPipes");
-        const string reference = "12121212-3434-5656-7878-909090909090";
-        CloudSetup.Product(reference, "RAD-22-600", "Bratevel", 301, "R22", "R22-600");
-        CloudSetup.SearchPage("InsertProduct", new Newtonsoft.Json.Linq.JObject
+        const string reference1 = "12121212-3434-5656-7878-909090909090", reference2 = "21212121-4343-6565-8787-090909090909";
+        CloudSetup.Product(reference1, "RAD-22-600", "Bratevel", 301, "R22", "R22-600", "parameter Length A 600\nparameter Depth B 100\nparameter Height H 500\n");
+        CloudSetup.Product(reference2, "RAD-33-1000", "Bratevel", 301, "R33", "R33-1000", "parameter Length A 1000\nparameter Depth B 150\nparameter Height H 600\n");
+        // the page's multi insert of two radiators
+        CloudSetup.SearchPage("InsertMultipleProducts", new Newtonsoft.Json.Linq.JObject
         {
-            ["ProductID"] = "R22", ["VariantID"] = "R22-600", ["ProductReference"] = reference, ["ClassID"] = 301, ["PartClassID"] = 301,
-            ["AdditionalData"] = new Newtonsoft.Json.Linq.JObject { ["UserCode"] = "R1", ["Position"] = new Newtonsoft.Json.Linq.JObject { ["Height"] = 150 } }
+            ["ProductDataList"] = new Newtonsoft.Json.Linq.JArray(
+                new Newtonsoft.Json.Linq.JObject
+                {
+                    ["ProductID"] = "R22", ["VariantID"] = "R22-600", ["ProductReference"] = reference1, ["ClassID"] = 301, ["PartClassID"] = 301,
+                    ["AdditionalData"] = new Newtonsoft.Json.Linq.JObject { ["UserCode"] = "R1", ["Position"] = new Newtonsoft.Json.Linq.JObject { ["Height"] = 150 } }
+                },
+                new Newtonsoft.Json.Linq.JObject
+                {
+                    ["ProductID"] = "R33", ["VariantID"] = "R33-1000", ["ProductReference"] = reference2, ["ClassID"] = 301, ["PartClassID"] = 301,
+                    ["AdditionalData"] = new Newtonsoft.Json.Linq.JObject { ["UserCode"] = "R2", ["Position"] = new Newtonsoft.Json.Linq.JObject { ["Height"] = 150 } }
+                })
         });
         var before = Com.GetParts();
 
-        // no heating pipe picked (Enter), then the insertion point of the radiator
-        AutoCADStandIn.Host.AddAnswers(new[] { "", "3000,500" });
+        // no heating pipe picked (Enter), then the insertion point of each radiator
+        AutoCADStandIn.Host.AddAnswers(new[] { "", "3000,500", "6000,500" });
         Assert.True(AutoCADStandIn.Host.Run("MCCALINS"));
 
-        var radiator = Assert.Single(Com.GetParts("Radiator").Except(before));
-        Com.GetPartAtt(radiator, "/part/position/wcs", out var position);
-        Assert.Equal("3000,500,150", position);
-        var set = Assert.Single(Com.GetParts("RadiatorConnectionSet").Except(before));
-        Com.GetPartAtt(set, "/part/parent", out var parent);
-        Assert.Equal(radiator, parent);
-    }
-
-    [Fact]
-    public void C6_InsertPipes_DrawsSupplyAndReturnPipesToTheRadiatorsConnectionSet()
-    {
-        StartProject();
-        LoadModule(new DalneNex.Connect.AutoCAD.Bratevel.MCCApp(), "BratevelInsert", "BratevelInsertPipes");
-        var radiator = Com.AddPart("Radiator");
-        Com.SetPartAtt(radiator, "/part/product/manufacturer", "Bratevel");
-        Com.SetPartAtt(radiator, "/part/geometry/qmodel/parameters", "A=600;B=100;H=500");
-        Com.SetPartAtt(radiator, "/part/direction/wcs", "1,0,0");
-        Com.SetPartAtt(radiator, "/part/normal/wcs", "0,1,0");
-        Com.SetPartAtt(radiator, "/part/connection[0]/position/wcs", "0,0,300");
-        Com.SetPartAtt(radiator, "/part/connection[1]/position/wcs", "550,0,300");
-        Assert.True(AutoCADStandIn.Host.Run("MAGIINSTALLRADIATOR"));
-        // the return port points sideways (the supply port down): the return gets a 220 stub and a drop
-        var set = Com.GetParts("RadiatorConnectionSet").Single(h => Com.GetPartAtt(h, "/part/parent", out var parent) == 0 && parent == radiator);
-        Com.SetPartAtt(set, "/part/connection[1]/direction/wcs", "1,0,0");
+        var radiators = Com.GetParts("Radiator").Except(before).ToList();
+        Assert.Equal(new[] { "3000,500,150", "6000,500,150" }, radiators.Select(r => Com.GetPartAtt(r, "/part/position/wcs", out var p) == 0 ? p : null));
+        var sets = radiators.Select(r => Com.GetParts("RadiatorConnectionSet").Single(h => Com.GetPartAtt(h, "/part/parent", out var parent) == 0 && parent == r)).ToList();
+        // the second radiator's return port points sideways (the supply port down): its return gets a 220 stub and a drop
+        Com.SetPartAtt(sets[1], "/part/connection[1]/direction/wcs", "1,0,0");
 
         // radiators to pipe, then the pipe dialog (defaults: first series, connection set size, 150 / 80)
-        AutoCADStandIn.Host.AddAnswers(new[] { radiator, "true" });
+        AutoCADStandIn.Host.AddAnswers(new[] { string.Join(" ", radiators), "true" });
         Assert.True(AutoCADStandIn.Host.Run("MCCALINSP"));
 
-        // the pipes drawn by the command (supply part id 20, return 21)
+        // the pipes drawn by the command (supply part id 20, return 21): 4 at the first radiator, 5 at the second
         var pipes = Com.GetParts(MagiComUtils.PipeClass).Where(p => Com.GetPartAtt(p, "/part/partid", out _) == 0).ToList();
-        Assert.Equal(5, pipes.Count);
+        Assert.Equal(9, pipes.Count);
         var returnPipes = pipes.Where(p => Com.GetPartAtt(p, "/part/partid", out var id) == 0 && id == "21").ToList();
-        Assert.Equal(3, returnPipes.Count);
+        Assert.Equal(5, returnPipes.Count);
         Assert.All(returnPipes, p => { Com.GetPartAtt(p, "/part/system/id", out var s); Assert.Equal("HR1", s); });
-        // supply: straight down from the port to the supply level (150 + 80 / 2); return: the stub, then the drop to 150 - 80 / 2
-        Assert.Contains(pipes, p => End(p) == "0,0,190" && Start(p) == "0,0,300");
-        Assert.Contains(returnPipes, p => End(p) == "770,0,300");
-        Assert.Contains(returnPipes, p => Start(p) == "770,0,300" && End(p) == "770,0,110");
+        // supply level 150 + 80 / 2, return level 150 - 80 / 2; the level pipes run along the radiator, 400 before it
+        // and 400 past its depth (B of its model)
+        Assert.Contains(pipes, p => Start(p) == "3000,500,150" && End(p) == "3000,500,190");
+        Assert.Contains(pipes, p => Start(p) == "2600,500,190" && End(p) == "3500,500,190");
+        Assert.Contains(returnPipes, p => Start(p) == "5600,500,110" && End(p) == "6550,500,110");
+        Assert.Contains(returnPipes, p => Start(p) == "6000,500,150" && End(p) == "6220,500,150");
+        Assert.Contains(returnPipes, p => Start(p) == "6220,500,150" && End(p) == "6220,500,110");
     }
 
     [Fact]
