@@ -210,4 +210,16 @@ public class ChainJobTests
         var logo = RunCommand("MCCAppLogo");
         Assert.Contains(logo, l => l.Contains("FEATURE: 'DalneNexLogo' STEP: END"));
     }
+
+    // C2: a search page that calls Switch hands the run to the feature it names (here the about box).
+    [Fact]
+    public void C2_SearchPageSwitch_ContinuesInTheNamedFeature()
+    {
+        var switchInfo = new JObject { ["FeatureKey"] = "DalneNexAbout", ["ModuleKey"] = "DalneNex" }.ToString(Newtonsoft.Json.Formatting.None);
+        File.WriteAllText(Path.Combine(chain.Folder, "pages", "search.html"),
+            $"<html><body><script>\neoapi.extInvoke(\"Switch\", {new JArray(switchInfo).ToString(Newtonsoft.Json.Formatting.None)});\n</script></body></html>\n");
+        var search = RunCommand("MCCSearchProducts");
+        Assert.Contains(search, l => l.StartsWith("[MessageBox Asterisk]") && l.Contains("BelviLix Connect for AutoCAD"));
+        Assert.Contains(search, l => l.Contains("FEATURE: 'DalneNexAbout' STEP: END"));
+    }
 }

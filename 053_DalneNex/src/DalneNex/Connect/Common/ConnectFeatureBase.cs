@@ -62,8 +62,9 @@ namespace DalneNex.Connect.Common
                 result = false;
             }
 
-            var switchInfo = result && next == FeatureStep.PostOperation ? GetSwitchInfo() : null;
-            var status = !result ? FeatureStatus.Fail : switchInfo != null ? FeatureStatus.RedirectToFeature : FeatureStatus.Success;
+            // An operation that ends in a switch returns false (it selected nothing): the switch goes first.
+            var switchInfo = next == FeatureStep.PostOperation ? GetSwitchInfo() : null;
+            var status = switchInfo != null ? FeatureStatus.RedirectToFeature : !result ? FeatureStatus.Fail : FeatureStatus.Success;
             Invoke(new FeatureInvokeEventArgs(next, status, parameters)
             {
                 IsFinal = next == FeatureStep.End,
