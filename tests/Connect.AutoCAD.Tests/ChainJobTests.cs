@@ -211,14 +211,30 @@ public class ChainJobTests
         Assert.Contains(logo, l => l.Contains("FEATURE: 'DalneNexLogo' STEP: END"));
     }
 
-    // C2: a search page that calls Switch hands the run to the feature it names (here the about box).
+    // C2: a search page that stays open inserts a radiator at once (with the cloud's metadata), then its Switch hands
+    // the run to the feature it names (here the about box).
     [Fact]
-    public void C2_SearchPageSwitch_ContinuesInTheNamedFeature()
+    public void C2_SearchPageStaysOpen_InsertsWithCloudData_ThenSwitches()
     {
-        var switchInfo = new JObject { ["FeatureKey"] = "DalneNexAbout", ["ModuleKey"] = "DalneNex" }.ToString(Newtonsoft.Json.Formatting.None);
-        File.WriteAllText(Path.Combine(chain.Folder, "pages", "search.html"),
-            $"<html><body><script>\neoapi.extInvoke(\"Switch\", {new JArray(switchInfo).ToString(Newtonsoft.Json.Formatting.None)});\n</script></body></html>\n");
+        chain.SearchSelects("13131313-2424-3535-4646-575757575757", "RAD-33-900", 301, "R33", "R33-900", 301, 200);
+        var product = new JObject
+        {
+            ["ProductID"] = "R33", ["VariantID"] = "R33-900", ["ProductReference"] = "13131313-2424-3535-4646-575757575757", ["ClassID"] = 301, ["PartClassID"] = 301,
+            ["UseBelviLixDialogs"] = false, ["KeepOpen"] = true, ["AdditionalData"] = new JObject { ["UserCode"] = "R2", ["Position"] = new JObject { ["Height"] = 200 } }
+        };
+        var switchInfo = new JObject { ["FeatureKey"] = "DalneNexAbout", ["ModuleKey"] = "DalneNex" };
+        File.WriteAllText(Path.Combine(chain.Folder, "pages", "search.html"), "<html><body><script>\n" +
+            string.Concat(new[] { ("InsertProduct", product), ("Switch", switchInfo) }.Select(call =>
+                $"eoapi.extInvoke(\"{call.Item1}\", {new JArray(call.Item2.ToString(Newtonsoft.Json.Formatting.None)).ToString(Newtonsoft.Json.Formatting.None)});\n")) +
+            "</script></body></html>\n");
+        var before = ChainFixture.Com.GetParts("Radiator");
+        AutoCADStandIn.Host.AddAnswers(new[] { "6000,500" });
+
         var search = RunCommand("MCCSearchProducts");
+
+        var radiator = Assert.Single(ChainFixture.Com.GetParts("Radiator").Except(before));
+        ChainFixture.Com.GetPartAtt(radiator, "/part/product/manufacturer", out var manufacturer);
+        Assert.Equal("BelviLix", manufacturer);
         Assert.Contains(search, l => l.StartsWith("[MessageBox Asterisk]") && l.Contains("BelviLix Connect for AutoCAD"));
         Assert.Contains(search, l => l.Contains("FEATURE: 'DalneNexAbout' STEP: END"));
     }

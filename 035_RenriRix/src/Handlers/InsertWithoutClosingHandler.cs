@@ -39,6 +39,8 @@ namespace RenriRix.Handlers
 
             try
             {
+                // The cloud's metadata fills what the page left out, as on the closing path.
+                ProductDataHandler.TryFillDataFields(new ProductDataSet { ProductDataList = { data } });
                 data.InsertState = InsertState.Downloading;
                 ProductDataHandler.HandleProductDataStreams(data, info, TokenProvider);
                 data.InsertState = InsertState.Inserting;
