@@ -6,6 +6,7 @@ using Qbase;
 using RenriRix.Data;
 using RenriRix.Extensions;
 using RenriRix.Interfaces;
+using RenroTo.Models;
 using RenroTo.QbaseHandlers;
 
 namespace RenriRix
@@ -33,13 +34,42 @@ namespace RenriRix
             data.SyncClassIdAndPartClassIdNameAndValue();
         }
 
-        /// <summary> Checks that the stream the modifications go to can be opened (the page sends no modifications itself). </summary>
+        /// <summary>
+        /// Writes the selection tool's modifications into the product's database stream: each attribute value (by
+        /// name) on the record the modification was made from, converted to the type the record holds it in.
+        /// </summary>
         public static void ApplyModifications(ProductData data, bool useMrvInsteadOfQpd)
         {
-            if (useMrvInsteadOfQpd)
+            if (useMrvInsteadOfQpd || data.Modifications == null)
                 return;
             var file = Open(data.QpdStream);
-            file.closeDatabase();
+            try
+            {
+                var ids = new QbaseController(file).ReadAllIDs();
+                foreach (var modification in data.Modifications)
+                {
+                    foreach (uint classId in ids[modification.OriginalID])
+                    {
+                        file.fetchEqualRec(classId, modification.OriginalID);
+                        foreach (var modified in modification.ProductAttributes)
+                        {
+                            short attributeId = eaid.GetMCKey(modified.Name);
+                            object stored = null;
+                            var attribute = file.getStruct(attributeId, ref stored) && stored is ProductAttribute held
+                                ? held : new ProductAttribute(attributeId, modified.Name, typeof(string));
+                            if (!attribute.SetValueAccordingToType(modified.Value))
+                                throw new InvalidDataException($"'{modified.Value}' is no value of {modified.Name} ({attribute.Type.Name}).");
+                            file.setStruct(attributeId, attribute);
+                        }
+                        file.saveRec();
+                    }
+                }
+                data.QpdStream = Write(file);
+            }
+            finally
+            {
+                file.closeDatabase();
+            }
         }
 
         /// <summary> Keeps in the stream only the product and its chosen size. </summary>
@@ -59,16 +89,21 @@ namespace RenriRix
                 var remove = controller.ReadAllIDs().Where(pair => !keep(pair.Key)).ToDictionary(pair => pair.Key, pair => pair.Value);
                 if (remove.Count > 0 && !controller.RemoveEntries(remove))
                     throw new InvalidOperationException("Removing records from the product database failed.");
-                MemoryStream stream = null;
-                if (!file.writeStreamBuffer(ref stream))
-                    throw new InvalidOperationException("Writing the product database failed.");
-                data.QpdStream = stream;
+                data.QpdStream = Write(file);
                 SetAdditionalProductData(data, false);
             }
             finally
             {
                 file.closeDatabase();
             }
+        }
+
+        private static MemoryStream Write(CQbaseFile file)
+        {
+            MemoryStream stream = null;
+            if (!file.writeStreamBuffer(ref stream))
+                throw new InvalidOperationException("Writing the product database failed.");
+            return stream;
         }
 
         private static Dictionary<string, uint[]> ReadIds(MemoryStream stream)

@@ -4,8 +4,11 @@
 // within the process, and writeStreamBuffer hands out a copy of the whole database as a stream.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Text;
 
@@ -60,7 +63,7 @@ namespace Qbase
             return true;
         }
 
-        /// <summary> A copy of the whole database as a stream (record and stream counts, then the stream names). </summary>
+        /// <summary> A copy of the whole database as a stream: the records with their attribute values, then the named streams. </summary>
         public bool writeStreamBuffer(ref MemoryStream stream)
         {
             if (database == null)
@@ -71,10 +74,16 @@ namespace Qbase
             using (var writer = new BinaryWriter(stream, Encoding.UTF8, leaveOpen: true))
             {
                 writer.Write(database.Records.Count);
-                foreach (var key in database.Records.Keys)
+                foreach (var pair in database.Records)
                 {
-                    writer.Write(key.ClassId);
-                    writer.Write(key.Id ?? string.Empty);
+                    writer.Write(pair.Key.ClassId);
+                    writer.Write(pair.Key.Id ?? string.Empty);
+                    writer.Write(pair.Value.Count);
+                    foreach (var value in pair.Value)
+                    {
+                        writer.Write(value.Key);
+                        WriteValue(writer, value.Value);
+                    }
                 }
                 writer.Write(database.Streams.Count);
                 foreach (var pair in database.Streams)
@@ -88,7 +97,7 @@ namespace Qbase
             return true;
         }
 
-        /// <summary> Opens a database from a stream that <see cref="writeStreamBuffer"/> made (records and streams). </summary>
+        /// <summary> Opens a database from a stream that <see cref="writeStreamBuffer"/> made (records, values and streams). </summary>
         public bool readStreamBuffer(MemoryStream stream)
         {
             if (stream == null)
@@ -105,7 +114,11 @@ namespace Qbase
                     for (int i = 0; i < records; i++)
                     {
                         uint classId = reader.ReadUInt32();
-                        read.Records[(classId, reader.ReadString())] = new Dictionary<short, object>();
+                        var values = read.Records[(classId, reader.ReadString())] = new Dictionary<short, object>();
+                        for (int count = reader.ReadInt32(); count > 0; count--)
+                        {
+                            values[reader.ReadInt16()] = ReadValue(reader);
+                        }
                     }
                     int streams = reader.ReadInt32();
                     for (int i = 0; i < streams; i++)
@@ -122,6 +135,84 @@ namespace Qbase
             database = read;
             FileName = null;
             return true;
+        }
+
+        /// <summary>
+        /// A stored value in the stream: its type, then text for strings, types and simple values, the items of an
+        /// array, or the fields of any other object.
+        /// </summary>
+        private static void WriteValue(BinaryWriter writer, object value)
+        {
+            Type type = value?.GetType();
+            writer.Write(type?.AssemblyQualifiedName ?? string.Empty);
+            if (type == null)
+            {
+                return;
+            }
+            if (value is string || value is Type || type.IsPrimitive || type.IsEnum || value is decimal)
+            {
+                writer.Write(value is Type valueType ? valueType.AssemblyQualifiedName : Convert.ToString(value, CultureInfo.InvariantCulture));
+            }
+            else if (value is Array array)
+            {
+                writer.Write(array.Length);
+                foreach (object item in array)
+                {
+                    WriteValue(writer, item);
+                }
+            }
+            else
+            {
+                foreach (FieldInfo field in Fields(type))
+                {
+                    WriteValue(writer, field.GetValue(value));
+                }
+            }
+        }
+
+        private static object ReadValue(BinaryReader reader)
+        {
+            string typeName = reader.ReadString();
+            if (typeName.Length == 0)
+            {
+                return null;
+            }
+            Type type = Type.GetType(typeName, true);
+            if (typeof(Type).IsAssignableFrom(type))
+            {
+                return Type.GetType(reader.ReadString(), true);
+            }
+            if (type == typeof(string) || type.IsPrimitive || type.IsEnum || type == typeof(decimal))
+            {
+                string text = reader.ReadString();
+                return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            }
+            if (type.IsArray)
+            {
+                var array = Array.CreateInstance(type.GetElementType(), reader.ReadInt32());
+                for (int i = 0; i < array.Length; i++)
+                {
+                    array.SetValue(ReadValue(reader), i);
+                }
+                return array;
+            }
+            object value = RuntimeHelpers.GetUninitializedObject(type);
+            foreach (FieldInfo field in Fields(type))
+            {
+                field.SetValue(value, ReadValue(reader));
+            }
+            return value;
+        }
+
+        private static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    yield return field;
+                }
+            }
         }
 
         public bool readStream(string name, ref MemoryStream stream)

@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using Qbase;
 using RenriRix.Data;
 using RenriRix.Enums;
+using RenroTo.Models.OverridedMagiQpd;
 using RenroTo.QbaseHandlers;
 using Xunit;
 
@@ -32,9 +33,16 @@ namespace RenriRix.Tests
         };
 
         [Fact]
-        public void Browse_InsertProduct_DownloadsSizeDatabaseAndCloudMetadata()
+        public void Browse_InsertProduct_DownloadsSizeDatabaseWithModificationsAndCloudMetadata()
         {
-            string url = cloud.WritePage("insert.html", CloudFixture.Call("InsertProduct", ValveSize2));
+            // the selection tool changed the size's dimension A and its model parameters
+            var product = ValveSize2;
+            product["Modifications"] = new JArray(new JObject
+            {
+                ["OriginalID"] = "P100-S2",
+                ["ProductAttributes"] = new JArray(new JObject { ["Name"] = "DimA", ["Value"] = "600" }, new JObject { ["Name"] = "QModelParams", ["Value"] = "A=600;B=100" })
+            });
+            string url = cloud.WritePage("insert.html", CloudFixture.Call("InsertProduct", product));
             var info = new DalneNexConnectionInfo { LandingPageUrl = url, Application = "belvilix", Platform = "autocad_2026", CreateSizeDatabase = true };
 
             BrowseResult result = BrowserManager.Instance.Browse(info, null);
@@ -51,6 +59,12 @@ namespace RenriRix.Tests
             var file = new CQbaseFile();
             Assert.True(file.readStreamBuffer(data.QpdStream));
             Assert.Equal(new[] { "P100", "P100-S2" }, new QbaseController(file).ReadAllIDs().Keys.OrderBy(k => k));
+            // with the modifications written into the size's record, each in the type the record holds it in
+            Assert.True(file.fetchEqualRec(CloudFixture.ProductClassId, "P100-S2"));
+            object dimA = null, parameters = null;
+            Assert.True(file.getStruct(aid.DimA, ref dimA) && file.getStruct(aid.QModelParams, ref parameters));
+            Assert.Equal(600d, ((RenroTo.Models.ProductAttribute)dimA).Value);
+            Assert.Equal("A=600;B=100", ((RenroTo.Models.ProductAttribute)parameters).Value);
             Assert.Contains($"GET /api/connect/attachment/{CloudFixture.ProductRef}/", string.Join("\n", cloud.Server.Requests));
         }
 

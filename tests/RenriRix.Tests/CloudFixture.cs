@@ -5,6 +5,8 @@ using Newtonsoft.Json.Linq;
 using ProductCloud;
 using Qbase;
 using RenriRix;
+using RenroTo.Models;
+using RenroTo.Models.OverridedMagiQpd;
 
 namespace RenriRix.Tests
 {
@@ -37,8 +39,17 @@ namespace RenriRix.Tests
     { ""Key"": ""OtherSearch"", ""FeatureName"": ""Search"", ""ModuleKey"": ""Welvidor"", ""IsVisible"": true, ""IsEnabled"": true, ""FeatureGroupKey"": ""Insert"" }
   ]
 }");
-            File.WriteAllBytes(Path.Combine(Folder, "products", ProductRef, "family.qpd"),
-                MakeDatabase((ProductClassId, "P100"), (ProductClassId, "P100-S1"), (ProductClassId, "P100-S2")));
+            // the second size holds its dimension A (mm) as a number
+            var family = new CQbaseFile();
+            family.readStreamBuffer(new MemoryStream(MakeDatabase((ProductClassId, "P100"), (ProductClassId, "P100-S1"), (ProductClassId, "P100-S2"))));
+            family.fetchEqualRec(ProductClassId, "P100-S2");
+            var dimA = new ProductAttribute(aid.DimA, nameof(aid.DimA), typeof(double));
+            dimA.SetValue(500d);
+            family.setStruct(aid.DimA, dimA);
+            family.saveRec();
+            MemoryStream familyStream = null;
+            family.writeStreamBuffer(ref familyStream);
+            File.WriteAllBytes(Path.Combine(Folder, "products", ProductRef, "family.qpd"), familyStream.ToArray());
             File.WriteAllText(Path.Combine(Folder, "products", ProductRef, "product.json"),
                 @"{ ""ProductCode"": ""VALVE-100"", ""ManufacturerName"": ""Acme"", ""ManufacturerAbbr"": ""ACM"", ""MarketAreas"": [""FIN""] }");
             File.WriteAllText(Path.Combine(Folder, "products", VariantRef, "product.json"),
