@@ -4,7 +4,7 @@ using DalneNex.Connect.Common;
 namespace DalneNex.Connect.AutoCAD.Dalnebex
 {
     /// <summary>
-    /// Settings of the "Dalnebex" module: names only, no features or buttons.
+    /// Settings of the "Dalnebex" module: names and an empty ribbon panel, no features or buttons.
     /// </summary>
     public class AppSettings : ApplicationSettings
     {
@@ -17,6 +17,13 @@ namespace DalneNex.Connect.AutoCAD.Dalnebex
             XRecordKey = $"BelviLixConnect{ManufacturerName}";
             XRecordKeyManufacturerName = ManufacturerName;
             PlainUseSupported = false;
+            AutoCADSettings = new AutoCADUISettings
+            {
+                TabName = "BelviLix Connect",
+                TabNames = ["BelviLix Connect"],
+                PanelName = ManufacturerName,
+                PanelId = ManufacturerName
+            };
         }
     }
 }

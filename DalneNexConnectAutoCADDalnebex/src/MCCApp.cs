@@ -7,7 +7,7 @@ using DalneNex.Connect.Common.Interfaces;
 namespace DalneNex.Connect.AutoCAD.Dalnebex
 {
     /// <summary>
-    /// The "Dalnebex" module: it loads its settings and holds no features, so it adds nothing to the ribbon.
+    /// The "Dalnebex" module: it loads its settings and holds no features, so its ribbon panel stays empty and hidden.
     /// </summary>
     public class MCCApp : MCCAppBase, IConnectModule
     {
@@ -36,9 +36,9 @@ namespace DalneNex.Connect.AutoCAD.Dalnebex
         }
 
         /// <summary>
-        /// With no features there are no buttons to build.
+        /// With no features there are no buttons to build: the module's UI is its empty panel.
         /// </summary>
-        public override bool InitializeModuleUIOnStartup(List<ConnectFeatureInfo> featureInfos = null) => true;
+        public override bool InitializeModuleUIOnStartup(List<ConnectFeatureInfo> featureInfos = null) => InitializeModuleUIOnStartup(AllSettings);
 
         public override bool TryUpdateModuleFeaturesAndUI(List<ConnectFeatureInfo> featureInfos)
         {

@@ -7,7 +7,8 @@ using DalneNex.Connect.Common.Interfaces;
 namespace DalneNex.Connect.AutoCAD.TalleLor
 {
     /// <summary>
-    /// The "TalleLor" module: it loads its settings and holds no features, so it adds nothing to the ribbon.
+    /// The "TalleLor" module: it loads its settings and holds the TalleLor page's feature only, so its ribbon panel
+    /// stays empty and hidden.
     /// </summary>
     public class MCCApp : MCCAppBase, IConnectModule
     {
@@ -36,9 +37,9 @@ namespace DalneNex.Connect.AutoCAD.TalleLor
         }
 
         /// <summary>
-        /// With no features there are no buttons to build.
+        /// Its feature has no button: the module's UI is its empty panel.
         /// </summary>
-        public override bool InitializeModuleUIOnStartup(List<ConnectFeatureInfo> featureInfos = null) => true;
+        public override bool InitializeModuleUIOnStartup(List<ConnectFeatureInfo> featureInfos = null) => InitializeModuleUIOnStartup(AllSettings);
 
         public override bool TryUpdateModuleFeaturesAndUI(List<ConnectFeatureInfo> featureInfos)
         {

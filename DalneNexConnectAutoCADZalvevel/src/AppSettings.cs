@@ -4,7 +4,7 @@ using DalneNex.Connect.Common;
 namespace DalneNex.Connect.AutoCAD.Zalvevel
 {
     /// <summary>
-    /// Settings of the "Zalvevel" module: names only, no features or buttons.
+    /// Settings of the "Zalvevel" module: names and an empty ribbon panel, no features or buttons.
     /// </summary>
     public class AppSettings : ApplicationSettings
     {
@@ -17,6 +17,13 @@ namespace DalneNex.Connect.AutoCAD.Zalvevel
             XRecordKey = $"BelviLixConnect{ManufacturerName}";
             XRecordKeyManufacturerName = ManufacturerName;
             PlainUseSupported = false;
+            AutoCADSettings = new AutoCADUISettings
+            {
+                TabName = "BelviLix Connect",
+                TabNames = ["BelviLix Connect"],
+                PanelName = ManufacturerName,
+                PanelId = ManufacturerName
+            };
         }
     }
 }

@@ -7,6 +7,7 @@ using Autodesk.Windows;
 using BelviLix.Plugins.MagiCOM;
 using Newtonsoft.Json.Linq;
 using ProductCloud;
+using RenriRix.ViewModels;
 
 namespace Connect.AutoCAD.Tests;
 
@@ -77,7 +78,8 @@ public sealed class ChainFixture : IDisposable
         Environment.SetEnvironmentVariable("STANDIN_REGISTRY_FILE", Path.Combine(Folder, "registry.xml"));
         Environment.SetEnvironmentVariable("DALNENEX_TRACE", "1");
         var features = string.Join(",\n", new[] { "Logo", "Reload", "Search", "About", "Help", "Contact", "Settings" }
-            .Select(f => $@"{{ ""Key"": ""DalneNex{f}"", ""ModuleKey"": ""DalneNex"", ""IsEnabled"": true, ""IsVisible"": true, ""IsEnabledByDefault"": true, ""ManufacturerName"": ""BelviLix"" }}"));
+            .Select(f => $@"{{ ""Key"": ""DalneNex{f}"", ""ModuleKey"": ""DalneNex"", ""IsEnabled"": true, ""IsVisible"": true, ""IsEnabledByDefault"": true, ""ManufacturerName"": ""BelviLix"" }}")
+            .Append(@"{ ""Key"": ""TalleLorHelp"", ""ModuleKey"": ""TalleLor"", ""IsEnabled"": true, ""IsVisible"": false, ""ManufacturerName"": ""TalleLor"" }"));
         File.WriteAllText(Path.Combine(Folder, "config.json"), @"{
   ""Settings"": { ""DefaultLanguage"": ""en-GB"" },
   ""Urls"": { ""QpdApi"": ""{base}"", ""DalneNexSearch"": ""{base}pages/search.html"", ""DalneNexHelp"": ""{base}pages/help.html"" },
@@ -126,6 +128,10 @@ public class ChainJobTests
 
     private static RibbonTab ConnectTab => ComponentManager.Ribbon.Tabs.Single(t => t.Title == "BelviLix Connect");
 
+    /// <summary> The panels of the 13 modules, in the order the app loads them. </summary>
+    private static readonly string[] ModulePanels = { "BelviLix Connect", "Generic", "TalleLor", "Dalnebex", "Evsario", "Bratano", "ETS NORD",
+        "Brinebex", "Zalvevel", "Zenrilix", "Caldalix", "Bratevel", "ManufacturerTemplate" };
+
     private static List<RibbonItem> Items(RibbonTab tab) =>
         tab.Panels.SelectMany(p => p.Source.Items).SelectMany(i => i is RibbonRowPanel row ? row.Items.AsEnumerable() : new[] { i }).ToList();
 
@@ -135,22 +141,24 @@ public class ChainJobTests
     {
         Assert.DoesNotContain(AutoCADStandIn.Host.Transcript, l => l.Contains("Initialize failed"));
         var tab = ConnectTab;
-        Assert.Contains(tab.Panels, p => p.Source.Title == "BelviLix Connect");
-        foreach (var module in new[] { "ETS NORD", "Brinebex", "Zenrilix", "Bratevel" })
-            Assert.Contains(tab.Panels, p => p.Source.Title == module);
+        Assert.Equal(ModulePanels, tab.Panels.Select(p => p.Source.Title));
         var visible = Items(tab).Where(i => i.IsVisible && i is RibbonButton).Select(i => (string)((RibbonButton)i).CommandParameter).ToList();
         Assert.Contains("MCCSearchProducts", visible);
         Assert.Contains("MCCAbout", visible);
         Assert.Contains("MCCSettings", visible);
     }
 
-    // C7: MCCAppReloadCUI rebuilds the UI (no button twice); a feature's steps run through the feature hub.
+    // C7: MCCAppReloadCUI rebuilds every module's UI (no button twice), also a tab the ribbon lost; a feature's steps
+    // run through the feature hub.
     [Fact]
     public void C7_ReloadCui_RebuildsOnce_AndFeatureStepsRunThroughTheHub()
     {
         var before = Items(ConnectTab).Count(i => i.IsVisible);
         Assert.True(AutoCADStandIn.Host.Run("MCCAppReloadCUI"));
         Assert.Equal(before, Items(ConnectTab).Count(i => i.IsVisible));
+        ComponentManager.Ribbon.Tabs.Remove(ConnectTab);
+        Assert.True(AutoCADStandIn.Host.Run("MCCAppReloadCUI"));
+        Assert.Equal(ModulePanels, ConnectTab.Panels.Select(p => p.Source.Title));
 
         lock (chain.Log) chain.Log.Clear();
         Assert.True(AutoCADStandIn.Host.Run("MCCAppLogo"));
@@ -161,6 +169,18 @@ public class ChainJobTests
             s => Assert.Contains("START OPERATION", s),
             s => Assert.Contains("START POSTOPERATION", s),
             s => Assert.Contains("END", s));
+    }
+
+    // C9: a page's Switch to the TalleLor page's key runs the TalleLor module's feature, which opens the page in the
+    // browser window (followed to the window).
+    [Fact]
+    public void C9_TalleLorPage_IsReachedByAPageSwitch()
+    {
+        var to = new JObject { ["FeatureKey"] = "TalleLorHelp", ["ModuleKey"] = "TalleLor" }.ToString(Newtonsoft.Json.Formatting.None);
+        File.WriteAllText(Path.Combine(chain.Folder, "pages", "search.html"),
+            $"<html><body><script>\neoapi.extInvoke(\"Switch\", {new JArray(to).ToString(Newtonsoft.Json.Formatting.None)});\n</script></body></html>\n");
+        var log = RunCommand("MCCSearchProducts");
+        Assert.Contains(log, l => l.Contains("FEATURE: 'TalleLorHelp' STEP: START OPERATION"));
     }
 
     private List<string> RunCommand(string command)
@@ -183,9 +203,10 @@ public class ChainJobTests
         Assert.Contains(reload, l => l.Contains("Configuration loaded (Online)"));
         Assert.Contains(reload, l => l.Contains("FEATURE: 'DalneNexReload' STEP: END"));
 
-        var help = RunCommand("MCCHelp");
-        Assert.Contains(chain.Requests, r => r.Contains("pages/help.html"));
-        Assert.Contains(help, l => l.Contains("Ending 'DalneNexHelp' feature execution"));
+        // the help page of the configuration is fetched into the browser
+        int requests = chain.Requests.Count;
+        RunCommand("MCCHelp");
+        Assert.Equal(new[] { "GET /pages/help.html 200" }, chain.Requests.Skip(requests));
 
         // the search page selects a radiator; it is placed at the picked point, at its height
         chain.SearchSelects("12121212-3434-5656-7878-909090909090", "RAD-22-600", 301, "R22", "R22-600", 301, 150);
@@ -197,11 +218,11 @@ public class ChainJobTests
         Assert.Equal("3000,500,150", position);
         Assert.Contains(search, l => l.Contains("FEATURE: 'DalneNexSearch' STEP: END"));
 
-        // the settings window is a XAML window: off Windows its load is where the command stops
+        // the settings list the manufacturers' panels (those with a GUID) before the browser window opens on them
         var settings = RunCommand("MCCSettings");
+        Assert.Equal(new[] { ("BelviLix Connect", true), ("ETS NORD", false), ("Brinebex", false), ("Zenrilix", false) },
+            GeneralSettingsViewModel.RibbonItems.Select(i => (i.ManufacturerName, i.IsVisible)));
         Assert.Contains(settings, l => l.Contains("FEATURE: 'DalneNexSettings' STEP: START OPERATION"));
-        if (!OperatingSystem.IsWindows())
-            Assert.Contains(settings, l => l.Contains("System.Xaml"));
 
         // the contact report names the Windows user: off Windows that is where the command stops
         var contact = RunCommand("MCCContact");

@@ -1,3 +1,4 @@
+using System.Windows.Controls;
 using RenriRix.Enums;
 using RenriRix.Extensions;
 using RenriRix.ViewModels;
@@ -35,8 +36,8 @@ namespace RenriRix.Handlers
         /// <summary> The window's view model, made with its settings page on first use. </summary>
         public MainWindowViewModel MainWindowViewModel { get; private set; }
 
-        /// <summary> Shows the window on the given view (the settings at their general page); false when there is no such view. </summary>
-        public bool ShowView(AppView view)
+        /// <summary> Shows the window on the given view (the settings at their general page, a given page as that view); false when there is no such view. </summary>
+        public bool ShowView(AppView view, Page page = null)
         {
             var window = MainWindowView;
             if (MainWindowViewModel == null)
@@ -47,6 +48,8 @@ namespace RenriRix.Handlers
                 settings.ViewModel.Navigate(SettingsSubView.General, false, false);
                 MainWindowViewModel.SetOrAddView(AppView.Settings, settings);
             }
+            if (page != null)
+                MainWindowViewModel.SetOrAddView(view, page);
             if (!MainWindowViewModel.TryNavigate(view, true))
                 return false;
             window.Show();
