@@ -15,7 +15,10 @@ namespace ProductDatabase.Tests;
 [Collection("Product database")]
 public class ImportManagerTests : IDisposable
 {
-    private const uint ClassId = 5260880u;
+    /// <summary> A piping class in sizing mode 1: reading converts it to mode 2, with one variant. </summary>
+    private const uint ClassId = 5591112u;
+    /// <summary> A stop valve in sizing mode 2, with two variants. </summary>
+    private const uint StopValveClassId = 5461576u;
     private readonly string directory = Directory.CreateTempSubdirectory("pdb-import-").FullName;
 
     public ImportManagerTests()
@@ -27,6 +30,19 @@ public class ImportManagerTests : IDisposable
         product.Attributes["Manufacturer"].SetValue("Acme Oy");
         product.Attributes["Model"].SetValue("QM_VALVE");
         Assert.True(QbaseController.Current.CreateProduct(product, true));
+
+        var stopValve = new ProductFactory().GetProductTemplate(StopValveClassId, "SV200");
+        stopValve.Attributes["SizingMode"].SetValue((short)2);
+        stopValve.Attributes["ProductCodeALL"].SetValue("SV-200");
+        stopValve.Attributes["Manufacturer"].SetValue("Acme Oy");
+        stopValve.Attributes["Model"].SetValue("QM_VALVE");
+        foreach (var code in new[] { "SV-200-15", "SV-200-20" })
+        {
+            var variant = new VariantFactory().GetVariantTemplate(StopValveClassId, stopValve, code);
+            variant.Attributes["ProductCodeALL"].SetValue(code);
+            stopValve.Variants.Add(variant);
+        }
+        Assert.True(QbaseController.Current.CreateProduct(stopValve, true));
     }
 
     public void Dispose()
@@ -82,6 +98,46 @@ public class ImportManagerTests : IDisposable
         Assert.Equal("FAM100", change.BaseElement.ID);
         Assert.Equal("AC-100-B", change.BaseElement.Attributes["ProductCodeALL"].GetValue<string>());
         Assert.Equal("QM_VALVE_2", change.BaseElement.Attributes["Model"].GetValue<string>());
+        // Read as sizing mode 2: its data moved to a new variant.
+        Assert.Equal(2, ((Product)change.BaseElement).GetSizingMode());
+        Assert.Equal("AC-100", Assert.Single(((Product)change.BaseElement).Variants).Attributes["ProductCodeALL"].GetValue<string>());
+    }
+
+    [Fact]
+    public void ImportProducts_ReportsTheChangedVariantValuesOfASizingMode2Product()
+    {
+        // A sizing-mode-2 sheet (hidden ExportInfo): product columns 1-2, variant column 4, then the id and class
+        // columns; the product row (4), then one row per variant.
+        var file = new FileInfo(Path.Combine(directory, "stop-valves.xlsx"));
+        using (var package = new ExcelPackage())
+        {
+            var sheet = package.Workbook.Worksheets.Add("MagiQpd");
+            var exportInfo = package.Workbook.Worksheets.Add("ExportInfo");
+            exportInfo.Cells[2, 1].Value = true;
+            exportInfo.Cells[3, 1].Value = false;
+            exportInfo.Hidden = eWorkSheetHidden.VeryHidden;
+            var columns = new[] { (1, "Product code", aid.ProductCodeALL), (2, "Manufacturer", aid.Manufacturer), (4, "Variant code", aid.ProductCodeALL) };
+            foreach (var (column, header, attributeId) in columns)
+            {
+                sheet.Cells[1, column].Value = "Technical data";
+                sheet.Cells[2, column].Value = header;
+                sheet.Cells[8, column].Value = attributeId.ToString();
+            }
+            sheet.Cells[2, 5].Value = "Id";
+            sheet.Cells["A4:F4"].LoadFromArrays(new[] { new object[] { "SV-200", "Acme Ltd", null, null, "SV200", StopValveClassId } });
+            sheet.Cells["D5:E6"].LoadFromArrays(new[] { new object[] { "SV-200-15", "SV-200-15" }, new object[] { "SV-200-20B", "SV-200-20" } });
+            package.SaveAs(file);
+        }
+
+        var result = new ImportManager().ImportProducts(file, new Progress<int>(), () => false);
+
+        var change = Assert.IsType<ProductChangesModel>(Assert.Single(result.ProductChangeModels));
+        Assert.Equal("SV200", change.BaseElement.ID);
+        Assert.Equal(new[] { "Manufacturer" }, change.ChangedAttributes.Keys);
+        var variantChange = Assert.Single(change.VariantChangesModels);
+        Assert.Equal("SV-200-20", variantChange.BaseElement.ID);
+        Assert.Equal(6, variantChange.ChangedAttributes["ProductCodeALL"]);
+        Assert.Equal("SV-200-20B", variantChange.BaseElement.Attributes["ProductCodeALL"].GetValue<string>());
     }
 
     [Fact]

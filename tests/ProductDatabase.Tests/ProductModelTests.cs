@@ -3,6 +3,7 @@ using System.Xml.Linq;
 using RenroTo.Models;
 using RenroTo.Models.OverridedMagiQpd;
 using RenroTo.Models.Products;
+using RenroTo.Models.Variants;
 using RenroTo.Utils;
 
 namespace ProductDatabase.Tests;
@@ -14,19 +15,21 @@ namespace ProductDatabase.Tests;
 public class ProductModelTests
 {
     private const uint ClassId = 5260880u;
+    /// <summary> A stop valve: its own product and variant models. </summary>
+    private const uint StopValveClassId = 5461576u;
 
-    private static string ProductXml(string manufacturer = "<manufacturer abbreviation=\"ACM\">Acme Oy</manufacturer>") => $"""
-        <product id="FAM100" class="Class{ClassId}">
+    private static string ProductXml(string manufacturer = "<manufacturer abbreviation=\"ACM\">Acme Oy</manufacturer>", uint classId = ClassId, int sizingMode = 1) => $"""
+        <product id="FAM100" class="Class{classId}">
           <version>20240115103000</version>
           {manufacturer}
-          <sizing_mode>1</sizing_mode>
+          <sizing_mode>{sizingMode}</sizing_mode>
           <qmodel_id>QM_VALVE</qmodel_id>
           <market_areas>FIN,SWE</market_areas>
           <product_code><default>AC-100</default><FIN>AC-100-FI</FIN></product_code>
           <descriptions><default>Test valve</default><FI>Testiventtiili</FI><de-AT>Testventil</de-AT></descriptions>
           <market_area_web_links><default>https://example.invalid</default><FIN>https://example.invalid/fi</FIN></market_area_web_links>
           <variants>
-            <variant id="AC-100-15" class="Class{ClassId}">
+            <variant id="AC-100-15" class="Class{classId}">
               <version>20240116080000</version>
               <product_code><default>AC-100-15</default></product_code>
             </variant>
@@ -118,6 +121,16 @@ public class ProductModelTests
         // Attributes outside the dataset and outside the class template are not taken over.
         Assert.False(clone.Attributes.ContainsKey("ProductCode_FIN"));
         Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), clone.Attributes["VersionID"].GetValue<string>());
+
+        // Sizing mode 2 keeps its data per variant: every variant is cloned, with a new ID.
+        var (stopValve, _) = Load(ProductXml(classId: StopValveClassId, sizingMode: 2));
+
+        var stopValveClone = stopValve.Clone<Product>();
+
+        Assert.IsType<StopValveProduct>(stopValveClone);
+        Assert.Equal(new[] { "AC-100-15", "AC-100-20" }, stopValveClone.Variants.Select(v => v.Attributes["ProductCodeALL"].GetValue<string>()));
+        Assert.All(stopValveClone.Variants, v => Assert.IsType<StopValveVariant>(v));
+        Assert.Empty(stopValveClone.Variants.Select(v => v.ID).Intersect(stopValve.Variants.Select(v => v.ID).Append(stopValveClone.ID)));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using RenroTo.Models.OverridedMagiQpd;
 using RenroTo.Models.Products;
 using RenroTo.Models.Variants;
 
@@ -11,17 +12,16 @@ namespace RenroTo.Models
     public class VariantFactory : BaseElementFactory
     {
         /// <summary>
-        /// Each call returns a new variant of the class under the product, with the attributes every element starts with.
+        /// Each call returns a new variant of the class under the product, with the attributes every element starts with
+        /// and the variant's own McrUpdateQParams; its ID is the given one or a new 30-character one (as a cloned variant's).
         /// </summary>
         public Variant GetVariantTemplate(uint classId, Product product, string variantId = null)
         {
             var variant = CreateModel(product);
             AddBaseElementLightTemplate(classId, variant);
+            variant.AddAttribute(aid.McrUpdateQParams, typeof(byte), eaid.GetMCName(aid.McrUpdateQParams), string.Empty);
             variant.Parent = product;
-            if (variantId != null)
-            {
-                variant.ID = variantId;
-            }
+            variant.ID = variantId ?? Guid.NewGuid().ToString("N").Substring(0, 30);
             return variant;
         }
 
