@@ -58,12 +58,20 @@ namespace Framework
         {
             // Singleton
             if (_singletons.TryGetValue(type, out var singleton))
-                return singleton is Type singletonType ? _singletons[type] = Resolve(singletonType) : singleton;
+                return singleton is Type singletonType ? _singletons[type] = Create(singletonType) : singleton;
 
             // Transient
             if (_types.TryGetValue(type, out var implementation))
                 type = implementation;
 
+            return Create(type);
+        }
+
+        /// <summary>
+        /// Builds the type with its first public constructor, its parameters resolved.
+        /// </summary>
+        object Create(Type type)
+        {
             var constructor = type.GetConstructors().First();
 
             var parameters = constructor.GetParameters();

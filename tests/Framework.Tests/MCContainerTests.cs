@@ -16,6 +16,7 @@ namespace Framework.Tests
             public IClock Clock { get; }
             public ILog Log { get; }
         }
+        public class Counter { }
 
         [Fact]
         public void Resolve_BuildsTransientsAnewAndSingletonsOnce_WithConstructorDependencies()
@@ -24,6 +25,7 @@ namespace Framework.Tests
             container.RegisterSingleton<IClock, Clock>();
             container.RegisterTransient<ILog, Log>();
             container.RegisterTransient<IService, Service>();
+            container.RegisterSingleton<Counter, Counter>();
 
             var first = container.Resolve<IService>();
             var second = container.Resolve<IService>();
@@ -33,6 +35,7 @@ namespace Framework.Tests
             Assert.NotSame(first.Log, second.Log);
             Assert.Same(first.Clock, second.Clock);
             Assert.Same(first.Clock, container.Resolve<IClock>());
+            Assert.Same(container.Resolve<Counter>(), container.Resolve<Counter>());
         }
 
         [Fact]
