@@ -63,7 +63,8 @@ public class ServiceAppTests
         Assert.True(ping.Success);
         Assert.Equal("{}", ping.JSON);
 
-        MethodInvokeReplyData routed = await client.MethodInvoke(Invoke(session, MADMethod.UnderfloorHeatingRouting, OneRoomRequest));
+        string requestId = Guid.NewGuid().ToString("N");
+        MethodInvokeReplyData routed = await client.MethodInvoke(Invoke(session, MADMethod.UnderfloorHeatingRouting, OneRoomRequest.Replace("R2-REQUEST", requestId)));
         Assert.True(routed.Success);
         MADResult result = ModelsSerialization.DeserializeFromJSONUsingDataContracts<MADResult>(routed.JSON);
         Assert.Null(result.Error);
@@ -74,6 +75,9 @@ public class ServiceAppTests
         MethodInvokeReplyData gone = await client.MethodInvoke(Invoke(session, MADMethod.Commit, "{}"));
         Assert.False(gone.Success);
         Assert.Equal("E_GRPC_UNAVAILABLE", gone.ErrorCode);
+        // The service program's log (one per run, beside it) holds the request.
+        Assert.Contains(Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Logs"), "MAD ServiceApp_*.log"),
+                        log => File.ReadAllText(log).Contains($"Feedback Result {requestId} (UnderfloorHeating): solutions: {result.Solutions.Count}"));
     }
 
     [Fact]
