@@ -68,6 +68,45 @@ public class RoutingTests
     }
 
     [Fact]
+    public void RunRoutingSerialized_UnexpectedFailure_GoesToTheErrorHandlerAndItsTelemetry()
+    {
+        // Without USE_ROUTING_ENGINE_GEN_2 an underfloor-heating request has no engine generation: the logic fails
+        // with an exception of its own, not a MAD exception.
+        var request = SerializationUtils.DeserializeFromJSONUsingDataContracts<MADParameter>(OneRoomRequestJson());
+        request.Options.RouterFlags = default;
+        int port;
+        using (var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0))
+        {
+            probe.Start();
+            port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        }
+        using var listener = new System.Net.HttpListener();
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/telemetry/");
+        listener.Start();
+        string received = null;
+        var serve = Task.Run(() =>
+        {
+            var context = listener.GetContext();
+            using (var reader = new StreamReader(context.Request.InputStream)) received = reader.ReadToEnd();
+            context.Response.Close();
+        });
+        Environment.SetEnvironmentVariable("BELVILIX_AUTODESIGN_ENDPOINT_TELEMETRY", $"http://127.0.0.1:{port}/telemetry/");
+        try
+        {
+            string resultJson = RouterSetup.Router.RunRoutingSerialized(SerializationUtils.SerializeToJSONUsingDataContracts(request));
+
+            var result = SerializationUtils.DeserializeFromJSONUsingDataContracts<MADResult>(resultJson);
+            Assert.Equal("F_LOGIC_FATAL_ERROR_IN_API_LOGIC", result.Error.ErrorCode);
+            Assert.True(serve.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Contains("\"ErrorCode\":\"F_LOGIC_FATAL_ERROR_IN_API_LOGIC\"", received);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("BELVILIX_AUTODESIGN_ENDPOINT_TELEMETRY", null);
+        }
+    }
+
+    [Fact]
     public void RunRoutingSerialized_TextThatIsNoRequest_GivesAnErrorResult()
     {
         string resultJson = RouterSetup.Router.RunRoutingSerialized("{ this is not a request");

@@ -154,8 +154,9 @@ public class AutomaticDesignRouter : IAutomaticDesignRouter
                 _services.ErrorHandler.HandleException(madEx);
                 return Finish(_resultFactory.CreateErrorResult(madEx), madParameter);
             }
-            _services.Logger.LogException(ErrorLevel.FATAL, ErrorCode.FATAL_ERROR_IN_API_LOGIC, e);
-            return Finish(_resultFactory.CreateErrorResult(ErrorCode.FATAL_ERROR_IN_API_LOGIC, e), madParameter);
+            var mae = _services.ExceptionFactory.Create(ErrorLevel.FATAL, ErrorCode.FATAL_ERROR_IN_API_LOGIC, e);
+            _services.ErrorHandler.HandleException(mae);
+            return Finish(_resultFactory.CreateErrorResult(mae), madParameter);
         }
 
         return Finish(result, madParameter);
