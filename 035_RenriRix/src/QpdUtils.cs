@@ -54,6 +54,8 @@ namespace RenriRix
                         foreach (var modified in modification.ProductAttributes)
                         {
                             short attributeId = eaid.GetMCKey(modified.Name);
+                            if (attributeId == 0)
+                                throw new InvalidDataException($"'{modified.Name}' is no attribute name.");
                             object stored = null;
                             var attribute = file.getStruct(attributeId, ref stored) && stored is ProductAttribute held
                                 ? held : new ProductAttribute(attributeId, modified.Name, typeof(string));

@@ -66,6 +66,12 @@ namespace RenriRix.Tests
             Assert.Equal(600d, ((RenroTo.Models.ProductAttribute)dimA).Value);
             Assert.Equal("A=600;B=100", ((RenroTo.Models.ProductAttribute)parameters).Value);
             Assert.Contains($"GET /api/connect/attachment/{CloudFixture.ProductRef}/", string.Join("\n", cloud.Server.Requests));
+            // names the attribute tables do not know are refused (E5002), not stored over each other
+            product["Modifications"][0]["ProductAttributes"] = new JArray(new JObject { ["Name"] = "Widthh", ["Value"] = "42" }, new JObject { ["Name"] = "Colour", ["Value"] = "red" });
+            info.LandingPageUrl = cloud.WritePage("unknown.html", CloudFixture.Call("InsertProduct", product));
+            data = Assert.Single(BrowserManager.Instance.Browse(info, null).ProductDataSet.ProductDataList);
+            Assert.Equal(InsertState.DownloadFailed, data.InsertState);
+            Assert.StartsWith("E5002", data.InsertStateUserMessage);
         }
 
         [Fact]
