@@ -3,10 +3,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Autodesk.Windows;
 using BelviLix.Plugins.MagiCOM;
+using DalneNex.Connect.Common;
+using DalneNex.Connect.Common.Data;
 using Newtonsoft.Json.Linq;
 using ProductCloud;
+using RenriRix;
 using RenriRix.ViewModels;
 
 namespace Connect.AutoCAD.Tests;
@@ -79,7 +83,7 @@ public sealed class ChainFixture : IDisposable
         Environment.SetEnvironmentVariable("DALNENEX_TRACE", "1");
         var features = string.Join(",\n", new[] { "Logo", "Reload", "Search", "About", "Help", "Contact", "Settings" }
             .Select(f => $@"{{ ""Key"": ""DalneNex{f}"", ""ModuleKey"": ""DalneNex"", ""IsEnabled"": true, ""IsVisible"": true, ""IsEnabledByDefault"": true, ""ManufacturerName"": ""BelviLix"" }}")
-            .Append(@"{ ""Key"": ""TalleLorHelp"", ""ModuleKey"": ""TalleLor"", ""IsEnabled"": true, ""IsVisible"": false, ""ManufacturerName"": ""TalleLor"" }"));
+            .Append(@"{ ""Key"": ""TalleLorHelp"", ""ModuleKey"": ""TalleLor"", ""IsEnabled"": true, ""IsVisible"": true, ""ManufacturerName"": ""TalleLor"" }"));
         File.WriteAllText(Path.Combine(Folder, "config.json"), @"{
   ""Settings"": { ""DefaultLanguage"": ""en-GB"" },
   ""Urls"": { ""QpdApi"": ""{base}"", ""DalneNexSearch"": ""{base}pages/search.html"", ""DalneNexHelp"": ""{base}pages/help.html"" },
@@ -172,15 +176,25 @@ public class ChainJobTests
     }
 
     // C9: a page's Switch to the TalleLor page's key runs the TalleLor module's feature, which opens the page in the
-    // browser window (followed to the window).
+    // browser window (followed to the window); the page lists its own feature (visible), whose button shows the page.
     [Fact]
     public void C9_TalleLorPage_IsReachedByAPageSwitch()
     {
+        ConnectFeatureBase help = null;
+        ConnectFeatureBase.OnFeatureCreated += f => help ??= f.Info?.Key == "TalleLorHelp" ? (ConnectFeatureBase)f : null;
         var to = new JObject { ["FeatureKey"] = "TalleLorHelp", ["ModuleKey"] = "TalleLor" }.ToString(Newtonsoft.Json.Formatting.None);
         File.WriteAllText(Path.Combine(chain.Folder, "pages", "search.html"),
             $"<html><body><script>\neoapi.extInvoke(\"Switch\", {new JArray(to).ToString(Newtonsoft.Json.Formatting.None)});\n</script></body></html>\n");
         var log = RunCommand("MCCSearchProducts");
         Assert.Contains(log, l => l.Contains("FEATURE: 'TalleLorHelp' STEP: START OPERATION"));
+
+        // the page's own button, as the page's click runs it: the page again, no switch
+        lock (chain.Log) chain.Log.Clear();
+        typeof(ConnectFeatureBase).GetMethod("InvokeFeature", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(help, new object[] { new object[] { ConfigManager.Feature.GetFeature<ConnectFeatureInfo>("TalleLorHelp") } });
+        lock (chain.Log) log = chain.Log.ToList();
+        Assert.Single(log, l => l.Contains("FEATURE: 'TalleLorHelp' STEP: START OPERATION"));
+        Assert.Contains(log, l => l.Contains("Help.ShowPage"));
     }
 
     private List<string> RunCommand(string command)

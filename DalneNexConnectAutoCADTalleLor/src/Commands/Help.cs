@@ -10,9 +10,9 @@ using RenriRix.Handlers;
 namespace DalneNex.Connect.AutoCAD.TalleLor.Commands
 {
     /// <summary>
-    /// The TalleLor page (012) in the browser window, under the page's key (TalleLorHelp). No command or button
-    /// names it: the feature hub runs it when a page switches to its key. A button of the page runs its feature: a
-    /// new run of this feature that switches to it.
+    /// The TalleLor page (012) in the browser window, under the page's key (TalleLorHelp). No command or ribbon
+    /// button names it: the feature hub runs it when a page switches to its key. A button of the page runs its feature: a
+    /// new run of this feature that switches to it; the page's own button (its own key) shows the page again.
     /// </summary>
     public class Help : CommandBase
     {
@@ -40,7 +40,7 @@ namespace DalneNex.Connect.AutoCAD.TalleLor.Commands
 
         public override bool StartOperation(params object[] parameters)
         {
-            var feature = parameters?.OfType<ConnectFeatureInfo>().FirstOrDefault();
+            var feature = parameters?.OfType<ConnectFeatureInfo>().FirstOrDefault(f => f.Key != Info.Key);
             switchInfo = feature == null ? null : new OperationSwitchInfo { FeatureKey = feature.Key, ModuleKey = feature.ModuleKey };
             return feature != null || ShowPage();
         }
