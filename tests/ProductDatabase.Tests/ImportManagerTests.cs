@@ -15,8 +15,8 @@ namespace ProductDatabase.Tests;
 [Collection("Product database")]
 public class ImportManagerTests : IDisposable
 {
-    /// <summary> A piping class in sizing mode 1: reading converts it to mode 2, with one variant. </summary>
-    private const uint ClassId = 5591112u;
+    /// <summary> A stop valve in sizing mode 1: reading converts it to mode 2, with one variant. </summary>
+    private const uint ClassId = 5461576u;
     /// <summary> A stop valve in sizing mode 2, with two variants. </summary>
     private const uint StopValveClassId = 5461576u;
     private readonly string directory = Directory.CreateTempSubdirectory("pdb-import-").FullName;

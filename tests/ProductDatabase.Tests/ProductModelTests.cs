@@ -122,12 +122,14 @@ public class ProductModelTests
         Assert.False(clone.Attributes.ContainsKey("ProductCode_FIN"));
         Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), clone.Attributes["VersionID"].GetValue<string>());
 
-        // Sizing mode 2 keeps its data per variant: every variant is cloned, with a new ID.
+        // Sizing mode 2 keeps its data per variant: every variant is cloned, with a new ID. The Basic dataset holds
+        // no sizing mode; the clone takes its class's.
         var (stopValve, _) = Load(ProductXml(classId: StopValveClassId, sizingMode: 2));
 
-        var stopValveClone = stopValve.Clone<Product>();
+        var stopValveClone = stopValve.Clone<Product>(selectedDatasets: new List<Dataset> { Dataset.Basic });
 
         Assert.IsType<StopValveProduct>(stopValveClone);
+        Assert.Equal(2, stopValveClone.GetSizingMode());
         Assert.Equal(new[] { "AC-100-15", "AC-100-20" }, stopValveClone.Variants.Select(v => v.Attributes["ProductCodeALL"].GetValue<string>()));
         Assert.All(stopValveClone.Variants, v => Assert.IsType<StopValveVariant>(v));
         Assert.Empty(stopValveClone.Variants.Select(v => v.ID).Intersect(stopValve.Variants.Select(v => v.ID).Append(stopValveClone.ID)));

@@ -67,6 +67,7 @@ namespace RenroTo.Models
             var product = CreateModel(classId);
             AddBaseElementLightTemplate(classId, product);
             product.AddAttribute(aid.SizingMode, typeof(short), eaid.GetMCName(aid.SizingMode), string.Empty);
+            product.SetSizingMode();
             if (productId != null)
             {
                 product.ID = productId;

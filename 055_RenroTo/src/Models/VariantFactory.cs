@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using RenroTo.Models.OverridedMagiQpd;
 using RenroTo.Models.Products;
@@ -12,14 +13,34 @@ namespace RenroTo.Models
     public class VariantFactory : BaseElementFactory
     {
         /// <summary>
+        /// The attributes the save path of a variant model reads by name, for the models of the classes reading
+        /// converts from sizing mode 1 (Product.ConvertToSizingMode2 builds their variant from this template).
+        /// </summary>
+        private static readonly Dictionary<Type, short[]> SavedAttributesByModel = new Dictionary<Type, short[]>
+        {
+            { typeof(StopValveVariant), new[] { aid.DpCurve, aid.HnDeviceDimData } },
+            { typeof(ThreePortValveVariant), new[] { aid.DpCurve, aid.HnDeviceDimData } },
+            { typeof(MixingValveVariant), new[] { aid.DpCurve, aid.HnDeviceDimData } },
+            { typeof(OtherPipeComponentVariant), new[] { aid.DpCurve, aid.HnDeviceDimData } },
+            { typeof(OtherValveVariant), new[] { aid.DpCurve, aid.HnDeviceDimData, aid.deviceType } },
+            { typeof(RadiatorValveVariant), new[] { aid.HnDeviceDimData } },
+            { typeof(BalancingValveVariant), new[] { aid.HnDeviceDimData } },
+        };
+
+        /// <summary>
         /// Each call returns a new variant of the class under the product, with the attributes every element starts with
-        /// and the variant's own McrUpdateQParams; its ID is the given one or a new 30-character one (as a cloned variant's).
+        /// and the variant's own McrUpdateQParams (and those its model saves by name); its ID is the given one or a new
+        /// 30-character one (as a cloned variant's).
         /// </summary>
         public Variant GetVariantTemplate(uint classId, Product product, string variantId = null)
         {
             var variant = CreateModel(product);
             AddBaseElementLightTemplate(classId, variant);
             variant.AddAttribute(aid.McrUpdateQParams, typeof(byte), eaid.GetMCName(aid.McrUpdateQParams), string.Empty);
+            foreach (var id in SavedAttributesByModel.TryGetValue(variant.GetType(), out var ids) ? ids : new short[0])
+            {
+                variant.AddAttribute(id, typeof(object), eaid.GetMCName(id), string.Empty);
+            }
             variant.Parent = product;
             variant.ID = variantId ?? Guid.NewGuid().ToString("N").Substring(0, 30);
             return variant;
