@@ -49,6 +49,9 @@ public class ServiceAppTests
     [Fact]
     public async Task Service_Handshake_Commit_Route_AndEnd()
     {
+        // The service starts without its log folder, as on a fresh build.
+        string logs = Path.Combine(AppContext.BaseDirectory, "Logs");
+        if (Directory.Exists(logs)) Directory.Delete(logs, true);
         using var service = ServiceLauncher.LaunchLocalRoutingService();
         Assert.True(service.IsAlive);
         Assert.StartsWith("http://127.0.0.1:", service.ConnectionInfo);
@@ -76,7 +79,7 @@ public class ServiceAppTests
         Assert.False(gone.Success);
         Assert.Equal("E_GRPC_UNAVAILABLE", gone.ErrorCode);
         // The service program's log (one per run, beside it) holds the request.
-        Assert.Contains(Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Logs"), "MAD ServiceApp_*.log"),
+        Assert.Contains(Directory.GetFiles(logs, "MAD ServiceApp_*.log"),
                         log => File.ReadAllText(log).Contains($"Feedback Result {requestId} (UnderfloorHeating): solutions: {result.Solutions.Count}"));
     }
 
