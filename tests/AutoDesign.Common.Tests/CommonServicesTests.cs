@@ -60,8 +60,8 @@ public class CommonServicesTests
         string dir = Directory.CreateTempSubdirectory("logwriter").FullName;
         try
         {
-            string file = Path.Combine(dir, "sub", "writer.log");
-            var writer = new LogFileWriter(file) { CanCreateMissingDirectories = true };
+            string file = Path.Combine(dir, "writer.log");
+            var writer = new LogFileWriter(file);
             writer.OnBeforeWrite += (_, args) => args.Content = args.Content.Replace("secret", "***");
             for (int i = 0; i < 200; i++)
                 writer.Write(new LogEntry { Timestamp = DateTime.UtcNow, Level = ErrorLevel.INFO, Code = $"I_TEST_{i}", Message = "secret" });

@@ -15,16 +15,15 @@ namespace ProductDatabase.Tests;
 [Collection("Product database")]
 public class ImportManagerTests : IDisposable
 {
-    /// <summary> A stop valve in sizing mode 1: reading converts it to mode 2, with one variant. </summary>
-    private const uint ClassId = 5461576u;
-    /// <summary> A stop valve in sizing mode 2, with two variants. </summary>
+    /// <summary> The stop valve class: FAM100 in sizing mode 1 (reading converts it to mode 2, with one variant), SV200 in
+    /// mode 2 with two variants. </summary>
     private const uint StopValveClassId = 5461576u;
     private readonly string directory = Directory.CreateTempSubdirectory("pdb-import-").FullName;
 
     public ImportManagerTests()
     {
         QbaseController.Current = new QbaseController();
-        var product = new ProductFactory().GetProductTemplate(ClassId, "FAM100");
+        var product = new ProductFactory().GetProductTemplate(StopValveClassId, "FAM100");
         product.Attributes["SizingMode"].SetValue((short)1);
         product.Attributes["ProductCodeALL"].SetValue("AC-100");
         product.Attributes["Manufacturer"].SetValue("Acme Oy");
@@ -72,7 +71,7 @@ public class ImportManagerTests : IDisposable
             }
             sheet.Cells[2, idColumn].Value = "Id";
             sheet.Cells[4, idColumn].Value = "FAM100";
-            sheet.Cells[4, idColumn + 1].Value = ClassId;
+            sheet.Cells[4, idColumn + 1].Value = StopValveClassId;
             package.SaveAs(file);
         }
         file.Refresh();
