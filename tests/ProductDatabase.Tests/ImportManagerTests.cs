@@ -3,6 +3,7 @@ using MCDatabaseExcelTransferManager.TransferModels;
 using OfficeOpenXml;
 using RenroTo.Models;
 using RenroTo.Models.OverridedMagiQpd;
+using RenroTo.Models.Variants;
 using RenroTo.QbaseHandlers;
 using Xunit;
 
@@ -100,6 +101,23 @@ public class ImportManagerTests : IDisposable
         // Read as sizing mode 2: its data moved to a new variant.
         Assert.Equal(2, ((Product)change.BaseElement).GetSizingMode());
         Assert.Equal("AC-100", Assert.Single(((Product)change.BaseElement).Variants).Attributes["ProductCodeALL"].GetValue<string>());
+
+        // A climate beam and a fan coil (its record names its 3D model) stored in sizing mode 1 read back in mode 2, each
+        // with one variant of its own model.
+        foreach (var (classId, variantModel) in new[] { (4342595u, typeof(ClimateBeamsVariant)), (4408899u, typeof(FanCoilVariant)) })
+        {
+            var device = new ProductFactory().GetProductTemplate(classId, "DEV" + classId);
+            device.Attributes["SizingMode"].SetValue((short)1);
+            device.Attributes["ProductCodeALL"].SetValue(device.ID);
+            device.Attributes["Model"].SetValue("QM_DEVICE");
+            device.SetOrAddAttribute(aid.qm2013_1493, "QM_DEVICE");
+            Assert.True(QbaseController.Current.CreateProduct(device, true));
+
+            var readBack = ProductFactory.CreateModel(classId);
+            Assert.True(QbaseController.Current.ReadProduct(classId, device.ID, readBack, true));
+            Assert.Equal(2, readBack.GetSizingMode());
+            Assert.IsType(variantModel, Assert.Single(readBack.Variants));
+        }
     }
 
     [Fact]

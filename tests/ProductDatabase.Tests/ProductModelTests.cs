@@ -4,13 +4,15 @@ using RenroTo.Models;
 using RenroTo.Models.OverridedMagiQpd;
 using RenroTo.Models.Products;
 using RenroTo.Models.Variants;
+using RenroTo.QbaseHandlers;
 using RenroTo.Utils;
 
 namespace ProductDatabase.Tests;
 
 /// <summary>
 /// D1: products and variants from an MCDatabaseConnection XML, validation, cloning with datasets,
-/// version comparison, sizing modes and the flow and sound calculations.
+/// the models of ventilation, fan and electrical products stored and read back, version comparison, sizing modes and
+/// the flow and sound calculations.
 /// </summary>
 public class ProductModelTests
 {
@@ -18,7 +20,11 @@ public class ProductModelTests
     /// <summary> A stop valve: its own product and variant models. </summary>
     private const uint StopValveClassId = 5461576u;
 
-    private static string ProductXml(string manufacturer = "<manufacturer abbreviation=\"ACM\">Acme Oy</manufacturer>", uint classId = ClassId, int sizingMode = 1) => $"""
+    /// <summary> A flow damper's air device dimension data (diameter 125). </summary>
+    private const string AirDeviceDimensions = "<air_device_dimension_data><function>FLOWDAMPER_TOTAL</function><dim1>125</dim1><qv><min>10</min><max>100</max></qv><dp><min>10</min><max>200</max></dp></air_device_dimension_data>";
+
+    private static string ProductXml(string manufacturer = "<manufacturer abbreviation=\"ACM\">Acme Oy</manufacturer>", uint classId = ClassId, int sizingMode = 1,
+        string productData = "", string variantData = "", string secondVariantData = "") => $"""
         <product id="FAM100" class="Class{classId}">
           <version>20240115103000</version>
           {manufacturer}
@@ -28,14 +34,17 @@ public class ProductModelTests
           <product_code><default>AC-100</default><FIN>AC-100-FI</FIN></product_code>
           <descriptions><default>Test valve</default><FI>Testiventtiili</FI><de-AT>Testventil</de-AT></descriptions>
           <market_area_web_links><default>https://example.invalid</default><FIN>https://example.invalid/fi</FIN></market_area_web_links>
+          {productData}
           <variants>
             <variant id="AC-100-15" class="Class{classId}">
               <version>20240116080000</version>
               <product_code><default>AC-100-15</default></product_code>
+              {variantData}
             </variant>
             <variant id="AC-100-20">
               <version>20240116080000</version>
               <product_code><default>AC-100-20</default></product_code>
+              {secondVariantData}
             </variant>
           </variants>
         </product>
@@ -106,7 +115,7 @@ public class ProductModelTests
     }
 
     [Fact]
-    public void Clone_WithBasicDataset_CopiesTheBasicAttributesOnly()
+    public void Clone_WithBasicDataset_CopiesTheBasicAttributesOnly_AndEachModelKeepsItsVariants()
     {
         var (product, _) = Load(ProductXml());
 
@@ -133,6 +142,44 @@ public class ProductModelTests
         Assert.Equal(new[] { "AC-100-15", "AC-100-20" }, stopValveClone.Variants.Select(v => v.Attributes["ProductCodeALL"].GetValue<string>()));
         Assert.All(stopValveClone.Variants, v => Assert.IsType<StopValveVariant>(v));
         Assert.Empty(stopValveClone.Variants.Select(v => v.ID).Intersect(stopValve.Variants.Select(v => v.ID).Append(stopValveClone.ID)));
+
+        // The models of an air terminal device, a duct fan and a wiring device: filled from the file, cloned with their
+        // variants, and stored and read back with their dimension data and curves.
+        var deviceData = "<device_type>DUCTFAN</device_type>" + AirDeviceDimensions.Replace("FLOWDAMPER_TOTAL", "FAN_STATIC");
+        // Elements with air device dimension data: the fan product's are not read from the file (not mandatory).
+        var models = new (uint ClassId, string ProductData, string VariantData, string SecondVariantData, Type ProductModel, Type VariantModel, int Dimensioned)[]
+        {
+            (4474177u, "<device_type>SUPPLY</device_type><installation_definition>CU</installation_definition>" + AirDeviceDimensions,
+                AirDeviceDimensions + "<dp_curve><qv>50</qv><dp>150</dp></dp_curve>",
+                AirDeviceDimensions.Replace("125", "160") + "<adp_curves><adp_curve><a>0</a><qv>50</qv><dp>150</dp></adp_curve><adp_curve><a>100</a><qv>50</qv><dp>20</dp></adp_curve></adp_curves>",
+                typeof(AirTerminalDevicesProduct), typeof(AirTerminalDevicesVariant), 3),
+            (4277825u, deviceData, deviceData, deviceData, typeof(FanProduct), typeof(FanVariant), 2),
+            (3158321u, "", "", "", typeof(ElectricalProduct), typeof(ElectricalVariant), 0),
+        };
+        foreach (var model in models)
+        {
+            var (device, filled) = Load(ProductXml(classId: model.ClassId, sizingMode: 2, productData: model.ProductData, variantData: model.VariantData, secondVariantData: model.SecondVariantData));
+
+            Assert.True(filled);
+            Assert.True(device.Validate(true));
+            Assert.IsType(model.ProductModel, device);
+            Assert.Equal(model.Dimensioned, device.Variants.Append<BaseElement>(device).Count(e => e.TryGetAttribute(aid.AirDeviceDimData, out var dimensions) && dimensions.IsValueSet));
+            var deviceClone = device.Clone<Product>();
+            Assert.IsType(model.ProductModel, deviceClone);
+            Assert.Equal(2, deviceClone.Variants.Count(model.VariantModel.IsInstanceOfType));
+
+            var database = new QbaseController();
+            Assert.True(database.CreateProduct(device, true));
+            var readBack = ProductFactory.CreateModel(model.ClassId);
+            Assert.True(database.ReadProduct(model.ClassId, device.ID, readBack, true));
+            Assert.IsType(model.ProductModel, readBack);
+            foreach (var variant in device.Variants)
+            {
+                var variantBack = readBack.Variants.Single(v => v.ID == variant.ID);
+                Assert.IsType(model.VariantModel, variantBack);
+                Assert.All(variant.Attributes.Values.Where(a => a.IsValueSet), a => Assert.True(a.IsValueEqual(variantBack.Attributes[a.AttributeName]), a.ToString()));
+            }
+        }
     }
 
     [Fact]

@@ -3,6 +3,8 @@ using MCDatabaseValidator.Models;
 using RenroTo.Models;
 using RenroTo.Models.OverridedMagiQpd;
 using RenroTo.Models.Variants;
+using RenroTo.QbaseHandlers;
+using System.Xml.Linq;
 using Xunit;
 using static MCDatabaseValidator.ValidatorEnums;
 
@@ -15,6 +17,8 @@ public class ProductValidatorTests
 {
     private const uint StopValveClassId = 5461576u;
     private const uint AirTerminalClassId = 4474177u;
+    private const uint FanClassId = 4277825u;
+    private const uint WiringDeviceClassId = 3158321u;
 
     private static Product StopValve(HnDeviceDimData dimensions)
     {
@@ -35,6 +39,55 @@ public class ProductValidatorTests
 
         Assert.Equal(new short[] { aid.HnDeviceDimData, aid.DpCurve, aid.qpdElectConnDimData }, result.Keys.OrderBy(k => k));
         Assert.All(result.Values.SelectMany(items => items), item => Assert.False(item.HasErrors));
+
+        // A variant's electrical connection data from the exchange file, kept through Fill, save and read.
+        var variant = new VariantFactory().GetVariantTemplate(StopValveClassId, product, "SV-15-1");
+        Assert.True(variant.Fill(XElement.Parse("""
+            <variant id="SV-15-1"><version>20240116080000</version><product_code><default>SV-15-1</default></product_code>
+              <elect_conn_dimension_data><phases>1</phases><voltage>230</voltage><power>20</power><current>0.1</current><cos_phi>0.9</cos_phi></elect_conn_dimension_data>
+            </variant>
+            """)));
+        product.Variants.Add(variant);
+        var database = new QbaseController();
+        Assert.True(database.CreateProduct(product, true));
+        var readBack = ProductFactory.CreateModel(StopValveClassId);
+        Assert.True(database.ReadProduct(StopValveClassId, product.ID, readBack, true));
+
+        result = ProductValidator.ValidateProduct(Assert.Single(readBack.Variants), new List<string>());
+
+        Assert.Equal(230, readBack.Variants[0].Attributes["qpdElectConnDimData"].GetValue<QpdElectConnDimData>().voltage);
+        Assert.Equal(4, result[aid.qpdElectConnDimData].Count(item => !item.HasErrors));
+    }
+
+    [Fact]
+    public void ValidateProduct_ChecksAFanVariantsPointListsAndAnElectricalDevicesValues()
+    {
+        var fan = new ProductFactory().GetProductTemplate(FanClassId);
+        var fanVariant = new VariantFactory().GetVariantTemplate(FanClassId, fan, "FAN-1");
+        fanVariant.Attributes["AirDeviceDimData"].SetValue(new AirDeviceDimData { Fnc = 40, qvmin = 10, qvmax = 100, dpmin = 10, dpmax = 200, d1 = 125 });
+
+        var result = ProductValidator.ValidateProduct(fanVariant, new List<string>());
+
+        Assert.Equal(new short[] { aid.AirDeviceDimData, aid.QvDpPointsSupply, aid.QvDpPointsExtract, aid.QvDpLwPointsSupply, aid.QvDpLwPointsExtract,
+            aid.QvDpLwPointsOutdoor, aid.QvDpLwPointsExhaust, aid.qpdElectConnDimData }, result.Keys.OrderBy(k => k));
+
+        // A wiring device with its operating area, phases and values; a negative active power is a finding.
+        var wiringDevice = new ProductFactory().GetProductTemplate(WiringDeviceClassId);
+        var electrical = (ElectricalVariant)new VariantFactory().GetVariantTemplate(WiringDeviceClassId, wiringDevice, "WD-1");
+        electrical.AreaType = (AreaType)2;
+        electrical.PhaseE = (ElectricalPhase)3;
+        electrical.Attributes["ActivePower_W"].SetValue(40f);
+        electrical.Attributes["cosFii"].SetValue(0.95f);
+        electrical.Attributes["voltage_V"].SetValue((short)230);
+        electrical.Attributes["operAreaRadius"].SetValue(new List<float> { 2.5f });
+        electrical.Attributes["operAreaAngle"].SetValue(new List<float> { 90f, 180f });
+
+        result = ProductValidator.ValidateProduct(electrical, new List<string>());
+
+        Assert.Equal(7, result.Count);
+        Assert.All(result.Values.SelectMany(items => items), item => Assert.False(item.HasErrors));
+        electrical.Attributes["ActivePower_W"].SetValue(-5f);
+        Assert.Equal(ErrorMessage.ValueIsNegative, Assert.Single(ProductValidator.ValidateProduct(electrical, new List<string>())[aid.ActivePower_W]).SimpleErrorMessage);
     }
 
     [Fact]
@@ -59,7 +112,6 @@ public class ProductValidatorTests
         // An adjustable, total-pressure flow device (function 120) with curves at adjustment 0 and 100.
         variant.SetOrAddAttribute(aid.AirDeviceDimData, new AirDeviceDimData { Fnc = 120, qvmin = 10, qvmax = 100, dpmin = 10, dpmax = 200, d1 = 125 }, nameof(AirDeviceDimData));
         variant.SetOrAddAttribute(aid.aDpCurves, new object[] { new ADpCurves { a = 0, Qv = 50, Dp = 150 }, new ADpCurves { a = 100, Qv = 50, Dp = 20 } }, nameof(ADpCurves));
-        variant.SetOrAddAttribute(aid.qpdElectConnDimData, (QpdElectConnDimData)null, nameof(QpdElectConnDimData));
         variant.SetOrAddAttribute(aid.QvDpLwPoints, new object[]
         {
             new CQvDpLwPoints { Qv = 20, Dp = 40, Lw63 = 30, Lw125 = 32, Lw250 = 35, Lw500 = 33, Lw1000 = 30, Lw2000 = 25, Lw4000 = 20, Lw8000 = 15 },

@@ -2,24 +2,25 @@ using RenroTo.Models.OverridedMagiQpd;
 
 namespace RenroTo.Models
 {
-    // Attribute ids under the names the models use for them; each value is the id of the attribute table (aid).
+    // Attribute ids under the names the models use for them; each value is the id of the attribute table (aid), or for
+    // an element of the exchange format the id its readers look it up by.
 
     public enum AttributeId : short
     {
         AirDeviceDimensionData = aid.AirDeviceDimData,
         CustomAttributes = aid.CustomAttributes,
-        DerivedInformationDim1 = aid.DerivedInformationDim1,
-        DerivedInformationDim2 = aid.DerivedInformationDim2,
-        DerivedInformationDp = aid.DerivedInformationDp,
-        DerivedInformationQv = aid.DerivedInformationQv,
-        DerivedInformationRangeMaxAvgDp = aid.DerivedInformationRangeMaxAvgDp,
-        DerivedInformationRangeMaxAvgQv = aid.DerivedInformationRangeMaxAvgQv,
-        DerivedInformationRangeMinAvgDp = aid.DerivedInformationRangeMinAvgDp,
-        DerivedInformationRangeMinAvgQv = aid.DerivedInformationRangeMinAvgQv,
+        DerivedInformationDim1 = aid.dim1,
+        DerivedInformationDim2 = aid.dim2,
+        DerivedInformationDp = aid.dp,
+        DerivedInformationQv = aid.qv,
+        DerivedInformationRangeMaxAvgDp = aid.device_ApL18s_max,
+        DerivedInformationRangeMaxAvgQv = aid.range_max,
+        DerivedInformationRangeMinAvgDp = aid.device_ApL18s_min,
+        DerivedInformationRangeMinAvgQv = aid.range_min,
         DeviceDim1 = aid.DeviceDim1,
         DeviceDim2 = aid.DeviceDim2,
         DeviceType = aid.deviceType,
-        Function = aid.Function,
+        Function = aid.function,
         MinSystemPressure = aid.MinSystemPressure,
         OrgQModel = aid.OrgQModel,
         ProductAttribute = aid.ProductAttribute,

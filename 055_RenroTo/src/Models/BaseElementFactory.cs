@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using RenroTo.Utils;
 using RenroTo.Models.OverridedMagiQpd;
 
@@ -23,6 +24,7 @@ namespace RenroTo.Models
             (aid.QModelParams, typeof(string)),
             (aid.Manufacturer, typeof(string)),
             (aid.ExcludeApplication, typeof(string)),
+            (aid.qpdElectConnDimData, typeof(object)),
         };
 
         /// <summary>
@@ -56,6 +58,18 @@ namespace RenroTo.Models
                         Code = localization.CountryCode
                     });
                 }
+            }
+        }
+
+        /// <summary>
+        /// Adds the attributes the table gives the element's model and the models it derives from (those it does not
+        /// have yet), with their value types.
+        /// </summary>
+        protected static void AddModelAttributes(BaseElement element, Dictionary<Type, (short Id, Type Type)[]> attributesByModel)
+        {
+            foreach (var (id, type) in attributesByModel.Where(model => model.Key.IsInstanceOfType(element)).SelectMany(model => model.Value))
+            {
+                element.AddAttribute(id, type, eaid.GetMCName(id), string.Empty);
             }
         }
     }

@@ -48,6 +48,38 @@ namespace RenroTo.Models
             { 6246227u, () => new PipeSeriesAndFittingsProduct() },
             { 6248784u, () => new PipeSeriesAndFittingsProduct() },
             { 6248787u, () => new PipeSeriesAndFittingsProduct() },
+            { 3158321u, () => new ElectricalProduct() },
+            { 3158577u, () => new ElectricalProduct() },
+            { 3158579u, () => new ElectricalProduct() },
+            { 3158833u, () => new ElectricalProduct() },
+            { 3158835u, () => new ElectricalProduct() },
+            { 3159089u, () => new ElectricalProduct() },
+            { 3159091u, () => new ElectricalProduct() },
+            { 3159345u, () => new ElectricalProduct() },
+            { 3159347u, () => new ElectricalProduct() },
+            { 3159601u, () => new ElectricalProduct() },
+            { 3159603u, () => new ElectricalProduct() },
+            { 3159857u, () => new ElectricalProduct() },
+            { 3159859u, () => new ElectricalProduct() },
+            { 3160369u, () => new ElectricalProduct() },
+            { 3160371u, () => new ElectricalProduct() },
+            { 3225395u, () => new ElectricalProduct() },
+            { 3290931u, () => new ElectricalProduct() },
+            { 3356467u, () => new ElectricalProduct() },
+            { 3422003u, () => new ElectricalProduct() },
+            { 3485747u, () => new ElectricalProduct() },
+            { 3487027u, () => new ElectricalProduct() },
+            { 3487283u, () => new ElectricalProduct() },
+            { 3488049u, () => new ElectricalProduct() },
+        };
+
+        /// <summary> The attributes a product model's Fill and read paths need by name, with the value type the model sets. </summary>
+        private static readonly Dictionary<Type, (short Id, Type Type)[]> AttributesByModel = new Dictionary<Type, (short Id, Type Type)[]>
+        {
+            { typeof(GeneralVentilationProduct), new[] { (aid.AirDeviceDimData, typeof(object)) } },
+            { typeof(AirTerminalDevicesProduct), new[] { (aid.InstallationDef, typeof(string)) } },
+            { typeof(ClimateBeamsProduct), new[] { (aid.FlowAirResistanceModel, typeof(short)) } },
+            { typeof(FanProduct), new[] { (aid.deviceType, typeof(string)), (aid.AirDeviceDimData, typeof(object)) } },
         };
 
         /// <summary> A new, empty product model of the class (a plain Product for classes without a model of their own). </summary>
@@ -60,12 +92,13 @@ namespace RenroTo.Models
         }
 
         /// <summary>
-        /// Each call returns a new product of the class with the attributes every product starts with.
+        /// Each call returns a new product of the class with the attributes every product starts with and those of its model.
         /// </summary>
         public Product GetProductTemplate(uint classId, string productId = null)
         {
             var product = CreateModel(classId);
             AddBaseElementLightTemplate(classId, product);
+            AddModelAttributes(product, AttributesByModel);
             product.AddAttribute(aid.SizingMode, typeof(short), eaid.GetMCName(aid.SizingMode), string.Empty);
             product.SetSizingMode();
             if (productId != null)

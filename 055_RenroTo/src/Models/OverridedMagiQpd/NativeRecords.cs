@@ -134,12 +134,7 @@ namespace RenroTo.Models.OverridedMagiQpd
         public float Dp;
     }
 
-    public class ADpCurves
-    {
-        public float a;
-        public float Qv;
-        public float Dp;
-    }
+    public class ADpCurves : CaDpCurves { }
 
     public class AirDeviceDimData
     {

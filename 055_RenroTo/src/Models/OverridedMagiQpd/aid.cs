@@ -2,7 +2,8 @@ namespace RenroTo.Models.OverridedMagiQpd
 {
     /// <summary>
     /// Attribute ids of the product database, one constant per attribute; the constant's name is the attribute's
-    /// name (eaid maps between the two). Names of the XML elements of the database exchange format sit in 19001-19999.
+    /// name (eaid maps between the two). The lower-case XML elements of the database exchange format take the id their
+    /// readers look them up by; they are int, so the name table leaves them out (most equal an attribute's id).
     /// </summary>
     public class aid
     {
@@ -309,58 +310,58 @@ namespace RenroTo.Models.OverridedMagiQpd
         public const short DescriptionDefault = 9597;
         public const short ProductCodeDefault = 9598;
         public const short WebLinkDefault = 9599;
-        public const short DN = 19001;
-        public const short EXHAUST = 19002;
-        public const short EXHAUST_SOUND = 19003;
-        public const short EXTRACT = 19004;
-        public const short EXTRACT_SOUND = 19005;
-        public const short OUTDOOR = 19006;
-        public const short OUTDOOR_SOUND = 19007;
-        public const short SUPPLY = 19008;
-        public const short SUPPLY_SOUND = 19009;
-        public const short a = 19010;
-        public const short adALws = 19011;
-        public const short adp_curve = 19012;
-        public const short adp_curves = 19013;
-        public const short air_device_dimension_data = 19014;
+        public const int DN = 20112;
+        public const int EXHAUST = 1682;
+        public const int EXHAUST_SOUND = 1686;
+        public const int EXTRACT = 1680;
+        public const int EXTRACT_SOUND = 1684;
+        public const int OUTDOOR = 1681;
+        public const int OUTDOOR_SOUND = 1685;
+        public const int SUPPLY = 1679;
+        public const int SUPPLY_SOUND = 1683;
+        public const int a = 20130;
+        public const int adALws = 20120;
+        public const int adp_curve = 20133;
+        public const int adp_curves = 1652;
+        public const int air_device_dimension_data = 1650;
         public const short attribute = 19015;
-        public const short cn_device_dimension_data = 19016;
-        public const short cn_dp_curve = 19017;
+        public const int cn_device_dimension_data = 1648;
+        public const int cn_dp_curve = 1632;
         public const short custom_attributes = 19018;
-        public const short dALw = 19019;
-        public const short dNLw = 19020;
-        public const short device_ApL1000s = 19021;
-        public const short device_ApL125s = 19022;
-        public const short device_ApL18s = 19023;
-        public const short device_ApL18s_max = 19024;
-        public const short device_ApL18s_min = 19025;
-        public const short device_ApL18s_ref = 19026;
-        public const short device_ApL2000s = 19027;
-        public const short device_ApL250s = 19028;
-        public const short device_ApL4000s = 19029;
-        public const short device_ApL500s = 19030;
-        public const short device_ApL63s = 19031;
-        public const short device_ApL8000s = 19032;
-        public const short device_type = 19033;
-        public const short dim1 = 19034;
-        public const short dim2 = 19035;
-        public const short dp = 19036;
-        public const short dp_curve = 19037;
-        public const short function = 19038;
-        public const short hn_device_dimension_data = 19039;
-        public const short hn_dp_curve = 19040;
-        public const short point = 19041;
-        public const short qpd_air_dp_exponent = 19042;
-        public const short qpd_cn_dp_exponent = 19043;
-        public const short qpd_hn_dp_exponent = 19044;
-        public const short qv = 19045;
-        public const short qv_dp_lw_points = 19046;
-        public const short qv_dp_points = 19047;
-        public const short range_max = 19048;
-        public const short range_min = 19049;
-        public const short system = 19050;
-        public const short unit = 19051;
-        public const short voltage = 19052;
+        public const int dALw = 1655;
+        public const int dNLw = 1654;
+        public const int device_ApL1000s = 20125;
+        public const int device_ApL125s = 20122;
+        public const int device_ApL18s = 20131;
+        public const int device_ApL18s_max = 20109;
+        public const int device_ApL18s_min = 20108;
+        public const int device_ApL18s_ref = 7605;
+        public const int device_ApL2000s = 20126;
+        public const int device_ApL250s = 20123;
+        public const int device_ApL4000s = 20127;
+        public const int device_ApL500s = 20124;
+        public const int device_ApL63s = 20121;
+        public const int device_ApL8000s = 20128;
+        public const int device_type = 1517;
+        public const int dim1 = 20113;
+        public const int dim2 = 20114;
+        public const int dp = 1658;
+        public const int dp_curve = 1651;
+        public const int function = 1101;
+        public const int hn_device_dimension_data = 1649;
+        public const int hn_dp_curve = 1631;
+        public const int point = 20101;
+        public const int qpd_air_dp_exponent = 1365;
+        public const int qpd_cn_dp_exponent = 1367;
+        public const int qpd_hn_dp_exponent = 1366;
+        public const int qv = 20105;
+        public const int qv_dp_lw_points = 1653;
+        public const int qv_dp_points = 1657;
+        public const int range_max = 20107;
+        public const int range_min = 20106;
+        public const int system = 20103;
+        public const int unit = 20011;
+        public const int voltage = 1159;
 
         /// <summary> Attribute names by subject, for the places that name attributes through the data contracts. </summary>
         public class Sac : DataContracts.QAA.Sac

@@ -6,6 +6,29 @@ namespace RenroTo.Models.OverridedMagiQpd
     /// </summary>
     public class cid
     {
+        public const uint Class3158321 = 3158321u;
+        public const uint Class3158577 = 3158577u;
+        public const uint Class3158579 = 3158579u;
+        public const uint Class3158833 = 3158833u;
+        public const uint Class3158835 = 3158835u;
+        public const uint Class3159089 = 3159089u;
+        public const uint Class3159091 = 3159091u;
+        public const uint Class3159345 = 3159345u;
+        public const uint Class3159347 = 3159347u;
+        public const uint Class3159601 = 3159601u;
+        public const uint Class3159603 = 3159603u;
+        public const uint Class3159857 = 3159857u;
+        public const uint Class3159859 = 3159859u;
+        public const uint Class3160369 = 3160369u;
+        public const uint Class3160371 = 3160371u;
+        public const uint Class3225395 = 3225395u;
+        public const uint Class3290931 = 3290931u;
+        public const uint Class3356467 = 3356467u;
+        public const uint Class3422003 = 3422003u;
+        public const uint Class3485747 = 3485747u;
+        public const uint Class3487027 = 3487027u;
+        public const uint Class3487283 = 3487283u;
+        public const uint Class3488049 = 3488049u;
         public const uint Class4277825 = 4277825u;
         public const uint Class4342595 = 4342595u;
         public const uint Class4342852 = 4342852u;
