@@ -218,17 +218,8 @@ namespace RenroTo.Models.OverridedMagiQpd
         public const short SystemVolume = 7053;
         public const short dcol = 7054;
         public const short CustomAttributesList = 7055;
-        public const short DerivedInformationDim1 = 7056;
-        public const short DerivedInformationDim2 = 7057;
-        public const short DerivedInformationDp = 7058;
-        public const short DerivedInformationQv = 7059;
-        public const short DerivedInformationRangeMaxAvgDp = 7060;
-        public const short DerivedInformationRangeMaxAvgQv = 7061;
-        public const short DerivedInformationRangeMinAvgDp = 7062;
-        public const short DerivedInformationRangeMinAvgQv = 7063;
         public const short DeviceDim1 = 7064;
         public const short DeviceDim2 = 7065;
-        public const short Function = 7066;
         public const short MinSystemPressure = 7067;
         public const short OrgQModel = 7068;
         public const short ProductAttribute = 7069;
