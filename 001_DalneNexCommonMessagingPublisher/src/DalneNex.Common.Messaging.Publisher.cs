@@ -30,12 +30,17 @@ namespace DalneNex.Common.Messaging.Publisher
 
                 // start the service
                 bus.Start();
-                //add a message to the Queue
-                bus.Publish(message).Wait();
-
-                // Stop is skipped when Start or Publish throws, so a bus started here stays
-                // running after a failure.
-                bus.Stop();
+                try
+                {
+                    //add a message to the Queue
+                    bus.Publish(message).Wait();
+                }
+                finally
+                {
+                    // Stop runs even when Publish throws, so a bus started here does not stay
+                    // running after a failure.
+                    bus.Stop();
+                }
 
                 return true;
             }
@@ -56,10 +61,15 @@ namespace DalneNex.Common.Messaging.Publisher
 
                 // start the service
                 await bus.StartAsync();
-                //add a message to the Queue
-                await bus.Publish(message);
-
-                await bus.StopAsync();
+                try
+                {
+                    //add a message to the Queue
+                    await bus.Publish(message);
+                }
+                finally
+                {
+                    await bus.StopAsync();
+                }
 
                 return true;
             }
@@ -78,10 +88,15 @@ namespace DalneNex.Common.Messaging.Publisher
 
                 // start the service
                 bus.Start();
-                //add a message to the Queue
-                messages.ToList().ForEach(m => bus.Publish(m).Wait());
-
-                bus.Stop();
+                try
+                {
+                    //add a message to the Queue
+                    messages.ToList().ForEach(m => bus.Publish(m).Wait());
+                }
+                finally
+                {
+                    bus.Stop();
+                }
 
                 return true;
             }
@@ -100,10 +115,15 @@ namespace DalneNex.Common.Messaging.Publisher
 
                 // start the service
                 await bus.StartAsync();
-                //add a message to the Queue
-                await Task.WhenAll(messages.Select(m => bus.Publish(m)));
-
-                await bus.StopAsync();
+                try
+                {
+                    //add a message to the Queue
+                    await Task.WhenAll(messages.Select(m => bus.Publish(m)));
+                }
+                finally
+                {
+                    await bus.StopAsync();
+                }
 
                 return true;
             }
