@@ -149,7 +149,7 @@ namespace BelviLix.AutoDesign.Common.Utils
 
 			// Check the file name, if path.
 			return file.Contains('\\') ?
-				File.Exists(path) && modules.Exists(a => a.Location == path) :
+				File.Exists(path) && modules.Exists(a => !a.IsDynamic && a.Location == path) :
 				modules.Exists(a => a.GetName().Name == name);
 		}
 
