@@ -37,12 +37,15 @@ namespace BelviLix.AutoDesign.Engine.Adapter.Services
             // Equals ignores the case of CountryCode but this hash does not, so "fi" and "FI"
             // compare equal yet hash apart.
             hash = hash * 23 + obj.CountryCode.GetHashCode();
-            hash = hash * 23 + obj.RouteOptions.WallClearance.GetHashCode();
-            hash = hash * 23 + obj.RouteOptions.SegmentSpacing.GetHashCode();
-            hash = hash * 23 + obj.RouteOptions.DenserPatternSegmentSpacing.GetHashCode();
-            hash = hash * 23 + obj.RouteOptions.RouteConfigurationType.GetHashCode();
-            hash = hash * 23 + obj.RouteOptions.AllowSegmentSpacingOverride.GetHashCode();
-            hash = hash * 23 + GetHashCode(obj.RouteOptions.StartList);
+            if (obj.RouteOptions is not null)
+            {
+                hash = hash * 23 + obj.RouteOptions.WallClearance.GetHashCode();
+                hash = hash * 23 + obj.RouteOptions.SegmentSpacing.GetHashCode();
+                hash = hash * 23 + obj.RouteOptions.DenserPatternSegmentSpacing.GetHashCode();
+                hash = hash * 23 + obj.RouteOptions.RouteConfigurationType.GetHashCode();
+                hash = hash * 23 + obj.RouteOptions.AllowSegmentSpacingOverride.GetHashCode();
+                hash = hash * 23 + GetHashCode(obj.RouteOptions.StartList);
+            }
             return hash;
         }
 
