@@ -13,6 +13,8 @@ namespace BelviLix.Plugins.Application.ProgressBar
         /// </summary>
         private CancellationTokenSource tokenSource;
 
+        private volatile bool formClosed;
+
         public PluginProgressBarForm(string caption = "", string progressbarText = "")
         {
             InitializeComponent();
@@ -42,7 +44,7 @@ namespace BelviLix.Plugins.Application.ProgressBar
                 tokenSource = new CancellationTokenSource();
             }
             // This polls for cancellation every 100 ms.
-            while(!tokenSource.IsCancellationRequested)
+            while(!tokenSource.IsCancellationRequested && !formClosed)
             {
                 Thread.Sleep(100);
                 // This avoids reporting before the window handle exists. The bar uses Marquee
@@ -52,7 +54,10 @@ namespace BelviLix.Plugins.Application.ProgressBar
                     backgroundWorker1.ReportProgress(progressBar1.Maximum);
                 }
             }
-            Close();
+            if(!formClosed && IsHandleCreated)
+            {
+                BeginInvoke((MethodInvoker)Close);
+            }
         }
 
         private void BackgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -62,6 +67,7 @@ namespace BelviLix.Plugins.Application.ProgressBar
 
         private void PluginProgressBarForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            formClosed = true;
             // Unhooking the handlers stops further worker callbacks from reaching a closed form.
             backgroundWorker1.DoWork -= BackgroundWorker1_DoWork;
             backgroundWorker1.ProgressChanged -= BackgroundWorker1_ProgressChanged;
