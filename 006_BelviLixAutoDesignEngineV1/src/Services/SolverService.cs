@@ -23,6 +23,7 @@ namespace BelviLix.AutoDesign.Engine.V1.Services
         public SolverService(IEngineDomainExtension domainExtension, IMPCSolver mpcSolver)
         {
             _mpcSolver = mpcSolver;
+            EngineDomainExtension = domainExtension;
             // The cast yields null when the injected extension is not an IDomainExtension, and
             // Solve then throws on first use.
             DomainExtension = domainExtension as IDomainExtension;
