@@ -20,8 +20,8 @@ namespace BrowserControlLib
 
         public static bool StringContainsOnlyNumbers(string pStringToBeValidated)
         {
-            // Only a single digit matches, so "7" passes while "42" and "" do not.
-            return Regex.IsMatch(pStringToBeValidated, "^\\d$");
+            // One or more digits match, so "7" and "42" pass while "" does not.
+            return Regex.IsMatch(pStringToBeValidated, "^\\d+$");
         }
     }
 }
