@@ -123,6 +123,10 @@ namespace BrowserControlLib.WPF
             }
 
             IEnumerable items = (IEnumerable)e.NewValue;
+            if (items == null)
+            {
+                return;
+            }
             foreach (object item in items)
             {
                 // Header and DataContext are the process item itself. SelectedProcessChanged finds
