@@ -104,11 +104,13 @@ namespace DalneNex.Connect.Common.TalleLor.Controls
 
                         if (sz.Width > arrangeBounds.Width) //the element is wider then the constraint - give it a separate line
                         {
-                            // ++i consumes the oversized child here, so firstInLine starts after
+                            // The oversized child is arranged here, so firstInLine starts after
                             // it.
-                            this.ArrangeLine(accumulatedHeight, sz, arrangeBounds.Width, i, ++i);
+                            this.ArrangeLine(accumulatedHeight, sz, arrangeBounds.Width, i, i + 1);
                             accumulatedHeight += sz.Height;
                             lineSize = new Size();
+                            firstInLine = i + 1;
+                            continue;
                         }
                         firstInLine = i;
                     }
