@@ -103,7 +103,7 @@ namespace DalneNex.Connect.Common.TalleLor.Views
                         case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
                             this.Dispatcher.Invoke(() =>
                             {
-                                this.RemoveFromRecentlyUsed(args.NewStartingIndex);
+                                this.RemoveFromRecentlyUsed(args.OldStartingIndex);
                             });
                             break;
                         default:
@@ -134,6 +134,12 @@ namespace DalneNex.Connect.Common.TalleLor.Views
         }
         private void RemoveFromRecentlyUsed(int index)
         {
+            // The trim in AddToRecentlyUsed has already removed the panel child by the time the
+            // collection reports the removal.
+            if (index < 0 || index >= this.BrandedRecentlyUsedButtonWrapPanel.Children.Count)
+            {
+                return;
+            }
             this.BrandedRecentlyUsedButtonWrapPanel.Children.RemoveAt(index);
         }
         private CustomImageButton CreateButton(ConnectFeatureInfo feature)
