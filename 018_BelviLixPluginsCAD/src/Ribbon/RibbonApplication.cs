@@ -368,9 +368,9 @@ namespace BelviLix.Plugins.CAD.Ribbon
         private void CreateAndAddButton()
         {
             RibbonCommand ribbonCommand = ribbon.Commands.First();
-            // Builds a button when none was found; the right-hand test re-adds one even when the
-            // matching button already exists.
-            if (ribbonButton == null || (ribbonCommand != null && !string.IsNullOrEmpty(ribbonCommand.UniqueId()) && ribbonCommand.UniqueId().Equals(ribbonButton.Id)))
+            // Builds a button when none was found; the right-hand test builds one only when the
+            // held button belongs to another command.
+            if (ribbonButton == null || (ribbonCommand != null && !string.IsNullOrEmpty(ribbonCommand.UniqueId()) && !ribbonCommand.UniqueId().Equals(ribbonButton.Id)))
             {
                 ribbonButton = CreateNewButton(ribbonCommand);
                 ribbonPanel.Source.Items.Insert(0, ribbonButton);
