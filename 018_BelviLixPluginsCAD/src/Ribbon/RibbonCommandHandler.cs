@@ -38,7 +38,7 @@ namespace BelviLix.Plugins.CAD.Ribbon
 
             // The trailing space completes the command the same way Enter would on the command
             // line.
-            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute($"{button.CommandParameter} ", true, false, Echo);
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument?.SendStringToExecute($"{button.CommandParameter} ", true, false, Echo);
         }
     }
 }
