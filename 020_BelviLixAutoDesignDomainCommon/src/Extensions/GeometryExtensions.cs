@@ -303,8 +303,12 @@ public static class GeometryExtensions
 
             var union = polygon1.Union(polygon2);
 
-            // Creating the entire union points list as vector3
-            var newUnion = union.Coordinates.Select((c) => { return new Vector3(c.X, c.Y, commonZ); }).ToList();
+            // A union that is not a single polygon cannot be returned as one polygon
+            if (union is not Polygon unionPolygon)
+                return new Models.Polygon(fallbackReturn);
+
+            // Creating the outer ring of the union as vector3
+            var newUnion = unionPolygon.ExteriorRing.Coordinates.Select((c) => { return new Vector3(c.X, c.Y, commonZ); }).ToList();
 
             // Check whether last one is the duplicate of the first one or not.
             if (newUnion.First().Distance(newUnion.Last()) <= 0.001)
@@ -607,8 +611,11 @@ public static class GeometryExtensions
             outputGeometry = inputPolygon;
         }
 
+        // Keep the outer ring of the largest part when the buffer has several parts
+        var outputPolygon = (Polygon)Enumerable.Range(0, outputGeometry.NumGeometries).Select(i => outputGeometry.GetGeometryN(i)).MaxBy(g => g.Area);
+
         // Canvert the Netopolization library points to V3
-        var newPolPoints = outputGeometry.Coordinates.Select(c => new Vector3(c.X, c.Y, commonZee)).ToList();
+        var newPolPoints = outputPolygon.ExteriorRing.Coordinates.Select(c => new Vector3(c.X, c.Y, commonZee)).ToList();
 
         //Remove the repeating last point if it exists.
         if ((newPolPoints.First().Distance(newPolPoints.Last()) <= 0.001))
@@ -919,8 +926,17 @@ public static class GeometryExtensions
         double dx2 = line2.EndPoint.X - line2.StartPoint.X;
         double dy2 = line2.EndPoint.Y - line2.StartPoint.Y;
 
-        // A vertical segment gives dx zero and an infinite slope, so the intercept comparison does
-        // not hold for vertical overlaps.
+        // A vertical segment gives dx zero and an infinite slope, so vertical overlaps are
+        // compared by X and Y range instead.
+        if (dx1 == 0 || dx2 == 0)
+        {
+            if (Math.Abs(line1.StartPoint.X - line2.StartPoint.X) > 1e-6)
+                return null; // No overlap
+            double startY = Math.Max(Math.Min(line1.StartPoint.Y, line1.EndPoint.Y), Math.Min(line2.StartPoint.Y, line2.EndPoint.Y));
+            double endY = Math.Min(Math.Max(line1.StartPoint.Y, line1.EndPoint.Y), Math.Max(line2.StartPoint.Y, line2.EndPoint.Y));
+            return startY <= endY ? new Point2D(line1.StartPoint.X, startY) : (Point2D?)null;
+        }
+
         double m1 = dy1 / dx1;
         double c1 = line1.StartPoint.Y - m1 * line1.StartPoint.X;
 
