@@ -84,9 +84,13 @@ namespace BelviLix.AutoDesign.Domain.Common.Models
 
         public override int GetHashCode()
         {
-            // Hashes the list reference rather than its points, so two equal boundaries with
-            // different lists can hash differently.
-            return HashCode.Combine(CornerPoints);
+            // Hashes the points in order, matching the equality comparison.
+            HashCode hash = new HashCode();
+            foreach (Vector3 point in CornerPoints)
+            {
+                hash.Add(point);
+            }
+            return hash.ToHashCode();
         }
 
         #endregion
