@@ -64,12 +64,13 @@ namespace BelviLix.AutoDesign.Domain.Common.Models
         }
 
         /// <summary>
-        /// This overload has no parent and no line geometry. It keeps only the centre point, length
-        /// and rotation.
+        /// This overload has no parent. It keeps the centre point, length, rotation and line
+        /// geometry.
         /// </summary>
         public LineObject(Vector3 sPos, float l, float rotation) : base(null)
         {
-            _lg = null;
+            _lg = new LineGeometry(sPos, l, rotation);
+            Geometry = _lg;
             Point = sPos;
             Length = l;
             RotationZ = rotation;
@@ -78,6 +79,9 @@ namespace BelviLix.AutoDesign.Domain.Common.Models
         public LineObject(ISimulatable parent, Vector3 sPos, float l, float rotation) : base(parent)
         {
             _lg = new LineGeometry(sPos, l, rotation);
+            Geometry = _lg;
+            Point = sPos;
+            Length = l;
             Position.LocalPoint = sPos;
             RotationZ = rotation;
         }
