@@ -106,7 +106,7 @@ public class DomainMLPredictionService(DesignDomain activeDomain)
             {
                 NamedOnnxValue.CreateFromTensor(prunedSeenClassifierInputs[0], envClassification1DIntInput)
             };
-            var prunedSeenClassifierResults = mlSeenClassifierSession.Run(prunedSeenClassifierWithClassification1D);
+            using var prunedSeenClassifierResults = mlSeenClassifierSession.Run(prunedSeenClassifierWithClassification1D);
             // Only the last model output is read, which is taken to be the probability vector.
             var seenClassification = prunedSeenClassifierResults.Last();
             float[] seenClassification1D = [.. seenClassification.AsEnumerable<float>()];
@@ -125,7 +125,7 @@ public class DomainMLPredictionService(DesignDomain activeDomain)
             {
                 NamedOnnxValue.CreateFromTensor(prunedEnvClassifierInputs[0], envClassification1DIntInput)
             };
-            var prunedEnvClassifierResults = mlClassifierSession.Run(prunedEnvClassifierWithClassification1D);
+            using var prunedEnvClassifierResults = mlClassifierSession.Run(prunedEnvClassifierWithClassification1D);
             var results1D = prunedEnvClassifierResults.Last();
             var floatResults = results1D.AsEnumerable<float>().ToArray();
 
@@ -170,7 +170,7 @@ public class DomainMLPredictionService(DesignDomain activeDomain)
                 NamedOnnxValue.CreateFromTensor(pipelineInputs[0], pipelineInputTensor)
             };
             
-            var results = predictionModelPipeline.Run(pipelineWithDataInput);
+            using var results = predictionModelPipeline.Run(pipelineWithDataInput);
 
             var dist = new List<float>();
             // The first ten outputs are method heads that each add an argmax index; outputs from
