@@ -135,7 +135,7 @@ public class MLClassifierService
         {
             NamedOnnxValue.CreateFromTensor(prunedClassifierInputs[0], classificationInput)
         };
-        var prunedClassifierResults = classifierSession.Run(prunedClassifierWithClassificationIntInput);
+        using var prunedClassifierResults = classifierSession.Run(prunedClassifierWithClassificationIntInput);
             
         // Get results
         var classifierResult = prunedClassifierResults.Last();
