@@ -87,11 +87,11 @@ namespace BelviLix.AutoDesign.Math.Enumerator
 
 			// Turns the flat index into two indices; with length0 = 3, index 4 gives index0 = 1
 			// and index1 = 1.
-			index1 = index / length0;
-			index0 = index % length0;
+			index1 = length0 == 0 ? length1 : index / length0;
+			index0 = length0 == 0 ? 0 : index % length0;
 
-			// An empty array has length0 of zero, so the modulo here throws DivideByZeroException
-			// on the first MoveNext.
+			// An empty array has length0 of zero, so index1 is set past the end and there is no
+			// current element.
 			hasCurrent = index1 < length1;
 			return hasCurrent;
 		}
