@@ -277,6 +277,12 @@ namespace BelviLix.AutoDesign.Math.Models
                         {
                             return true;
                         }
+
+                        // The other segment may lie wholly inside this one.
+                        if (this.Intersects((other.StartPoint + other.EndPoint) * 0.5, tolerance: 0.0000001))
+                        {
+                            return true;
+                        }
                     }
                 }
 
@@ -392,8 +398,7 @@ namespace BelviLix.AutoDesign.Math.Models
             // other segment's ends instead.
             if (IsParallelTo(other, tolerance))
             {
-                // When the other segment only contains this one, neither end falls on it, and the
-                // code goes on to the general path.
+                // When the other segment contains this one, this segment's start is tested on it.
                 if (Intersects(other.StartPoint, tolerance))
                 {
                     intersectionPoint = other.StartPoint;
@@ -403,6 +408,12 @@ namespace BelviLix.AutoDesign.Math.Models
                 if (Intersects(other.EndPoint, tolerance))
                 {
                     intersectionPoint = other.EndPoint;
+                    return true;
+                }
+
+                if (other.Intersects(StartPoint, tolerance))
+                {
+                    intersectionPoint = StartPoint;
                     return true;
                 }
             }
