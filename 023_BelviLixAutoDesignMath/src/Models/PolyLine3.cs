@@ -770,7 +770,7 @@ namespace BelviLix.AutoDesign.Math.Models
 
             // Create line segment that continues after the split in the joining polyline and add to polyline
             polyline.Edges.Add(new LineSegment3(cutEndPoint, other.Edges[joiningPolySegmentAttachEnd].EndPoint));
-            for(int i= joiningPolySegmentAttachEnd + 1; i < other.Edges.Count; ++i)
+            for(int i= joiningPolySegmentAttachEnd + 1; i < (joiningPolySegmentAttachStart > joiningPolySegmentAttachEnd ? joiningPolySegmentAttachStart : other.Edges.Count); ++i)
             {
                 polyline.Edges.Add(other.Edges[i]);
             }
