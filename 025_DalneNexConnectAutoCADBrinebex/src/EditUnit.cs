@@ -282,9 +282,14 @@ namespace DalneNex.Connect.AutoCAD.Brinebex
                 SetSlaveProvisionData(magiCom, provision.Handle, pipe.Handle, pipe.IfcGuid);
             }
 
-            // Find returns null when no sleeve matches the first sorted pipe, and .Handle then
-            // throws.
-            var masterProvisionHandle = UseXref ? provisionSelection.Provisions.Find(pr => pr.Pipes.First().IfcGuid == pipeSelection.Pipes.First().IfcGuid).Handle : provisionSelection.Provisions.Find(pr => pr.Pipes.First().Handle == pipeSelection.Pipes.First().Handle).Handle;
+            // Find returns null when no sleeve matches the first sorted pipe, and no master is
+            // written then.
+            var masterProvisionHandle = UseXref ? provisionSelection.Provisions.Find(pr => pr.Pipes.FirstOrDefault()?.IfcGuid == pipeSelection.Pipes.First().IfcGuid)?.Handle : provisionSelection.Provisions.Find(pr => pr.Pipes.FirstOrDefault()?.Handle == pipeSelection.Pipes.First().Handle)?.Handle;
+            if (masterProvisionHandle == null)
+            {
+                return;
+            }
+
             var mp = provisionSelection.Provisions.Find(pr => pr.Handle == masterProvisionHandle);
 
             SetMasterProvisionData(provisionData, magiCom, masterProvisionHandle, mp.Pipes.First().Handle, mp.Pipes.First().IfcGuid);
