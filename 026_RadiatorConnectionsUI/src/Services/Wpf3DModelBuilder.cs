@@ -218,7 +218,7 @@ namespace RadiatorConnections.UI.Services
             };
 
             var translateTransform = new TranslateTransform3D(new Point3D(0, 0, 0).ToVector3D());
-            var rotateTransform = new RotateTransform3D(new AxisAngleRotation3D(new Vector3D(0, 0, -1), Angle.FromDegrees(radiator.RotationAngleDeg).Radians), 0, 0, 0);
+            var rotateTransform = new RotateTransform3D(new AxisAngleRotation3D(new Vector3D(0, 0, -1), radiator.RotationAngleDeg), radiator.CenterPosition.X, radiator.CenterPosition.Y, radiator.CenterPosition.Z);
             model.Transform = Transform3DHelper.CombineTransform(rotateTransform, translateTransform);
 
             models.Add(model);
@@ -629,7 +629,7 @@ namespace RadiatorConnections.UI.Services
                 range = 1;
             }
 
-            var mid = range / 2;
+            var mid = min + range / 2;
             var rowLenght = parameter.Values.GetLength(0);
             var columnLength = parameter.Values.GetLength(1);
             var boxWidth = 5;
