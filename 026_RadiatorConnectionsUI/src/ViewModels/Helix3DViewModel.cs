@@ -233,8 +233,12 @@ namespace RadiatorConnections.UI.ViewModels
 				TerminalModel = _modelBuilder.CreateRadiatorsModel(parameters.Parameters.Radiators.ToList(), parameters.Parameters.Space);
 			}
 
-			// This dereferences parameters.Parameters even when the null check above failed, so a
-			// null value throws here.
+			// The view utilities and route models below need parameters, so nothing more is built
+			// without them.
+			if (parameters?.Parameters == null)
+			{
+				return;
+			}
 			ViewUtilsParameter viewUtilsParams = new ViewUtilsParameter
 			{
 				BaseGrid = new BaseGridParameter
@@ -249,8 +253,8 @@ namespace RadiatorConnections.UI.ViewModels
 
 			var result = results?.ActiveResult;
 			// The Presentation value selects which route set is drawn. In MainRadiator mode the
-			// branch model is replaced only when branches exist; otherwise the previous branch
-			// model stays visible.
+			// branch model is cleared when no branches exist, and both models are cleared when no
+			// matching route exists.
 			if (result?.MainRoute?.SupplyRoute != null && parameters.Presentation == MainRadiatorRoutePresentation.MainRadiator)
 			{
 				var points = result?.MainRoute?.SupplyRoute ?? new List<Point3D>();
@@ -259,11 +263,20 @@ namespace RadiatorConnections.UI.ViewModels
 				{
 					BranchRouteModel = _modelBuilder.CreateBranchRouteModel(result.BranchRoutes, parameters.Parameters.Options.MainPipeSizeMm);
 				}
+				else
+				{
+					BranchRouteModel = null;
+				}
 			}
 			else if (result?.MainRouteOrder?.SupplyRoute != null && parameters.Presentation == MainRadiatorRoutePresentation.MainRadiatorOrder)
 			{
 				var points = result?.MainRouteOrder?.SupplyRoute ?? new List<Point3D>();
 				MainRouteModel = _modelBuilder.CreateMainRouteModel(points, result?.MainRouteOrder?.ReturnRoute, parameters.Parameters.Options.MainPipeSizeMm);
+				BranchRouteModel = null;
+			}
+			else
+			{
+				MainRouteModel = null;
 				BranchRouteModel = null;
 			}
 			RouteModel = _modelBuilder.CreateRadiatorRouteModel(parameters.Parameters.Radiators.ToList(), result?.RadiatorRoutes);
@@ -307,6 +320,16 @@ namespace RadiatorConnections.UI.ViewModels
 					{
 						BranchRouteModel = _modelBuilder.CreateBranchRouteModel(results.ActiveResult?.BranchRoutes, parameters.Parameters.Options.MainPipeSizeMm);
 					}
+					else
+					{
+						BranchRouteModel = null;
+					}
+				}
+				else
+				{
+					MainRouteModel = null;
+					RouteModel = null;
+					BranchRouteModel = null;
 				}
 				OnPropertyChanged(nameof(ConstructModels));
 				Shared.TotalTimeMs = results?.RoutingTimeMs ?? 0;
@@ -531,14 +554,13 @@ namespace RadiatorConnections.UI.ViewModels
 				var pointSet = radTarget.GetNearFieldPointSet(Shared.GridLength, roomFinder);
 
 				// Adding 0.5 before the int cast rounds to the nearest cell, unlike the truncation
-				// used for the cursor. A point on the far edge of the space gives an index equal
-				// to the array width and will throw.
-				Int2 intPoint = new Int2((int)(0.5 + (pointSet.PrimaryPoint.Point.X - basePoint.X) / Shared.GridLength), (int)(0.5 + (pointSet.PrimaryPoint.Point.Y - basePoint.Y) / Shared.GridLength));
+				// used for the cursor. An index past the last whole cell is held to the last cell.
+				Int2 intPoint = new Int2(Math.Min(width - 1, (int)(0.5 + (pointSet.PrimaryPoint.Point.X - basePoint.X) / Shared.GridLength)), Math.Min(height_cap - 1, (int)(0.5 + (pointSet.PrimaryPoint.Point.Y - basePoint.Y) / Shared.GridLength)));
 				lines[intPoint.X, intPoint.Y] = 1;
 
 				foreach (var point in pointSet.SecondaryPoints)
 				{
-					intPoint = new Int2((int)(0.5 + (point.Point.X - basePoint.X) / Shared.GridLength), (int)(0.5 + (point.Point.Y - basePoint.Y) / Shared.GridLength));
+					intPoint = new Int2(Math.Min(width - 1, (int)(0.5 + (point.Point.X - basePoint.X) / Shared.GridLength)), Math.Min(height_cap - 1, (int)(0.5 + (point.Point.Y - basePoint.Y) / Shared.GridLength)));
 					lines[intPoint.X, intPoint.Y] = 0.5f;
 				}
 			}
