@@ -414,7 +414,7 @@ namespace AlbeTor.AdeskDesktopConnector
                 }
 
                 prop = GetFirstValidPropertyValue(item.Id, GetLockedByPropertyIds());
-                if (prop != null)
+                if (prop != null && prop.Value != null)
                 {
                     fileProps.LockedBy = prop.Value.ToString();
                 }
@@ -554,7 +554,7 @@ namespace AlbeTor.AdeskDesktopConnector
 
                 // now let's copy file in workspace
 
-                File.Copy(src, dst);
+                File.Copy(src, dst, !failIfExists);
 
                 // remove from context to copy file , i.e "close file" so that operation add & copy are complete
 
