@@ -273,8 +273,8 @@ namespace AlbeTor.BentleyProjectWise
                     return null;
                 }
 
-                // The project's manager property is passed as the document type id, as shown.
-                var nDocTypeId = Wrapper.aaApi_GetProjectNumericProperty(Wrapper.ProjectProperty.pjpManager, 0);
+                // No document type id is given, so the vault default applies.
+                var nDocTypeId = 0;
                 System.Text.StringBuilder strPath = new System.Text.StringBuilder(1024);
                 int nPathSize = 0;
                 int newDocId = 0;
