@@ -388,7 +388,7 @@ namespace AlbeTor.MFiles
                     var extension = System.IO.Path.GetExtension(dstFile);
                     // If you have any user selected extensions that do not have the value list name after the initial dot metadata granalization process has defined
                     // the actual object file extension based on the value lists, you will see the error "The ObjectFile extension can be set only once": use  extension.Substring(1);
-                    objSrcFile.Extension = extension.Substring(1);
+                    objSrcFile.Extension = String.IsNullOrEmpty(extension) ? String.Empty : extension.Substring(1);
                 }
 
                 objSrcFiles.Add(-1, objSrcFile);
