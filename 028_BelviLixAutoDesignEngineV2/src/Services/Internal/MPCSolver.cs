@@ -79,9 +79,9 @@ public class MPCSolver : IMPCSolver
         {
             foreach (var task in goal)
             {
-                // Dictionary.Add throws on a repeated GoalGroupID, so two tasks sharing a group id
-                // abort the whole solve before any optimizing.
-                processedTasks.Add(task.GoalGroupID, task);
+                // Only the first task seen for each GoalGroupID is kept; later tasks sharing a
+                // group id are skipped.
+                processedTasks.TryAdd(task.GoalGroupID, task);
             }
         }
         
