@@ -11,9 +11,13 @@ namespace BelviLix.AutoDesign.Models.Data.Numerics
     [DebuggerDisplay("({Start}, {End})")]
     public struct Line2
     {
+        [DataMember]
         public Vector2 Point { get; set; }
+        [DataMember]
         public Vector2 Direction { get; set; }
+        [DataMember]
         public double Slope { get; set; }
+        [DataMember]
         public double Constant { get; set; }
     }
 }
