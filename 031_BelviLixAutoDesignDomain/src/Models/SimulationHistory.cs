@@ -50,10 +50,10 @@ namespace BelviLix.AutoDesign.Domain.Models
 
         public void ResetHistoryRecordsByEnvId(string envId)
         {
-            // Matching is by key prefix, so envId "Room1" also removes keys of "Room10"; the keys
-            // are copied to a list first because the dictionary cannot be changed while it is
-            // enumerated.
-            foreach (var key in _historyDict.Where(x => x.Key.StartsWith(envId))
+            // Matching is by key prefix "envId_", so envId "Room1" does not remove keys of "Room10";
+            // the keys are copied to a list first because the dictionary cannot be changed while it
+            // is enumerated.
+            foreach (var key in _historyDict.Where(x => x.Key.StartsWith(ComposeId(envId, string.Empty)))
                          .Select(x => x.Key).ToList())
                 _historyDict.Remove(key);
         }
@@ -81,7 +81,7 @@ namespace BelviLix.AutoDesign.Domain.Models
         }
         public List<IMPCSolverResult> FindHistoryRecordsByEnvironmentId(string envId)
         {
-            // Same prefix match as the reset, so records of other environments whose id starts
+            // Plain prefix match on envId, so records of other environments whose id starts
             // with envId are included.
             return _historyDict.Where(x => x.Key.StartsWith(envId)).SelectMany(x => x.Value).ToList();
         }
