@@ -31,6 +31,8 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
         public IActionSampleRecorder ActionSampleRecorder { get; set; }
         public IActionReverseTranslator<T> ActionReverseTranslator { get; }
 
+        private readonly Dictionary<T, int> lastIntegerLimits = new Dictionary<T, int>();
+
         public float SampleFloat(T action)
         {
             if (IsFloatSampling(action) || IsCustomSampling(action))
@@ -60,6 +62,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
             if (IsIntegerSampling(action) || IsCustomSampling(action))
             {
                 int limit = GetIntegerLimit(action);
+                lastIntegerLimits[action] = limit;
                 int value = SampleIndex(ActionTranslator.TranslateAction(action), limit);
                 ActionSampleRecorder?.RecordSample(GetActionID(action), action.ToString(), value);
                 return value;
@@ -72,6 +75,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
         {
             if (IsIntegerSampling(action) || IsCustomSampling(action))
             {
+                lastIntegerLimits[action] = limit;
                 int value = SampleIndex(ActionTranslator.TranslateAction(action), limit);
                 ActionSampleRecorder?.RecordSample(GetActionID(action), action.ToString(), value);
                 return value;
@@ -210,7 +214,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
                 throw new ArgumentException("sampleVal must be either int or float.");
             }
 
-            int intSampleRange = GetIntegerLimit(action);
+            int intSampleRange = lastIntegerLimits.TryGetValue(action, out int usedLimit) ? usedLimit : GetIntegerLimit(action);
             const int cyclesPerLap = 10;
             float chunk = 360f / (cyclesPerLap * 1f * intSampleRange);
             float laps = (intValue * 2f) + 2f;
