@@ -59,7 +59,10 @@ namespace BelviLix.AutoDesign.Domain.UFH
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(CornerPoints);
+            var hash = new HashCode();
+            foreach (var point in CornerPoints)
+                hash.Add(point);
+            return hash.ToHashCode();
         }
 
         private int FindInsertIndex(Vector3 newPoint)
