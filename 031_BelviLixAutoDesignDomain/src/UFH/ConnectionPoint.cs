@@ -40,14 +40,20 @@ namespace BelviLix.AutoDesign.Domain.UFH
             Size = other.Size;
 
             // An invalid source leaves this object's old target value in place and only clears the
-            // flag. A valid source copies the point but does not set the flag.
+            // flag. A valid source copies the point and sets the flag.
             if (other.ValidTargetPoint)
+            {
                 TargetPoint = other.TargetPoint;
+                ValidTargetPoint = true;
+            }
             else
                 ValidTargetPoint = false;
 
             if (other.ValidConnectToPoint)
+            {
                 ConnectToPoint = other.ConnectToPoint;
+                ValidConnectToPoint = true;
+            }
             else
                 ValidConnectToPoint = false;
             IsValid = other.IsValid;
