@@ -111,10 +111,11 @@ namespace BelviLix.AutoDesign.Domain.UFH
             {
                 newSpaces.Add(SpaceFactory.Instance.FromWorldPolygon(new Polygon(splittedPolygonPoints[0]), test,
                                         null, null, "SubSpace", null, curSpace.Rotation));
-                // Sub-space IDs are -(counter+100) and -(counter+101). They are negative like the
-                // room's, and offset so that they do not collide with the room and obstacle IDs
-                // drawn from the same counter.
+                // Sub-space IDs are -(counter+100), and the counter moves on after each one. They
+                // are negative like the room's, and offset so that they do not collide with the
+                // room and obstacle IDs drawn from the same counter.
                 newSpaces.Last().ObjectID = -(currentObjectID + 100);
+                currentObjectID++;
 
                 newSpaces.Last().Type = ObjectType.Material;
             }
@@ -124,7 +125,8 @@ namespace BelviLix.AutoDesign.Domain.UFH
                 newSpaces.Add(SpaceFactory.Instance.FromWorldPolygon(new Polygon(splittedPolygonPoints[1]), test,
                                         null, null, "SubSpace", null, curSpace.Rotation));
 
-                newSpaces.Last().ObjectID = -(currentObjectID + 101);
+                newSpaces.Last().ObjectID = -(currentObjectID + 100);
+                currentObjectID++;
 
                 newSpaces.Last().Type = ObjectType.Material;
             }
@@ -170,7 +172,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
 
                 Polygon polyAligned = new Polygon(points);
                 Polygon poly = polyAligned.GetTransformed(splitLine.GetCoordinateSystem());
-                var pos = GetMidPoint(poly.GetPoints());
+                var pos = GetMidPoint(poly.GetPoints().Distinct().ToList());
 
                 SimulationBlock simulationBlock = new SimulationBlock(true, pos,
                     new BelviLix.AutoDesign.Math.Models.Vector3((2.0 * System.Math.Abs((max.X - min.X))), (2.0 * System.Math.Abs((max.Y - min.Y))), (2.0 * System.Math.Abs((max.Z - min.Z)))),
@@ -473,12 +475,12 @@ namespace BelviLix.AutoDesign.Domain.UFH
             for (int i = 0; i < simulationBlockTree.GetNodeCount(); i++)
             {
                 var sb = simulationBlockTree.GetNodeFrom(i);
-                // Parent and child links are cleared before the null check. A null node would
-                // therefore throw here rather than be skipped.
-                sb.ParentNodeIndex = -1;
-                sb.ChildrenNodeIndices.Clear();
+                // Parent and child links are cleared after the null check, so a null node is
+                // skipped.
                 if (sb != null)
                 {
+                    sb.ParentNodeIndex = -1;
+                    sb.ChildrenNodeIndices.Clear();
                     sb.IsConnectedToTree = false;
                     if (!sb.FlagEnable)
                     {
@@ -506,6 +508,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
                     // the block is left out of the tree.
                     if (dist <= -1.0)
                     {
+                        nonConnectingChildList.Remove(i);
                         sb.FlagValidBoundary = false;
                         sb.ConnectionPoint.IsValid = false;
                         continue;
@@ -921,7 +924,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
             // Step 0 targets the cold sub-space (index 1) when it exists. Every other step uses
             // the normal sub-space (index 0).
             int subSpaceIndex = 1;
-            if (step == 0 && splitSpaces[1] != null)
+            if (step == 0 && splitSpaces.Count > 1 && splitSpaces[1] != null)
             {
                 subSpaceIndex = 1;
             }
@@ -1328,6 +1331,10 @@ namespace BelviLix.AutoDesign.Domain.UFH
             splitSpaces = curSpace.GetColdWallSubSpaces(addedColdAreaSize);
             for (int i = 0; i < splitSpaces.Count; i++)
             {
+                if (splitSpaces[i] == null)
+                {
+                    continue;
+                }
                 splitSpaces[i].Type = ObjectType.Material;
                 if (splitSpaces[i].Parent == null)
                 {
@@ -2367,6 +2374,11 @@ namespace BelviLix.AutoDesign.Domain.UFH
                         splitSpaces.Add(new Space());
                     }
 
+                    if (splitSpaces[i] == null)
+                    {
+                        splitSpaces[i] = new Space();
+                    }
+
 
                     if (splitSpaces[i] != null)
                     {
@@ -2487,9 +2499,8 @@ namespace BelviLix.AutoDesign.Domain.UFH
 
             for (int i = 0; i < otherEnv.splitSpaces.Count; i++)
             {
-                // This throws if a split space is null here, because Equals is called on the
-                // element itself.
-                if (!splitSpaces[i].Equals(otherEnv.splitSpaces[i]))
+                // A null split space is equal only to another null entry.
+                if (!object.Equals(splitSpaces[i], otherEnv.splitSpaces[i]))
                 {
                     return false;
                 }
