@@ -81,10 +81,10 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
         {
             double totalDistance = 0;
 
-            // Calculate the distance for each edge, skipping the first corner
-            for (int i = 1; i < boundary.CornerPoints.Count; i++)
+            // Calculate the distance for each edge, including the closing edge back to the first corner
+            for (int i = 1; i <= boundary.CornerPoints.Count; i++)
             {
-                var edgeDistance = boundary.CornerPoints[i].DistanceTo(boundary.CornerPoints[i - 1]);
+                var edgeDistance = boundary.CornerPoints[i % boundary.CornerPoints.Count].DistanceTo(boundary.CornerPoints[i - 1]);
                 totalDistance += edgeDistance;
             }
 
@@ -95,10 +95,10 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
             double minDistance = double.MaxValue;
             LineSegment3? closestEdge = null;
 
-            // Iterate through each edge, except the last one which connects to the first
-            for (int i = 0; i < boundary.CornerPoints.Count - 1; i++)
+            // Iterate through each edge, including the last one which connects to the first
+            for (int i = 0; i < boundary.CornerPoints.Count; i++)
             {
-                var edge = new LineSegment3(boundary.CornerPoints[i], boundary.CornerPoints[i + 1]);
+                var edge = new LineSegment3(boundary.CornerPoints[i], boundary.CornerPoints[(i + 1) % boundary.CornerPoints.Count]);
                 double distance = edge.DistanceTo(point);
 
                 if (distance < minDistance)
@@ -136,15 +136,22 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
                 return (nearestPointTo, double.MaxValue);
             }
 
-            // The walk starts at the corner nearest the projected point, not at the projected
+            // The walk starts at the first corner ahead of the projected point, not at the projected
             // point itself.
             int startIndex = boundary.FindClosestPointIndex((Vector3)closestPoint);
+            var corners = boundary.CornerPoints;
+            var edgeAhead = new LineSegment3(corners[startIndex], corners[corners.GetSafeIndex(startIndex + 1)]);
+            var edgeBehind = new LineSegment3(corners[corners.GetSafeIndex(startIndex + corners.Count - 1)], corners[startIndex]);
+            if (edgeAhead.DistanceTo((Vector3)closestPoint) < edgeBehind.DistanceTo((Vector3)closestPoint))
+            {
+                startIndex = corners.GetSafeIndex(startIndex + 1);
+            }
 
             foreach (var pointTo in pointsTo)
             {
-                // Stays -1 when the target is not a corner; -1 is below any real distance, so such
-                // a target wins the comparison below.
-                double distanceToPointFromBoundaryClosestPoint = -1;
+                // Stays double.MaxValue when the target is not a corner, so such a target never
+                // wins the comparison below.
+                double distanceToPointFromBoundaryClosestPoint = double.MaxValue;
 
                 double distanceFromClosestPointOfBoundary = 0;
                 var previous = (Vector3)closestPoint;
