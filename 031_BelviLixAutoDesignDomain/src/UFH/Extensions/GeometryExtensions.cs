@@ -530,9 +530,24 @@ internal static class GeometryExtensions
         double dx2 = line2.EndPoint.X - line2.StartPoint.X;
         double dy2 = line2.EndPoint.Y - line2.StartPoint.Y;
 
+        // Vertical segments have no finite slope, so they are compared by X and their shared Y span.
+        if (dx1 == 0 || dx2 == 0)
+        {
+            if (dx1 != 0 || dx2 != 0 || System.Math.Abs(line1.StartPoint.X - line2.StartPoint.X) > 0.000001)
+            {
+                return null;
+            }
+            double minY = System.Math.Max(System.Math.Min(line1.StartPoint.Y, line1.EndPoint.Y), System.Math.Min(line2.StartPoint.Y, line2.EndPoint.Y));
+            double maxY = System.Math.Min(System.Math.Max(line1.StartPoint.Y, line1.EndPoint.Y), System.Math.Max(line2.StartPoint.Y, line2.EndPoint.Y));
+            if (minY <= maxY)
+            {
+                return new Point2D(line1.StartPoint.X, minY);
+            }
+            return null;
+        }
+
         // Only the y-intercepts are compared, so parallel segments with equal intercepts are taken
-        // as collinear. Vertical segments give infinite slope and NaN intercepts, and then the
-        // check does not reject them.
+        // as collinear. Vertical segments are handled above.
         double m1 = dy1 / dx1;
         double b1 = line1.StartPoint.Y - m1 * line1.StartPoint.X;
 
