@@ -59,21 +59,24 @@ namespace BelviLix.AutoDesign.Domain.UFH
         public LineObject(Vector3 sPos, float l, float rotation):
             base(null)
         {
-            _lg = null;
+            _lg = new Models.LineGeometry(sPos, l, rotation);
+            this.Geometry = _lg;
             this.Point = sPos;
             this.Length = l;            
             this.Rotation = rotation;
         }
 
         /// <summary>
-        /// This overload fills Position.LocalPoint and the line geometry, but leaves Point and
-        /// Length at their defaults, so GetLinePoints returns two copies of the origin.
+        /// This overload fills Position.LocalPoint, the line geometry, Point and Length.
         /// </summary>
         public LineObject(ISimulatable parent, Vector3 sPos, float l, float rotation):
             base(parent)
         {
             _lg = new Models.LineGeometry(sPos, l, rotation);
+            this.Geometry = _lg;
             this.Position.LocalPoint = sPos;
+            this.Point = sPos;
+            this.Length = l;
             this.Rotation = rotation;                       
         }
 
