@@ -193,6 +193,8 @@ namespace BelviLix.AutoDesign.Domain.UFH
 
             // add the node to removedNode ids
             RemovedNodeIDs.Add(nodeId);
+            if (rootNodeIdx == nodeId)
+                rootNodeIdx = -1;
         }
 
         /// <summary>
@@ -261,7 +263,10 @@ namespace BelviLix.AutoDesign.Domain.UFH
 
             //Removing parent from child if exist
             if (Nodes[cNode].ChildrenNodeIndices.Contains(nParent))
+            {
                 Nodes[cNode].ChildrenNodeIndices.Remove(nParent);
+                Nodes[nParent].ParentNodeIndex = -1;
+            }
 
             // manually set node
             Nodes[cNode].ParentNodeIndex = nParent;
