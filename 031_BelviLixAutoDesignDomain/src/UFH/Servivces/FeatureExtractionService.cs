@@ -396,9 +396,8 @@ public class FeatureExtractionService {
             var obsPCount = obsPoints[i].Count();
             obstacleArr[index] = (float)obsPCount / (float)obstacleMaxPtCount;
             index++;
-            // The loop does not cap vertices at 8. More than 8 points on one obstacle spill into
-            // the next obstacle's slots or past the end of the array.
-            foreach (var vertex in obsPoints[i]) {
+            // Only the first 8 vertices of each obstacle are written.
+            foreach (var vertex in obsPoints[i].Take(obstacleMaxPtCount)) {
                 obstacleArr[index] = (float)((vertex.X - upLeftPoint.X) / bbox.X);
                 index++;
                 obstacleArr[index] = (float)((vertex.Y - upLeftPoint.Y) / bbox.Y);
@@ -472,9 +471,9 @@ public class FeatureExtractionService {
 
         // PointListInLocalNormalized
         pointsList = pointsList.Select(p => new Vector3(
-            p.X + System.Math.Abs(((Vector3)minPoint).X),
-            p.Y + System.Math.Abs(((Vector3)minPoint).Y),
-            p.Z + System.Math.Abs(((Vector3)minPoint).Z)
+            p.X - ((Vector3)minPoint).X,
+            p.Y - ((Vector3)minPoint).Y,
+            p.Z - ((Vector3)minPoint).Z
         )).ToList();
 
         // 시계방향이 아니면 시계방향으로 변경
