@@ -142,7 +142,7 @@ public class SimulationBlock : SimulationObject, ISimulationGeometry
         // Copies the list so that the rooms and this block are not added to the caller's obstacle
         // list.
         List<(int, List<Vector3>)> obstaclesIncludingRooms = obstacles.ToList();
-        obstaclesIncludingRooms.AddRange(rooms
+        obstaclesIncludingRooms.AddRange((rooms ?? new List<Space>())
             .Select(r => (r.ObjectID, 
                 r.GetWorldPolygon()
                     .Vertices.ToList()
