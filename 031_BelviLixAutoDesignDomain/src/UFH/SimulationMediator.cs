@@ -424,8 +424,8 @@ public class SimulationMediator : ISimulationMediator
         List<Polygon> scaledRooms = new List<Polygon>();
         Vector3 preservationVector = subRooms.multiPolyBoundingBox().GetCentroid();
 
-        // A single factor is applied with scale 1 about the combined bounding-box centre, so the
-        // geometry is unchanged. A factor list of any length other than 1 or the environment count
+        // A single factor is applied to every room about the combined bounding-box centre.
+        // A factor list of any length other than 1 or the environment count
         // does nothing.
         if (scalingFactors.Length == 1)
         {
@@ -434,7 +434,7 @@ public class SimulationMediator : ISimulationMediator
                 var subRoomE = subRooms[i];
                 var adjRooms = allAdjRooms[i];
 
-                Polygon scaledRoom = subRoomE.Scale(1, preservationVector);
+                Polygon scaledRoom = subRoomE.Scale(scalingFactors[0], preservationVector);
                 _ = subRoomE.GetCentroid();
                 _ = scaledRoom.GetCentroid();
                 scaledRooms.Add(scaledRoom);
