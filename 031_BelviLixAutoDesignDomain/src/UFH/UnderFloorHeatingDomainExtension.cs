@@ -65,7 +65,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
             madParam.Space = space;
             madParam.Id = id;
             // Throws ArgumentException if a room with the same Id is already stored, so each room
-            // Id may be added only once per extension instance.
+            // Id may be added only once per environment initialization.
             roomDict.Add(room.Id, madParam);
 
         }
@@ -288,6 +288,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
         private void InitializeTDSEnvironment()
         {
             const double baseDelta = 100; // The starting distance offset between coldwall and warmwall.
+            roomDict.Clear();
             var environments = new List<EnvironmentObjectCollection>();
             var rooms = _madEnv.Space.Rooms;
             var entryPoints = new List<Point2D>();
