@@ -174,7 +174,7 @@ namespace BelviLix.AutoDesign.Models.Preparations.Services.DomainSpecific
                     {
                         snapped = true;
 
-                        var offset = closestSegment.Item2.LineByDir(rl.Direction).NearestPointOnLine(rl.End).Subtract(rl.End);
+                        var offset = closestSegment.Item4.LineByDir(rl.Direction).NearestPointOnLine(rl.End).Subtract(rl.End);
 
                         rlStart = rlStart.Add(offset);
                         rlEnd = rlEnd.Add(offset);
