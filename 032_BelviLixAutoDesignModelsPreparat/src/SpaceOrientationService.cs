@@ -472,7 +472,7 @@ namespace BelviLix.AutoDesign.Models.Preparations.Services
         private List<IPolygon2> GetReferencePolygons(Space space, OrientationReference orientationRef)
         {
             var result = new List<IPolygon2>();
-            if (orientationRef == OrientationReference.ExternalWalls)
+            if (orientationRef == OrientationReference.ExternalWalls || orientationRef == OrientationReference.ExternalWalls_FallbackRooms)
             {
                 result.AddRange(space.Obstacles.Where(obs => obs.Type == BelviLix.AutoDesign.Models.Enums.ObstacleType.ExternalWall)
                     .Select(obs => obs.Geometry.GetOutline()));
