@@ -48,9 +48,9 @@ public static class EnumExtensions
                 return ObstacleType.Unknown;
             case BelviLix.AutoDesign.Models.Enums.ObstacleType.Void:
                 return ObstacleType.OpenSpace;
-            // Light fixtures are treated as radiators by the legacy engine.
+            // Light fixtures are treated as plain obstacles by the legacy engine.
             case BelviLix.AutoDesign.Models.Enums.ObstacleType.LightFixture:
-                return ObstacleType.Radiator;
+                return ObstacleType.Obstacle;
             case BelviLix.AutoDesign.Models.Enums.ObstacleType.Floor:
             case BelviLix.AutoDesign.Models.Enums.ObstacleType.Wall:
                 return ObstacleType.Structure;
