@@ -217,7 +217,7 @@ namespace PelviNix
     {
       // Runs before the form closes with OK, which is set through the button's DialogResult.
       m_Params.ReloadUIOnStartUp = (reloadUI.CheckState == CheckState.Checked);
-      m_Params.Paths.SetPath(ePaths.LocalData, magiFolderTxtBx.Text);
+      m_Params.Paths.SetRootPath(magiFolderTxtBx.Text);
       m_Params.Paths.SetPath(ePaths.LocalProductDbs, ProdDbFolderTxtBx.Text);
       // With no match, the default pair gives key 0.
       KeyValuePair<int, string> keyValue = m_Languages.FirstOrDefault(x => x.Value == LanguagesCmbBx.SelectedItem as string);
