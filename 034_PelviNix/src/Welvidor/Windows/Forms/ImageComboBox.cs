@@ -30,6 +30,7 @@ namespace Welvidor.Windows.Forms
       this.DropDownStyle = ComboBoxStyle.DropDownList;
     }
       private List<object> _imagePathList = new List<object>();
+      private Dictionary<string, Image> _metafileCache = new Dictionary<string, Image>();
       public List<object> ImagePathList
       { get { return _imagePathList; }
         set
@@ -107,7 +108,7 @@ namespace Welvidor.Windows.Forms
 
     /// <summary>
     /// Returns null for -1, an index past the list, a path to a missing file, or any other object
-    /// type. A string entry loads a new Metafile on every paint.
+    /// type. A string entry loads its Metafile once and reuses it on later paints.
     /// </summary>
     Image GetSelectedImage(int pSelectedIndex)
     {
@@ -120,8 +121,15 @@ namespace Welvidor.Windows.Forms
       if (image is string)
       { 
         filename = image as string;
+        Image cached;
+        if (_metafileCache.TryGetValue(filename, out cached))
+          return cached;
         if (File.Exists(filename))
-          return new Metafile(filename);
+        {
+          Metafile metafile = new Metafile(filename);
+          _metafileCache[filename] = metafile;
+          return metafile;
+        }
       }
       if (image is Bitmap)
       {
@@ -132,6 +140,17 @@ namespace Welvidor.Windows.Forms
     private void MeasureItemHandler(object sender, MeasureItemEventArgs e)
     {
       e.ItemHeight = this.ItemHeight;
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing)
+      {
+        foreach (Image cached in _metafileCache.Values)
+          cached.Dispose();
+        _metafileCache.Clear();
+      }
+      base.Dispose(disposing);
     }
 
   }
