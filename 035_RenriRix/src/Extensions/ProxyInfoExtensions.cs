@@ -33,7 +33,7 @@ namespace RenriRix.Extensions
             // Only the first separator found in this order is used, so a mixed list like "a;b c"
             // splits on ';' alone and keeps "b c" as one entry.
             char[] bypassSplitters = [';', ',', ' '];
-            // A single entry with no separator gives null, not a one-element array.
+            // A single entry with no separator gives a one-element array.
             if (!string.IsNullOrEmpty(proxyInfo.Bypass))
             {
                 foreach (var bypassSplitter in bypassSplitters)
@@ -44,6 +44,7 @@ namespace RenriRix.Extensions
                         break;
                     }
                 }
+                bypassArray ??= [proxyInfo.Bypass];
             }
             return bypassArray;
         }
