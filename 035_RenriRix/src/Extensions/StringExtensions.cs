@@ -55,9 +55,8 @@ namespace RenriRix.Extensions
                 return null;
             }
 
-            // The digits are optional, so a lone matching capital letter anywhere in the text is
-            // returned as the code.
-            string pattern = ResourceCodeInitialLettersRegex + @"[0-9]*";
+            // At least one digit must follow the initial letter for the text to count as a code.
+            string pattern = ResourceCodeInitialLettersRegex + @"[0-9]+";
 
             var matches = Regex.Matches(errorMsg, pattern);
             if (matches.Count > 0)
