@@ -13,10 +13,10 @@ namespace RenriRix.Extensions
     {
         public static bool ThreadStackContainsCurrentModuleCode(this Thread thread)
         {
-            StackTrace stackTrace = thread.GetStackTrace();
+            StackTrace stackTrace = new StackTrace(true);
             string moduleName = AssemblyInfoHandler.AssemblyName;
             // Any frame whose file name contains the assembly name counts as a match.
-            return stackTrace.GetFrames().ToList().Exists(sf => sf.GetFileName().Contains(moduleName));
+            return stackTrace.GetFrames().ToList().Exists(sf => sf.GetFileName()?.Contains(moduleName) == true);
         }
 
         /// <summary>
