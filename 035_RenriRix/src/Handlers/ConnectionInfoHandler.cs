@@ -206,7 +206,7 @@ namespace RenriRix.Handlers
                 string platform = info.ApplicationInfo.Platform ?? info.ApplicationInfo.Platforms.FirstOrDefault(p => p == "MRV" || p == "MC" || p == "MBC");
                 bool isRevit = platform == "MRV";
                 bool isAutoCAD = platform == "MC";
-                bool isBricsCAD = platform == "MBRX";
+                bool isBricsCAD = platform == "MCBRX";
 
                 // BelviLix
                 if (ConfigManager.Runtime.BelviLix == null)
