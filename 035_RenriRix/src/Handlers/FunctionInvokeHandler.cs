@@ -93,9 +93,9 @@ namespace RenriRix.Handlers
                 Function = EnumUtils.TryGetFunction(args?.FunctionName);
                 Data = null;
 
-                // Arguments[0] is read before any length check, so an empty argument array throws
-                // here and is reported through the generic catch.
-                var customFunctionInvokeResult = CustomFunctionInvokerHandler?.Invoke(args?.FunctionName, args?.Arguments[0] as string);
+                // Arguments[0] is read only when present, so a call without arguments passes null
+                // to the custom handler.
+                var customFunctionInvokeResult = CustomFunctionInvokerHandler?.Invoke(args?.FunctionName, args?.Arguments?.Length >= 1 ? args.Arguments[0] as string : null);
 
                 // A non-null result from the custom handler takes over the call completely and
                 // skips the built-in switch below.
