@@ -14,13 +14,15 @@ namespace RenriRix.Utils.QPD.Extensions
             if (propertyType != typeof(string))
             {
                 object convertedValue;
-                // The Try result is ignored. Whatever ends up in convertedValue is stored, so a
-                // failed parse still overwrites the previous value.
+                // Only a successful parse or an empty value is stored, so a failed parse keeps the
+                // previous value and type, and an empty value clears it.
+                bool parsed;
                 if (propertyType.IsPrimitive)
-                    ParseUtils.TryParsePrimitive(value, propertyType, out convertedValue);
+                    parsed = ParseUtils.TryParsePrimitive(value, propertyType, out convertedValue);
                 else
-                    ParseUtils.TryParse(value, propertyType, out convertedValue);
-                productAttribute.SetValue(convertedValue);
+                    parsed = ParseUtils.TryParse(value, propertyType, out convertedValue);
+                if (parsed || string.IsNullOrEmpty(value))
+                    productAttribute.SetValue(convertedValue);
             }
             else
             {
