@@ -112,7 +112,7 @@ namespace RenriRix.Utils.QPD
             {
                 CQbaseFile qbaseFile = new();
 
-                if (qbaseFile.openDatabase(DDQFile, qpdFile, false))
+                if (!qbaseFile.openDatabase(DDQFile, qpdFile, false))
                 {
                     throw new ApplicationException("Failed to open QPD file.");
                 }
@@ -135,8 +135,16 @@ namespace RenriRix.Utils.QPD
 
             using (threadLock.EnterScope())
             {
+                if (currentQbaseFile != null)
+                {
+                    throw new ApplicationException("Has already an open Qbase file!");
+                }
+
                 CQbaseFile qbaseFile = new();
-                qbaseFile.openDatabase(ddqFile, qpdFile, false);
+                if (!qbaseFile.openDatabase(ddqFile, qpdFile, false))
+                {
+                    throw new ApplicationException("Failed to open QPD file.");
+                }
 
                 currentQbaseFile = qbaseFile;
             }
@@ -266,7 +274,7 @@ namespace RenriRix.Utils.QPD
                         classID = pair.Value[i];
                     }
 
-                    int index = Array.IndexOf(classPreferences, pair.Value[i]);
+                    int index = classPreferences == null ? -1 : Array.IndexOf(classPreferences, pair.Value[i]);
 
                     if (index >= 0)
                     {
@@ -900,7 +908,10 @@ namespace RenriRix.Utils.QPD
         /// </summary>
         public bool ChangeId(uint classId, string currentRecordId, string newRecordId)
         {
-            return !HasEntry(classId, newRecordId) && SetActiveRecord(classId, currentRecordId) && currentQbaseFile.setObjId(newRecordId) && currentQbaseFile.saveRec();
+            using (threadLock.EnterScope())
+            {
+                return !HasEntry(classId, newRecordId) && SetActiveRecord(classId, currentRecordId) && currentQbaseFile.setObjId(newRecordId) && currentQbaseFile.saveRec();
+            }
         }
 
         private bool CreateActiveRecord(uint classId, uint recordId)
@@ -1088,25 +1099,25 @@ namespace RenriRix.Utils.QPD
                         case "Int64":
                             int[] longArr = null;
                             success = currentQbaseFile.getLongArray(attrId, ref longArr) && longArr != null;
-                            prodAttr.SetValue(Array.ConvertAll(longArr, iv => (long)iv));
+                            prodAttr.SetValue(longArr == null ? null : Array.ConvertAll(longArr, iv => (long)iv));
                             break;
                         case "ushort":
                         case "UInt16":
-                            int[] ushortArr = null;
-                            success = currentQbaseFile.getLongArray(attrId, ref ushortArr) && ushortArr != null;
-                            prodAttr.SetValue(Array.ConvertAll(ushortArr, iv => (ushort)iv));
+                            short[] ushortArr = null;
+                            success = currentQbaseFile.getShortArray(attrId, ref ushortArr) && ushortArr != null;
+                            prodAttr.SetValue(ushortArr == null ? null : Array.ConvertAll(ushortArr, iv => (ushort)iv));
                             break;
                         case "uint":
                         case "UInt32":
                             int[] uintArr = null;
                             success = currentQbaseFile.getLongArray(attrId, ref uintArr) && uintArr != null;
-                            prodAttr.SetValue(Array.ConvertAll(uintArr, iv => (uint)iv));
+                            prodAttr.SetValue(uintArr == null ? null : Array.ConvertAll(uintArr, iv => (uint)iv));
                             break;
                         case "ulong":
                         case "UInt64":
                             int[] ulongArr = null;
                             success = currentQbaseFile.getLongArray(attrId, ref ulongArr) && ulongArr != null;
-                            prodAttr.SetValue(Array.ConvertAll(ulongArr, ulv => (ulong)ulv));
+                            prodAttr.SetValue(ulongArr == null ? null : Array.ConvertAll(ulongArr, ulv => (ulong)ulv));
                             break;
                         case "float":
                         case "Single":
@@ -1124,7 +1135,7 @@ namespace RenriRix.Utils.QPD
                         case "Decimal":
                             double[] decimalArr = null;
                             success = currentQbaseFile.getDoubleArray(attrId, ref decimalArr) && decimalArr != null;
-                            prodAttr.SetValue(Array.ConvertAll(decimalArr, dv => (decimal)dv));
+                            prodAttr.SetValue(decimalArr == null ? null : Array.ConvertAll(decimalArr, dv => (decimal)dv));
                             break;
                         case "String":
                         case "string":
@@ -1196,7 +1207,7 @@ namespace RenriRix.Utils.QPD
                     ret &= SetPropertyToActiveRecord(attribute);
                 }
 
-                ret = currentQbaseFile.saveRec();
+                ret &= currentQbaseFile.saveRec();
 
                 return ret;
             }
@@ -1263,6 +1274,9 @@ namespace RenriRix.Utils.QPD
                 {
                     switch (prodAttr.ElementType.Name)
                     {
+                        case "char":
+                        case "Char":
+                            return currentQbaseFile.setStr(prodAttr.AttributeID, new string(prodAttr.GetValue<char[]>()));
                         case "byte":
                         case "Byte":
                             return currentQbaseFile.setByteArray(prodAttr.AttributeID, prodAttr.GetValue<byte[]>());
@@ -1626,8 +1640,10 @@ namespace RenriRix.Utils.QPD
         public Stream GetAttachment(uint classId, string recordId)
         {
             MemoryStream stream = new();
-            SetActiveRecord(classId, recordId);
-            currentQbaseFile.getAttachment(ref stream);
+            if (SetActiveRecord(classId, recordId))
+            {
+                currentQbaseFile.getAttachment(ref stream);
+            }
             return stream;
         }
     }
