@@ -227,10 +227,11 @@ namespace RenriRix.ViewModels
 
         public void ShowMessage(string msg, ErrorLevel lvl = ErrorLevel.INFO)
         {
-            // The lock orders concurrent callers, and Dispatcher.Invoke runs the label updates on
-            // the UI thread while the caller blocks until they finish.
-            lock (lockShowMessage)
-                Dispatcher.Invoke(() =>
+            // Dispatcher.Invoke runs the label updates on the UI thread while the caller blocks
+            // until they finish; the lock is taken on the UI thread so it never waits on it.
+            Dispatcher.Invoke(() =>
+            {
+                lock (lockShowMessage)
                 {
                     switch (lvl)
                     {
@@ -263,7 +264,8 @@ namespace RenriRix.ViewModels
                         View.InfoPopup.IsOpen = true;
                     else
                         View.InfoPopup.IsOpen = false;
-                });
+                }
+            });
         }
 
         private void NavigatorOnNavigated(object sender, NavigationEventArgs navigationEventArgs)
@@ -365,8 +367,7 @@ namespace RenriRix.ViewModels
         //// Minimize Window Buttons Button
         private void MinimizeButtonsExecute(object parameter)
         {
-            // AdditionalButtonsGridVisibility is left unchanged here; only the maximize path sets
-            // it.
+            AdditionalButtonsGridVisibility = Visibility.Collapsed;
             WindowButtonsMaximized = false;
             OnPropertyChanged(null);
             RaiseCanExecuteChangedForAllCommands();
