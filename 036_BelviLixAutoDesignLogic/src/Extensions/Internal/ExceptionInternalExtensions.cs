@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json;
 
 namespace BelviLix.AutoDesign.Logic.Extensions.Internal;
 
@@ -35,8 +36,8 @@ internal static class ExceptionInternalExtensions
         // TypeLoadException.
         return "{ \"Solutions\": { }, " +
                "\"Error\": { \"ErrorCode\": \"E-MA-API-UNHANDLED_FATAL_ERROR\", " +
-               $"\"FriendlyMessage\": \"{ex.Message}\", " +
-               $"\"DeveloperMessage\": \"{ex.Message}\" }}, " +
+               $"\"FriendlyMessage\": \"{JsonEncodedText.Encode(ex.Message)}\", " +
+               $"\"DeveloperMessage\": \"{JsonEncodedText.Encode(ex.Message)}\" }}, " +
                "\"ValidationErrors\":  { } }";
     }
 }
