@@ -336,7 +336,7 @@ namespace DalneNex.Connect.App
                     if (ConfigManager.General.UpdateChoice == UpdateChoiceEnum.Never)
                     {
                         ErrorUtils.LogMessage("The user has selected not to check for updates");
-                        return new FeatureInvokeEventArgs(args.Step, FeatureStatus.Success, args.Parameters);
+                        return args;
                     }
 
                     // Any other choice keeps the limit at now, so the prompt is skipped only when
@@ -358,7 +358,7 @@ namespace DalneNex.Connect.App
                     if (DateTime.Compare(ConfigManager.General.LastUpdateDate, dateLimit) > 0)
                     {
                         ErrorUtils.LogMessage("The user has selected not to check for updates");
-                        return new FeatureInvokeEventArgs(args.Step, FeatureStatus.Success, args.Parameters);
+                        return args;
                     }
                 }
 
