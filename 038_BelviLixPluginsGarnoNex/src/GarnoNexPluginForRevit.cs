@@ -42,7 +42,7 @@ namespace BelviLix.Plugins.GarnoNex
         {
             // GetUILanguage returns "en" when nothing is stored, so the culture is switched even
             // when the user never chose a language.
-            var uiLanguage = GetUILanguage($@"SOFTWARE\Welvidor Oy\{PluginsRegistrySubKey}\InterfaceLng");
+            var uiLanguage = GetUILanguage($@"SOFTWARE\Welvidor Oy\{PluginsRegistrySubKey}");
 
             if (!string.IsNullOrEmpty(uiLanguage))
             {
