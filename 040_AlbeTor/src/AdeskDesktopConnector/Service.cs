@@ -329,7 +329,7 @@ namespace AlbeTor.AdeskDesktopConnector
                 // Tries the local state property ids in order and takes the first one the item
                 // has, so either naming of the property is accepted.
                 PropertyValue prval = GetFirstValidPropertyValue(itemId, GetLocalStatePropertyIds());
-                if (prval == null)
+                if (prval == null || prval.Value == null)
                     return "NotApplicable";
                 return prval.Value.ToString();
             }
@@ -492,15 +492,19 @@ namespace AlbeTor.AdeskDesktopConnector
                     return null;
 
                 string destFolder;
-                // With dstIsFolder set, dst itself is both the target folder and the path
-                // registered through AddFiles, so dst must name the new file's path only when
-                // dstIsFolder is false.
+                // With dstIsFolder set, dst names the target folder and the new file keeps the
+                // name of src inside it; otherwise dst names the new file's path.
                 if (dstIsFolder)
+                {
                     destFolder = dst;
+                    dst = System.IO.Path.Combine(dst, System.IO.Path.GetFileName(src));
+                }
                 else
                     destFolder = Module1.GetDirectoryNameOrNull(dst);
 
                 Item folderItem = GetItem(destFolder);
+                if (folderItem == null && createFolders && CreateDirectoryW(destFolder) != null)
+                    folderItem = GetItem(destFolder);
                 if (folderItem == null)
                 {
                     GC.KeepAlive(this);
@@ -521,15 +525,15 @@ namespace AlbeTor.AdeskDesktopConnector
                     GC.KeepAlive(this);
                     return null;
                 }
-                // failIfExists and createFolders are passed in but not read by this method; a
-                // missing destination folder makes the copy fail with null.
+                // failIfExists decides whether an existing destination file is overwritten;
+                // createFolders decides whether a missing destination folder is created.
                 if (!result.IsSuccess)
                 {
                     GC.KeepAlive(this);
                     return null;
                 }
                 // copy the file
-                System.IO.File.Copy(src, dst);
+                System.IO.File.Copy(src, dst, !failIfExists);
                 // now we sync the file:
                 MarkFileAsClosed(dst);
                 SyncFile(dst);
@@ -663,7 +667,15 @@ namespace AlbeTor.AdeskDesktopConnector
                 itemIds[0] = itemId;
                 CommandContext commandContext = new CommandContext(folderId, itemIds); // Folder AND Item=File
                 Command first;
-                first = FindFirstValidCommand(commandContext, commandIds);
+                try
+                {
+                    first = FindFirstValidCommand(commandContext, commandIds);
+                }
+                catch (ApiException)
+                {
+                    GC.KeepAlive(this);
+                    return null;
+                }
                 if (first == null)
                 {
                     GC.KeepAlive(this);
@@ -671,9 +683,16 @@ namespace AlbeTor.AdeskDesktopConnector
                 }
                 GC.KeepAlive(this);
 
-                // ExecuteCommand is outside any try block, so an ApiException from it reaches the
-                // caller of LockFile or UnlockFile instead of giving false.
-                return service_.ExecuteCommand(first, commandContext);
+                // An ApiException from ExecuteCommand gives null, so LockFile or UnlockFile
+                // returns false.
+                try
+                {
+                    return service_.ExecuteCommand(first, commandContext);
+                }
+                catch (ApiException)
+                {
+                    return null;
+                }
             }
             #endregion
 
