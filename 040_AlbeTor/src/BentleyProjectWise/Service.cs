@@ -366,15 +366,14 @@ namespace AlbeTor.BentleyProjectWise
             string targetFile = Path.Combine(targetDirPath2, targetFileName);
 
             // If the document already exists on the server, it is overwritten only through
-            // File.Copy on the local path. File.Copy without overwrite throws if that local file
-            // is already there.
+            // File.Copy on the local path, replacing that local file if it is already there.
             if (Wrapper.GetFirstGuidFromFileName(targetFile) != Guid.Empty)
             {
                 if (failIfExists)
                 {
                     return null;
                 }
-                File.Copy(src, targetFile);
+                File.Copy(src, targetFile, true);
             }
             else
             {
@@ -386,8 +385,9 @@ namespace AlbeTor.BentleyProjectWise
                     string lastErrorDetail = Wrapper.aaApi_GetLastErrorDetail();
                     return null;
                 }
-                // The vault ID is read from the project that was current before this call; it is
-                // not reselected from projectID.
+                // The vault ID is read from the target project, which is selected from projectID
+                // first.
+                Wrapper.aaApi_SelectProject(projectID);
                 int vaultId = Wrapper.aaApi_GetProjectNumericProperty(Wrapper.ProjectProperty.DMPropVaultId, 0);
 
                 StringBuilder localWorkingFilePath = new StringBuilder(1024);
@@ -561,7 +561,7 @@ namespace AlbeTor.BentleyProjectWise
             }
 
             // File might not exist if it's selected for saving
-            if (!File.Exists(outFilePath))
+            if (!isForSavingFile && !File.Exists(outFilePath))
             {
                 return null;
             }
