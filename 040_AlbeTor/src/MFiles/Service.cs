@@ -289,9 +289,9 @@ namespace AlbeTor.MFiles
 				// destination name; with several sources each keeps its own extension.
 				string strPth = dstIsFolder || srcs.Count > 1 ? src : dst;
 				string extension = Path.GetExtension(strPth);
-				// Substring(1) drops the leading dot and throws when the chosen path has no
+				// Substring(1) drops the leading dot; a path with no extension gives an empty
 				// extension.
-				sourceFile.Extension = extension.Substring(1);
+				sourceFile.Extension = extension.Length > 0 ? extension.Substring(1) : string.Empty;
 				sourceFiles.Add(-1, sourceFile);
 			}
 			// The object is created as single-file only when exactly one source is given, and is
@@ -363,14 +363,16 @@ namespace AlbeTor.MFiles
 			MFilesClientApplication clientApp = null;
 			// One client application is kept per native thread ID and reused on later calls from
 			// that thread, so the dictionary grows by one entry for each new calling thread.
-			if (threadAppDict_ == null) {
-				threadAppDict_ = new Dictionary<uint, MFilesClientApplication>();
-			}
-			uint threadId = Module1.GetCurrentThreadId();
-			clientApp = null;
-			if (!threadAppDict_.TryGetValue(threadId, out clientApp)) {
-				clientApp = new MFilesClientApplicationClass();
-				threadAppDict_.Add(threadId, clientApp);
+			lock (threadAppLock_) {
+				if (threadAppDict_ == null) {
+					threadAppDict_ = new Dictionary<uint, MFilesClientApplication>();
+				}
+				uint threadId = Module1.GetCurrentThreadId();
+				clientApp = null;
+				if (!threadAppDict_.TryGetValue(threadId, out clientApp)) {
+					clientApp = new MFilesClientApplicationClass();
+					threadAppDict_.Add(threadId, clientApp);
+				}
 			}
 			return clientApp;
 		}
@@ -639,6 +641,7 @@ namespace AlbeTor.MFiles
 		}
 		// ==================================================================================================
 		private static Dictionary<uint, MFilesClientApplication> threadAppDict_ = null;
+		private static readonly object threadAppLock_ = new object();
 		// ==================================================================================================
 		public class FileProperties
 		{
