@@ -21,8 +21,7 @@ namespace MCDatabaseValidator.Validators
                 ValidateForMinimumValuePairs(adpCurves)
             };
 
-            // Each check keeps its own dictionary keyed by a running error count, so keys do not
-            // match row positions.
+            // Each check keeps its own dictionary keyed by the row position in the list.
             Dictionary<int, ValidatorEnums.ErrorMessage> staticPressureErrors = new Dictionary<int, ValidatorEnums.ErrorMessage>();
             Dictionary<int, ValidatorEnums.ErrorMessage> qvzeroErrorMessages = new Dictionary<int, ValidatorEnums.ErrorMessage>();
             Dictionary<int, ValidatorEnums.ErrorMessage> dpzeroErrorMessages = new Dictionary<int, ValidatorEnums.ErrorMessage>();
@@ -34,6 +33,7 @@ namespace MCDatabaseValidator.Validators
             int dpzeroindex = 0;
             int qvnegativeindex = 0;
             int dpnegativeindex = 0;
+            int rowindex = 0;
 
             adpCurves.ForEach(x =>
             {
@@ -50,7 +50,7 @@ namespace MCDatabaseValidator.Validators
 
                     if (error != ValidatorEnums.ErrorMessage.NoErrors)
                     {
-                        staticPressureErrors.Add(staticindex, error);
+                        staticPressureErrors.Add(rowindex, error);
                         staticindex++;
                     }
                 }
@@ -58,30 +58,32 @@ namespace MCDatabaseValidator.Validators
                 error = GeneralValidations.ValidateForZero(x.Qv, "").SimpleErrorMessage;
                 if (error != ValidatorEnums.ErrorMessage.NoErrors)
                 {
-                    qvzeroErrorMessages.Add(qvzeroindex, error);
+                    qvzeroErrorMessages.Add(rowindex, error);
                     qvzeroindex++;
                 }
 
                 error = GeneralValidations.ValidateForZero(x.Dp, "").SimpleErrorMessage;
                 if (error != ValidatorEnums.ErrorMessage.NoErrors)
                 {
-                    dpzeroErrorMessages.Add(dpzeroindex, error);
+                    dpzeroErrorMessages.Add(rowindex, error);
                     dpzeroindex++;
                 }
 
                 error = GeneralValidations.ValidateForNegativeValue(x.Qv, "").SimpleErrorMessage;
                 if (error != ValidatorEnums.ErrorMessage.NoErrors)
                 {
-                    qvnegativeErrorMessages.Add(qvnegativeindex, error);
+                    qvnegativeErrorMessages.Add(rowindex, error);
                     qvnegativeindex++;
                 }
 
                 error = GeneralValidations.ValidateForNegativeValue(x.Dp, "").SimpleErrorMessage;
                 if (error != ValidatorEnums.ErrorMessage.NoErrors)
                 {
-                    dpnegativeErrorMessages.Add(dpnegativeindex, error);
+                    dpnegativeErrorMessages.Add(rowindex, error);
                     dpnegativeindex++;
                 }
+
+                rowindex++;
             });
 
             validationItems.Add(new ValidationItem(ValidatorEnums.ValidationTarget.StaticPressure, "aDpCurves") { RowErrorMessageDictionary = staticPressureErrors });
