@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using RenroTo.Models.OverridedMagiQpd;
@@ -48,8 +49,8 @@ namespace MCDatabaseValidator.Validators
                 return new ValidationItem(ValidatorEnums.ValidationTarget.AscDescOrder, "KQvL02Points") { RowErrorMessageDictionary = errors };
             }
 
-            // The original row index is kept beside each point, but the checks below run in sorted
-            // order and report by error count, not by row.
+            // The original row index is kept beside each point; the checks below run in sorted
+            // order and report errors by that original row.
             var orderedPoints = kQvL02Points
                 .Select((point, index) => new
                 {
@@ -69,8 +70,7 @@ namespace MCDatabaseValidator.Validators
             double previousL02 = double.MinValue;
             double previousK = double.MinValue;
             HashSet<double> seenAdjustments = new HashSet<double>();
-            // Error keys are a running count of errors, so a key identifies the nth error found,
-            // not the row that caused it.
+            // Error keys are the original row index of the point that caused the error.
             int errorIndex = 0;
 
             for (int i = 0; i < orderedPoints.Count; i++)
@@ -84,7 +84,7 @@ namespace MCDatabaseValidator.Validators
                 // bit-for-bit equal.
                 if (seenAdjustments.Contains(current.Adjustment) && isNewGroup)
                 {
-                    errors[errorIndex] = ValidatorEnums.ErrorMessage.AdjustmentsAreNotProperlyGrouped;
+                    errors[current.Index] = ValidatorEnums.ErrorMessage.AdjustmentsAreNotProperlyGrouped;
                     errorIndex++;
                 }
 
@@ -97,7 +97,7 @@ namespace MCDatabaseValidator.Validators
                     // a usual error.
                     if (current.Adjustment <= previousAdjustment)
                     {
-                        errors[errorIndex] = ValidatorEnums.ErrorMessage.AdjustmentsAreNotConsistentlyIncreasing;
+                        errors[current.Index] = ValidatorEnums.ErrorMessage.AdjustmentsAreNotConsistentlyIncreasing;
                         errorIndex++;
                     }
 
@@ -109,13 +109,13 @@ namespace MCDatabaseValidator.Validators
 
                 if (!isNewGroup && current.Point.Qv < previousQv)
                 {
-                    errors[errorIndex] = ValidatorEnums.ErrorMessage.QvIsNotIncreasingWithKvalue;
+                    errors[current.Index] = ValidatorEnums.ErrorMessage.QvIsNotIncreasingWithKvalue;
                     errorIndex++;
                 }
 
                 if (!isNewGroup && current.Point.L02 < previousL02)
                 {
-                    errors[errorIndex] = ValidatorEnums.ErrorMessage.L02IsNotIncreasingWithQv;
+                    errors[current.Index] = ValidatorEnums.ErrorMessage.L02IsNotIncreasingWithQv;
                     errorIndex++;
                 }
 
@@ -123,7 +123,7 @@ namespace MCDatabaseValidator.Validators
                 // in the sorted list are flagged.
                 if (i > 0 && current.K <= previousK)
                 {
-                    errors[errorIndex] = ValidatorEnums.ErrorMessage.KValueIsNotIncreasingAcrossAdjustmentGroups;
+                    errors[current.Index] = ValidatorEnums.ErrorMessage.KValueIsNotIncreasingAcrossAdjustmentGroups;
                     errorIndex++;
                 }
 
@@ -262,7 +262,7 @@ namespace MCDatabaseValidator.Validators
             double value;
 
             // Trailing NUL characters from the fixed-width byte field are trimmed before parsing.
-            if (!double.TryParse(Encoding.UTF8.GetString(bytes).TrimEnd('\0'), out value))
+            if (!double.TryParse(Encoding.UTF8.GetString(bytes).TrimEnd('\0'), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 return 0d;
             }
