@@ -14,9 +14,8 @@ namespace MCDatabaseValidator.Validators
     public static class QvDpPointsValidator
     {
         /// <summary>
-        /// Adds the same zero and negative items once per row, so the result holds each of them N
-        /// times for N rows and nothing for an empty list. The zero and negative items share one
-        /// dictionary counter each, not the row index.
+        /// Adds the zero and negative items once, and only when they hold row errors. The zero and
+        /// negative items are keyed by row index.
         /// </summary>
         public static List<ValidationItem> ValidateQvDpPoints(List<QvDpPoints> qvdpPointsGenerals, AirDeviceDimData airDeviceDimData, bool isOutdoorOrExtractATD, bool isUsingFlow, bool isStaticPressureDrop)
         {
@@ -27,45 +26,42 @@ namespace MCDatabaseValidator.Validators
             // errors.
             ValidationItem qvnegativeItem = new ValidationItem(ValidationTarget.Zero, "QvDpPoints") { RowErrorMessageDictionary = new Dictionary<int, ErrorMessage>() };
 
-            // These counters number the errors found, not the rows, so a key does not identify the
-            // offending row.
+            // These counters number the errors found; the keys use the row index.
             int zeroindex = 0;
             int negativeindex = 0;
+            int rowIndex = 0;
 
             qvdpPointsGenerals.ForEach(x =>
             {
                 var item = GeneralValidations.ValidateForZero(x.Qv, "QvDpPoints");
-                if (item.SimpleErrorMessage != ErrorMessage.NoErrors)
+                if (item.SimpleErrorMessage != ErrorMessage.NoErrors && !qvzeroItem.RowErrorMessageDictionary.ContainsKey(rowIndex))
                 {
-                    qvzeroItem.RowErrorMessageDictionary.Add(zeroindex, item.SimpleErrorMessage);
+                    qvzeroItem.RowErrorMessageDictionary.Add(rowIndex, item.SimpleErrorMessage);
                     zeroindex++;
                 }
 
                 item = GeneralValidations.ValidateForNegativeValue(x.Qv, "QvDpPoints");
-                if (item.SimpleErrorMessage != ErrorMessage.NoErrors)
+                if (item.SimpleErrorMessage != ErrorMessage.NoErrors && !qvnegativeItem.RowErrorMessageDictionary.ContainsKey(rowIndex))
                 {
-                    qvnegativeItem.RowErrorMessageDictionary.Add(negativeindex, item.SimpleErrorMessage);
+                    qvnegativeItem.RowErrorMessageDictionary.Add(rowIndex, item.SimpleErrorMessage);
                     negativeindex++;
                 }
 
                 item = GeneralValidations.ValidateForZero(x.Dp, "QvDpPoints");
-                if (item.SimpleErrorMessage != ErrorMessage.NoErrors)
+                if (item.SimpleErrorMessage != ErrorMessage.NoErrors && !qvzeroItem.RowErrorMessageDictionary.ContainsKey(rowIndex))
                 {
-                    qvzeroItem.RowErrorMessageDictionary.Add(zeroindex, item.SimpleErrorMessage);
+                    qvzeroItem.RowErrorMessageDictionary.Add(rowIndex, item.SimpleErrorMessage);
                     zeroindex++;
                 }
 
                 item = GeneralValidations.ValidateForNegativeValue(x.Dp, "QvDpPoints");
-                if (item.SimpleErrorMessage != ErrorMessage.NoErrors)
+                if (item.SimpleErrorMessage != ErrorMessage.NoErrors && !qvnegativeItem.RowErrorMessageDictionary.ContainsKey(rowIndex))
                 {
-                    qvnegativeItem.RowErrorMessageDictionary.Add(negativeindex, item.SimpleErrorMessage);
+                    qvnegativeItem.RowErrorMessageDictionary.Add(rowIndex, item.SimpleErrorMessage);
                     negativeindex++;
                 }
 
-                // Added inside the loop, so the same two instances appear once per row whether or
-                // not they hold any errors.
-                validationMessages.Add(qvzeroItem);
-                validationMessages.Add(qvnegativeItem);
+                rowIndex++;
 
                 // The static pressure check runs only for outdoor or extract devices whose
                 // pressure is static, and the flag chooses between a flow-based and a
@@ -88,6 +84,12 @@ namespace MCDatabaseValidator.Validators
 
             }
             );
+
+            if (qvzeroItem.RowErrorMessageDictionary.Count > 0)
+                validationMessages.Add(qvzeroItem);
+
+            if (qvnegativeItem.RowErrorMessageDictionary.Count > 0)
+                validationMessages.Add(qvnegativeItem);
 
             return validationMessages;
         }
@@ -135,7 +137,7 @@ namespace MCDatabaseValidator.Validators
             }
             );
 
-            // Only items with at least one row error are returned, unlike the non-fan variant.
+            // Only items with at least one row error are returned.
             if (qvzeroItem.RowErrorMessageDictionary.Count > 0)
                 validationMessages.Add(qvzeroItem);
 
@@ -220,12 +222,12 @@ namespace MCDatabaseValidator.Validators
 
             // Qv is divided by 1000 before the area division, so 100 over 0.02 m² gives v = 5 and
             // a dynamic pressure of 15. If X stays 0 because d1 ≤ 0 or the data is null, the
-            // division gives infinity or NaN, and the check then never flags a row.
+            // division gives infinity or NaN, and the check then does not flag the row.
             double v = (qvdpPoints.Qv / 1000) / X;
 
             double DpD = 0.6f * Math.Pow(v, 2);
 
-            if (qvdpPoints.Dp < DpD)
+            if (X > 0 && qvdpPoints.Dp < DpD)
             {
                 error = ErrorMessage.StaticPressureMustBeLargerThanDynamic;
             }
@@ -251,7 +253,7 @@ namespace MCDatabaseValidator.Validators
                 if(q.FanSpeed == currentFanSpeed)
                 {
                     // Check if the other elements in QvDpPointsGeneral are ok compared whit current QvDpPointsGeneral
-                    if (q.Qv == -999f && q.Dp == -999f) { continue; } // Skip if both columns are nothing so validation wont give any errors
+                    if (q.Qv == -999f && q.Dp == -999f) { index++; continue; } // Skip if both columns are nothing so validation wont give any errors
                     // Rows with both Qv and Dp at -999 are skipped as q, yet another row can still
                     // match this qv when its Qv is also -999.
                     float qv = q.Qv;
@@ -268,8 +270,8 @@ namespace MCDatabaseValidator.Validators
                         }
                     }
                 }
-                // The skipped rows above use continue, which bypasses this increment, so later
-                // keys shift down by one for each skipped row.
+                // The skipped rows above advance the index before continue, so keys stay positions
+                // in the full list.
                 index++;
             }
 
@@ -287,13 +289,14 @@ namespace MCDatabaseValidator.Validators
         public static ValidationItem ValidateFanForMinimumValuePairs(List<QvDpPointsGeneral> qvdpPointsGenerals, short? fnc = short.MinValue)
         {
             Dictionary<int, ErrorMessage> noErrors = new Dictionary<int, ErrorMessage>();
-            // Fully empty rows skip the increment, so keys count only non-empty rows.
+            // Fully empty rows still advance the index, so keys are positions in the full list.
             int index = 0;
             foreach (var q in qvdpPointsGenerals)
             {
                 if (q.FanSpeed == -999f && q.Qv == -999f && q.Dp == -999f)
                 {
                      // Skip if all columns are nothing so validation wont give any errors
+                    index++;
                     continue;
                 }
 
@@ -366,7 +369,7 @@ namespace MCDatabaseValidator.Validators
             foreach (var q in qvdpPointsGenerals)
             {
                 // Skip if all columns are nothing so validation wont give any errors
-                if (q.FanSpeed == -999f && q.Qv == -999f && q.Dp == -999f) { continue; }
+                if (q.FanSpeed == -999f && q.Qv == -999f && q.Dp == -999f) { index++; continue; }
                 // Check that there are atleast two fan speeds
                 if (cleanRowsWithData.Count < 2) { errorMessages.Add(index, ErrorMessage.AtLeastTwoFanSpeedsNeeded); }
 
