@@ -35,7 +35,7 @@ namespace MCDatabaseValidator.Validators
                 {
                     if (current.Qv < previous.Qv)
                     {
-                        errors.Add(errorIndex, ValidatorEnums.ErrorMessage.QvIsNotIncreasingWithKvalue);
+                        errors[qvL02Points.IndexOf(current)] = ValidatorEnums.ErrorMessage.QvIsNotIncreasingWithKvalue;
                         errorIndex++;
                     }
 
@@ -43,7 +43,7 @@ namespace MCDatabaseValidator.Validators
                     // for L02.
                     if (current.Qv > previous.Qv && current.L02 <= previous.L02)
                     {
-                        errors.Add(errorIndex, ValidatorEnums.ErrorMessage.L02IsNotIncreasingWithQv);
+                        errors[qvL02Points.IndexOf(current)] = ValidatorEnums.ErrorMessage.L02IsNotIncreasingWithQv;
                         errorIndex++;
                     }
                 }
