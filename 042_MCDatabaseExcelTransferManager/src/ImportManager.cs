@@ -335,8 +335,8 @@ namespace MCDatabaseExcelTransferManager
                                                 }
                                                 // Skips the height column, already read together
                                                 // with the width column; with the loop increment
-                                                // this moves three columns past the width.
-                                                col += 2;
+                                                // this moves two columns past the width.
+                                                col++;
                                             }
                                             else if (sizingMode == 4 && mcKeyText == "Diameters")
                                             {
@@ -596,7 +596,7 @@ namespace MCDatabaseExcelTransferManager
 
                                         else
                                         {
-                                            Type attributeType = variant.Attributes[mcKeyText].Type;
+                                            Type attributeType = variant.Attributes.ContainsKey(mcKeyText) ? variant.Attributes[mcKeyText].Type : typeof(string);
 
                                             //check if mc attribute exists in db
                                             if (!variant.Attributes.ContainsKey(mcKeyText))
@@ -757,6 +757,14 @@ namespace MCDatabaseExcelTransferManager
                                                         }
                                                     }
 
+                                                    // When no row was read, col is moved past this
+                                                    // attribute's columns.
+                                                    if (itemCount == 0)
+                                                    {
+                                                        GetNewValuesList(mcKeyText, existingBaseElement, col, row, Activator.CreateInstance(innerType), out int skippedLength, 0);
+                                                        col += Math.Max(skippedLength, 1);
+                                                    }
+
                                                     var valueArray = newValues.ToArray();
 
                                                     // Empty arrays become null so they compare equal to
@@ -783,6 +791,7 @@ namespace MCDatabaseExcelTransferManager
                                                     {
                                                         //Additional change evaluation
                                                         var exceptProperties = new List<string>();
+                                                        var firstComparedIndex = 0;
 
                                                         if (mcKeyText == "QvDpLwPoints")
                                                         {
@@ -804,11 +813,11 @@ namespace MCDatabaseExcelTransferManager
                                                                     valueHasNotChanged = CheckForChangedAdjustment(existingBaseElement, oldValues, valueArray, storedValuesInfo);
 
                                                                 //Besides to values of index == 0
-                                                                valueArray.ToList().RemoveAt(0);
+                                                                firstComparedIndex = 1;
                                                             }
                                                         }
 
-                                                        for (int i = 0; i < oldValues.Length; i++)
+                                                        for (int i = firstComparedIndex; i < oldValues.Length; i++)
                                                         {
                                                             if (!CommonUtils.IsRecordsContainSameValues(oldValues[i], valueArray[i], exceptProperties))
                                                                 valueHasNotChanged = false;
