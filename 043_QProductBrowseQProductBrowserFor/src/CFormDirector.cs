@@ -274,7 +274,7 @@ namespace QProductBrowse.QProductBrowserForm
 
             if (psi != null)
             {
-                selectedProductId = psi.id;
+                selectedProductId = saveOk ? psi.id : null;
                 if (saveOk)
                 {
                     // Telemetry is sent only after a successful save, tagged with the language
@@ -292,7 +292,10 @@ namespace QProductBrowse.QProductBrowserForm
 
             // Remembered per part class of the saved item. The value is the list's current
             // selection, not necessarily psi, which may be a family built from it.
-            m_lastSelection[psi.pcId()] = (CProductSearchItem)this.m_frmBrowser.productListControl.selectedItem.productItem;
+            if (psi != null && this.m_frmBrowser.productListControl.selectedItem != null)
+            {
+                m_lastSelection[psi.pcId()] = (CProductSearchItem)this.m_frmBrowser.productListControl.selectedItem.productItem;
+            }
         }
 
         /// <summary>
@@ -935,6 +938,7 @@ namespace QProductBrowse.QProductBrowserForm
             if (this.m_frmBrowser.mainForm.InvokeRequired)
             {
                 this.m_frmBrowser.mainForm.Invoke(new stringHandler(showStatus), new Object[] { msgStr });
+                return;
             }
             m_frmBrowser.setStatusText(msgStr);
         }
@@ -944,6 +948,7 @@ namespace QProductBrowse.QProductBrowserForm
             if (this.m_frmBrowser.mainForm.InvokeRequired)
             {
                 this.m_frmBrowser.mainForm.Invoke(new stringHandler(showError), new Object[] { errStr });
+                return;
             }
             m_frmBrowser.setStatusText(errStr);
             if (m_browseState == BrowseState.Search)
