@@ -146,8 +146,7 @@ namespace DalneNex.Connect.AutoCAD.Product
                 string className = productData.ClassName;
                 MemoryStream qpdStream = productData.QpdStream;
 
-                // A failed device insert leaves an empty handle, and that handle is still added,
-                // stored and moved below.
+                // A failed device insert leaves an empty handle, and that product is skipped below.
                 string handle = string.Empty;
 
                 if (product.ProductType == CeilingProductType.RectangularExhaustMagnetInductor ||
@@ -184,6 +183,7 @@ namespace DalneNex.Connect.AutoCAD.Product
                     else
                     {
                         success = false;
+                        continue;
                     }
                 }
 
@@ -268,16 +268,17 @@ namespace DalneNex.Connect.AutoCAD.Product
                 string className = productData.ClassName;
                 MemoryStream qpdStream = productData.QpdStream;
                 string handle = string.Empty;
+                bool deviceAdded = true;
 
                 if (product.ProductType == CeilingProductType.RectangularExhaustMagnetInductor)
                 {
                     // This one inserted in other direction.
-                    direction = ACADUtils.TransformByUCS(new Vector3D(1, 0, 0));
+                    Vector3D exhaustDirection = ACADUtils.TransformByUCS(new Vector3D(1, 0, 0));
                     handle = CreateOtherPartTypeObject(
                         product,
                         productData,
                         position,
-                        direction,
+                        exhaustDirection,
                         productGroup.SelectedSystem.ID);
                 }
                 else if (product.ProductType == CeilingProductType.RectangularSupplyMagnetInductor)
@@ -294,6 +295,7 @@ namespace DalneNex.Connect.AutoCAD.Product
                     if (magiCOM.AddDeviceToBelviLixProject(qpdStream, className, product.UserCode, productId, variantId, out _) != 0)
                     {
                         success = false;
+                        deviceAdded = false;
                     }
                     else
                     {
@@ -313,9 +315,8 @@ namespace DalneNex.Connect.AutoCAD.Product
                     }
                 }
 
-                // Once one device fails, success stays false, so every later product is skipped as
-                // well, even if it was created.
-                if (!success)
+                // A device that fails to be added is skipped; later products are still handled.
+                if (!deviceAdded)
                 {
                     continue;
                 }
