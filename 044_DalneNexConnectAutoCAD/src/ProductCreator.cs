@@ -386,7 +386,8 @@ namespace DalneNex.Connect.AutoCAD
                             "");
                         services.SetPartAttribute<string>(objHdl, "/Part/Geometry/Source[0]/QModel/Filename", qmodelFileName);
                         foreach (ModifiedQpdAttribute att in distBox.Data.Modifications
-                                     .FirstOrDefault(z => z.OriginalID == distBox.Data.ProductID).ProductAttributes)
+                                     .FirstOrDefault(z => z.OriginalID == distBox.Data.ProductID)?.ProductAttributes
+                                 ?? Enumerable.Empty<ModifiedQpdAttribute>())
                         {
                             // The name match ignores case by lowering it first, so "QModelParams"
                             // also matches.
