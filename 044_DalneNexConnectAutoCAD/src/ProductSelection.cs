@@ -379,9 +379,9 @@ namespace DalneNex.Connect.AutoCAD
                                 throw new Exception("Selected object is not " + Settings.ManufacturerName + " product.");
                             }
 
-                            // The product key is read from the picked object, while grouping uses
-                            // its main part.
-                            string productKey = (string)XDataUtils.GetXrecord(objectHandle, Settings.AppName, Settings.XRecordKey);
+                            // The product key is read from the main part, which grouping also
+                            // uses.
+                            string productKey = (string)XDataUtils.GetXrecord(parentHandle, Settings.AppName, Settings.XRecordKey);
 
                             //Add product if we haven't added its parent before. Distinct products that belongs to the same group.
                             if (productKey != null && !products.ContainsKey(parentHandle))
