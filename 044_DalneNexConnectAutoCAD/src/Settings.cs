@@ -52,6 +52,7 @@ namespace DalneNex.Connect.AutoCAD
             // The duct settings are recreated on every initialization, which resets the series to
             // -1 and empties the size list.
             DuctSettings = new AutoCADDuctSettings();
+            ApplicationSettingsInitialized = true;
         }
 
         #endregion
