@@ -270,7 +270,8 @@ namespace QProductBrowse.Common
 
             if (m_fpc.drawTechDiagramPng(ref m_dgr, ref st, m_prId, (short)diagramSize.Width, (short)diagramSize.Height))
             {
-                m_infoField.diagramPicture = System.Drawing.Image.FromStream(st);
+                using (System.Drawing.Image image = System.Drawing.Image.FromStream(st))
+                    m_infoField.diagramPicture = new Bitmap(image);
                 st.Close();
             }
 
@@ -279,7 +280,8 @@ namespace QProductBrowse.Common
 
             if (m_fpc.drawSoundSpectrumPng(ref st, m_prId, 255, 0, 0, (short)diagramSize.Width, (short)diagramSize.Height))
             {
-                m_infoField.soundGraphPicture = System.Drawing.Image.FromStream(st);
+                using (System.Drawing.Image image = System.Drawing.Image.FromStream(st))
+                    m_infoField.soundGraphPicture = new Bitmap(image);
                 st.Close();
             }
         }
@@ -299,7 +301,8 @@ namespace QProductBrowse.Common
             //create itself a diagram with custom function
             if (m_fpc.drawThrowLengthDiagram(ref st, (short)diagramSize.Width, (short)diagramSize.Height))
             {
-                m_infoField.diagramPicture = System.Drawing.Image.FromStream(st);
+                using (System.Drawing.Image image = System.Drawing.Image.FromStream(st))
+                    m_infoField.diagramPicture = new Bitmap(image);
                 st.Close();
             }
         }
