@@ -143,6 +143,7 @@ namespace QProductBrowse.Common
         {
             // Create a new CancellationTokenSource to allow the ongoing task to be cancelled from the ui thread by the main process
             m_wireFramePicCancel = new System.Threading.CancellationTokenSource();
+            System.Threading.CancellationToken cancelToken = m_wireFramePicCancel.Token;
 
             // Start the task, making use of the async and await keywords
             try
@@ -158,7 +159,7 @@ namespace QProductBrowse.Common
                     {
                         await System.Threading.Tasks.Task.Delay(tryCount++ <= 3 ? 50 : 200);
 
-                        if(m_wireFramePicCancel.Token.IsCancellationRequested)
+                        if(cancelToken.IsCancellationRequested)
                         {
                             break;
                         }
@@ -173,14 +174,14 @@ namespace QProductBrowse.Common
 
                     // A cancelled fetch ends as a canceled task rather than returning a null
                     // image, so the continuation below skips it.
-                    m_wireFramePicCancel.Token.ThrowIfCancellationRequested();
+                    cancelToken.ThrowIfCancellationRequested();
 
                     return wfImage;
                 }, m_wireFramePicCancel.Token).ContinueWith((task) =>
                 {
                     // task.Result is read only when the task was not canceled. A task that faulted
                     // would throw here.
-                    if (!task.IsCanceled && task.Result != null)
+                    if (!task.IsCanceled && !cancelToken.IsCancellationRequested && task.Result != null)
                     {
                         // Use the continuation to update the user interface thread using the current synchronization context
                         m_control.wireFrameImage = task.Result;
