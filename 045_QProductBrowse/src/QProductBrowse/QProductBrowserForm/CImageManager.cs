@@ -246,13 +246,15 @@ namespace QProductBrowse.QProductBrowserForm
         }
         /// <summary>
         /// Cancelling ends the worker started by StartWireFrameLoadQueueHandler; the pending items
-        /// are then drained.
+        /// are then drained, and a new worker is started unless the manager is shutting down.
         /// </summary>
         public void ClearWireFrameLoadingQueue()
         {
             if (m_cancelTs != null)
                 m_cancelTs.Cancel();
             while (m_wireFrameLoadQueue != null && m_wireFrameLoadQueue.TryTake(out IProductItem pi)) ;
+            if (Volatile.Read(ref _initState) == 1 && !IsShutdownRequested())
+                StartWireFrameLoadQueueHandler();
         }
 
         /// <summary>
@@ -680,6 +682,7 @@ namespace QProductBrowse.QProductBrowserForm
                 return default;
 
             var tcs = new System.Threading.Tasks.TaskCompletionSource<T>();
+            CancellationTokenRegistration cancelRegistration = default;
 
             Action enqueueAction = () =>
             {
@@ -691,6 +694,8 @@ namespace QProductBrowse.QProductBrowserForm
                     queue = m_nativeRenderQueue;
                     if (queue == null || queue.IsAddingCompleted)
                         throw new InvalidOperationException("Native render queue is not available.");
+                    if (m_nativeCancelTs != null)
+                        cancelRegistration = m_nativeCancelTs.Token.Register(() => tcs.TrySetResult(default));
                 }
 
                 queue.Add(() =>
@@ -698,16 +703,16 @@ namespace QProductBrowse.QProductBrowserForm
                     try
                     {
                         T res = func();
-                        tcs.SetResult(res);
+                        tcs.TrySetResult(res);
                     }
                     catch (AccessViolationException)
                     {
-                        tcs.SetResult(default);
+                        tcs.TrySetResult(default);
                     }
                     catch (Exception ex)
                     {
                         CCommonUtils.logException(ex);
-                        tcs.SetException(ex);
+                        tcs.TrySetException(ex);
                     }
                 });
             };
@@ -727,7 +732,8 @@ namespace QProductBrowse.QProductBrowserForm
                 enqueueAction();
             }
 
-            return tcs.Task.GetAwaiter().GetResult();
+            using (cancelRegistration)
+                return tcs.Task.GetAwaiter().GetResult();
         }
 
         public void DisposeNativeRenderThread()
