@@ -157,7 +157,11 @@ namespace QProductBrowse.QProductBrowserForm
                         if (!draft)
                             createNextBrowseNode(subNode, true);
                     });
-                    if (draft) return true;
+                    if (draft)
+                    {
+                        baseNode.draft = draft;
+                        return true;
+                    }
                 }
             }
             baseNode.draft = draft;
