@@ -186,7 +186,7 @@ namespace QProductBrowse.QProductBrowserForm
         }
         /// <summary>
         /// Deep copy: each child gets a new node, so the copy can be added to another tree. Name
-        /// and the database file name are not copied.
+        /// and the database file name are copied as well.
         /// </summary>
         public void copyFrom(IProductItem pi)
         {
@@ -194,6 +194,8 @@ namespace QProductBrowse.QProductBrowserForm
             if (ptn == null) return;
 
             m_psItem = ptn.m_psItem;
+            Name = ptn.Name;
+            m_dbFileName = ptn.m_dbFileName;
             draft = ptn.draft;
             isDbRoot = ptn.isDbRoot;
 
