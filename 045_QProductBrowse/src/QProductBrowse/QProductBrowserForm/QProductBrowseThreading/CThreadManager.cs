@@ -203,8 +203,8 @@ namespace QProductBrowse.QProductBrowserForm.QProductBrowseThreading
       m_generalOperation.checkThreadRunning();
 
       QProductBrowse.Common.CProductSearchManager.instance.activeFilter = psf;
-      m_browseOperation.operation = ThreadedOperation.FetchSearchResults;
-      m_browseOperation.startOperation(deleg);
+      m_searchOperation.operation = ThreadedOperation.FetchSearchResults;
+      m_searchOperation.startOperation(deleg);
     } // fetchSearchResults
 
     public void loadListPreviewImages(MethodInvoker deleg)
