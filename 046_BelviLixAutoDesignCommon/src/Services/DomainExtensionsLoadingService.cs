@@ -98,8 +98,7 @@ namespace BelviLix.AutoDesign.Common.Services
                 // A relative manifest location is relative to the folder of this assembly, where
                 // the DomainExtensions manifests are found.
                 var location = Path.IsPathRooted(deRef.Location) ? deRef.Location : Path.Combine(Path.GetDirectoryName(typeof(DomainExtensionsLoadingService).Assembly.Location), deRef.Location);
-                var extAssemblyName = AssemblyLoadContext.GetAssemblyName(location);
-                return this.AssemblyLoadContext.LoadFromAssemblyName(extAssemblyName);
+                return this.AssemblyLoadContext.LoadFromAssemblyPath(location);
             }
             catch (Exception)
             {
