@@ -16,6 +16,7 @@ namespace BelviLix.AutoDesign.Common.Services
         private IAlive? aliveObj;
         private Timer timer;
         private readonly int timerInterval;
+        private readonly object sync = new object();
 
         /// <summary>
         /// checkInterval is in milliseconds. Monitoring starts at once, with the first check after
@@ -37,8 +38,11 @@ namespace BelviLix.AutoDesign.Common.Services
 
         public void Dispose()
         {
-            this.timer.Dispose();
-            this.aliveObj = null;
+            lock (this.sync)
+            {
+                this.timer.Dispose();
+                this.aliveObj = null;
+            }
         }
 
         private void StartAliveMonitoring()
@@ -61,9 +65,14 @@ namespace BelviLix.AutoDesign.Common.Services
         {
             // Only an explicit false counts as dead. The event fires once, because monitoring
             // stops first.
-            if (aliveObj?.IsAlive == false)
+            bool deceased;
+            lock (this.sync)
             {
-                this.StopAliveMonitoring();
+                deceased = aliveObj?.IsAlive == false;
+                if (deceased) this.StopAliveMonitoring();
+            }
+            if (deceased)
+            {
                 this.Deceased?.Invoke(this, EventArgs.Empty);
             }
         }
