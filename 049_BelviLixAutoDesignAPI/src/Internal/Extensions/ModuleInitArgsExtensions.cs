@@ -31,9 +31,11 @@ namespace BelviLix.AutoDesign.API.Internal.Extensions
 
             if (!string.IsNullOrEmpty(args.PlatformApp))
             {
-                // A failed parse leaves platformApp at its default enum value, not at the design
-                // app.
-                System.Enum.TryParse(args.PlatformApp, true, out platformApp);
+                // A failed parse leaves platformApp at the design app.
+                if (System.Enum.TryParse(args.PlatformApp, true, out AppType parsedPlatformApp))
+                {
+                    platformApp = parsedPlatformApp;
+                }
             }
 
             return new ApplicationInfo(
