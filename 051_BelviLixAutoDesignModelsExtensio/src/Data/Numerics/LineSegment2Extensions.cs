@@ -49,10 +49,9 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
                 return (closestPoint.Value - point).Length;
             }
 
-            // A zero-length segment always reports distance 0 and its Start, whatever the point
-            // is.
+            // A zero-length segment reports its Start and the distance from the point to it.
             closestPoint = segment.Start;
-            return 0;
+            return (segment.Start - point).Length;
         }
 
         public static Vector2? IntersectWith(this LineSegment2 segment, LineSegment2 other)
@@ -62,9 +61,8 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
 
             Vector2? result = line.IntersectWith(otherLine);
 
-            // A crossing of the infinite lines counts only if it lies on this segment. The other
-            // segment is not checked.
-            if (result != null && IsOnSegment(segment, result.Value))
+            // A crossing of the infinite lines counts only if it lies on both segments.
+            if (result != null && IsOnSegment(segment, result.Value) && IsOnSegment(other, result.Value))
             {
                 return result;
             }
@@ -190,9 +188,9 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
             // Horizontal and vertical directions are handled before the slope so that no division
             // by a zero component happens.
             if (direction.X == 0)
-                return ls2.Start.Y;
-            if (direction.Y == 0)
                 return ls2.Start.X;
+            if (direction.Y == 0)
+                return ls2.Start.Y;
 
             var slope = GetSlope(direction);
             return slope * ls2.Start.X - ls2.Start.Y;
@@ -406,7 +404,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
         /// <returns></returns>
         public static int GetCombinedHashCode(this LineSegment2 segment)
         {
-            return (segment.Start, segment.End).GetHashCode();
+            return segment.Start.GetHashCode() ^ segment.End.GetHashCode();
         }
 
         /// <summary>
