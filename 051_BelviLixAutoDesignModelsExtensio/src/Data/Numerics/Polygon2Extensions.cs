@@ -827,6 +827,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
                 pointsBuilder.Append($"{vertex.X} {vertex.Y}, ");
             }
 
+            pointsBuilder.Append($"{vertices[0].X} {vertices[0].Y}");
             pointsBuilder.Append("))");
 
             return pointsBuilder.ToString();
