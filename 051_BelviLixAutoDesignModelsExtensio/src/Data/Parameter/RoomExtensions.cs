@@ -513,7 +513,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Parameter
                         // This branch covers neighbouring edge indices, including the pair of the
                         // last index and 0. Trimmed pieces are swapped for the full outer edges so
                         // that adjacent cold edges meet.
-                        if (currId - prevId == 1 || (currId == outerBoundaries.Count - 1 && prevId == 0))
+                        if (currId - prevId == 1 || (currId == 0 && prevId == outerBoundaries.Count - 1))
                         {
                             var start = outerBoundaries[prevId].End;
                             var end = outerBoundaries[currId].Start;
@@ -940,7 +940,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Parameter
                 result = innerDoors[selectedIdx];
                 return result;
             }
-            else if (innerDoors.Count == 0 && openBoundaries.Count != 0)
+            else if (openBoundaries.Count != 0)
             {
                 goto openBounds;
             }
