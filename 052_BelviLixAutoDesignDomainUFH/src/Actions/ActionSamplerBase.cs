@@ -263,8 +263,9 @@ namespace BelviLix.AutoDesign.Domain.UFH.Actions
             if (IsFloatSampling(action)) return ReverseSampleFloat((float)sample);
             if (IsBoolSampling(action)) return ReverseSampleBool(sample);
             if (IsIntegerSampling(action)) return ReverseSampleIndex(action, sample);
-            // Custom samples combine several actions through a function and cannot be reversed.
-            if (IsCustomSampling(action)) throw new InvalidOperationException("Custom sampled action reversing not supported");
+            // Custom samples combine several actions through a function and cannot be reversed;
+            // only the inner float samples of a custom action are reversed, others give 0.5.
+            if (IsCustomSampling(action)) return sample is float customFloat ? ReverseSampleFloat(customFloat) : 0.5f;
 
             throw new InvalidOperationException("Action not for reverse sampling");
         }
