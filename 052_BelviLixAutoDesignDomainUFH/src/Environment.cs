@@ -439,12 +439,11 @@ namespace BelviLix.AutoDesign.Domain.UFH
 			for (int i = 0; i < simulationBlockTree.GetNodeCount(); ++i)
 			{
 				SimulationBlock sb = simulationBlockTree.GetNodeFrom(i);
-				// These two resets dereference sb before the null check below, so a null node here
-				// throws rather than being skipped.
-				sb.ParentNodeIndex = -1;
-				sb.ChildrenNodeIndices.Clear();
+				// A null node is skipped; every other node first loses its parent and children.
 				if (sb != null)
 				{
+					sb.ParentNodeIndex = -1;
+					sb.ChildrenNodeIndices.Clear();
 					sb.IsConnectedToTree = false;
 					if (!sb.FlagEnable)
 					{
@@ -1251,7 +1250,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
 			for (int i = 0; i < bootstrapPair.Count; ++i)
 			{
 				theRoom.AddChild(bootstrapPair[i]);
-				AddSimulationBlock(i, bootstrapPair[i]);
+				AddSimulationBlock(i + (splitSpaces[0] == null ? 1 : 0), bootstrapPair[i]);
 			}
 
 
@@ -1618,7 +1617,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
 							nonSimulationBlockObstacles.Add(deformedO);
 						}
 						bool foundSuitableConnectionPoint = false;
-						if (hasColdArea)
+						if (hasColdArea && splitSpaces[0] != null)
 						{
 							PolyLine3 roomOutline = new PolyLine3(splitSpaces[0].GetWorldBoundaryPoints().Distinct().ToList(), true); // no duplicated point
 							var pointsAndScore = GetDualCornerPoints(newSim, _moveConnectionDistanceFromWall,
@@ -1728,8 +1727,8 @@ namespace BelviLix.AutoDesign.Domain.UFH
 						splitSpaces.Add(new());
 					}
 
-					// A slot that was null here stays null even when the source has a space at
-					// that index, because a new space is only created for appended slots.
+					// A slot that was null here gets a new space before the copy.
+					splitSpaces[i] ??= new();
 					if (splitSpaces[i] != null)
 					{
 						theRoom.AddChild(splitSpaces[i]);
