@@ -140,8 +140,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
         /// <summary>
         /// Each candidate that matches a corner in X and Y is scored by walking the corners from
         /// the one nearest the projected point. The score is the shorter of that walk and the rest
-        /// of CalculateTotalEdgeDistance. A candidate that matches no corner keeps -1 and so is
-        /// picked over any matched one.
+        /// of CalculateTotalEdgeDistance. A candidate that matches no corner is never picked.
         /// </summary>
         public static (Vector3?, double) FindNearestDistancePoint(this Boundary boundary, Vector3 point, List<Vector3> pointsTo)
         {
@@ -155,7 +154,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
 
             foreach (var potentialPoint in pointsTo)
             {
-                double potentialNearest = -1;
+                double potentialNearest = double.MaxValue;
                 double totalDist = 0.0;
                 Vector3 prevPoint = closestPoint.Value;
                 for (int i = 0; i < boundary.CornerPoints.Count; ++i)
