@@ -134,7 +134,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Factories
                             cRotation = cRotation + 270;
                             break;
                         case Direction.Down:
-                            cRotation = cRotation - 90;
+                            cRotation = cRotation + 90;
                             break;
                         case Direction.Left:
                             // Within angle range no need to alter calculated rotation
