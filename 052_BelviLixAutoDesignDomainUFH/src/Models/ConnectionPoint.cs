@@ -50,17 +50,19 @@ namespace BelviLix.AutoDesign.Domain.UFH.Models
             if (other.ValidTargetPoint)
             {
                 TargetPoint = other.TargetPoint;
+                ValidTargetPoint = true;
             }
             else
             {
                 ValidTargetPoint = false;
             }
 
-            // When the source is valid, only the vector is copied and ValidConnectToPoint is left
-            // as it was. The same holds for ValidTargetPoint above.
+            // When the source is valid, the vector is copied and ValidConnectToPoint is set.
+            // The same holds for ValidTargetPoint above.
             if (other.ValidConnectToPoint)
             {
                 ConnectToPoint = other.ConnectToPoint;
+                ValidConnectToPoint = true;
             }
             else
             {
