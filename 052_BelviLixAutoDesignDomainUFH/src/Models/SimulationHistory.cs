@@ -50,10 +50,10 @@ public class SimulationHistory
 
     public void ResetHistoryRecordsByEnvId(string envId)
     {
-        // Matches by key prefix, so an envId that begins another envId also clears that
-        // environment's histories, e.g. "room1" clears keys under "room10". Keys are copied to a
+        // Matches by key prefix including the separator, so only this environment's histories
+        // are cleared. Keys are copied to a
         // list first because removing while enumerating the dictionary throws.
-        foreach (var key in _historyDict.Where(x => x.Key.StartsWith(envId)).Select(x => x.Key).ToList())
+        foreach (var key in _historyDict.Where(x => x.Key.StartsWith(ComposeId(envId, string.Empty))).Select(x => x.Key).ToList())
             _historyDict.Remove(key);
     }
 
@@ -80,6 +80,6 @@ public class SimulationHistory
 
     public List<IMPCSolverResult> FindHistoryRecordsByEnvironmentId(string envId)
     {
-        return _historyDict.Where(x => x.Key.StartsWith(envId)).SelectMany(x => x.Value).ToList();
+        return _historyDict.Where(x => x.Key.StartsWith(ComposeId(envId, string.Empty))).SelectMany(x => x.Value).ToList();
     }
 }
