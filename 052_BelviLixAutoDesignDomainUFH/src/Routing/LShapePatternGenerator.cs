@@ -1425,7 +1425,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                 {
                                     continue;
                                 }
-                                _returnPathPoints.Clear(); break;
+                                _returnPathPoints.Clear(); return;
                             }
                             //now the points are both from the same polygon -> need to get around it with the shorter route
                             Vector3 p1 = pointsAndOthers[p].Item1;
@@ -1435,6 +1435,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                             List<Vector3> goAlongPolygon = MoveAlongPolygon(p1, p2, polygonObstacles[polyIndex].Item1);//returns the points projected along poly and also p1 and p2. correct order
 
                             newPoints.AddRange(goAlongPolygon);
+                            ++p;
 
                         }
                     }
