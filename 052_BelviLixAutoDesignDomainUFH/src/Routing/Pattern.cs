@@ -131,9 +131,20 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
 
         public override int GetHashCode()
         {
-            // Uses the list instance's hash, so two patterns that are Equals by content normally
-            // hash differently.
-            return Route.GetHashCode();
+            // Combines the point hashes of Route and FilledArea in order, matching Equals.
+            unchecked
+            {
+                int hash = 17;
+                foreach (var pt in Route)
+                {
+                    hash = hash * 31 + pt.GetHashCode();
+                }
+                foreach (var pt in FilledArea)
+                {
+                    hash = hash * 31 + pt.GetHashCode();
+                }
+                return hash;
+            }
         }
 	}
 }
