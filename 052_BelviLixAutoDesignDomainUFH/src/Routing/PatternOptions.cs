@@ -160,9 +160,15 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
 
         public override int GetHashCode()
         {
-            // EdgeDistance contributes its array reference, not its contents, so equal options can
-            // hash differently.
-            return HashCode.Combine((int)PatternDirection, EdgeDistance, FillSpacing);
+            // EdgeDistance contributes its contents, so equal options hash the same.
+            var hash = new HashCode();
+            hash.Add((int)PatternDirection);
+            foreach (float distance in EdgeDistance)
+            {
+                hash.Add(distance);
+            }
+            hash.Add(FillSpacing);
+            return hash.ToHashCode();
         }
     }
 }
