@@ -1023,7 +1023,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                             int column = firstPart[testIndex].column;
                             if (firstPart[testIndex].firstSegment.EndPoint.Y - connectionPoints[testIndex].Y < pipeSpacing)
                             {
-                                if (roomColumns[column].Count > 0)
+                                if (roomColumns[column].Count > 1)
                                 {
                                     //Broken segment skip to next one.
                                     firstPart[testIndex] = (roomColumns[column][1], column);
