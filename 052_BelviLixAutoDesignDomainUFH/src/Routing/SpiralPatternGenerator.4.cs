@@ -125,6 +125,9 @@ internal partial class SpiralPatternGenerator : IPatternGenerator
 						addedPoints.Add(addedPoints.FirstOrDefault());
 						addedPoints.RemoveAt(0);
 
+						layerEdges.Add(layerEdges.FirstOrDefault());
+						layerEdges.RemoveAt(0);
+
 						lastEdge = new LineSegment3(addedPoints[^1], addedPoints[0]);
 						var dir = lastEdge.Direction();
 						dir.Negate();
