@@ -317,7 +317,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                 }
                             }
 
-                            var connection = new LineSegment3(currentPipe.LastOrDefault(), layerPoints.FirstOrDefault());
+                            var connection = new LineSegment3(currentPipe.LastOrDefault(), reorderedEdges[0].StartPoint);
                             var connectionAngle = connection.AngleBetween(reorderedEdges[0], false);
                             if (connection.Length() < shortestLength)
                             {
@@ -639,7 +639,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                                 // crossing when enough length remains. Otherwise it
                                                 // is shortened to shortestLength, or the vertex is
                                                 // removed.
-                                                pipes[1][^1] = pipes[1][^1] + inwardDirection * pipeSpacing;
+                                                pipes[1][^1] = pulledBackPoint;
                                             }
                                             else if (new LineSegment3(pipes[1][^2], crossingPoint).Length() > shortestLength * 2)
                                             {
@@ -683,7 +683,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                     if (crossesPipes && secondPipeEnd.IsOnSegment(pipeCrossing, 0.001))
                                     {
                                         pipes[1].RemoveAt(pipes[1].Count - 1);
-                                        pipes[0][pipes[1].Count - 1] = pipeCrossing;
+                                        pipes[0][pipes[0].Count - 1] = pipeCrossing;
                                         break;
                                     }
 
