@@ -163,7 +163,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
             for (int i = 0; i < route.Count - 3; i++)
             {
                 var edge1 = new LineSegment3(route[i], route[i+1]);
-                for (int j = i+1; j < route.Count - 2; j++)
+                for (int j = i+1; j < route.Count - 1; j++)
                 {
                     Vector3 colPoint = new Vector3();
                     var edge2 = new LineSegment3(route[j], route[j+1]);
