@@ -526,12 +526,13 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                 // Glue edges take up whole layer, or more, so layer is useless.
                                 RemoveItemsFromCircularList(ref pointsCurrent, (glue.FirstOrDefault() + 1)
                                                             % layerSegments.Count, glue.Count - 1);
+                                glueLayer = false;
                                 break;
                             }
                         }
 
                         // Update the segments of the layer and the groups of short segments
-                        layerSegments = pointsCurrent.Zip(pointsCurrent.Skip(1),
+                        layerSegments = pointsCurrent.Zip(pointsCurrent.Skip(1).Concat(pointsCurrent.Take(1)),
                                                         (start, end) => new LineSegment3(start, end))
                                                 .ToList();
 
