@@ -50,8 +50,8 @@ public class DisplayObjectInfoService : IDisplayObjectInfoService
         var enviroment = (Environment)env;
         List<DisplayObjectInfo> objInfos = new List<DisplayObjectInfo>();
         // Display ids continue from the environment's last used id, so the axis markers and
-        // circles added below follow the room's ids. An empty id set starts from 0.
-        int newId = enviroment.GetUsedIds().LastOrDefault();
+        // circles added below follow the room's ids. An empty id set starts from 1.
+        int newId = enviroment.GetUsedIds().LastOrDefault() + 1;
 
         // The identity transformation gives the world axes.
         objInfos.Add(DisplayObjectInfo.FromPoints(newId++, ShapeType.Lines, GetCoordinateLocation(new RigidTransformation3()), 0.5f));
