@@ -1608,9 +1608,9 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                 }
 
                 bool firstWallAligned = false;
-                // Adjacent crossings are compared up to index Count - 2, so the last pair is not
-                // checked. Fewer than three crossings never charges.
-                for (int routeIndex = 1; routeIndex < wallIndexes.Count - 1; routeIndex++)
+                // Every adjacent pair of crossings is compared. Fewer than two crossings never
+                // charges.
+                for (int routeIndex = 1; routeIndex < wallIndexes.Count; routeIndex++)
                 {
                     if (wallIndexes[routeIndex] - wallIndexes[routeIndex - 1] < 0)
                     {
@@ -1620,7 +1620,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                 }
 
                 bool secondWallAligned = false;
-                for (int routeIndex = 1; routeIndex < wallIndexes2.Count - 1; routeIndex++)
+                for (int routeIndex = 1; routeIndex < wallIndexes2.Count; routeIndex++)
                 {
                     if (wallIndexes2[routeIndex] - wallIndexes2[routeIndex - 1] < 0)
                     {
@@ -1717,7 +1717,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
                 }
 
                 bool firstWallAligned = false;
-                for (int routeIndex = 1; routeIndex < wallIndexes.Count - 1; routeIndex++)
+                for (int routeIndex = 1; routeIndex < wallIndexes.Count; routeIndex++)
                 {
                     if (wallIndexes[routeIndex] - wallIndexes[routeIndex - 1] < 0)
                     {
