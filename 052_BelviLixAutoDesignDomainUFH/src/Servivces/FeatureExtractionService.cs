@@ -411,9 +411,8 @@ namespace BelviLix.AutoDesign.Domain.UFH.Servivces
         int pointCount = obsPoints[h_i].Count();
         obsFeatArr[z] = (float)pointCount / maxPointPerForHole;
         z = z + 1;
-        // An obstacle with more than 8 points overruns its slot, and a second obstacle will hit an
-        // IndexOutOfRangeException.
-        foreach (var point in obsPoints[h_i])
+        // Only the first 8 points of each obstacle are written.
+        foreach (var point in obsPoints[h_i].Take((int)maxPointPerForHole))
         {
           obsFeatArr[z] = (float)((float)((point.X - upLeftPoint.X) / (bbox.X + MyEpsilon)));
           z = z + 1;
