@@ -501,6 +501,7 @@ public class UnderFloorHeatingDomainExtension : IDomainExtensionMPC, IEngineDoma
     private void InitializeTDSEnvironment()
     {
         double coldWallSegmentWidth = 100; // hardcoded, can be changed to user
+        roomDict = new Dictionary<string, MADParameter>();
         var rooms = _madEnv.Space.Rooms;
 
         var entryPoints = new List<Point2D>();
