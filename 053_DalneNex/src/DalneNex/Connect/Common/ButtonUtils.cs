@@ -708,7 +708,7 @@ namespace DalneNex.Connect.Common
         {
             var imageDictionary = new Dictionary<string, Bitmap>();
 
-            foreach (ConnectFeatureInfo info in infos)
+            foreach (ConnectFeatureInfo info in infos.Where(i => i != null))
             {
                 // Make a list of URLs to obtain images from
                 foreach (string url in new string[]
@@ -761,7 +761,7 @@ namespace DalneNex.Connect.Common
                 buttonToInfoMapping.Add(button, addMissingInfos ?
                     new ConnectFeatureInfo
                     {
-                        Key = button.FeatureKey,
+                        Key = button.FeatureKey ?? ButtonNameToFeatureKey(button.ButtonName),
                         IsEnabled = false,
                         IsVisible = false,
                         IsEnabledByDefault = false,
@@ -775,7 +775,8 @@ namespace DalneNex.Connect.Common
             {
                 // Only the first button with the key is matched, so a second button sharing the
                 // key keeps its placeholder. When several infos share a key, the last one wins.
-                var match = buttonToInfoMapping.Keys.FirstOrDefault(b => b.FeatureKey == info.Key);
+                var match = buttonToInfoMapping.Keys.FirstOrDefault(b => b.FeatureKey == info.Key ||
+                    (b.FeatureKey == null && FeatureKeyMatchesButtonName(info.Key, b.ButtonName)));
 
                 if (match != null)
                 {
