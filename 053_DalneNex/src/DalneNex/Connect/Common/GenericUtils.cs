@@ -59,11 +59,17 @@ namespace DalneNex.Connect.Common
                 string MCCTempPath = RenriRix.ConfigManager.Path.MCCTempPath;
                 // A fresh GUID per call keeps concurrent saves from overwriting each other.
                 file = $"{MCCTempPath}\\{Guid.NewGuid().ToString()}.qpd";
-                // The cast limits the read to streams under 2 GB, and a single Read may return
-                // fewer bytes than requested.
+                // The cast limits the read to streams under 2 GB; reads repeat from the start
+                // until the buffer is full or the stream ends.
                 var fileLength = (int)data.QpdStream.Length;
                 byte[] bytePart = new byte[fileLength];
-                var readBytes = data.QpdStream.Read(bytePart, 0, fileLength);
+                data.QpdStream.Position = 0;
+                var readBytes = 0;
+                int count;
+                while (readBytes < fileLength && (count = data.QpdStream.Read(bytePart, readBytes, fileLength - readBytes)) > 0)
+                    readBytes += count;
+                if (readBytes < fileLength)
+                    Array.Resize(ref bytePart, readBytes);
 
                 File.WriteAllBytes(file, bytePart);
             }
