@@ -796,8 +796,12 @@ namespace DalneNex.Connect.Common.Product
                 }
             }
 
-            // area comes from the last dialog shown, including a cancelled one, so this runs on
-            // every exit path.
+            if (!calcDone)
+            {
+                return false;
+            }
+
+            // area comes from the last dialog shown, which was accepted.
             VentilationCeilingInputData data = new VentilationCeilingInputData
             {
                 AreaLength = area.Length,
