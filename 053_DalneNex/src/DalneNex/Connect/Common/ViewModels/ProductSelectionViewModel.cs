@@ -118,7 +118,7 @@ namespace DalneNex.Connect.Common.ViewModels
             Title = title;
             BelviLixSystems = systems;
             DialogResult = false;
-            OkButtonEnabled = false;
+            OkButtonEnabled = platform == PluginPlatform.Revit;
             this.platform = platform;
             controlVisibility = this.platform == PluginPlatform.AutoCAD;
 
