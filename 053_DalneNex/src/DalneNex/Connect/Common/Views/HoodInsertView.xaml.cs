@@ -59,8 +59,8 @@ namespace DalneNex.Connect.Common.Views
                 {
                     if (hood.SelectedExtractSystem != null)
                     {
-                        // FirstOrDefault on an empty list returns null, so .UserCode throws here.
-                        var systemsDiffer = hood.ExtractSystems.FirstOrDefault().UserCode != hood.UserCode;
+                        // FirstOrDefault on an empty list returns null, so .UserCode is read null-safely here.
+                        var systemsDiffer = hood.ExtractSystems.FirstOrDefault()?.UserCode != hood.UserCode;
                         
                         Hood.SelectedExtractSystem = systemsDiffer ? hood.ExtractSystems.FirstOrDefault() : hood.ExtractSystems.Find(s => s.ID == hood.SelectedExtractSystem.ID);
                     }
@@ -74,7 +74,7 @@ namespace DalneNex.Connect.Common.Views
                 {
                     if (hood.SelectedSupplySystem != null && hood.SupplySystems != null)
                     {
-                        var systemsDiffer = hood.SupplySystems.FirstOrDefault().UserCode != hood.UserCode;
+                        var systemsDiffer = hood.SupplySystems.FirstOrDefault()?.UserCode != hood.UserCode;
 
                         Hood.SelectedSupplySystem = systemsDiffer ? hood.SupplySystems.FirstOrDefault() : hood.SupplySystems.Find(s => s.ID == hood.SelectedSupplySystem.ID);
                     }
