@@ -262,8 +262,8 @@ namespace RenroTo.Models
                         if (marketAreaLink != null)
                         {
                             ProductAttribute newAttr = new ProductAttribute { };
-                            // The value stored is the country, not the web link.
-                            newAttr.SetValue(marketAreaLink.Country);
+                            // The value stored is the web link.
+                            newAttr.SetValue(marketAreaLink.WebLink);
                             attributes.Add(marketAreaLink.MarketAreaCodeShort.ToString(), newAttr);
                         }
                     }
@@ -908,13 +908,13 @@ namespace RenroTo.Models
                     return null;
                 }
                 // Only connection points 201 to 699 are requested. If the call fails, points may
-                // be null, and the foreach below throws.
+                // be null, and then no points are added.
                 if (!geometry.getConnectionPoints((short)201, (short)699, ref points))
                 {
                     ErrorHandler errorHandler = new ErrorHandler();
                     errorHandler.AddWarning("Connection ports are not available");
                 }
-                foreach (CQmdConnectionPoint point in points)
+                foreach (CQmdConnectionPoint point in points ?? new CQmdConnectionPoint[0])
                 {
                     CQmdConnectionPoint[] pointDetails = null;
                     geometry.getQmodelConnectionPoint(point.connectionId(), ref pointDetails);
@@ -926,7 +926,7 @@ namespace RenroTo.Models
 
         public void GetMappedParameterNamesOfQmdConnectors(ref Dictionary<int, (string, string)> qmdConnectorParameterNames)
         {
-            foreach (CQmdConnectionPoint point in GetConnectionPointsWithCurrentDimensions())
+            foreach (CQmdConnectionPoint point in GetConnectionPointsWithCurrentDimensions() ?? new List<CQmdConnectionPoint>())
             {
                 if (point.connectionId() >= 201 && point.connectionId() <= 699)
                 {
@@ -1213,8 +1213,11 @@ namespace RenroTo.Models
             if (this.Attributes.ContainsKey(key))
             {
                 // This reads the list from the attribute and grows it with zeros up to capacity,
-                // then sets one slot. It throws if the list is null. The float overload creates
-                // the list first.
+                // then sets one slot. A null list is created first, as in the float overload.
+                if (Attributes[key].GetValue<List<double>>() == null)
+                {
+                    Attributes[key].SetValue(new List<double>());
+                }
                 while (Attributes[key].GetValue<List<double>>().Count < capacity)
                 {
                     Attributes[key].GetValue<List<double>>().Add(0);
