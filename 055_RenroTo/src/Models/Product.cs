@@ -1528,12 +1528,12 @@ namespace RenroTo.Models
                 {
                     foreach (var variant in Variants)
                     {
-                        // This sets ClassID and ClassName on the source variant itself before
-                        // cloning it, so the original product's variants are changed as well.
-                        variant.ClassID = cloneClassID ?? this.ClassID;
-                        variant.ClassName = ecid.GetClassName(variant.ClassID);
+                        // ClassID and ClassName are set on the cloned variant only, so the
+                        // original product's variants keep their class.
                         var selectedDs = selectedDatasets;
                         var variantClone = variant.Clone<Variant>(null, cloneClassID, selectedDs, true);
+                        variantClone.ClassID = cloneClassID ?? this.ClassID;
+                        variantClone.ClassName = ecid.GetClassName(variantClone.ClassID);
                         productVariants.Add(variantClone);
                     }
                 }
