@@ -400,8 +400,8 @@ namespace RenroTo.Models.Products
             }
         }
         /// <summary>
-        /// Mode 3 reads CRectangleRange entries from RectangleRangeList. Every other mode reads
-        /// CMcrRectangleRange entries from DistinctRectangleRangeList.
+        /// Every mode, mode 3 included, reads CMcrRectangleRange entries from
+        /// DistinctRectangleRangeList.
         /// </summary>
         public List<RectangleRange> RectangleRangeArrayToList()
         {
@@ -409,12 +409,12 @@ namespace RenroTo.Models.Products
             if (IsSizingMode3())
             {
                 ProductAttribute attr;
-                TryGetAttribute(CommonUtils.GetName(() => RectangleRangeList), out attr);
+                TryGetAttribute(CommonUtils.GetName(() => DistinctRectangleRangeList), out attr);
                 if (attr != null)
                 {
                     if (attr.GetValue<object[]>() != null)
                     {
-                        foreach (CRectangleRange rect in attr.GetValue<object[]>())
+                        foreach (CMcrRectangleRange rect in attr.GetValue<object[]>())
                         {
                             RectangleRange newrect = new RectangleRange(rect.MinWidth, rect.MaxWidth, rect.WidthStep, rect.MinHeight, rect.MaxHeight, rect.HeightStep);
                             retList.Add(newrect);
