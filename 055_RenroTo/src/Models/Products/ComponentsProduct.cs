@@ -198,9 +198,9 @@ namespace RenroTo.Models.Products
                 codeNumberAttribute.Clear();
             }
             // Else, if variant method doesn't exist but variant number does, then use it and swap
-            else if (CommonUtils.IsNullOrEmpty(specialVariantMethod) && !CommonUtils.IsNullOrEmpty(variantCodeNumber))
+            else if (variantMethod != null && CommonUtils.IsNullOrEmpty(specialVariantMethod) && !CommonUtils.IsNullOrEmpty(variantCodeNumber))
             {
-                // This line assumes VariantMethod exists. If only CodeNumber exists, this throws.
+                // VariantMethod exists here. If only CodeNumber exists, the code number is kept.
                 variantMethod.SetValue<String>(variantCodeNumber);
                 // Clear code number
                 codeNumberAttribute.Clear();
