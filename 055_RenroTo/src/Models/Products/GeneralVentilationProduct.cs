@@ -58,8 +58,10 @@ namespace RenroTo.Models.Products
                 // back and counts as no model.
                 if (qModel == string.Empty)
                 {
-                    TryGetAttribute(CommonUtils.GetName(new { AttributeId.OrgQModel }), out attr);
-                    qModel = attr.GetValue<string>();
+                    if (TryGetAttribute(CommonUtils.GetName(new { AttributeId.OrgQModel }), out attr))
+                    {
+                        qModel = attr.GetValue<string>();
+                    }
                 }
 
                 if (!string.IsNullOrEmpty(qModel))
