@@ -508,7 +508,7 @@ namespace RenroTo.Models.Products
         {
             var diameters = new List<Int16>();
             var qmodelParams = QmodelParams.GetQmodelParams(this);
-            if (qmodelParams == null) return diameters;
+            if (qmodelParams?.GetValue<string>() == null) return diameters;
             var substrings = qmodelParams.GetValue<string>().Split(';');
 
             bool hasMP2 = false;
@@ -565,7 +565,7 @@ namespace RenroTo.Models.Products
         {
             var mainConnections = new List<Int16>();
             var maniparas = QmodelParams.GetQmodelParams(this);
-            if (maniparas == null)
+            if (maniparas?.GetValue<string>() == null)
                 return mainConnections;
 
             var instMP1 = false;
