@@ -83,7 +83,7 @@ namespace RenroTo.Models.Products
             // Every variant, including the first, is given the same function code.
             foreach (Variant variant in Variants)
             {
-                HnDeviceDimData variantDevice = variant.Attributes["HnDeviceDimData"].GetValue<object>() as HnDeviceDimData;
+                HnDeviceDimData variantDevice = (variant.Attributes["HnDeviceDimData"].GetValue<object>() as HnDeviceDimData) ?? new HnDeviceDimData();
                 variantDevice.Func = (short)type;
                 variant.Attributes["HnDeviceDimData"].SetValue<object>(variantDevice);
             }
