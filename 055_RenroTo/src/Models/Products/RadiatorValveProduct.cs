@@ -210,12 +210,16 @@ namespace RenroTo.Models.Products
 
         private void SetFuncCode(short func)
         {
-            // Every variant gets a fresh HnDeviceDimData holding only the func code; other fields
-            // in the old data are not carried over. A variant without the attribute throws.
+            // Every variant keeps its HnDeviceDimData with only the func code changed; a new one
+            // is created when none is set. A variant without the attribute throws.
             foreach (var variant in Variants)
             {
                 var data = variant.Attributes["HnDeviceDimData"].GetValue<object>() as HnDeviceDimData;
-                data = new HnDeviceDimData { Func = func  };
+                if (data == null)
+                {
+                    data = new HnDeviceDimData();
+                }
+                data.Func = func;
                 variant.Attributes["HnDeviceDimData"].SetValue<object>(data);
             }
         }
