@@ -175,6 +175,10 @@ namespace RenroTo.Models.Products
                     if (thermalOutputAttributeData.Count == 0)
                     {
                         SetValueForAttributeIfKeyExist("Params", (float)6, 0, (int)3);
+                        if (ThermalOutputList != null && ThermalOutputList.Count > 0)
+                        {
+                            ThermalOutputToParams();
+                        }
                     }
                     else if (!IsThermalOutputUsingEN422)
                     {
