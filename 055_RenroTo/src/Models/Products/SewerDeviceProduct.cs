@@ -119,7 +119,7 @@ namespace RenroTo.Models.Products
             CQmdConnectionPort[] connectionPorts = GetConnectionPortsWithCurrentDimensions();
 
             // shapeId is reset only when the behaviour attribute exists; if absent, the later
-            // SetValue calls would throw on null.
+            // SetValue calls are skipped.
             if (TryGetAttribute(CommonUtils.GetName<z<short>>(new z<short>(1221)), out var behaviourAttribute))
             {
                 behaviourAttribute.Clear();
@@ -138,7 +138,7 @@ namespace RenroTo.Models.Products
 
                         if (Dimensions.FirstOrDefault(x => x.Name == "CA") != null)
                         {
-                            behaviourAttribute.SetValue(new List<long>
+                            behaviourAttribute?.SetValue(new List<long>
                                 {101001, 101002, 101003, 108001, 109001});
                         }
                     }
@@ -153,12 +153,12 @@ namespace RenroTo.Models.Products
 
                     if (Dimensions.FirstOrDefault(x => x.Name == "CA") != null)
                     {
-                        behaviourAttribute.SetValue(new List<long>
+                        behaviourAttribute?.SetValue(new List<long>
                             {101001,101002,101003,108001,109001,103008});
                     }
                     else
                     {
-                        behaviourAttribute.SetValue(new List<long>
+                        behaviourAttribute?.SetValue(new List<long>
                             {101001,101002,108001,109001,103008});
                     }
                 }
@@ -183,7 +183,7 @@ namespace RenroTo.Models.Products
                     float.TryParse(dimensionsList.FirstOrDefault(x => x.Name == "D").Value, out var dimensionDVal);
                     float.TryParse(dimensionsList.FirstOrDefault(x => x.Name == "H").Value, out var dimensionHVal);
 
-                    shapeAttribute.SetValue(new List<short> { shapeId, (short)Math.Truncate(dimensionDVal), (short)Math.Truncate(dimensionHVal) });
+                    shapeAttribute?.SetValue(new List<short> { shapeId, (short)Math.Truncate(dimensionDVal), (short)Math.Truncate(dimensionHVal) });
                 }
             }
             else if (shapeId == 621)
@@ -193,7 +193,7 @@ namespace RenroTo.Models.Products
                     float.TryParse(Dimensions.FirstOrDefault(x => x.Name == "D").Value, out var dimensionDVal);
                     // Floor drain stores [621, D, 10]; the shape stays unchanged when shapeId is
                     // 0.
-                    shapeAttribute.SetValue(new List<short> { shapeId, (short)Math.Truncate(dimensionDVal), 10});
+                    shapeAttribute?.SetValue(new List<short> { shapeId, (short)Math.Truncate(dimensionDVal), 10});
                 }
             }
         }
