@@ -203,7 +203,7 @@ namespace RenroTo.Models
             (this.Parent as Product).TryGetAttribute(CommonUtils.GetName(new { qm2013_1493 }), out attribute);
             C3dGeometry geom = new C3dGeometry();
             CQmdConnectionPort[] connectionPorts = null;
-            var model = attribute.GetValue<string>();
+            var model = attribute?.GetValue<string>();
             // With an empty model name, connectionPorts stays null and the method changes nothing.
             if (!string.IsNullOrEmpty(model))
             {
@@ -372,8 +372,8 @@ namespace RenroTo.Models
             if (attr1562 != null)
             {
                 var productCodeAll = attr1562.GetValue<string>();
-                // Trailing whitespace is stripped; a null value would throw here.
-                productCodeAll = productCodeAll.TrimEnd();
+                // Trailing whitespace is stripped; a null value stays null.
+                productCodeAll = productCodeAll?.TrimEnd();
                 attr1562.SetValue(productCodeAll);
             }
 
@@ -411,8 +411,8 @@ namespace RenroTo.Models
             }
 
             var variantFactory = new VariantFactory();
-            // A null cloneClassID falls back to this ClassID. Note that the result below still
-            // gets this.ClassID whichever template was used.
+            // A null cloneClassID falls back to this ClassID. The result below gets the same
+            // ClassID as the template used.
             var newVariantClassId = cloneClassID.HasValue ? cloneClassID.GetValueOrDefault() : ClassID;
             var newAttributes = variantFactory.GetVariantTemplate(newVariantClassId, (Product)this.Parent).Attributes;
 
@@ -442,7 +442,7 @@ namespace RenroTo.Models
             {
                 Attributes = newAttributes,
                 ID = Guid.NewGuid().ToString("N").Substring(0, 30),
-                ClassID = this.ClassID,
+                ClassID = newVariantClassId,
                 LocalizedDescriptions = this.LocalizedDescriptions,
                 MarketAreaWebLinks = this.MarketAreaWebLinks,
                 Parent = this.Parent,
