@@ -180,7 +180,7 @@ namespace RenroTo.Models.Variants
                         }
                         else
                         {
-                            val = adpcurves[0] as ADpCurves;
+                            val = adpcurves.Length > 0 ? adpcurves[0] as ADpCurves : null;
                         }
 
                         if (val != null)
@@ -375,9 +375,9 @@ namespace RenroTo.Models.Variants
         {
             ProductAttribute attribute = Attributes[CommonUtils.GetName(() => MyMagiQpdMapper.qpdVendorParams)];
             List<float> list = attribute.GetValue<List<float>>();
-            // A missing list, or one longer than three, is replaced by the default { 103, 0, 0 }.
-            // A list shorter than three is kept, and indexing it throws.
-            if (list == null || list.Count > 3)
+            // A missing list, or one that does not hold exactly three values, is replaced by the
+            // default { 103, 0, 0 }.
+            if (list == null || list.Count != 3)
                 list = new List<float> { 103f, 0.0f, 0.0f };
             list[1] = adjustment;
             list[2] = limitQv;
