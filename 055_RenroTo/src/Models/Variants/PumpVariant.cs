@@ -144,9 +144,11 @@ namespace RenroTo.Models.Variants
             List<CConnectionPortSizes> connSizes = GetConnectionPortSizeList(false);
             ProductAttribute attribute;
 
-            // The return value is ignored. If the attribute is missing, attribute stays null and
-            // the GetValue call below throws.
-            TryGetAttribute(CommonUtils.GetName(new { PropertyId.HnDeviceDimData }), out attribute);
+            // When the attribute is missing there is no dimension data to update.
+            if (!TryGetAttribute(CommonUtils.GetName(new { PropertyId.HnDeviceDimData }), out attribute) || attribute == null)
+            {
+                return;
+            }
             // DN stays 0 when neither connection point 301 nor 302 is present.
             short DN = 0;
 
