@@ -260,7 +260,8 @@ namespace RenroTo.Models.Variants
 			List<float> currentVendorParams = null;
 
 			if (!valueExists) {
-				attribute = new ProductAttribute();
+				attribute = new ProductAttribute(1312, CommonUtils.GetName<av<short>>(new av<short>(1312)));
+				Attributes[attribute.AttributeName] = attribute;
 				// 103 is kept at index 0 as the fixed first vendor value; index 1 holds the
 				// adjustment and index 2 the flow limit.
 				currentVendorParams = new List<float> {103, 0, 0};
@@ -297,7 +298,8 @@ namespace RenroTo.Models.Variants
 			}
 
 			if (attribute == null) {
-				attribute = new ProductAttribute();
+				attribute = new ProductAttribute(1312, CommonUtils.GetName<av<short>>(new av<short>(1312)));
+				Attributes[attribute.AttributeName] = attribute;
 			}
 
 			List<float> currentVendorParams = new List<float> {103, 0, 0};
