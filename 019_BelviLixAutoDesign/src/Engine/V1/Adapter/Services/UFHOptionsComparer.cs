@@ -36,6 +36,12 @@ namespace BelviLix.AutoDesign.Engine.V1.Adapter.Services
         {
             // Floats are hashed exactly while Equals uses tolerances, so options that compare
             // equal can still hash differently, for example 0.1 and 0.1000001 wall clearance.
+            // Options without route settings, which Equals accepts, hash the first two fields only.
+            if (obj.RouteOptions == null)
+            {
+                return (unchecked(17 * 23) + obj.MLEnabled.GetHashCode()) * 23 + StringComparer.OrdinalIgnoreCase.GetHashCode(obj.CountryCode);
+            }
+
             return (((((((unchecked(17 * 23) + obj.MLEnabled.GetHashCode()) * 23 + StringComparer.OrdinalIgnoreCase.GetHashCode(obj.CountryCode)) * 23 +
                         obj.RouteOptions.WallClearance.GetHashCode()) * 23 + obj.RouteOptions.SegmentSpacing.GetHashCode()) * 23 +
                       obj.RouteOptions.DenserPatternSegmentSpacing.GetHashCode()) * 23 + obj.RouteOptions.RouteConfigurationType.GetHashCode()) * 23 +
