@@ -93,15 +93,15 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
         }
 
         /// <summary>
-        /// Sums only the open chain from corner 0 to the last corner, without the closing side. A
-        /// square with side 2 gives 6.
+        /// Sums every side, the closing side from the last corner back to corner 0 included. A
+        /// square with side 2 gives 8.
         /// </summary>
         public static double CalculateTotalEdgeDistance(this Boundary boundary)
         {
             double totalEdgeDistance = 0.0;
-            for (int i = 1; i < boundary.CornerPoints.Count; ++i)
+            for (int i = 1; i <= boundary.CornerPoints.Count; ++i)
             {
-                var edgeDist = boundary.CornerPoints[i].DistanceTo(boundary.CornerPoints[i - 1]);
+                var edgeDist = boundary.CornerPoints[i % boundary.CornerPoints.Count].DistanceTo(boundary.CornerPoints[i - 1]);
                 totalEdgeDistance += edgeDist;
             }
 
@@ -109,16 +109,16 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
         }
 
         /// <summary>
-        /// Only the open chain is searched, so the side from the last corner back to corner 0 is
-        /// never returned. With fewer than two corners the result is null.
+        /// Every side is searched, the side from the last corner back to corner 0 included. With
+        /// no corners the result is null.
         /// </summary>
         public static LineSegment3? FindClosestEdge(this Boundary boundary, Vector3 point)
         {
             double minDist = double.MaxValue;
             LineSegment3? closestEdge = null;
-            for (int i = 0; i < boundary.CornerPoints.Count - 1; ++i)
+            for (int i = 0; i < boundary.CornerPoints.Count; ++i)
             {
-                var edge = new LineSegment3(boundary.CornerPoints[i], boundary.CornerPoints[i + 1]);
+                var edge = new LineSegment3(boundary.CornerPoints[i], boundary.CornerPoints[(i + 1) % boundary.CornerPoints.Count]);
                 var currentDist = edge.DistanceTo(point);
                 if (currentDist < minDist)
                 {
@@ -139,8 +139,9 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
         
         /// <summary>
         /// Each candidate that matches a corner in X and Y is scored by walking the corners from
-        /// the one nearest the projected point. The score is the shorter of that walk and the rest
-        /// of CalculateTotalEdgeDistance. A candidate that matches no corner is never picked.
+        /// the first one ahead of the projected point. The score is the shorter of that walk and
+        /// the rest of CalculateTotalEdgeDistance. A candidate that matches no corner is never
+        /// picked.
         /// </summary>
         public static (Vector3?, double) FindNearestDistancePoint(this Boundary boundary, Vector3 point, List<Vector3> pointsTo)
         {
@@ -148,9 +149,16 @@ namespace BelviLix.AutoDesign.Domain.UFH.Extensions
             Vector3? nearestPoint = null;
             var closestPoint = boundary.FindClosestPoint(point);
             if (!closestPoint.HasValue) return (nearestPoint, double.MaxValue);
-            // The walk starts at the corner nearest the projected point, not at the projected
-            // point's own edge.
+            // The walk starts at the first corner ahead of the projected point, not at the
+            // projected point itself.
             int closestIndex = boundary.FindClosestPointIndex(closestPoint.Value);
+            var corners = boundary.CornerPoints;
+            var edgeAhead = new LineSegment3(corners[closestIndex], corners[ListExtensions.GetSafeIndex(corners, closestIndex + 1)]);
+            var edgeBehind = new LineSegment3(corners[ListExtensions.GetSafeIndex(corners, closestIndex + corners.Count - 1)], corners[closestIndex]);
+            if (edgeAhead.DistanceTo(closestPoint.Value) < edgeBehind.DistanceTo(closestPoint.Value))
+            {
+                closestIndex = ListExtensions.GetSafeIndex(corners, closestIndex + 1);
+            }
 
             foreach (var potentialPoint in pointsTo)
             {
