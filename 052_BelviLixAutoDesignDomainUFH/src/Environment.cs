@@ -165,7 +165,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
 				Polygon feasibleArea = new Polygon(new List<Vector3> { minPoint, new Vector3(maxPoint.X, minPoint.Y, minPoint.Z), maxPoint, new Vector3(minPoint.X, maxPoint.Y, maxPoint.Z), minPoint })
 				.GetTransformed(splitLine.GetCoordinateSystem());
 				SimulationBlock newSim = new SimulationBlock(true,
-					GetMidPoint(feasibleArea.GetPoints()),
+					GetMidPoint(feasibleArea.GetPoints().Distinct().ToList()),
 					new Vector3(2 * Math.Abs(maxPoint.X - minPoint.X), 2 * Math.Abs(maxPoint.Y - minPoint.Y), 2 * Math.Abs(maxPoint.Z - minPoint.Z)),
 					 (float)splitLine.RotationZ,
 					 new float[] { 0, 0, 0, 0 }, Direction.Outwards, 150f, 0f, 0f, 0f, 0f, 0f, false);
@@ -469,6 +469,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
 					// tree.
 					if (dist <= -1)
 					{
+						allIdx.Remove(i);
 						sb.FlagValidBoundary = false;
 						sb.ConnectionPoint.IsValid = false;
 					}
