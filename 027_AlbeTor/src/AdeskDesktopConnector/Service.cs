@@ -372,7 +372,7 @@ namespace AlbeTor.AdeskDesktopConnector
 
                 // get item's local status
                 var localStatus = GetFirstValidPropertyValue(itemId, GetLocalStatePropertyIds());
-                if (localStatus == null)
+                if (localStatus == null || localStatus.Value == null)
                     return "NotApplicable";
 
 
@@ -516,23 +516,26 @@ namespace AlbeTor.AdeskDesktopConnector
                     return null;
 
                 string dst_folder;
-                // When dst names a file, the item looked up is its containing folder, and that
-                // folder must already exist in the workspace.
+                // When dst names a file, the item looked up is its containing folder; with
+                // dstIsFolder the new file keeps the name of src inside dst.
                 if (dstIsFolder)
+                {
                     dst_folder = dst;
+                    dst = Path.Combine(dst, Path.GetFileName(src));
+                }
                 else
                     dst_folder = AlbeTor.FileDirectoryPath(dst);
 
                 // find dst's folder item
                 var item = GetItem(dst_folder);
+                if (item == null && createFolders && CreateDirectoryW(dst_folder) != null)
+                    item = GetItem(dst_folder);
                 if (item == null)
                 {
                     return null;
                 }
 
                 List<string> lst = new List<string>();
-                // The full destination path is what gets registered, so dst must be a file path
-                // even when dstIsFolder is true.
                 lst.Add(dst);
 
                 // add destination file to workspace
@@ -680,12 +683,21 @@ namespace AlbeTor.AdeskDesktopConnector
                 var commandContext = new CommandContext(parentItem, new[] { itemId });
 
                 // find first available valid command
-                var command = FindFirstValidCommand(commandContext, commandIds);
-                if (command == null)
-                    return null;
+                // An ApiException while listing or executing the command gives null, so LockFile
+                // or UnlockFile returns false.
+                try
+                {
+                    var command = FindFirstValidCommand(commandContext, commandIds);
+                    if (command == null)
+                        return null;
 
-                // try lock command; at this point command should be valid
-                return service_.ExecuteCommand(command, commandContext);
+                    // try lock command; at this point command should be valid
+                    return service_.ExecuteCommand(command, commandContext);
+                }
+                catch (ApiException)
+                {
+                    return null;
+                }
             }
 
             protected void WaitForSync(string filePathName)

@@ -258,9 +258,9 @@ namespace AlbeTor.BentleyProjectWise
                 if (failIfExists)
                     return null;
 
-                // The target document already exists, so only the local file is written. File.Copy
-                // without overwrite throws if the local copy is already present.
-                File.Copy(src, dstFilePathName);
+                // The target document already exists, so only the local file is written, replacing
+                // the local copy if it is already present.
+                File.Copy(src, dstFilePathName, true);
             }
             else
             {
@@ -433,7 +433,8 @@ namespace AlbeTor.BentleyProjectWise
             if (string.IsNullOrEmpty(localFile))
                 return null;
 
-            if (!File.Exists(localFile))
+            // A file chosen for saving need not exist yet.
+            if (!isForSavingFile && !File.Exists(localFile))
                 return null;
 
             return localFile;

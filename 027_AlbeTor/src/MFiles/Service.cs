@@ -492,19 +492,23 @@ namespace AlbeTor.MFiles
         /// C# code can be re-entrant if the M-Files form has a modal dialog box open.
         /// </summary>
         private static Dictionary<uint, MFilesClientApplication> threadAppDict_ = null;
+        private static readonly object threadAppLock_ = new object();
         private static MFilesClientApplication? GetClientApp()
         {
             MFilesClientApplication? mfilesApp = null;
-            if (threadAppDict_ == null)
-                threadAppDict_ = new Dictionary<uint, MFilesClientApplication>();
-            uint threadId = AlbeTor.Module1.GetCurrentThreadId();
-            mfilesApp = null;
-            // One client application is kept per native thread ID and reused on later calls from
-            // that thread. Calls made on different threads never share an instance.
-            if (!threadAppDict_.TryGetValue(threadId, out mfilesApp))
+            lock (threadAppLock_)
             {
-                mfilesApp = new MFilesClientApplicationClass();
-                threadAppDict_.Add(threadId, mfilesApp);
+                if (threadAppDict_ == null)
+                    threadAppDict_ = new Dictionary<uint, MFilesClientApplication>();
+                uint threadId = AlbeTor.Module1.GetCurrentThreadId();
+                mfilesApp = null;
+                // One client application is kept per native thread ID and reused on later calls
+                // from that thread. Calls made on different threads never share an instance.
+                if (!threadAppDict_.TryGetValue(threadId, out mfilesApp))
+                {
+                    mfilesApp = new MFilesClientApplicationClass();
+                    threadAppDict_.Add(threadId, mfilesApp);
+                }
             }
             return mfilesApp;
         }
