@@ -556,10 +556,9 @@ namespace BelviLix.AutoDesign.Domain.UFH.Servivces
         minPoint = new Vector3(minPointX, minPointY, minPointZ);
       }
 
-      // Adds |min| rather than subtracting min. This reaches the origin only when the minimums are
-      // not positive. With positive minimums the points move further away.
-      points = points.Select(p => new Vector3(p.X + System.Math.Abs(minPoint.Value.X), p.Y + System.Math.Abs(minPoint.Value.Y),
-        p.Z + System.Math.Abs(minPoint.Value.Z))).ToList();
+      // Subtracting min moves the minimum to the origin, whatever the signs of the minimums.
+      points = points.Select(p => new Vector3(p.X - minPoint.Value.X, p.Y - minPoint.Value.Y,
+        p.Z - minPoint.Value.Z)).ToList();
 
       // A consistent clockwise winding keeps the edge order and angle signs the same from room to
       // room.
