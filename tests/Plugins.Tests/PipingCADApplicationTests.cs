@@ -96,6 +96,30 @@ namespace Plugins.Tests
             Assert.Same(ComponentManager.Ribbon.FindTab("BelviLix Connect"), ComponentManager.Ribbon.ActiveTab);
         }
 
+        // P1: a plug-in with one command gets one plain button on its panel; building the ribbon again, as each new
+        // drawing does, keeps that one button.
+        [Fact]
+        public void SingleCommandPlugin_RibbonBuiltTwice_KeepsOneButton()
+        {
+            Assert.True(loaded.Value);
+            // Built through reflection: its image parameters are System.Drawing types, which this project does not compile against.
+            var command = (BelviLix.Plugins.CAD.Ribbon.RibbonCommand)Activator.CreateInstance(typeof(BelviLix.Plugins.CAD.Ribbon.RibbonCommand),
+                "EXAMPLEONE", "example-one", "One", "", "", null, null, null);
+            var ribbon = new BelviLix.Plugins.CAD.Ribbon.RibbonApplication(new BelviLix.Plugins.CAD.Ribbon.Ribbon { Commands = { command } });
+            var items = Assert.Single(ComponentManager.Ribbon.FindTab("BelviLix Connect").Panels).Source.Items;
+            try
+            {
+                ribbon.CreateRibbon();
+                ribbon.CreateRibbon();
+
+                Assert.Single(items.OfType<RibbonButton>(), b => (string)b.CommandParameter == "EXAMPLEONE");
+            }
+            finally
+            {
+                items.OfType<RibbonButton>().Where(b => (string)b.CommandParameter == "EXAMPLEONE").ToList().ForEach(b => items.Remove(b));
+            }
+        }
+
         // P1: import valve and actuator from a *.mvef file picked in the file dialog.
         [Fact]
         public void ImportValveAndActuator_FromMvefFile_AddsPartsToDrawing()
