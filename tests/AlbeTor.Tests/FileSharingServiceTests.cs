@@ -49,6 +49,10 @@ namespace AlbeTor.Tests
             Assert.Equal(copy, AdeskService.CopyFileW(src, copy, false, true, true));
             Assert.Equal("detail", File.ReadAllText(copy));
             Assert.Equal(copy, AdeskService.FindFileInSpecifiedOrUpperFolders(Path.Combine(newFolder, "x.dwg"), "DETAIL.dwg"));
+            // Copied into a folder that does not exist yet: the folder is made and the file keeps its name.
+            var laterFolder = Path.Combine(project, "Details", "2027");
+            Assert.Equal(Path.Combine(laterFolder, "detail.dwg"), AdeskService.CopyFileW(src, laterFolder, true, true, true));
+            Assert.Equal("detail", File.ReadAllText(Path.Combine(laterFolder, "detail.dwg")));
             Assert.Null(AdeskService.CopyFileW(src, Path.Combine(NewFolder(), "detail.dwg"), false, true, true));
         }
 
