@@ -142,6 +142,10 @@ public class ProductModelTests
         Assert.Equal(new[] { "AC-100-15", "AC-100-20" }, stopValveClone.Variants.Select(v => v.Attributes["ProductCodeALL"].GetValue<string>()));
         Assert.All(stopValveClone.Variants, v => Assert.IsType<StopValveVariant>(v));
         Assert.Empty(stopValveClone.Variants.Select(v => v.ID).Intersect(stopValve.Variants.Select(v => v.ID).Append(stopValveClone.ID)));
+        // Cloned into another valve class, the clone's variants take that class and the source's keep their own.
+        var otherValveClone = stopValve.Clone<Product>(cloneClassID: 6248008u, selectedDatasets: new List<Dataset> { Dataset.Basic });
+        Assert.All(otherValveClone.Variants, v => Assert.Equal(6248008u, v.ClassID));
+        Assert.All(stopValve.Variants, v => Assert.Equal(StopValveClassId, v.ClassID));
 
         // The models of an air terminal device, a duct fan and a wiring device: filled from the file, cloned with their
         // variants, and stored and read back with their dimension data and curves.

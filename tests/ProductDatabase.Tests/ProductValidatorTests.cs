@@ -130,5 +130,10 @@ public class ProductValidatorTests
         var attenuation = result[aid.adLw].Single(item => item.ValidationTarget == ValidationTarget.AttenuationAdjustment);
         Assert.Equal(new[] { ErrorMessage.MaxAttAdjustmentValueMissing }, attenuation.ErrorMessages);
         Assert.All(result[aid.aDpCurves], item => Assert.False(item.HasErrors));
+
+        // A zero pressure in the second curve row is reported at that row.
+        variant.SetOrAddAttribute(aid.aDpCurves, new object[] { new ADpCurves { a = 0, Qv = 50, Dp = 150 }, new ADpCurves { a = 100, Qv = 50, Dp = 0 } }, nameof(ADpCurves));
+        var dpErrors = ProductValidator.ValidateProduct(variant, new List<string> { "20", "60" })[aid.aDpCurves].Single(item => item.ValidationTarget == ValidationTarget.Dp && item.HasErrors);
+        Assert.Equal(1, Assert.Single(dpErrors.RowErrorMessageDictionary).Key);
     }
 }
