@@ -28,5 +28,8 @@ public class ErrorRulesTests
 
         Assert.Equal(ResourceCode.ErrorZipUnzipFailed.GetErrorCode(), code);
         Assert.Null("no code here".ExtractFirstErrorCodeFromMessage());
+        // Capital letters of ordinary words are no code.
+        Assert.Equal(code, ("Failed to import. " + shown).ExtractFirstErrorCodeFromMessage());
+        Assert.Null("Error without a code".ExtractFirstErrorCodeFromMessage());
     }
 }
