@@ -6,7 +6,7 @@ using BelviLix.AutoDesign.Domain.UFH.Factories;
 using BelviLix.AutoDesign.Domain.UFH.Models;
 using BelviLix.AutoDesign.Domain.UFH.Proprietary.Interfaces;
 using BelviLix.AutoDesign.Domain.UFH.Routing;
-using BelviLix.AutoDesign.Domain.UFH.Servivces;
+using BelviLix.AutoDesign.Domain.UFH.Services;
 using BelviLix.AutoDesign.Engine.Interact.Enums;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using BelviLix.AutoDesign.Math.Interfaces.Models;

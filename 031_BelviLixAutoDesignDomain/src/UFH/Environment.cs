@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using BelviLix.AutoDesign.Domain.UFH.Routing;
-using BelviLix.AutoDesign.Domain.UFH.Servivces;
+using BelviLix.AutoDesign.Domain.UFH.Services;
 using Polygon = BelviLix.AutoDesign.Domain.Models.Polygon;
 
 namespace BelviLix.AutoDesign.Domain.UFH

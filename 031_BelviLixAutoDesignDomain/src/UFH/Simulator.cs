@@ -5,7 +5,7 @@ using BelviLix.AutoDesign.Display.Enums;
 using BelviLix.AutoDesign.Engine.Interfaces.MPC;
 using BelviLix.AutoDesign.Math.Models;
 using BelviLix.AutoDesign.Domain.UFH.Routing;
-using BelviLix.AutoDesign.Domain.UFH.Servivces;
+using BelviLix.AutoDesign.Domain.UFH.Services;
 
 namespace BelviLix.AutoDesign.Domain.UFH;
 

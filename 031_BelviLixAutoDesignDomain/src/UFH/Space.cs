@@ -1,6 +1,6 @@
 using BelviLix.AutoDesign.Domain.Models;
 using BelviLix.AutoDesign.Domain.UFH.Extensions;
-using BelviLix.AutoDesign.Domain.UFH.Servivces;
+using BelviLix.AutoDesign.Domain.UFH.Services;
 using BelviLix.AutoDesign.Domain.UFH.Enums;
 using BelviLix.AutoDesign.Domain.UFH.Factories;
 using BelviLix.AutoDesign.Engine.Interfaces;

@@ -4,7 +4,7 @@ using BelviLix.AutoDesign.Domain.Common.Models;
 using BelviLix.AutoDesign.Domain.Models;
 using BelviLix.AutoDesign.Domain.UFH.Enums;
 using BelviLix.AutoDesign.Domain.UFH.Factories;
-using BelviLix.AutoDesign.Domain.UFH.Servivces;
+using BelviLix.AutoDesign.Domain.UFH.Services;
 using BelviLix.AutoDesign.Engine.Interact.Enums;
 using BelviLix.AutoDesign.Math.Models;
 using MathNet.Numerics;

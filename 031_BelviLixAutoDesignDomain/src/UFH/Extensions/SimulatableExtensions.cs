@@ -1,4 +1,4 @@
-using BelviLix.AutoDesign.Domain.Common.Servivces;
+using BelviLix.AutoDesign.Domain.Common.Services;
 using BelviLix.AutoDesign.Engine.Interact.Interfaces;
 using BelviLix.AutoDesign.Math.Models;
 using MathNet.Spatial.Euclidean;

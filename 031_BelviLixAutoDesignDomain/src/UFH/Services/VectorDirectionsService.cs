@@ -3,7 +3,7 @@ using BelviLix.AutoDesign.Domain.UFH.Extensions;
 using BelviLix.AutoDesign.Math.Models;
 using System.Collections.Generic;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces
+namespace BelviLix.AutoDesign.Domain.UFH.Services
 {
     /// <summary>
     /// Maps each Direction to a unit vector in the XY plane. Z is always zero.

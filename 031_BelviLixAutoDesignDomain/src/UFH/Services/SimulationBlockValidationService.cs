@@ -1,6 +1,6 @@
 using BelviLix.AutoDesign.Domain.UFH.Interfaces;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces;
+namespace BelviLix.AutoDesign.Domain.UFH.Services;
 
 public class SimulationBlockValidationService : ISimulationBlockValidationService {
     /// <summary>

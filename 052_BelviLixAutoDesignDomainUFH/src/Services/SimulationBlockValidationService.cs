@@ -1,7 +1,7 @@
 using BelviLix.AutoDesign.Domain.UFH.Interfaces;
 using BelviLix.AutoDesign.Domain.UFH.Models;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces
+namespace BelviLix.AutoDesign.Domain.UFH.Services
 {
     public class SimulationBlockValidationService : ISimulationBlockValidationService
     {

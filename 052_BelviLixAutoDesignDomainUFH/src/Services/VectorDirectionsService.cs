@@ -3,7 +3,7 @@ using BelviLix.AutoDesign.Engine.Interact.Enums;
 using BelviLix.AutoDesign.Math.Models;
 
 // ReSharper disable once CheckNamespace
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces;
+namespace BelviLix.AutoDesign.Domain.UFH.Services;
 
 public class VectorDirectionsService
 {

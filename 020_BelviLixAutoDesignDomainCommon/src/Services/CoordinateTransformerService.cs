@@ -3,7 +3,7 @@ using BelviLix.AutoDesign.Math.Interfaces.Models;
 using BelviLix.AutoDesign.Math.Models;
 using MathNet.Spatial.Euclidean;
 
-namespace BelviLix.AutoDesign.Domain.Common.Servivces
+namespace BelviLix.AutoDesign.Domain.Common.Services
 {
     /// <summary>
     /// Service class to get transformed points and directions.

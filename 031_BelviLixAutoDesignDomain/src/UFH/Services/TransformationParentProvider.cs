@@ -1,7 +1,7 @@
 using BelviLix.AutoDesign.Domain.UFH.Interfaces;
 using BelviLix.AutoDesign.Engine.Interfaces.Models;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces;
+namespace BelviLix.AutoDesign.Domain.UFH.Services;
 
 public class TransformationParentProvider : ITransformationParent {
     /// <summary>

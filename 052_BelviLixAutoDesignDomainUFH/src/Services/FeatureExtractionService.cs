@@ -8,7 +8,7 @@ using BelviLix.AutoDesign.Models.Extensions;
 using OpenCvSharp;
 using Point = OpenCvSharp.Point;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces
+namespace BelviLix.AutoDesign.Domain.UFH.Services
 {
   using MathNet.Numerics;
 

@@ -3,7 +3,7 @@ using MathNet.Spatial.Euclidean;
 using System.Collections.Generic;
 using VectorMath = BelviLix.AutoDesign.Math.Models;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces
+namespace BelviLix.AutoDesign.Domain.UFH.Services
 {
     public class CoordinateTransformerService
     {

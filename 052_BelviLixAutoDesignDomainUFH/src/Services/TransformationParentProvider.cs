@@ -1,7 +1,7 @@
 using BelviLix.AutoDesign.Domain.Common.Interfaces;
 using BelviLix.AutoDesign.Engine.Interact.Interfaces;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces;
+namespace BelviLix.AutoDesign.Domain.UFH.Services;
 
 /// <summary>
 /// Holds the ISimulatable passed in at construction and exposes it, unchanged, as the

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace BelviLix.AutoDesign.Domain.UFH.Servivces;
+namespace BelviLix.AutoDesign.Domain.UFH.Services;
 
 /// <summary>
 /// Builds a fixed-length vector: 100 shape values, 12 room-info values, 34 obstacle values and 13
