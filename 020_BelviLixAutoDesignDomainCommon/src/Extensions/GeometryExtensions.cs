@@ -614,7 +614,7 @@ public static class GeometryExtensions
         // Keep the outer ring of the largest part when the buffer has several parts
         var outputPolygon = (Polygon)Enumerable.Range(0, outputGeometry.NumGeometries).Select(i => outputGeometry.GetGeometryN(i)).MaxBy(g => g.Area);
 
-        // Canvert the Netopolization library points to V3
+        // Convert the NetTopologySuite points to V3
         var newPolPoints = outputPolygon.ExteriorRing.Coordinates.Select(c => new Vector3(c.X, c.Y, commonZee)).ToList();
 
         //Remove the repeating last point if it exists.
