@@ -28,11 +28,6 @@ namespace MCDatabaseValidator.Validators
             Dictionary<int, ValidatorEnums.ErrorMessage> qvnegativeErrorMessages = new Dictionary<int, ValidatorEnums.ErrorMessage>();
             Dictionary<int, ValidatorEnums.ErrorMessage> dpnegativeErrorMessages = new Dictionary<int, ValidatorEnums.ErrorMessage>();
 
-            int staticindex = 0;
-            int qvzeroindex = 0;
-            int dpzeroindex = 0;
-            int qvnegativeindex = 0;
-            int dpnegativeindex = 0;
             int rowindex = 0;
 
             adpCurves.ForEach(x =>
@@ -51,7 +46,6 @@ namespace MCDatabaseValidator.Validators
                     if (error != ValidatorEnums.ErrorMessage.NoErrors)
                     {
                         staticPressureErrors.Add(rowindex, error);
-                        staticindex++;
                     }
                 }
 
@@ -59,28 +53,24 @@ namespace MCDatabaseValidator.Validators
                 if (error != ValidatorEnums.ErrorMessage.NoErrors)
                 {
                     qvzeroErrorMessages.Add(rowindex, error);
-                    qvzeroindex++;
                 }
 
                 error = GeneralValidations.ValidateForZero(x.Dp, "").SimpleErrorMessage;
                 if (error != ValidatorEnums.ErrorMessage.NoErrors)
                 {
                     dpzeroErrorMessages.Add(rowindex, error);
-                    dpzeroindex++;
                 }
 
                 error = GeneralValidations.ValidateForNegativeValue(x.Qv, "").SimpleErrorMessage;
                 if (error != ValidatorEnums.ErrorMessage.NoErrors)
                 {
                     qvnegativeErrorMessages.Add(rowindex, error);
-                    qvnegativeindex++;
                 }
 
                 error = GeneralValidations.ValidateForNegativeValue(x.Dp, "").SimpleErrorMessage;
                 if (error != ValidatorEnums.ErrorMessage.NoErrors)
                 {
                     dpnegativeErrorMessages.Add(rowindex, error);
-                    dpnegativeindex++;
                 }
 
                 rowindex++;

@@ -71,7 +71,6 @@ namespace MCDatabaseValidator.Validators
             double previousK = double.MinValue;
             HashSet<double> seenAdjustments = new HashSet<double>();
             // Error keys are the original row index of the point that caused the error.
-            int errorIndex = 0;
 
             for (int i = 0; i < orderedPoints.Count; i++)
             {
@@ -85,7 +84,6 @@ namespace MCDatabaseValidator.Validators
                 if (seenAdjustments.Contains(current.Adjustment) && isNewGroup)
                 {
                     errors[current.Index] = ValidatorEnums.ErrorMessage.AdjustmentsAreNotProperlyGrouped;
-                    errorIndex++;
                 }
 
                 seenAdjustments.Add(current.Adjustment);
@@ -98,7 +96,6 @@ namespace MCDatabaseValidator.Validators
                     if (current.Adjustment <= previousAdjustment)
                     {
                         errors[current.Index] = ValidatorEnums.ErrorMessage.AdjustmentsAreNotConsistentlyIncreasing;
-                        errorIndex++;
                     }
 
                     // Qv and L02 only have to rise inside one adjustment group, so the comparison
@@ -110,13 +107,11 @@ namespace MCDatabaseValidator.Validators
                 if (!isNewGroup && current.Point.Qv < previousQv)
                 {
                     errors[current.Index] = ValidatorEnums.ErrorMessage.QvIsNotIncreasingWithKvalue;
-                    errorIndex++;
                 }
 
                 if (!isNewGroup && current.Point.L02 < previousL02)
                 {
                     errors[current.Index] = ValidatorEnums.ErrorMessage.L02IsNotIncreasingWithQv;
-                    errorIndex++;
                 }
 
                 // K is compared across all points regardless of group, so equal K values anywhere
@@ -124,7 +119,6 @@ namespace MCDatabaseValidator.Validators
                 if (i > 0 && current.K <= previousK)
                 {
                     errors[current.Index] = ValidatorEnums.ErrorMessage.KValueIsNotIncreasingAcrossAdjustmentGroups;
-                    errorIndex++;
                 }
 
                 previousAdjustment = current.Adjustment;

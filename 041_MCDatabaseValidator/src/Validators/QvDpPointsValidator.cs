@@ -26,9 +26,7 @@ namespace MCDatabaseValidator.Validators
             // errors.
             ValidationItem qvnegativeItem = new ValidationItem(ValidationTarget.Zero, "QvDpPoints") { RowErrorMessageDictionary = new Dictionary<int, ErrorMessage>() };
 
-            // These counters number the errors found; the keys use the row index.
-            int zeroindex = 0;
-            int negativeindex = 0;
+            // Errors are keyed by the row index.
             int rowIndex = 0;
 
             qvdpPointsGenerals.ForEach(x =>
@@ -37,28 +35,24 @@ namespace MCDatabaseValidator.Validators
                 if (item.SimpleErrorMessage != ErrorMessage.NoErrors && !qvzeroItem.RowErrorMessageDictionary.ContainsKey(rowIndex))
                 {
                     qvzeroItem.RowErrorMessageDictionary.Add(rowIndex, item.SimpleErrorMessage);
-                    zeroindex++;
                 }
 
                 item = GeneralValidations.ValidateForNegativeValue(x.Qv, "QvDpPoints");
                 if (item.SimpleErrorMessage != ErrorMessage.NoErrors && !qvnegativeItem.RowErrorMessageDictionary.ContainsKey(rowIndex))
                 {
                     qvnegativeItem.RowErrorMessageDictionary.Add(rowIndex, item.SimpleErrorMessage);
-                    negativeindex++;
                 }
 
                 item = GeneralValidations.ValidateForZero(x.Dp, "QvDpPoints");
                 if (item.SimpleErrorMessage != ErrorMessage.NoErrors && !qvzeroItem.RowErrorMessageDictionary.ContainsKey(rowIndex))
                 {
                     qvzeroItem.RowErrorMessageDictionary.Add(rowIndex, item.SimpleErrorMessage);
-                    zeroindex++;
                 }
 
                 item = GeneralValidations.ValidateForNegativeValue(x.Dp, "QvDpPoints");
                 if (item.SimpleErrorMessage != ErrorMessage.NoErrors && !qvnegativeItem.RowErrorMessageDictionary.ContainsKey(rowIndex))
                 {
                     qvnegativeItem.RowErrorMessageDictionary.Add(rowIndex, item.SimpleErrorMessage);
-                    negativeindex++;
                 }
 
                 rowIndex++;

@@ -14,7 +14,6 @@ namespace MCDatabaseValidator.Validators
         public static ValidationItem ValidateForQvL02Order(List<QvL02Points> qvL02Points)
         {
             Dictionary<int, ValidatorEnums.ErrorMessage> errors = new Dictionary<int, ValidatorEnums.ErrorMessage>();
-            int errorIndex = 0;
 
             if (qvL02Points == null || qvL02Points.Count == 0)
             {
@@ -36,7 +35,6 @@ namespace MCDatabaseValidator.Validators
                     if (current.Qv < previous.Qv)
                     {
                         errors[qvL02Points.IndexOf(current)] = ValidatorEnums.ErrorMessage.QvIsNotIncreasingWithKvalue;
-                        errorIndex++;
                     }
 
                     // L02 is only required to rise when Qv rises; equal Qv values are not checked
@@ -44,7 +42,6 @@ namespace MCDatabaseValidator.Validators
                     if (current.Qv > previous.Qv && current.L02 <= previous.L02)
                     {
                         errors[qvL02Points.IndexOf(current)] = ValidatorEnums.ErrorMessage.L02IsNotIncreasingWithQv;
-                        errorIndex++;
                     }
                 }
             }
