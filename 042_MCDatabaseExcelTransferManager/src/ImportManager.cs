@@ -725,7 +725,7 @@ namespace MCDatabaseExcelTransferManager
                                                             {
                                                                 if (mcKeyText == "aDpCurves" && existingBaseElement.ClassID == 5920328u)
                                                                 {
-                                                                    // Fan VN Type (FLAU-35089)
+                                                                    // Fan VN Type
                                                                     int? func = (existingBaseElement.Attributes["HnDeviceDimData"].GetValue<HnDeviceDimData>() as CHnDeviceDimData)?.Func;
 
                                                                     // For this class and function value a fixed entry is

@@ -28,7 +28,7 @@ namespace RenroTo.Models.Products
             get
             {
                 bool value = true;
-                if (ClassID == 5392456) //MCR-209
+                if (ClassID == 5392456)
                 {
                     var pattr = Attributes["Params"].GetValue<List<float>>();
                     if (pattr != null && pattr.Count > 0 && Attributes["Params"].GetValue<List<float>>()[0] == 6)
@@ -44,7 +44,7 @@ namespace RenroTo.Models.Products
             // reads exactly that marker back.
             set
             {
-                if (ClassID == 5392456) //MCR-209
+                if (ClassID == 5392456)
                 {
                     //Set a default/empty value to avoid to saving Params
                     Attributes["Params"].SetValue(new List<float>());
@@ -70,7 +70,7 @@ namespace RenroTo.Models.Products
             {
                 bool value = true;
 
-                if (ClassID == 5392456 && Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 0)    //MCR-209
+                if (ClassID == 5392456 && Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 0)   
                 {
                     value = false;
                 }
@@ -79,7 +79,7 @@ namespace RenroTo.Models.Products
             }
             set
             {
-                if (ClassID == 5392456) //MCR-209
+                if (ClassID == 5392456)
                 {
                     Attributes["McrIsVolumeForHeights"].SetValue(value ? Convert.ToByte(1) : Convert.ToByte(0));
                 }
@@ -94,7 +94,7 @@ namespace RenroTo.Models.Products
             {
                 bool value = true;
 
-                if (ClassID == 5392456 && Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 1)    //MCR-209
+                if (ClassID == 5392456 && Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 1)   
                 {
                     value = false;
                 }
@@ -103,7 +103,7 @@ namespace RenroTo.Models.Products
             }
             set
             {
-                if (ClassID == 5392456) //MCR-209
+                if (ClassID == 5392456)
                 {
                     Attributes["McrIsVolumeForHeights"].SetValue(value ? Convert.ToByte(0) : Convert.ToByte(1));
                 }
@@ -140,7 +140,7 @@ namespace RenroTo.Models.Products
         {
             // A flag of 0 is replaced by 1, so new products of this class start in per-height
             // volume mode. Both parameter lists start empty.
-            if (ClassID == 5392456) //MCR-209
+            if (ClassID == 5392456)
             {
                 if (Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 0)
                 {

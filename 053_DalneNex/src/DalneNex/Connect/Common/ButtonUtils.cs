@@ -747,7 +747,7 @@ namespace DalneNex.Connect.Common
         /// The function fills up the resulting dictionary with kvp's for
         /// each of the supplied buttons all the same - but if one of these buttons is not found in
         /// the supplied dictionary, the corresponding ConnectFeatureInfo is set to null if this parameter
-        /// is false or false-ish, or created otherwise (as per requirement 17, pt. 10209899).
+        /// is false or false-ish, or created otherwise.
         /// </param>
         private static Dictionary<Button, ConnectFeatureInfo> MapButtonsToInfos(this IEnumerable<Button> buttons,
             IEnumerable<ConnectFeatureInfo> infos, bool addMissingInfos = true)
