@@ -6,7 +6,7 @@ using PwService = AlbeTor.BentleyProjectWise.Service;
 namespace AlbeTor.Tests
 {
     /// <summary>
-    /// Job D7: the file operations of the three file-sharing services against their stand-ins,
+    /// The file operations of the three file-sharing services against their stand-ins,
     /// which keep their documents in folders of this machine (set by environment variables).
     /// </summary>
     public class FileSharingServiceTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace AlbeTor.Tests
 {
     /// <summary>
-    /// Job D7: GarnoNexHandler starts IxvaNo.WcfAPI.App.exe (024) with the GarnoNex editor and maps
+    /// GarnoNexHandler starts IxvaNo.WcfAPI.App.exe (024) with the GarnoNex editor and maps
     /// its exit code. Here 024 runs under Mono (the .exe is started through binfmt) and the editor is
     /// the stand-in, which answers Finish.
     /// </summary>

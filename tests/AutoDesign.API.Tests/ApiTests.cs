@@ -8,7 +8,7 @@ using BelviLix.AutoDesign.Models.Utils;
 namespace AutoDesign.API.Tests;
 
 /// <summary>
-/// R1 through the API as an integration calls it: Module.InitializeRoutingService, then RoutingService.RouteAsync,
+/// Routing through the API as an integration calls it: Module.InitializeRoutingService, then RoutingService.RouteAsync,
 /// GetConnectionStatus and ResetServiceApplicationConnection.
 /// </summary>
 public class ApiTests
@@ -57,7 +57,7 @@ public class ApiTests
     }
 
     [Fact]
-    public async Task R1_RouteAsync_LaunchesTheService_StopsAtThePayloadKey_ResetRelaunches()
+    public async Task RouteAsync_LaunchesTheService_StopsAtThePayloadKey_ResetRelaunches()
     {
         Assert.True(initialized.Value);
 
@@ -88,7 +88,7 @@ public class ApiTests
     }
 
     [Fact]
-    public async Task R1_MalformedJson_GivesTheDeserializationError()
+    public async Task MalformedJson_GivesTheDeserializationError()
     {
         Assert.True(initialized.Value);
 

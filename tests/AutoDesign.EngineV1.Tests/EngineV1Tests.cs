@@ -15,7 +15,7 @@ using Xunit.Abstractions;
 namespace AutoDesign.EngineV1.Tests;
 
 /// <summary>
-/// R3: a one-room underfloor-heating request with RoutingVersion 1.0 through 003's AutoDesignService.Solve, which
+/// A one-room underfloor-heating request with RoutingVersion 1.0 through 003's AutoDesignService.Solve, which
 /// loads the V1 adapter (019) and engine (006) from Engine.V1/ and drives the one built UFH domain (052) through the
 /// V1 contracts; then the developer viewer's EnvironmentDataProvider gives the features of that run's environments.
 /// </summary>

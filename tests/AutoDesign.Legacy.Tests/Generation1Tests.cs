@@ -6,7 +6,7 @@ using BelviLix.AutoDesign.Models.Utils;
 namespace AutoDesign.Legacy.Tests;
 
 /// <summary>
-/// X1, generation 1: a request through the logic router (036) reaches the SyveRia adapter (033): its conversions to
+/// A request through the logic router (036) reaches the SyveRia adapter (033): its conversions to
 /// the legacy space, radiators and options (with the default values), the legacy router (stand-in) and the route
 /// extensions.
 /// </summary>

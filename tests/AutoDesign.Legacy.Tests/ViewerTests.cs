@@ -17,7 +17,7 @@ using SyveRia.Adapter.Extensions.MAD;
 namespace AutoDesign.Legacy.Tests;
 
 /// <summary>
-/// X1, viewer: the 3D view model of 026 turns a made-up routing result into its model items, through its model
+/// The 3D view model of 026 turns a made-up routing result into its model items, through its model
 /// builder and the HelixToolkit stand-in, down to WPF Media3D models (the stand-in's: WPF does not run here). The
 /// models are read by reflection, as this project compiles without WPF.
 /// </summary>

@@ -10,7 +10,7 @@ using static AutoDesign.Routing.Tests.Spaces;
 namespace AutoDesign.Routing.Tests;
 
 /// <summary>
-/// R5: the space orientation of 032 and the weights of the radiator-heating preparation, on a made-up flat.
+/// The space orientation of 032 and the weights of the radiator-heating preparation, on a made-up flat.
 /// </summary>
 public class PreparationTests
 {

@@ -9,7 +9,7 @@ using static AutoDesign.Routing.Tests.Spaces;
 namespace AutoDesign.Routing.Tests;
 
 /// <summary>
-/// R6: the route measures of 048 on a routed solution in a made-up flat of two rooms.
+/// The route measures of 048 on a routed solution in a made-up flat of two rooms.
 /// </summary>
 public class RouteInformationTests
 {

@@ -7,7 +7,7 @@ using BelviLix.AutoDesign.Models.Utils;
 namespace AutoDesign.Routing.Tests;
 
 /// <summary>
-/// R2: a one-room underfloor-heating request (JSON in the form MADParameter serializes) through the router:
+/// A one-room underfloor-heating request (JSON in the form MADParameter serializes) through the router:
 /// preparation, the generation 2 engine loaded from Engine.V2/, the UFH domain extension from DomainExtensions/.
 /// </summary>
 public class RoutingTests

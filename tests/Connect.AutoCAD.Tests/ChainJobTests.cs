@@ -139,9 +139,9 @@ public class ChainJobTests
     private static List<RibbonItem> Items(RibbonTab tab) =>
         tab.Panels.SelectMany(p => p.Source.Items).SelectMany(i => i is RibbonRowPanel row ? row.Items.AsEnumerable() : new[] { i }).ToList();
 
-    // C1: the loader starts the app; the "BelviLix Connect" tab holds every loaded module's panel and buttons.
+    // The loader starts the app; the "BelviLix Connect" tab holds every loaded module's panel and buttons.
     [Fact]
-    public void C1_Loading_BuildsTheConnectTabWithEveryModulesPanels()
+    public void Loading_BuildsTheConnectTabWithEveryModulesPanels()
     {
         Assert.DoesNotContain(AutoCADStandIn.Host.Transcript, l => l.Contains("Initialize failed"));
         var tab = ConnectTab;
@@ -152,10 +152,10 @@ public class ChainJobTests
         Assert.Contains("MCCSettings", visible);
     }
 
-    // C7: MCCAppReloadCUI rebuilds every module's UI (no button twice), also a tab the ribbon lost; a feature's steps
+    // MCCAppReloadCUI rebuilds every module's UI (no button twice), also a tab the ribbon lost; a feature's steps
     // run through the feature hub.
     [Fact]
-    public void C7_ReloadCui_RebuildsOnce_AndFeatureStepsRunThroughTheHub()
+    public void ReloadCui_RebuildsOnce_AndFeatureStepsRunThroughTheHub()
     {
         var before = Items(ConnectTab).Count(i => i.IsVisible);
         Assert.True(AutoCADStandIn.Host.Run("MCCAppReloadCUI"));
@@ -175,10 +175,10 @@ public class ChainJobTests
             s => Assert.Contains("END", s));
     }
 
-    // C9: a page's Switch to the TalleLor page's key runs the TalleLor module's feature, which opens the page in the
+    // A page's Switch to the TalleLor page's key runs the TalleLor module's feature, which opens the page in the
     // browser window (followed to the window); the page lists its own feature (visible), whose button shows the page.
     [Fact]
-    public void C9_TalleLorPage_IsReachedByAPageSwitch()
+    public void TalleLorPage_IsReachedByAPageSwitch()
     {
         ConnectFeatureBase help = null;
         ConnectFeatureBase.OnFeatureCreated += f => help ??= f.Info?.Key == "TalleLorHelp" ? (ConnectFeatureBase)f : null;
@@ -205,9 +205,9 @@ public class ChainJobTests
         lock (chain.Log) return AutoCADStandIn.Host.Transcript.Concat(chain.Log).ToList();
     }
 
-    // C2: the base module's commands run through the hub to their end; windows are followed up to the window.
+    // The base module's commands run through the hub to their end; windows are followed up to the window.
     [Fact]
-    public void C2_BaseModuleCommands_RunToTheirEnd()
+    public void BaseModuleCommands_RunToTheirEnd()
     {
         var about = RunCommand("MCCAbout");
         Assert.Contains(about, l => l.StartsWith("[MessageBox Asterisk]") && l.Contains("BelviLix Connect for AutoCAD"));
@@ -246,10 +246,10 @@ public class ChainJobTests
         Assert.Contains(logo, l => l.Contains("FEATURE: 'DalneNexLogo' STEP: END"));
     }
 
-    // C2: a search page that stays open inserts a radiator at once (with the cloud's metadata), then its Switch hands
+    // A search page that stays open inserts a radiator at once (with the cloud's metadata), then its Switch hands
     // the run to the feature it names (here the about box).
     [Fact]
-    public void C2_SearchPageStaysOpen_InsertsWithCloudData_ThenSwitches()
+    public void SearchPageStaysOpen_InsertsWithCloudData_ThenSwitches()
     {
         chain.SearchSelects("13131313-2424-3535-4646-575757575757", "RAD-33-900", 301, "R33", "R33-900", 301, 200);
         var product = new JObject

@@ -86,7 +86,7 @@ public class ModuleJobTests
     private static string End(string pipe) => Com.GetPartAtt(pipe, "/part/connection[1]/position/wcs", out var p) == 0 ? p : null;
 
     [Fact]
-    public void C3_InsertExternalLouvre_PlacesTheProductAndTagsItsMainPart()
+    public void InsertExternalLouvre_PlacesTheProductAndTagsItsMainPart()
     {
         StartProject();
         Com.SetPartAtt("0", "/project/systems/system[2]/id", "SA1");
@@ -119,7 +119,7 @@ public class ModuleJobTests
     }
 
     [Fact]
-    public void C5_CeilingProducts_InsertThenExport()
+    public void CeilingProducts_InsertThenExport()
     {
         StartProject();
         Com.SetPartAtt("0", "/project/systems/system[2]/id", "SA1");
@@ -154,7 +154,7 @@ public class ModuleJobTests
     }
 
     [Fact]
-    public void C6_InsertRadiators_ThenInsertPipes_DrawsSupplyAndReturnPipesAlongEachRadiator()
+    public void InsertRadiators_ThenInsertPipes_DrawsSupplyAndReturnPipesAlongEachRadiator()
     {
         StartProject();
         LoadModule(new DalneNex.Connect.AutoCAD.Bratevel.MCCApp(), "BratevelInsert", "BratevelInsertPipes");
@@ -208,7 +208,7 @@ public class ModuleJobTests
     }
 
     [Fact]
-    public void C4_InsertUnit_OneVoidPerPipe_ThenEditAndView()
+    public void InsertUnit_OneVoidPerPipe_ThenEditAndView()
     {
         StartProject();
         LoadModule(new DalneNex.Connect.AutoCAD.Brinebex.MCCApp(), "BrinebexInsertUnit", "BrinebexEditUnit", "BrinebexViewUnit");
@@ -264,7 +264,7 @@ public class ModuleJobTests
     }
 
     [Fact]
-    public void C4_InsertUnit_RefusesPipesOfAnUnsupportedMaterial()
+    public void InsertUnit_RefusesPipesOfAnUnsupportedMaterial()
     {
         StartProject();
         LoadModule(new DalneNex.Connect.AutoCAD.Brinebex.MCCApp(), "BrinebexInsertUnit", "BrinebexEditUnit", "BrinebexViewUnit");

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Flexnet.Tests;
 
-// Job P5: each service's proxy sends one request synchronously and one asynchronously (Completed event) to the
+// Each service's proxy sends one request synchronously and one asynchronously (Completed event) to the
 // licence server stand-in on 127.0.0.1 and surfaces its refusal.
 public class LicenceServerRefusalTests : IDisposable
 {

@@ -5,7 +5,7 @@ using Xunit;
 namespace IxvaNo.WcfAPI.App.Tests
 {
     /// <summary>
-    /// Job D6: IxvaNo.WcfAPI.App.exe opens the channel, starts the editor (the GarnoNex stand-in)
+    /// IxvaNo.WcfAPI.App.exe opens the channel, starts the editor (the GarnoNex stand-in)
     /// and exits with the code of the editor's answer.
     /// </summary>
     public class ProgramTests

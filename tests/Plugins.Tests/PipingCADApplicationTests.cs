@@ -24,7 +24,7 @@ namespace Plugins.Tests
             return true;
         });
 
-        // P1: the plug-in's ribbon button per command on the Connect tab; its valve (with actuator, typed on the command
+        // The plug-in's ribbon button per command on the Connect tab; its valve (with actuator, typed on the command
         // line) and pump (on the pipe picked, duty confirmed in the pump dialog) inserts put parts into the drawing and
         // record the statistics.
         [Fact]
@@ -60,7 +60,7 @@ namespace Plugins.Tests
             Assert.All(records, r => Assert.Equal("Example plug-in", r.PluginName));
         }
 
-        // P1: insert provisions for voids: each provision of the drawing gets the fire seal typed for it.
+        // Insert provisions for voids: each provision of the drawing gets the fire seal typed for it.
         [Fact]
         public void ExamplePlugin_InsertFireSeals_OnProvisionsTypedFor()
         {
@@ -85,7 +85,7 @@ namespace Plugins.Tests
             Assert.Equal(("FS100-110", "FireSealType"), (record.VariantCode, record.ProductClass));
         }
 
-        // P1: the legacy "Show Plugins" button's command brings the BelviLix Connect tab to the front.
+        // The legacy "Show Plugins" button's command brings the BelviLix Connect tab to the front.
         [Fact]
         public void ShowPluginsCommand_ActivatesConnectTab()
         {
@@ -96,7 +96,7 @@ namespace Plugins.Tests
             Assert.Same(ComponentManager.Ribbon.FindTab("BelviLix Connect"), ComponentManager.Ribbon.ActiveTab);
         }
 
-        // P1: a plug-in with one command gets one plain button on its panel; building the ribbon again, as each new
+        // A plug-in with one command gets one plain button on its panel; building the ribbon again, as each new
         // drawing does, keeps that one button.
         [Fact]
         public void SingleCommandPlugin_RibbonBuiltTwice_KeepsOneButton()
@@ -120,7 +120,7 @@ namespace Plugins.Tests
             }
         }
 
-        // P1: import valve and actuator from a *.mvef file picked in the file dialog.
+        // Import valve and actuator from a *.mvef file picked in the file dialog.
         [Fact]
         public void ImportValveAndActuator_FromMvefFile_AddsPartsToDrawing()
         {

@@ -30,7 +30,7 @@ namespace Plugins.Tests
             return true;
         });
 
-        // P2: at start the plug-in manager writes the "BelviLix Connect" tab into the main menu file, for every workspace,
+        // At start the plug-in manager writes the "BelviLix Connect" tab into the main menu file, for every workspace,
         // and saves it.
         [Fact]
         public void Startup_WritesConnectTabIntoMainMenuFile()
@@ -46,7 +46,7 @@ namespace Plugins.Tests
             Assert.DoesNotContain(AutoCADStandIn.Host.Transcript, l => l.Contains("Initialize failed"));
         }
 
-        // P2: the plug-in list's update check, download and installer run against the replacement update server,
+        // The plug-in list's update check, download and installer run against the replacement update server,
         // as UpdateItemsVM.CheckUpdates/DownloadPlugin join them (the VM itself needs its WPF window).
         [Fact]
         public void UpdateCheck_DownloadsAndInstallsPlugin_FromUpdateServer()

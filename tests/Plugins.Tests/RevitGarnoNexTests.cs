@@ -6,7 +6,7 @@ namespace Plugins.Tests
     [Collection("AutoCAD")] // shares the stand-ins' process-wide settings with the AutoCAD tests
     public class RevitGarnoNexTests
     {
-        // P3: Revit starts the GarnoNex add-in (panel + button), then the button's command starts GarnoNex with /mcrev.
+        // Revit starts the GarnoNex add-in (panel + button), then the button's command starts GarnoNex with /mcrev.
         [Fact]
         public void RevitStart_AddsPanelAndButton_ThenButtonStartsGarnoNex()
         {

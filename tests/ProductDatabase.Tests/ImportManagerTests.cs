@@ -10,7 +10,7 @@ using Xunit;
 namespace ProductDatabase.Tests;
 
 /// <summary>
-/// D3: ImportManager.ImportProducts reads an edited technical-data sheet and reports the changed attribute values
+/// ImportManager.ImportProducts reads an edited technical-data sheet and reports the changed attribute values
 /// against the products in the open product database.
 /// </summary>
 [Collection("Product database")]

@@ -10,7 +10,7 @@ using RenroTo.Utils;
 namespace ProductDatabase.Tests;
 
 /// <summary>
-/// D1: products and variants from an MCDatabaseConnection XML, validation, cloning with datasets,
+/// Products and variants from an MCDatabaseConnection XML, validation, cloning with datasets,
 /// the models of ventilation, fan and electrical products stored and read back, version comparison, sizing modes and
 /// the flow and sound calculations.
 /// </summary>

@@ -11,7 +11,7 @@ using static MCDatabaseValidator.ValidatorEnums;
 namespace ProductDatabase.Tests;
 
 /// <summary>
-/// D2: ProductValidator over products of the database, the validation items each validator finds.
+/// ProductValidator over products of the database, the validation items each validator finds.
 /// </summary>
 public class ProductValidatorTests
 {

@@ -15,7 +15,7 @@ using Xunit;
 namespace RenriRix.Tests
 {
     /// <summary>
-    /// C8: the controller's jobs - page calls, configuration, reports and the settings pages.
+    /// The controller's jobs - page calls, configuration, reports and the settings pages.
     /// </summary>
     [Collection("cloud")]
     public class ControllerTests

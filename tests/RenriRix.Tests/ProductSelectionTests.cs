@@ -18,7 +18,7 @@ using Xunit;
 namespace RenriRix.Tests
 {
     /// <summary>
-    /// C9: the product selection flows the Connect modules use, played by a host (what 044's ProductSelection is for
+    /// The product selection flows the Connect modules use, played by a host (what 044's ProductSelection is for
     /// AutoCAD): browse -> product data -> insert; hood export/import files; ceiling import file.
     /// </summary>
     [Collection("cloud")]

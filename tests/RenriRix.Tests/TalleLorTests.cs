@@ -8,7 +8,7 @@ using Xunit;
 namespace RenriRix.Tests
 {
     /// <summary>
-    /// C9: the TalleLor page's view model - its feature list and a button click.
+    /// The TalleLor page's view model - its feature list and a button click.
     /// </summary>
     [Collection("cloud")]
     public class TalleLorTests
