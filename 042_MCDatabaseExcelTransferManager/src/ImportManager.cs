@@ -515,7 +515,7 @@ namespace MCDatabaseExcelTransferManager
                                     row = nextRowIndex;
 
                                 Dictionary<string, int> attributesToRemove = new Dictionary<string, int>();
-                                bool varriantDataChanged = false;
+                                bool variantDataChanged = false;
                                 var variantBaseElementId = workSheet.Cells[row, localizedColIndex].Text;
 
                                 //when columns is empty exist loop
@@ -546,7 +546,7 @@ namespace MCDatabaseExcelTransferManager
 
                                 nextRowIndex = GetNextBaseElementIndex(row + 1, localizedColIndex);
                                 //With sizing mode 0 always use package information
-                                BaseElementChangesModel varriantChanges = usesSizingModeZero ? new BaseElementChangesModel(variant, attributesToRemove, row) : productChanges;
+                                BaseElementChangesModel variantChanges = usesSizingModeZero ? new BaseElementChangesModel(variant, attributesToRemove, row) : productChanges;
 
                                 var computedColumns = 0;
 
@@ -557,7 +557,7 @@ namespace MCDatabaseExcelTransferManager
                                 for (var col = slideSheetColumnCount + 1; col < localizedColIndex;)
                                 {
                                     //Get mcKey to check if column is already handled by default data to exclude right page colums in data theme
-                                    var fucntionColumn = 0;
+                                    var functionColumn = 0;
 
                                     if (workSheet.Cells[2, col].Text != string.Empty)
                                     {
@@ -579,10 +579,10 @@ namespace MCDatabaseExcelTransferManager
 
                                             if (SetDescriptionValue(existingBaseElement, value, langCode))
                                             {
-                                                if (!varriantChanges.ChangedAttributes.ContainsKey(mcKeyText))
-                                                    varriantChanges.ChangedAttributes.Add(mcKeyText, row);
+                                                if (!variantChanges.ChangedAttributes.ContainsKey(mcKeyText))
+                                                    variantChanges.ChangedAttributes.Add(mcKeyText, row);
 
-                                                varriantDataChanged = true;
+                                                variantDataChanged = true;
                                             }
 
                                             // Moves past the description column; the loop step
@@ -658,10 +658,10 @@ namespace MCDatabaseExcelTransferManager
                                                     if (CommonUtils.IsListChanges(existingBaseElement.Attributes[mcKeyText].GetValue<List<float>>(), values))
                                                     {
                                                         existingBaseElement.Attributes[mcKeyText].SetValue(values);
-                                                        varriantDataChanged = true;
+                                                        variantDataChanged = true;
 
-                                                        if (!varriantChanges.ChangedAttributes.ContainsKey(mcKeyText))
-                                                            varriantChanges.ChangedAttributes.Add(mcKeyText, row);
+                                                        if (!variantChanges.ChangedAttributes.ContainsKey(mcKeyText))
+                                                            variantChanges.ChangedAttributes.Add(mcKeyText, row);
                                                     }
                                                     col++;
                                                 }
@@ -712,7 +712,7 @@ namespace MCDatabaseExcelTransferManager
                                                             // remaining values fill the record.
                                                             if (mcKeyText == "QvDpLwPoints" && newValue.Count > 0)
                                                             {
-                                                                varriantChanges.AdjustmentList.Add(newValue[0]); // store calculated value for dp corrected
+                                                                variantChanges.AdjustmentList.Add(newValue[0]); // store calculated value for dp corrected
 
                                                                 storedValuesInfo.Add(innerInstance, newValue[0]);
 
@@ -753,7 +753,7 @@ namespace MCDatabaseExcelTransferManager
                                                             // columns.
                                                             col += expectedLength;
 
-                                                            fucntionColumn++;
+                                                            functionColumn++;
                                                         }
                                                     }
 
@@ -796,10 +796,10 @@ namespace MCDatabaseExcelTransferManager
                                                         if (mcKeyText == "QvDpLwPoints")
                                                         {
                                                             //Do not compare Dp values, due to calculated Dp value in www (depends on Mcr)
-                                                            var excelFile = existingBaseElement as GeneralVentilationVariant;
+                                                            var ventilationVariant = existingBaseElement as GeneralVentilationVariant;
                                                             // Dp is excluded from comparison unless the variant
                                                             // is a constant volume damper.
-                                                            if (excelFile == null || !excelFile.IsConstantQvDamper)
+                                                            if (ventilationVariant == null || !ventilationVariant.IsConstantQvDamper)
                                                                 exceptProperties.Add("Dp");
 
                                                             //QpdFileHandler.WriteAirDeviceDimOnRecord writes always values >= 2 at index 0 (regardless func:[120, 112, 111, 110, 122, 20, 21, 22]).
@@ -835,12 +835,12 @@ namespace MCDatabaseExcelTransferManager
                                                         if (valueArray == null || valueArray.Length == 0)
                                                             variant.Attributes[mcKeyText].SetValue<object[]>(null);
 
-                                                        varriantDataChanged = true;
-                                                        varriantChanges.ChangedAttributes.Add(mcKeyText, row);
+                                                        variantDataChanged = true;
+                                                        variantChanges.ChangedAttributes.Add(mcKeyText, row);
                                                     }
 
-                                                    if (fucntionColumn > computedColumns)
-                                                        computedColumns = fucntionColumn;
+                                                    if (functionColumn > computedColumns)
+                                                        computedColumns = functionColumn;
 
                                                 }
                                                 //Collection of atttributes with just one simple type e.g. HB Deviation Dimensions
@@ -850,9 +850,9 @@ namespace MCDatabaseExcelTransferManager
 
                                                     var oldValue = existingBaseElement.Attributes.ContainsKey(mcKeyText) ? existingBaseElement.Attributes[mcKeyText].GetValue<object>() : null;
 
-                                                    int expectedLenght;
+                                                    int expectedLength;
 
-                                                    var values = GetNewValuesList(mcKeyText, existingBaseElement, col, row, newValue, out expectedLenght, 0);
+                                                    var values = GetNewValuesList(mcKeyText, existingBaseElement, col, row, newValue, out expectedLength, 0);
 
                                                     newValue = values != null ? TransferCommonUtils.FillValues(newValue, values) : null;
 
@@ -876,12 +876,12 @@ namespace MCDatabaseExcelTransferManager
 
                                                     if (!valueHasNotChanged)
                                                     {
-                                                        varriantDataChanged = true;
+                                                        variantDataChanged = true;
 
-                                                        if (!varriantChanges.ChangedAttributes.ContainsKey(mcKeyText))
-                                                            varriantChanges.ChangedAttributes.Add(mcKeyText, row);
+                                                        if (!variantChanges.ChangedAttributes.ContainsKey(mcKeyText))
+                                                            variantChanges.ChangedAttributes.Add(mcKeyText, row);
                                                     }
-                                                    col += expectedLenght;
+                                                    col += expectedLength;
                                                 }
                                             }
                                             else
@@ -935,10 +935,10 @@ namespace MCDatabaseExcelTransferManager
                                                     if (tecValue != value)
                                                     {
                                                         variant.SetAttributeValueAccordingToAttributeType(mcKey, value);
-                                                        varriantDataChanged = true;
+                                                        variantDataChanged = true;
 
-                                                        if (!varriantChanges.ChangedAttributes.ContainsKey(mcKeyText))
-                                                            varriantChanges.ChangedAttributes.Add(mcKeyText, row);
+                                                        if (!variantChanges.ChangedAttributes.ContainsKey(mcKeyText))
+                                                            variantChanges.ChangedAttributes.Add(mcKeyText, row);
                                                     }
                                                 }
                                                 col++;
@@ -950,14 +950,14 @@ namespace MCDatabaseExcelTransferManager
                                 }
 
                                 //Check controller changes if so, add them to the changed list
-                                if (varriantDataChanged)
+                                if (variantDataChanged)
                                 {
                                     hasProductChanges = true;
 
                                     // Copies each changed value from the variant to the existing
                                     // element; when the attribute is absent or setting fails, the
                                     // existing attribute is cleared instead.
-                                    foreach (KeyValuePair<string, int> kvp in varriantChanges.ChangedAttributes)
+                                    foreach (KeyValuePair<string, int> kvp in variantChanges.ChangedAttributes)
                                     {
                                         if (!kvp.Key.Contains("Description") && !kvp.Key.Contains("qpdWeblink") && !kvp.Key.Contains("ProductCodeALL"))
                                         {
@@ -972,12 +972,12 @@ namespace MCDatabaseExcelTransferManager
                                         }
                                     }
 
-                                    varriantChanges.BaseElementExcelRow = row;
+                                    variantChanges.BaseElementExcelRow = row;
 
                                     // Without sizing mode 2 the changes already live in the
                                     // product's model, so only the removal list is merged.
                                     if (usesSizingModeZero)
-                                        productChanges.VariantChangesModels.Add(varriantChanges);
+                                        productChanges.VariantChangesModels.Add(variantChanges);
                                     else
                                         foreach (var changedAttribute in attributesToRemove)
                                             changedAttributes.Add(changedAttribute.Key, changedAttribute.Value);

@@ -58,13 +58,13 @@ public class UnderFloorHeatingDomainExtension : IDomainExtensionMPC, IEngineDoma
     private void AddRoomToDict(string id, Room room, List<IObstacle> obstacles, List<Obstacle> coldWalls, Point2D stPoint)
     {
         var miniMadParam = new MADParameter();
-        var kensai = new Space();
+        var roomSpace = new Space();
         var entryPoint = new RoutePoint();
         entryPoint.Position = new Vector3(stPoint.X, stPoint.Y, 0);
         room.EntryPoint = entryPoint;
-        kensai.Rooms = new List<Room>() { room };
-        kensai.Obstacles = obstacles.OfType<Obstacle>().Concat(coldWalls).ToList();
-        miniMadParam.Space = kensai;
+        roomSpace.Rooms = new List<Room>() { room };
+        roomSpace.Obstacles = obstacles.OfType<Obstacle>().Concat(coldWalls).ToList();
+        miniMadParam.Space = roomSpace;
         miniMadParam.Id = id;
         
         roomDict.Add(room.Id, miniMadParam);

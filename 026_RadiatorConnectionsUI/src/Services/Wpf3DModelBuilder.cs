@@ -630,18 +630,18 @@ namespace RadiatorConnections.UI.Services
             }
 
             var mid = min + range / 2;
-            var rowLenght = parameter.Values.GetLength(0);
+            var rowLength = parameter.Values.GetLength(0);
             var columnLength = parameter.Values.GetLength(1);
             var boxWidth = 5;
             var boxHeight = 5;
-            var matrixWidth = rowLenght * boxWidth;
+            var matrixWidth = rowLength * boxWidth;
             var bitmap = new Bitmap(columnLength * boxHeight, matrixWidth);
             var zeroColorFactor = 0.2;
             var minColorFactor = 1 - zeroColorFactor;
             var rangeColorFactor = 2 * zeroColorFactor;
             const  byte alpha = 0;
 
-            for (int rowIndex = 0; rowIndex < rowLenght; rowIndex++)
+            for (int rowIndex = 0; rowIndex < rowLength; rowIndex++)
             {
                 for (int columnIndex = 0; columnIndex < columnLength; columnIndex++)
                 {
@@ -713,9 +713,9 @@ namespace RadiatorConnections.UI.Services
             }
 
             var material = MaterialHelper.CreateImageMaterial(bitmap.ToBitmapImage(), 0.9, true);
-            var size = new Point3<double>(rowLenght * parameter.GridParameter.CellSize, columnLength * parameter.GridParameter.CellSize, 0);
+            var size = new Point3<double>(rowLength * parameter.GridParameter.CellSize, columnLength * parameter.GridParameter.CellSize, 0);
             var position = new Point3<double>(parameter.GridParameter.GridWorldPosition.X, parameter.GridParameter.GridWorldPosition.Y, -1);
-            var plainModel = CreatePlain(position, size, material, divX: rowLenght, divY: columnLength);
+            var plainModel = CreatePlain(position, size, material, divX: rowLength, divY: columnLength);
          
             return plainModel.Content;
         }

@@ -165,7 +165,7 @@ namespace BelviLix.AutoDesign.Models.Preparations.Services.DomainSpecific
                         // Moves the whole edge by one offset, so it stays parallel to itself and
                         // keeps its length. Neighbouring edges pick up the moved shared vertices
                         // on later iterations.
-                        var offset = closestSegment.Item2.LineByDir(rl.Direction).NearestPointOnLine(rl.Start).Subtract(rl.Start);
+                        var offset = closestSegment.rlStartClosest.LineByDir(rl.Direction).NearestPointOnLine(rl.Start).Subtract(rl.Start);
 
                         rlStart = rlStart.Add(offset);
                         rlEnd = rlEnd.Add(offset);
@@ -174,7 +174,7 @@ namespace BelviLix.AutoDesign.Models.Preparations.Services.DomainSpecific
                     {
                         snapped = true;
 
-                        var offset = closestSegment.Item4.LineByDir(rl.Direction).NearestPointOnLine(rl.End).Subtract(rl.End);
+                        var offset = closestSegment.rlEndClosest.LineByDir(rl.Direction).NearestPointOnLine(rl.End).Subtract(rl.End);
 
                         rlStart = rlStart.Add(offset);
                         rlEnd = rlEnd.Add(offset);

@@ -1401,9 +1401,9 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                         polygonObstacles[ii].Item1.IntersectWithLine(directConnection, ref intersections, false);
                         if (intersections.Count > 0)
                         {
-                            foreach (var loot in intersections)
+                            foreach (var crossing in intersections)
                             {
-                                pointsAndOthers.Add((loot, ii));
+                                pointsAndOthers.Add((crossing, ii));
                             }
                             intersections.Clear();
                         }

@@ -375,15 +375,15 @@ namespace RenroTo.Models.Products
                     DistinctShapeList.Clear();
                     DistinctShapeList.AddRange(tempDistinctRectanglesList);
                 }
-                List<Rectangles> undefinedRectangleList = new List<Rectangles>();
+                List<Rectangles> definedRectangleList = new List<Rectangles>();
                 foreach (Rectangles r in DistinctShapeList)
                 {
                     if (r.WidthAsLong != -999 && r.HeightAsLong != -999)
                     {
-                        undefinedRectangleList.Add(r);
+                        definedRectangleList.Add(r);
                     }
                 }
-                foreach (Rectangles r in undefinedRectangleList)
+                foreach (Rectangles r in definedRectangleList)
                 {
                     CMcrRectangles rec = new CMcrRectangles()
                     {
@@ -449,15 +449,15 @@ namespace RenroTo.Models.Products
             List<CMcrRectangleRange> retVal = new List<CMcrRectangleRange>();
             if (RectangleRangeList != null)
             {
-                List<RectangleRange> undefinedRectangleList = new List<RectangleRange>();
+                List<RectangleRange> definedRectangleList = new List<RectangleRange>();
                 foreach (RectangleRange r in RectangleRangeList)
                 {
                     if (r.MinWidthAsLong != -999 && r.MaxWidthAsLong != -999)
                     {
-                        undefinedRectangleList.Add(r);
+                        definedRectangleList.Add(r);
                     }
                 }
-                foreach (RectangleRange r in undefinedRectangleList)
+                foreach (RectangleRange r in definedRectangleList)
                 {
                     CMcrRectangleRange recr = new CMcrRectangleRange()
                     {
