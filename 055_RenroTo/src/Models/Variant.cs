@@ -424,7 +424,7 @@ namespace RenroTo.Models
                 // when it is not among the selected attributes.
                 if (attr.Key.Contains("ProductCodeALL"))
                 {
-                    newAttrValue = new ProductAttribute { AttributeID = 1562, AttributeName = CommonUtils.GetName(new { ProductCodeALL }) };
+                    newAttrValue = new ProductAttribute { AttributeID = ProductCodeALL, AttributeName = CommonUtils.GetName(new { ProductCodeALL }) };
                     newAttrValue.SetValue((string)attr.Value.Value);
                 }
                 else if (selectedAttributes.ContainsKey(attr.Key))

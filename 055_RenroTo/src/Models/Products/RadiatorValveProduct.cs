@@ -196,7 +196,7 @@ namespace RenroTo.Models.Products
         private short GetFuncCode()
         {
             ProductAttribute attribute = null;
-            Variants.FirstOrDefault()?.TryGetAttribute((short)1649, out attribute);
+            Variants.FirstOrDefault()?.TryGetAttribute(aid.HnDeviceDimData, out attribute);
             if (attribute != null)
             {
                 var data = (HnDeviceDimData)attribute.GetValue<object>();

@@ -70,7 +70,7 @@ namespace RenroTo.Models.Products
             {
                 bool value = true;
 
-                if (ClassID == 5392456 && Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 0)   
+                if (ClassID == 5392456 && Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 0)
                 {
                     value = false;
                 }
@@ -94,7 +94,7 @@ namespace RenroTo.Models.Products
             {
                 bool value = true;
 
-                if (ClassID == 5392456 && Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 1)   
+                if (ClassID == 5392456 && Attributes["McrIsVolumeForHeights"].GetValue<byte>() == 1)
                 {
                     value = false;
                 }
