@@ -504,7 +504,7 @@ namespace DalneNex.Connect.AutoCAD
                     // The first run of digits in the version text is the number, so "x2024.1"
                     // becomes 2024 and with MC gives "MC2024".
                     int productVersion = int.Parse(Regex.Match(belvilixVersionString, "[0-9]+").Value);
-                    settings.AppVersion = (string)$"{productTypeText}{productVersion}";
+                    settings.AppVersion = $"{productTypeText}{productVersion}";
                 }
             }
         }

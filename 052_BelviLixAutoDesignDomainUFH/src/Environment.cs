@@ -2189,7 +2189,7 @@ namespace BelviLix.AutoDesign.Domain.UFH
 					formerClosestWallCorner = closestCornerCandidates[i];
 				}
 			}
-			var finalRouteLocalCopy = ((List<Vector3>)finalRoute).ToList();
+			var finalRouteLocalCopy = finalRoute.ToList();
 			var secondToStart = new LineSegment3(finalRoute[0], finalRoute[1]);
 			var secondToEnd = new LineSegment3(finalRoute[finalRoute.Count - 1], finalRoute[finalRoute.Count - 2]);
 			bool edited = false;

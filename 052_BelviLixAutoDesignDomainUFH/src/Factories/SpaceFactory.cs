@@ -354,7 +354,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Factories
             CoordinateSystem coordSys = new CoordinateSystem();
 
             //Rotation around the Z-axis
-            var unityAxis = ((Vector3D)new Vector3D(0, 0, 1)).Normalize();
+            var unityAxis = new Vector3D(0, 0, 1).Normalize();
             var rotAngle = MathNet.Spatial.Units.Angle.FromDegrees(angle);
 
             // The rotation about Z is applied first and the translation second, so the origin sits

@@ -414,9 +414,9 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
         // Only the first 8 points of each obstacle are written.
         foreach (var point in obsPoints[h_i].Take((int)maxPointPerForHole))
         {
-          obsFeatArr[z] = (float)((float)((point.X - upLeftPoint.X) / (bbox.X + MyEpsilon)));
+          obsFeatArr[z] = (float)((point.X - upLeftPoint.X) / (bbox.X + MyEpsilon));
           z = z + 1;
-          obsFeatArr[z] = (float)((float)((point.Y - upLeftPoint.Y) / (bbox.Y + MyEpsilon)));
+          obsFeatArr[z] = (float)((point.Y - upLeftPoint.Y) / (bbox.Y + MyEpsilon));
           z = z + 1;
         }
       }
@@ -546,7 +546,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
 
       // Duplicates are removed before simplification. Simplifying can change the point count, so
       // indices refer to the simplified list.
-      points = ((List<Vector3>)points.Distinct().ToList()).GetSimplifiedPolygon();
+      points = points.Distinct().ToList().GetSimplifiedPolygon();
 
       if (minPoint == null)
       {

@@ -427,7 +427,7 @@ namespace BelviLix.AutoDesign.Models.Extensions.Data.Numerics
             var points = polygon.Vertices.ToList();
 
             // we will extend boundary to snap points into place
-            List<Vector2> boundary = (List<Vector2>)polygon.Vertices.ToList();
+            List<Vector2> boundary = polygon.Vertices.ToList();
             AddExtraPoints(boundary, wallThicknessLimit);
             MergeDuplicatePoints(boundary);
 
