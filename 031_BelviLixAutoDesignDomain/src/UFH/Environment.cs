@@ -2954,13 +2954,13 @@ namespace BelviLix.AutoDesign.Domain.UFH
             }
 
 
-            var dddddd = P.DistanceTo(secondClosestPoint);
+            var secondCornerStraightDist = P.DistanceTo(secondClosestPoint);
             var secondCornerDist = CalculatePathDistance(secondClosestPoint, localPath, 0).Item1;
             
 
 
 
-            return (reverseDirBool, distance, firstMin, separation, secondCornerDist, dddddd);
+            return (reverseDirBool, distance, firstMin, separation, secondCornerDist, secondCornerStraightDist);
         }
 
         public bool IsGradIncrease(List<Vector3> finalRoute, Space space, bool isMultipleColdWall)

@@ -158,7 +158,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
 
             // Connections shorter than twice the spacing leave no room for a return bend, so
             // generation stops there.
-            var toor = 2 * w_pe;
+            var shortestLength = 2 * w_pe;
             LineSegment3 directConnection = new LineSegment3();
             LineSegment3 testSegment = new LineSegment3();
             LineSegment3 collidingSegment = new LineSegment3();
@@ -304,7 +304,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                 IntersectAndModifySegment(ref directConnection, polylineObstaclesList);
 
                 // if the length of the connection is too small, we should remove the last added segments if they were generated
-                if (directConnection.Length() < toor)
+                if (directConnection.Length() < shortestLength)
                 {
                     //no need to remove, because it has not been added yet!!!!
                     break;
@@ -326,7 +326,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                 IntersectAndModifySegment(ref collidingSegment, polylineObstaclesList);
 
                 // if the length of the connection is too small, we should remove the last added segments if they were generated
-                if (collidingSegment.Length() < toor)
+                if (collidingSegment.Length() < shortestLength)
                 {
                     //no need to remove, because it has not been added yet!!!!
                     break;
