@@ -30,6 +30,7 @@ internal static class CloudSetup
   ""Settings"": { ""DefaultLanguage"": ""en-GB"" },
   ""Urls"": { ""QpdApi"": ""{base}"", ""DalneNexSearch"": ""{base}pages/search.html"",
              ""FenmeRenMCSTInsertGrille"": ""{base}pages/search.html"", ""BratevelInsert"": ""{base}pages/search.html"",
+             ""FenmeRenMCSTInsertRoofCowl"": ""{base}pages/search.html"", ""FenmeRenMCSTInsertWallCover"": ""{base}pages/search.html"",
              ""MCCSymeRelCeilingProduct"": ""{base}pages/search.html"",
              ""BrinebexInsertUnit"": ""{base}pages/search.html"", ""BrinebexEditUnit"": ""{base}pages/search.html"", ""BrinebexViewUnit"": ""{base}pages/search.html"" },
   ""FeaturesList"": []

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using BelviLix.Plugins.MagiCOM;
+using DalneNex.Connect.Common;
 using DalneNex.Connect.Common.Data;
+using DalneNex.Connect.Common.Enums;
+using DalneNex.Connect.Common.Interfaces;
 
 namespace Connect.Modules.Tests;
 
@@ -116,6 +119,53 @@ public class ModuleJobTests
         Assert.Equal("Zenrilix", BelviLix.Plugins.CAD.Utils.XDataUtils.GetXrecord(louvre, app.AppName, app.XRecordKeyManufacturerName));
         Com.GetPartAtt(louvre, "/part/uservar[0]", out var accessory);
         Assert.Equal("BP-400", accessory);
+    }
+
+    // The roof hood inserts as the louvre does; a roof hood or wall hood that the page hands over without its user code is
+    // not added to the project, and its run ends failed.
+    [Fact]
+    public void InsertRoofAndWallHood_EndTheRunFailedWhenTheInsertionFails()
+    {
+        StartProject();
+        Com.SetPartAtt("0", "/project/systems/system[2]/id", "SA1");
+        Com.SetPartAtt("0", "/project/systems/system[2]/name", "Supply air");
+        Com.SetPartAtt("0", "/project/systems/system[2]/type", "Supply");
+        LoadModule(new DalneNex.Connect.AutoCAD.FenmeRen.MCCApp(), "FenmeRenMCSTInsertGrille", "FenmeRenMCSTInsertRoofCowl", "FenmeRenMCSTInsertWallCover");
+        const string reference = "bbbbbbbb-cccc-dddd-eeee-ffffffffffff";
+        CloudSetup.Product(reference, "HOOD-400", "Zenrilix", 207, "H400", "H400-S1");
+        Newtonsoft.Json.Linq.JObject Hood(string userCode) => new Newtonsoft.Json.Linq.JObject
+        {
+            ["ProductID"] = "H400", ["VariantID"] = "H400-S1", ["ProductReference"] = reference, ["ClassID"] = 207, ["PartClassID"] = 207,
+            ["AdditionalData"] = new Newtonsoft.Json.Linq.JObject
+            {
+                ["UserCode"] = userCode, ["Position"] = new Newtonsoft.Json.Linq.JObject { ["Height"] = 3000 },
+                ["VentilationData"] = new Newtonsoft.Json.Linq.JObject { ["AirFlow"] = 100, ["SystemData"] = new Newtonsoft.Json.Linq.JObject { ["Id"] = "SA1" } }
+            }
+        };
+        // the steps driven as the feature hub drives them, with the status each run ends in
+        var ends = new List<FeatureStatus>();
+        System.Action<IConnectFeature> created = feature => ((ConnectFeatureBase)feature).OnFeatureInvoked += (sender, args) =>
+        {
+            if (args.Step == FeatureStep.End)
+                ends.Add(args.Status);
+            else if (args.Status == FeatureStatus.Success)
+                _ = args.Step == FeatureStep.PreOperation ? sender.TryStartPreOperation(args.Parameters)
+                    : args.Step == FeatureStep.Operation ? sender.TryStartOperation(args.Parameters) : sender.TryStartPostOperation(args.Parameters);
+        };
+        ConnectFeatureBase.OnFeatureCreated += created;
+        var before = Com.GetParts();
+
+        // the insertion point of the roof hood; the two without a user code ask for none
+        CloudSetup.SearchPage("InsertProduct", Hood("RH1"));
+        AutoCADStandIn.Host.AddAnswers(new[] { "1000,2000" });
+        Assert.True(AutoCADStandIn.Host.Run("MCCZenrilixInsertRoofHood"));
+        CloudSetup.SearchPage("InsertProduct", Hood(null));
+        Assert.True(AutoCADStandIn.Host.Run("MCCZenrilixInsertRoofHood"));
+        Assert.True(AutoCADStandIn.Host.Run("MCCZenrilixInsertWallHood"));
+        ConnectFeatureBase.OnFeatureCreated -= created;
+
+        Assert.Single(Com.GetParts().Except(before));
+        Assert.Equal(new[] { FeatureStatus.Success, FeatureStatus.Fail, FeatureStatus.Fail }, ends);
     }
 
     [Fact]

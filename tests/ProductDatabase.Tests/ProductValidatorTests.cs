@@ -135,5 +135,13 @@ public class ProductValidatorTests
         variant.SetOrAddAttribute(aid.aDpCurves, new object[] { new ADpCurves { a = 0, Qv = 50, Dp = 150 }, new ADpCurves { a = 100, Qv = 50, Dp = 0 } }, nameof(ADpCurves));
         var dpErrors = ProductValidator.ValidateProduct(variant, new List<string> { "20", "60" })[aid.aDpCurves].Single(item => item.ValidationTarget == ValidationTarget.Dp && item.HasErrors);
         Assert.Equal(1, Assert.Single(dpErrors.RowErrorMessageDictionary).Key);
+
+        // As a constant-flow damper (function 130) with two pressures each given twice at one flow: one finding for that flow.
+        variant.SetOrAddAttribute(aid.AirDeviceDimData, new AirDeviceDimData { Fnc = 130, qvmin = 10, qvmax = 100, dpmin = 10, dpmax = 200, d1 = 125 }, nameof(AirDeviceDimData));
+        CQvDpLwPoints Point(float dp) => new CQvDpLwPoints { Qv = 50, Dp = dp, Lw63 = 30, Lw125 = 32, Lw250 = 35, Lw500 = 33, Lw1000 = 30, Lw2000 = 25, Lw4000 = 20, Lw8000 = 15 };
+        variant.SetOrAddAttribute(aid.QvDpLwPoints, new object[] { Point(40), Point(40), Point(90), Point(90) }, nameof(CQvDpLwPoints));
+        var equalPressures = ProductValidator.ValidateProduct(variant, new List<string> { "1", "2", "3", "4" })[aid.QvDpLwPoints]
+            .Single(item => item.ValidationTarget == ValidationTarget.EqualPressureValue);
+        Assert.Equal(50f, Assert.Single(equalPressures.FloatValueErrorMessageDictionary).Key);
     }
 }

@@ -28,24 +28,13 @@ namespace BelviLix.AutoDesign.Engine.Adapter.Services
 
         private int GetHashCodeFunctional(IOptions obj)
         {
-            // GetHashCode uses exact values while Equals uses tolerances, so options that compare
-            // equal can still hash differently.
+            // Only the fields that Equals always compares exactly are hashed: route options are
+            // compared with tolerances, and not at all when either side has none.
             int hash = 17 * 23;
 
             // Call the GetHashCode method for each object in the class and multiply it by 23
             hash = hash * 23 + ((IMLOptions)obj).MLEnabled.GetHashCode();
-            // Equals ignores the case of CountryCode but this hash does not, so "fi" and "FI"
-            // compare equal yet hash apart.
-            hash = hash * 23 + obj.CountryCode.GetHashCode();
-            if (obj.RouteOptions is not null)
-            {
-                hash = hash * 23 + obj.RouteOptions.WallClearance.GetHashCode();
-                hash = hash * 23 + obj.RouteOptions.SegmentSpacing.GetHashCode();
-                hash = hash * 23 + obj.RouteOptions.DenserPatternSegmentSpacing.GetHashCode();
-                hash = hash * 23 + obj.RouteOptions.RouteConfigurationType.GetHashCode();
-                hash = hash * 23 + obj.RouteOptions.AllowSegmentSpacingOverride.GetHashCode();
-                hash = hash * 23 + GetHashCode(obj.RouteOptions.StartList);
-            }
+            hash = hash * 23 + StringComparer.OrdinalIgnoreCase.GetHashCode(obj.CountryCode);
             return hash;
         }
 

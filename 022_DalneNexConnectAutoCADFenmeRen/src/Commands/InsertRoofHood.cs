@@ -118,9 +118,6 @@ namespace DalneNex.Connect.AutoCAD.FenmeRen.Commands
                         }
                     }
                 }
-                // Any run that reaches this point without an exception reports true, whatever
-                // base.StartPostOperation returned.
-                result = true;
             }
             catch
             {

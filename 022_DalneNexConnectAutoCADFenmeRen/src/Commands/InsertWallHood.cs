@@ -118,10 +118,6 @@ namespace DalneNex.Connect.AutoCAD.FenmeRen.Commands
                         }
                     }
                 }
-
-                // Once the product data checks pass and no AutoCAD exception occurs, the result is
-                // true even when the base insertion returned false.
-                result = true;
             }
             catch (Autodesk.AutoCAD.Runtime.Exception)
             {

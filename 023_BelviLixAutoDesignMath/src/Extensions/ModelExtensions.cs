@@ -61,7 +61,7 @@ namespace BelviLix.AutoDesign.Math.Extensions
 		/// </summary>
 		public static DenseMatrix ToColumnDenseMatrix(this IVector<double> vector)
 		{
-			return global::MathNet.Numerics.LinearAlgebra.Double.DenseMatrix.Build.DenseOfRowArrays(vector.ToArray()) as DenseMatrix;
+			return global::MathNet.Numerics.LinearAlgebra.Double.DenseMatrix.Build.DenseOfColumnArrays(vector.ToArray()) as DenseMatrix;
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace BelviLix.AutoDesign.Math.Extensions
 		/// </summary>
 		public static DenseMatrix ToRowDenseMatrix(this IVector<double> vector)
 		{
-			return global::MathNet.Numerics.LinearAlgebra.Double.DenseMatrix.Build.DenseOfColumnArrays(vector.ToArray()) as DenseMatrix;
+			return global::MathNet.Numerics.LinearAlgebra.Double.DenseMatrix.Build.DenseOfRowArrays(vector.ToArray()) as DenseMatrix;
 		}
 
 		public static Matrix ToMatix(this DenseMatrix matrix)

@@ -618,9 +618,8 @@ public static class QvDpLwPointsValidator
         var duplicates = equalPressureLossWithSameFlow.Where(x => x.Count > 1).ToList();
         foreach (var duplicate in duplicates)
         {
-            // If two different Dp values were each duplicated at the same Qv, adding the same key
-            // twice would throw.
-            equalPressureLossValuesMessages.Add(key: duplicate.Qv, value: ValidatorEnums.ErrorMessage.PressureLossValuesCannotBeEqual);
+            // Two different Dp values each duplicated at the same Qv give one entry for that Qv.
+            equalPressureLossValuesMessages[duplicate.Qv] = ValidatorEnums.ErrorMessage.PressureLossValuesCannotBeEqual;
         }
 
         return new ValidationItem(validationTarget: ValidatorEnums.ValidationTarget.EqualPressureValue, attributeName: "QvDpLwPoints")

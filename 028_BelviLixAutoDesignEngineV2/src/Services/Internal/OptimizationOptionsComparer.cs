@@ -28,14 +28,12 @@ internal class OptimizationOptionsComparer : IEqualityComparer<OptimizationOptio
     }
 
     /// <summary>
-    /// The hash also mixes in ControlDefinition's own hash, which Equals ignores, so options that
-    /// compare equal can hash differently.
+    /// Hashes the four fields that Equals compares, so options that compare equal hash alike.
     /// </summary>
     public int GetHashCode(OptimizationOptions obj)
     {
         return obj.StepCount.GetHashCode()
              ^ obj.StateDimension.GetHashCode()
-             ^ obj.ControlDefinition.GetHashCode()
              ^ obj.ControlDefinition.ControlDimension.GetHashCode()
              ^ obj.ControlDefinition.TrajectoryCount.GetHashCode();
     }

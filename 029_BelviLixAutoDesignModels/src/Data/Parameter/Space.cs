@@ -43,8 +43,10 @@ namespace BelviLix.AutoDesign.Models.Data.Parameter
         {
             try
             {
-                // Clearing before the null check keeps the existing list instance, so anyone
-                // holding a reference to it sees the new contents.
+                // The new items are read before the list is cleared, as they may be a query over
+                // it. Clearing keeps the existing list instance, so anyone holding a reference to
+                // it sees the new contents.
+                var newObstacles = obstacles.Cast<Obstacle>().ToList();
                 this.Obstacles?.Clear();
                 if (this.Obstacles == null)
                 {
@@ -52,9 +54,8 @@ namespace BelviLix.AutoDesign.Models.Data.Parameter
                 }
 
                 // Every item must be an Obstacle; a null argument or another IObstacle type
-                // throws, is caught, and yields false, leaving the list already cleared or partly
-                // filled.
-                Obstacles.AddRange(obstacles.Cast<Obstacle>());
+                // throws, is caught, and yields false, leaving the list as it was.
+                Obstacles.AddRange(newObstacles);
                 return true;
             }
             catch (Exception)

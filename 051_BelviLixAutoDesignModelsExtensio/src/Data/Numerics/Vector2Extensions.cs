@@ -162,9 +162,8 @@ public static class Vector2Extensions
             
             if (angle.Value > 180)
             {
-                // Subtracts the largest multiple of 180 below the value. For example, 200 becomes
-                // 20, which is the smaller acute angle and not 360 - 200 = 160.
-                angle -= new Angle(angle.Value - (angle.Value % 180), AngleUnits.Degree);
+                // The other way round is shorter. For example, 200 becomes 360 - 200 = 160.
+                angle = new Angle(360, AngleUnits.Degree) - angle;
             }
 
             return angle;
@@ -243,24 +242,23 @@ public static class Vector2Extensions
         }
 
         /// <summary>
-        /// The Direction built here is point plus an offset, not a bare unit vector like in
-        /// LineToPoint and LineByDir. For example, point (2, 3) with slope 0 gives Direction (3,
-        /// 3).
+        /// The Direction is a unit vector, as in LineToPoint and LineByDir. For example, point (2,
+        /// 3) with slope 0 gives Direction (1, 0).
         /// </summary>
         public static Line2 LineBySlope(this Vector2 point, double slope)
         {
             var direction = default(Vector2);
             if (slope == 0)
             {
-                direction = point.Add(new Vector2(1, 0));
+                direction = new Vector2(1, 0);
             }
             else if (double.IsInfinity(slope))
             {
-                direction = point.Add(new Vector2(0, 1));
+                direction = new Vector2(0, 1);
             }
             else
             {
-                direction = point.Add(new Vector2(1, slope).UnitVector());
+                direction = new Vector2(1, slope).UnitVector();
             }
 
             return new Line2

@@ -55,8 +55,7 @@ namespace RenroTo.Models.Products
                                    || DeviceType == AccessPanelDeviceType.PlugRectangle;
 
         /// <summary>
-        /// Shape code written for each device type. UNKNOWN has no entry, so saving with DeviceType
-        /// still UNKNOWN throws KeyNotFoundException in the indexer.
+        /// Shape code written for each device type. UNKNOWN has no entry.
         /// </summary>
         private Dictionary<AccessPanelDeviceType, short> deviceTypeDictionary = new Dictionary<AccessPanelDeviceType, short>
         {
@@ -92,8 +91,9 @@ namespace RenroTo.Models.Products
 
             TryGetAttribute(CommonUtils.GetName<am<short>>(new am<short>(1110)), out var shapeAttribute);
             // Overwrites the whole shape list with a single code, e.g. DuctSideOval saves as
-            // [6042].
-            shapeAttribute.SetValue(new List<short>{deviceTypeDictionary[DeviceType]});
+            // [6042]. UNKNOWN has no code and leaves the list as it is.
+            if (deviceTypeDictionary.TryGetValue(DeviceType, out var shapeCode))
+                shapeAttribute.SetValue(new List<short>{shapeCode});
 
             TryGetAttribute(CommonUtils.GetName<an<short>>(new an<short>(1517)), out var deviceTypeQuantityAttribute);
             if (deviceTypeQuantityAttribute != null)

@@ -191,8 +191,8 @@ namespace RenroTo.Models.Variants
                     case (uint)Constants.ClassID.STYREENHEDER_VENTILER:
                         return base.Clone<MixingValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
                     default:
-                        // Unlisted class IDs still produce an OtherValveVariant, but they carry
-                        // the requested ID.
+                        // The base maps the other IDs it knows (e.g. a venturi valve) and gives a
+                        // plain pipe-component variant for an ID it does not know.
                         return base.Clone<OtherValveVariant>(selectedAttributes, cloneClassID, selectedDatasets, true);
                 }
 

@@ -34,19 +34,9 @@ namespace BelviLix.AutoDesign.Engine.V1.Adapter.Services
 
         private int GetHashCodeFunctional(IOptions obj)
         {
-            // Floats are hashed exactly while Equals uses tolerances, so options that compare
-            // equal can still hash differently, for example 0.1 and 0.1000001 wall clearance.
-            // Options without route settings, which Equals accepts, hash the first two fields only.
-            if (obj.RouteOptions == null)
-            {
-                return (unchecked(17 * 23) + obj.MLEnabled.GetHashCode()) * 23 + StringComparer.OrdinalIgnoreCase.GetHashCode(obj.CountryCode);
-            }
-
-            return (((((((unchecked(17 * 23) + obj.MLEnabled.GetHashCode()) * 23 + StringComparer.OrdinalIgnoreCase.GetHashCode(obj.CountryCode)) * 23 +
-                        obj.RouteOptions.WallClearance.GetHashCode()) * 23 + obj.RouteOptions.SegmentSpacing.GetHashCode()) * 23 +
-                      obj.RouteOptions.DenserPatternSegmentSpacing.GetHashCode()) * 23 + obj.RouteOptions.RouteConfigurationType.GetHashCode()) * 23 +
-                    obj.RouteOptions.AllowSegmentSpacingOverride.GetHashCode()) * 23 +
-                    GetHashCode(obj.RouteOptions.StartList);
+            // Only the fields that Equals always compares exactly are hashed: route options are
+            // compared with tolerances, and not at all when either side has none.
+            return (unchecked(17 * 23) + obj.MLEnabled.GetHashCode()) * 23 + StringComparer.OrdinalIgnoreCase.GetHashCode(obj.CountryCode);
         }
 
         /// <summary>
