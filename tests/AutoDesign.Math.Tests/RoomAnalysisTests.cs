@@ -106,10 +106,10 @@ public class RoomAnalysisTests
         // A vertex in the middle of the bottom edge is merged away.
         var withMidpoint = new Polygon2 { Vertices = new List<Vector2> { new(0, 0), new(3000, 0), new(6000, 0), new(6000, 4000), new(0, 4000) } };
         Assert.Equal(4, withMidpoint.GetSmoothLineSegments(Threshold).Count);
-        // So is one in the middle of the top edge, which runs right to left with a slight jog (about 179.8 and -179.8 degrees).
+        Assert.Equal(5, withMidpoint.GetLineSegments().Count);
+        // A vertex in the middle of the top edge, which runs right to left with a slight jog (about 179.8 and -179.8 degrees), is merged away too.
         var withJog = new Polygon2 { Vertices = new List<Vector2> { new(0, 0), new(6000, 0), new(6000, 4000), new(3000, 4010), new(0, 4000) } };
         Assert.Equal(4, withJog.GetSmoothLineSegments(Threshold).Count);
-        Assert.Equal(5, withMidpoint.GetLineSegments().Count);
     }
 
     [Fact]
