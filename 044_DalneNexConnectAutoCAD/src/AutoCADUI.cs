@@ -363,6 +363,7 @@ namespace DalneNex.Connect.AutoCAD
                     {
                         var button = new RibbonSplitButton
                         {
+                            Id = sid.Name + "InRows" + Guid.NewGuid().ToString("N").ToUpper(),
                             Name = $"{sid.Name}InRows{Guid.NewGuid()}",
                             Text = sid.ItemText
                         };
@@ -371,6 +372,7 @@ namespace DalneNex.Connect.AutoCAD
                         {
                             containedButtons.Add(GetNewRibbonButtonForRowPanel((RibbonButton)innerButton));
                         }
+                        containedButtons.ForEach(button.Items.Add);
                         splitDictionary.Add(button, containedButtons);
                         return new Tuple<RibbonItem, InRowItemData>(button, sid);
                     }
@@ -379,8 +381,7 @@ namespace DalneNex.Connect.AutoCAD
                     return null;
                 }
                 );
-                // Only members whose data reports IsVisible go into rows. The Count check further
-                // down still counts hidden members.
+                // Only members whose data reports IsVisible go into rows.
                 var seqs = GetStackSequences(inRows.Where(t => t.Item2.IsVisible).ToList().ConvertAll(t => t.Item1));
                 foreach (var seq in seqs)
                 {
@@ -395,10 +396,10 @@ namespace DalneNex.Connect.AutoCAD
                     }
                     panel.Source.Items.Add(rowPanel);
                 }
-                // Originals are hidden only when the stack had at least two members. A
-                // single-member stack keeps its original button visible, because GetStackSequences
-                // produced no row for it.
-                if (inRows.Count >= 2)
+                // Originals are hidden only when the stack had at least two visible members. A
+                // stack with one visible member keeps its original button visible, because
+                // GetStackSequences produced no row for it.
+                if (inRows.Count(t => t.Item2.IsVisible) >= 2)
                 {
                     foreach (var button in buttonStack.Value)
                     {
@@ -428,7 +429,7 @@ namespace DalneNex.Connect.AutoCAD
                 var type = sid.ExistingItemType;
                 if (type == typeof(RibbonButton))
                 {
-                    // Stack copies are named with the source name, "InRows" and a 32-character
+                    // Stack copies get an Id of the source name, "InRows" and a 32-character
                     // uppercase hex GUID, which matches the "N" format uppercased in
                     // GetNewRibbonButtonForRowPanel. The pattern therefore finds copies made by
                     // earlier runs even though each run uses a new GUID.
@@ -446,9 +447,10 @@ namespace DalneNex.Connect.AutoCAD
             var regex = string.Join("|", listOfInRowNames);
             if (!string.IsNullOrEmpty(regex))
             {
-                // Regex.IsMatch is unanchored, so a pattern matches a name that contains it
-                // anywhere, not only a name equal to it.
-                foreach (var item in panel.Source.Items.Where(item => Regex.IsMatch(item.Name, regex)))
+                // The copies sit in row panels and carry the pattern in their Id; a row panel that
+                // holds one is hidden. Regex.IsMatch is unanchored, so a pattern matches an Id that
+                // contains it anywhere, not only an Id equal to it.
+                foreach (var item in panel.Source.Items.Where(item => item is RibbonRowPanel rowPanel && rowPanel.Items.Any(i => Regex.IsMatch(i.Id, regex))))
                 {
                     item.IsEnabled = false;
                     item.IsVisible = false;

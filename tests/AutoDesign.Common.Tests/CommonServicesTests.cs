@@ -71,6 +71,16 @@ public class CommonServicesTests
             string content = File.ReadAllText(file);
             Assert.Contains("[INFO] I_TEST_199: ***", content);
             Assert.DoesNotContain("secret", content);
+
+            // A missing folder is made when the setting allows it (set after construction); else the write fails.
+            var entry = new LogEntry { Timestamp = DateTime.UtcNow, Level = ErrorLevel.INFO, Code = "I_TEST_DIR", Message = "folder" };
+            var nested = new LogFileWriter(Path.Combine(dir, "sub", "writer.log")) { CanCreateMissingDirectories = true };
+            nested.Write(entry);
+            nested.Dispose();
+            Assert.Contains("I_TEST_DIR", File.ReadAllText(Path.Combine(dir, "sub", "writer.log")));
+            var refused = new LogFileWriter(Path.Combine(dir, "missing", "writer.log"));
+            Assert.Throws<DirectoryNotFoundException>(() => refused.Write(entry));
+            refused.Dispose();
         }
         finally
         {

@@ -6,6 +6,8 @@ using BelviLix.AutoDesign.Engine.Common.Models.MPC;
 using BelviLix.AutoDesign.Engine.Interact.Enums;
 using BelviLix.AutoDesign.Engine.Interfaces.Domain.MPC;
 using BelviLix.AutoDesign.Engine.Shared.Interfaces;
+using BelviLix.AutoDesign.Models.Data.Numerics;
+using BelviLix.AutoDesign.Models.Data.Parameter;
 using BelviLix.AutoDesign.Models.Enums;
 using Xunit;
 using Environment = BelviLix.AutoDesign.Domain.UFH.Environment;
@@ -198,6 +200,16 @@ public class UnderFloorHeatingTests
         Assert.Equal(feature.Length, withColdWall.GetFeature().Length);
         Assert.Contains(feature, f => f != 0);
         Assert.NotEqual(feature, withColdWall.GetFeature());
+
+        // A nearly straight vertex on the outline is merged into its edge: the cold-wall marks (negative lengths) of
+        // the shape part stay on the edges they mark in the plain room.
+        var withVertex = RoomFixture.OneRoom(RouteConfigurationType.RowPattern, 2, Width, Depth);
+        ((ExtrusionGeometryData)withVertex.Space.Rooms[0].Geometry.Data).Outline.Vertices.Insert(2, new Vector2(Width + 100, Depth / 2));
+        var extension = new UnderFloorHeatingDomainExtension();
+        extension.InitializeParameter(withVertex);
+        var (_, twoColdWalls) = Initialize(RouteConfigurationType.RowPattern, coldWalls: 2);
+        Assert.Equal(twoColdWalls.GetFeature().Take(100).Select(f => f < 0),
+            ((Environment)((IDomainExtensionMPC)extension).Simulator.EnvironmentMediator.CurrentEnvironment).GetFeature().Take(100).Select(f => f < 0));
     }
 
     [Fact]

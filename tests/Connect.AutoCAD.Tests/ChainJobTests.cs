@@ -175,6 +175,39 @@ public class ChainJobTests
             s => Assert.Contains("END", s));
     }
 
+    // Stacked features become rows once a reload applies them: a split button and a button share a row (the split
+    // button's copy holds its buttons), a second reload hides the first rows, and a stack with one visible member keeps
+    // that button on the panel.
+    [Fact]
+    public void Reload_BuildsTheConfiguredStacksIntoRows()
+    {
+        var config = Path.Combine(chain.Folder, "config.json");
+        var original = File.ReadAllText(config);
+        try
+        {
+            File.WriteAllText(config, original
+                .Replace(@"""Key"": ""DalneNexAbout"",", @"""Key"": ""DalneNexAbout"", ""FeatureGroupKey"": ""DalneNexInfo"", ""FeatureStackKey"": ""Basic"",")
+                .Replace(@"""Key"": ""DalneNexHelp"",", @"""Key"": ""DalneNexHelp"", ""FeatureGroupKey"": ""DalneNexInfo"", ""FeatureStackKey"": ""Basic"",")
+                .Replace(@"""Key"": ""DalneNexSearch"",", @"""Key"": ""DalneNexSearch"", ""FeatureStackKey"": ""Basic"",")
+                .Replace(@"""Key"": ""DalneNexContact"",", @"""Key"": ""DalneNexContact"", ""FeatureStackKey"": ""More"",")
+                .Replace(@"""Key"": ""DalneNexSettings"", ""ModuleKey"": ""DalneNex"", ""IsEnabled"": true, ""IsVisible"": true",
+                    @"""Key"": ""DalneNexSettings"", ""FeatureStackKey"": ""More"", ""ModuleKey"": ""DalneNex"", ""IsEnabled"": true, ""IsVisible"": false"));
+            Assert.True(AutoCADStandIn.Host.Run("MCCReload"));
+            Assert.True(AutoCADStandIn.Host.Run("MCCReload"));
+
+            var items = ConnectTab.Panels[0].Source.Items;
+            var row = Assert.Single(items.OfType<RibbonRowPanel>(), r => r.IsVisible);
+            Assert.Equal(new[] { "MCCAbout", "MCCHelp" },
+                Assert.Single(row.Items.OfType<RibbonSplitButton>()).Items.Select(i => (string)((RibbonButton)i).CommandParameter));
+            Assert.True(items.OfType<RibbonButton>().Single(b => (string)b.CommandParameter == "MCCContact").IsVisible);
+        }
+        finally
+        {
+            File.WriteAllText(config, original);
+            AutoCADStandIn.Host.Run("MCCReload");
+        }
+    }
+
     // A page's Switch to the TalleLor page's key runs the TalleLor module's feature, which opens the page in the
     // browser window (followed to the window); the page lists its own feature (visible), whose button shows the page.
     [Fact]

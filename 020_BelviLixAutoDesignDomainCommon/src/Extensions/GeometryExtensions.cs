@@ -1336,12 +1336,14 @@ public static class GeometryExtensions
         var net2 = new Polygon(new LinearRing(coord2.ToArray()));
 
         var dir = net1.Difference(net2);
+        // A result of several separate pieces keeps its largest piece, so the vertices form one outline.
+        if (dir is GeometryCollection pieces && pieces.NumGeometries > 0)
+            dir = pieces.Geometries.OrderByDescending(g => g.Area).First();
 
         // Onlyt take the no-intersected areas of both polygons
         if (dir.Coordinates.Length > 3)
         {
-            // Distinct removes the closing point and also any vertex repeated elsewhere, and with
-            // several parts all their coordinates are merged.
+            // Distinct removes the closing point and also any vertex repeated elsewhere.
             var boundaryPoints = dir.Coordinates.Select(coordinate => new Vector3(coordinate.X, coordinate.Y, 0)).Distinct().ToList();
 
             var points = boundaryPoints.GetSimplifiedPolygon(0.0001f).ToList();
@@ -1387,6 +1389,9 @@ public static class GeometryExtensions
         var net2 = new Polygon(new LinearRing(coord2.ToArray()));
 
         var dir = net1.Intersection(net2);
+        // A result of several separate pieces keeps its largest piece, so the vertices form one outline.
+        if (dir is GeometryCollection pieces && pieces.NumGeometries > 0)
+            dir = pieces.Geometries.OrderByDescending(g => g.Area).First();
 
         // Only take a valid overlapping area of both polygons
         if (dir.Coordinates.Length > 3)

@@ -30,9 +30,6 @@ namespace BelviLix.AutoDesign.Common.Services
 
             this.File = file;
             this.Queue = new Queue<ILogEntry>();
-            // Starting the task in the constructor means the file is opened at once. An invalid
-            // path fails inside the task, not here.
-            Start();
         }
 
 
@@ -66,6 +63,10 @@ namespace BelviLix.AutoDesign.Common.Services
         {
             lock (lockQueue)
             {
+                // The first entry starts the writer, so settings made after construction (such as
+                // CanCreateMissingDirectories in an object initializer) apply when the file is opened.
+                if (this.WriterTask == null)
+                    Start();
                 Queue.Enqueue(entry);
             }
         }
@@ -104,6 +105,9 @@ namespace BelviLix.AutoDesign.Common.Services
             if (this.CancelSource != null)
                 throw new ApplicationException("Attempted to start second log writer task.");
 
+            // The file is opened here, so a path that cannot be opened fails the write that starts
+            // the writer, and nothing is queued.
+            FileStream fileStream = this.OpenFileStream(File);
             this.CancelSource = new CancellationTokenSource();
             CancellationToken token = CancelSource.Token;
 
@@ -112,7 +116,7 @@ namespace BelviLix.AutoDesign.Common.Services
             // cancelled before it started.
             this.WriterTask = Task.Run(() =>
             {
-                using (FileStream fs = this.OpenFileStream(File))
+                using (FileStream fs = fileStream)
                 {
                     while (!token.IsCancellationRequested || Queue.Count > 0)
                     {

@@ -568,7 +568,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                     {
                         lastFragmentForward = new LineSegment3(forwardRoute[forwardRoute.Count - 2], forwardRoute.LastOrDefault());
 
-                        if (lastFragmentBackward.AngleBetween(new LineSegment3(lastBackwardPoint, backwardRoute[backwardRoute.Count - 2])) >= 5)
+                        if (lastFragmentForward.AngleBetween(new LineSegment3(lastBackwardPoint, backwardRoute[backwardRoute.Count - 2])) >= 5)
                         {
                             // Drops the last two backward points when the rounded gap is no more
                             // than the distance from the start of the backward run to its tip.
@@ -752,7 +752,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                     if (interPoint.Count > 0 || temp.Count > 0)
                     {
 
-                        lastFragmentForward = new LineSegment3(forwardRoute.LastOrDefault(), forwardRoute[forwardRoute.Count - 2]);
+                        lastFragmentForward = new LineSegment3(forwardRoute[forwardRoute.Count - 2], forwardRoute.LastOrDefault());
                         Vector3 dirangle = lastFragmentForward.Direction();
 
                         Vector3 newLastPointPath = forwardRoute[forwardRoute.Count - 2] + dirangle * shortestLength;
@@ -863,8 +863,8 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                 // Rolls both runs back to the snapshot taken before smoothing. The
                                 // new lists are stored in routes as well as in the locals, so the
                                 // caller sees the restored routes rather than the edited ones.
-                                forwardRoute = routes[0] = forwardEdgePlanned;
-                                backwardRoute = routes[1] = backwardEdgePlanned;
+                                forwardRoute = routes[0] = new List<Vector3>(forwardEdgePlanned);
+                                backwardRoute = routes[1] = new List<Vector3>(backwardEdgePlanned);
                                 lastFragmentForward = new LineSegment3(forwardRoute[forwardRoute.Count - 2], forwardRoute[forwardRoute.Count - 1]);
                                 lastFragmentBackward = new LineSegment3(backwardRoute[backwardRoute.Count - 2], backwardRoute[backwardRoute.Count - 1]);
 
@@ -886,8 +886,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                         // read here, so four points are required.
                                         newlastBackwardPoint = forwardRoute[forwardRoute.Count - 3] + dirangle * lastForwPrevOne.Length() * 0.5;
 
-                                        Vector3 tempLastForwardPoint = backwardRoute[backwardRoute.Count - 4]+ 
-                                            new LineSegment3(
+                                        Vector3 tempLastForwardPoint = new LineSegment3(
                                                 backwardRoute[backwardRoute.Count - 4], 
                                                 backwardRoute[backwardRoute.Count - 3]).ClosestPointTo(forwardRoute[forwardRoute.Count - 1], true);
                                         LineSegment3 lastBackPrevOne = new LineSegment3(forwardRoute[forwardRoute.Count - 1], tempLastForwardPoint);
@@ -900,7 +899,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                     }
                                     else
                                     {
-                                        Vector3 tempLastBackwardP = backwardRoute[backwardRoute.Count - 4]+ new LineSegment3(backwardRoute[backwardRoute.Count - 4], backwardRoute[backwardRoute.Count - 3]).ClosestPointTo(forwardRoute[forwardRoute.Count - 3], true);
+                                        Vector3 tempLastBackwardP = new LineSegment3(backwardRoute[backwardRoute.Count - 4], backwardRoute[backwardRoute.Count - 3]).ClosestPointTo(forwardRoute[forwardRoute.Count - 3], true);
                                         LineSegment3 lastForwPrevOne = new LineSegment3(forwardRoute[forwardRoute.Count - 3], tempLastBackwardP);
                                         dirangle = lastForwPrevOne.Direction();
                                         newlastBackwardPoint = forwardRoute[forwardRoute.Count - 3] + dirangle * lastForwPrevOne.Length() * 0.5;
@@ -917,6 +916,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
 
                                     LineSegment3 segToResolveByInter = new LineSegment3(newlastBackwardPoint, newlastForwardPoint);
                                     interPoint = new List<Vector3>();
+                                    tempGo = new List<Vector3>();
 
                                     foreach (List<Vector3> l in lastOuterLoopList)
                                     {
@@ -927,7 +927,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                         interPoint.Remove(newLastPointPath);
 
 
-                                        locPol.IntersectWithLine(segToMove, ref tempGo, false);
+                                        locPol.IntersectWithLine(segToResolveByInter, ref tempGo, false);
 
                                         if (interPoint.Count > 0)
                                         {
@@ -936,7 +936,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                                         }
                                     }
                                     lastLayerPol.IntersectWithLine(segToResolveByInter, ref interPoint, false);
-                                    lastLayerPol.IntersectWithLine(segToMove, ref tempGo, false);
+                                    lastLayerPol.IntersectWithLine(segToResolveByInter, ref tempGo, false);
 
 
                                     if (endingEdge == 0 || endingEdge == -2)
@@ -1042,7 +1042,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
                     else
                     {
                         // No crossing, so the forward tip is set to the padded point.
-                        Vector3 paddedDirection = new LineSegment3(forwardRoute.LastOrDefault(), forwardRoute[forwardRoute.Count - 2]).Direction();
+                        Vector3 paddedDirection = new LineSegment3(forwardRoute[forwardRoute.Count - 2], forwardRoute.LastOrDefault()).Direction();
                         forwardRoute[forwardRoute.Count - 1] = forwardRoute[forwardRoute.Count - 2] + paddedDirection * shortestLength;
                     }
 
@@ -1333,7 +1333,7 @@ namespace BelviLix.AutoDesign.Domain.UFH.Routing
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
     }

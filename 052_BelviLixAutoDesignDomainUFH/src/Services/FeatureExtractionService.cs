@@ -268,13 +268,24 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
       var indicesExternalWall = GetStartEndExternalWallsIndices(coldWallCorners, rPoints).Item1;
       var upLeftPointIndex = rPoints.GetClosestPointIndex(new Vector3(0, 0, 0));
       // The order here comes from raw vertices, while the shape feature comes from merged edges.
-      // The two match only when no collinear vertices were merged.
       var orderedPointsIndices = GetOrderedList(rPoints.Count, upLeftPointIndex);
 
       var i = 0;
       foreach (int orderedPointIndex in orderedPointsIndices)
       {
-        if (i < shapeFeatureArr.Length && indicesExternalWall.Contains(orderedPointIndex))
+        // A vertex within 10 degrees of straight (other than vertex 0) was merged by GetPolygonInfo
+        // into the edge of the corner before it, so it shares that edge's slot.
+        var current = rPoints[orderedPointIndex];
+        var toPre = new Vector3(rPoints[PrePointID(orderedPointIndex, rPoints.Count)].X - current.X, rPoints[PrePointID(orderedPointIndex, rPoints.Count)].Y - current.Y, 0);
+        var toNext = new Vector3(rPoints[NextPointID(orderedPointIndex, rPoints.Count)].X - current.X, rPoints[NextPointID(orderedPointIndex, rPoints.Count)].Y - current.Y, 0);
+        toPre.Normalize();
+        toNext.Normalize();
+        if (orderedPointIndex != 0 && System.Math.Abs(toPre.AngleTo(toNext) * 180d / System.Math.PI - 180) <= 10)
+        {
+          i = i - 2;
+        }
+
+        if (i >= 0 && i < shapeFeatureArr.Length && indicesExternalWall.Contains(orderedPointIndex) && shapeFeatureArr[i] > 0)
         {
           // A negative edge length marks the edge that starts at a cold-wall corner.
           shapeFeatureArr[i] = -shapeFeatureArr[i];

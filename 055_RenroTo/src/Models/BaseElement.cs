@@ -2088,11 +2088,9 @@ namespace RenroTo.Models
                 {
                     if (toAttr == null)
                     {
-                        // A copied attribute is set only if the target already has the key.
-                        // SetAttribute does not add one, so it returns false when the key is
-                        // missing.
+                        // A missing attribute is added to the target as a copy of the source's.
                         toAttr = fromAttr.Clone();
-                        return SetAttribute<string>(mcName, toAttr);
+                        return Attributes.TryAdd(mcName, toAttr);
                     }
                     else
                     {

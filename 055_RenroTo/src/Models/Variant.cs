@@ -253,9 +253,8 @@ namespace RenroTo.Models
                 if (electricalConnectionPortId > 0)
                 {
                     ProductAttribute attr;
-                    // Writes to qpdElConnOverridedDimData, not to the qpdElectConnDimData
-                    // attribute that Phase uses.
-                    if (TryGetAttribute(CommonUtils.GetName(new { qpdElConnOverridedDimData }), out attr))
+                    // Writes to the qpdElectConnDimData attribute that Phase uses.
+                    if (TryGetAttribute("qpdElectConnDimData", out attr))
                     {
                         var qpdElectConnDimData = attr.GetValue<object>() as QpdElectConnDimData;
                         if (qpdElectConnDimData != null)

@@ -846,10 +846,12 @@ internal static class GeometryExtensions
 
         var polyg2 = new Polygon(new LinearRing(coord2.ToArray()));
         var difference = polyg1.Difference(polyg2);
+        // A result of several separate pieces keeps its largest piece, so the vertices form one outline.
+        if (difference is GeometryCollection pieces && pieces.NumGeometries > 0)
+            difference = pieces.Geometries.OrderByDescending(g => g.Area).First();
 
-        // Results with three or fewer coordinates are returned as an empty polygon. A result made
-        // of several pieces is flattened into one vertex list, and Distinct also drops the ring's
-        // closing point.
+        // Results with three or fewer coordinates are returned as an empty polygon. Distinct also
+        // drops the ring's closing point.
         if (difference.Coordinates.Length > 3)
         {
             var pts = 
@@ -894,6 +896,9 @@ internal static class GeometryExtensions
 
         var polyg2 = new Polygon(new LinearRing(coord2.ToArray()));
         var difference = polyg1.Intersection(polyg2);
+        // A result of several separate pieces keeps its largest piece, so the vertices form one outline.
+        if (difference is GeometryCollection pieces && pieces.NumGeometries > 0)
+            difference = pieces.Geometries.OrderByDescending(g => g.Area).First();
 
         // Same rules as GetDifference: tiny or empty results become an empty polygon, and the
         // output is made clockwise.

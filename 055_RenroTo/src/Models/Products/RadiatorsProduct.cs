@@ -358,12 +358,11 @@ namespace RenroTo.Models.Products
             return effectiveAreaList;
         }
         /// <summary>
-        /// An empty list leaves the stored effective areas unchanged, so this cannot clear them.
-        /// Throws if EffectiveAreas is null.
+        /// An empty list clears the stored effective areas; a null list leaves them unchanged.
         /// </summary>
         public void EffectiveAreaListToArray()
         {
-            if (EffectiveAreas.Count > 0)
+            if (EffectiveAreas != null)
             {
                 List<CEffectiveArea> cEffectiveAreas = new List<CEffectiveArea>();
                 foreach (var effectiveArea in EffectiveAreas)

@@ -19,8 +19,6 @@ namespace BelviLix.AutoDesign.Common.Factories.Internal.Logging
 
         internal static ILogFileWriter Create(bool isPrimaryLogFile = false)
         {
-            // The writer's constructor already starts the task that opens the file, so its folder is made here.
-            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(LogFile)));
             if (!isPrimaryLogFile)
                 return new LogFileWriter(LogFile) { CanCreateMissingDirectories = true };
 
