@@ -276,8 +276,10 @@ namespace BelviLix.AutoDesign.Domain.UFH.Services
         // A vertex within 10 degrees of straight (other than vertex 0) was merged by GetPolygonInfo
         // into the edge of the corner before it, so it shares that edge's slot.
         var current = rPoints[orderedPointIndex];
-        var toPre = new Vector3(rPoints[PrePointID(orderedPointIndex, rPoints.Count)].X - current.X, rPoints[PrePointID(orderedPointIndex, rPoints.Count)].Y - current.Y, 0);
-        var toNext = new Vector3(rPoints[NextPointID(orderedPointIndex, rPoints.Count)].X - current.X, rPoints[NextPointID(orderedPointIndex, rPoints.Count)].Y - current.Y, 0);
+        var pre = rPoints[PrePointID(orderedPointIndex, rPoints.Count)];
+        var next = rPoints[NextPointID(orderedPointIndex, rPoints.Count)];
+        var toPre = new Vector3(pre.X - current.X, pre.Y - current.Y, 0);
+        var toNext = new Vector3(next.X - current.X, next.Y - current.Y, 0);
         toPre.Normalize();
         toNext.Normalize();
         if (orderedPointIndex != 0 && System.Math.Abs(toPre.AngleTo(toNext) * 180d / System.Math.PI - 180) <= 10)
